@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Empty component with no fields or methods.
+/// </summary>
+public class Controls2 : MonoBehaviour {
+
+}

@@ -1,0 +1,419 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+
+/// <summary>
+/// Explodes once when enabled: collects blocks in a 5x5x5 cube around its cell, then breaks, cracks
+/// and rebuilds them over several frames before the object is destroyed two seconds later.
+/// </summary>
+public class ExplosionBoat : MonoBehaviour
+{
+	public BoxCollider explossionTrigger;
+
+
+	private DataBlock prazdny;
+	private int islandID;
+	private bool aplikateExplosiveForce = true;
+	//List to store what chunks to rebuild
+	private List<Vector3i> list = new List<Vector3i> ();
+	//List to store what blocks to destroy
+	private List<Vector3i> list2 = new List<Vector3i> ();
+	/// <summary>
+	/// Blocks that survive the blast but may crack; Rebuild2 drains this list and moves blocks
+	/// whose crack value reaches zero into list2.
+	/// </summary>
+	private List<Vector3i> list3 = new List<Vector3i> ();
+	private static Dictionary<string, int> gs;
+
+	private HintManager hint_manager;
+	private VillagerGenerator villagerGen;
+	private AztecGate aztecGate;
+
+	void Awake ()
+	{
+		prazdny = new DataBlock ();
+		hint_manager = HintManager.instance;
+		villagerGen = VillagerGenerator.instance;
+		aztecGate = AztecGate.instance;
+	}
+
+	public void SetTNT (Vector3i pos)
+	{
+		DataBlock dataBlock;
+		// Rows outside 1..80 and columns outside 0..Map.size-1 are skipped, so every queued
+		// position lies inside the map.
+		for (int i = pos.y - 2; i <= pos.y + 2; i++) {
+			if (i >= 1 && i <= 80) {
+				for (int j = pos.x - 2; j <= pos.x + 2; j++) {
+					if (j >= 0 && j <= Map.size - 1) {
+						for (int k = pos.z - 2; k <= pos.z + 2; k++) {
+							if (k >= 0 && k <= Map.size - 1 && new Vector3 ((float)j, (float)i, (float)k) != pos) {
+								float num = (pos - new Vector3 ((float)j, (float)i, (float)k)).sqrMagnitude;
+								// A block is reached only when a random radius between 2 and 12
+								// exceeds its squared distance; a block at (2,2,2) from the centre
+								// has squared distance 12 and is never reached.
+								float num2 = Random.Range (2f, 12f);
+								if (num2 > num) {
+									dataBlock = Map.instance.GetBlock (j, i, k);
+									float num3 = (dataBlock.block ? dataBlock.block.hp : 0f);
+									if (i > 0 && !dataBlock.IsFluid ()) {
+										if (!dataBlock.IsEmpty ()) {
+											// Block hp is added to the distance, so tougher blocks
+											// are more often only cracked than destroyed; e.g.
+											// distance 3 and hp 5 need a roll above 8 to break.
+											if (num2 > num + num3) {
+												// Blocks whose name contains "Spawn" are never
+												// queued for destruction or cracking.
+												if (dataBlock.block && dataBlock.block.name.Contains ("Spawn")) {
+													continue;
+												}
+
+												// With multiplayer active in mode 2 no blocks are
+												// queued here; explosive blocks in range are still
+												// set off.
+												if (!GameManager.mpl || (GameManager.mpmode != 2)) {
+													// Companion cells are queued with the block so
+													// attached parts are removed together: one below for
+													// 224, one above for doors, one along the facing for
+													// 425, one against the facing for beds.
+													if (dataBlock.block.blockID == 224) {
+														CheckList (j, i - 1, k);
+														list2.Add (new Vector3i (j, i - 1, k));
+													} else if (dataBlock.block.IsDoor ()) {
+														CheckList (j, i + 1, k);
+														list2.Add (new Vector3i (j, i + 1, k));
+													} else if (dataBlock.block.blockID == 425) {
+														CheckList (new Vector3i (j, i, k) + ToVector (dataBlock.direction));
+														list2.Add (new Vector3i (j, i, k) + ToVector (dataBlock.direction));
+													} else if (dataBlock.block.IsBed ()) {
+														CheckList (new Vector3i (j, i, k) - ToVector (dataBlock.direction));
+														list2.Add (new Vector3i (j, i, k) - ToVector (dataBlock.direction));
+													}
+													CheckList (j, i, k);
+													list2.Add (new Vector3i (j, i, k));
+												}
+												if (dataBlock.block && dataBlock.block.blockID == 215) {
+													GameObject gameObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
+													if (gameObject && gameObject.transform.childCount > 0 && !gameObject.GetComponent<ExplosiveBlockAc> ().on) {
+														gameObject.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
+													}
+												}
+											} else {
+												if (!GameManager.mpl || (GameManager.mpmode != 2)) {
+													CheckList (j, i, k);
+													list3.Add (new Vector3i (j, i, k));
+												}
+											}
+										} else if (Physics.CheckBox (new Vector3 ((float)j, (float)i, (float)k) + Vector3.one * 0.5f, Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Collide)) {
+											GameObject gameObject2 = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
+											// The "on" check keeps an explosive block that is
+											// already running from being started twice.
+											if (gameObject2 && gameObject2.transform.childCount > 0 && !gameObject2.GetComponent<ExplosiveBlockAc> ().on) {
+												gameObject2.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		Sound.Play (Sound.clip [67 + Random.Range (0, 2)], transform.position, 100f);
+		StartCoroutine (Rebuild2 (pos));
+	}
+
+	/// <summary>
+	/// Removes at most 10 queued blocks per frame and reschedules itself until list2 is empty, so
+	/// large blasts spread their cost over several frames.
+	/// </summary>
+	private IEnumerator Rebuild ()
+	{
+		yield return new WaitForEndOfFrame ();
+		var map = Map.instance;
+		int rebuildAmount = Mathf.Min (10, list2.Count);
+		for (int i = 0; i < rebuildAmount; i++) {
+			Block block = map.GetBlock (list2 [0]).block;
+			if (block) {
+				block.OnBlockDestroy (list2 [0]);
+				map.SetBlock (list2 [0], prazdny);
+				foreach (Vector3i dir in Vector3i.directions) {
+					// Neighbours that are also queued are not notified, because they are about to
+					// be removed anyway.
+					if (!list2.Contains (list2 [0] + dir)) {
+						Block nBlock = map.GetBlock (list2 [0] + dir).block;
+						if (nBlock) {
+							nBlock.OnNeighborBlockChanged (list2 [0] + dir, list2 [0]);
+						}
+					}
+				}
+				// Light is recomputed unless the block below is also queued and still present;
+				// light for that block is recomputed when it is removed, after everything above it
+				// is already gone.
+				if (!(list2.Contains (list2 [0] + Vector3i.down) && map.GetBlock (list2 [0] + Vector3i.down).block)) {
+					SunLightComputer.RemoveBlock (SunLightmap.instance, map, list2 [0]);
+					GlowLightComputer.RemoveBlock (GlowLightmap.instance, map, list2 [0]);
+				}
+			}
+			// Only cells at height 21 or lower are checked for refilling with water.
+			if (list2 [0].y <= 21) {
+				StartCoroutine (Builder.instance.CheckForAddingWater (true, list2 [0], map));
+			}
+			list2.RemoveAt (0);
+		}
+		if (list2.Count > 0) {
+			StartCoroutine (Rebuild ());
+		} else {
+			if (!GameManager.survival) {
+				Inventory.pocetTNT++;
+				foreach (Inventory inventory in Inventory.instances.Values) {
+					inventory.SetTNT (Inventory.pocetTNT);
+				}
+			}
+			MapBuilder.SetBlockAndRebuildLite (map, Vector3i.Floor (transform.position), prazdny);
+			if (((int)transform.position.y) <= 21) {
+				StartCoroutine (Builder.instance.CheckForAddingWater (true, Vector3i.V3ToV3i (transform.position), map));
+			}
+
+			for (int j = 0; j < list.Count; j++) {
+				Chunk chunk = map.grid.Get (list [j].x, list [j].y, list [j].z);
+				if (chunk != null) {
+					chunk.GetChunkRendererInstance ().SetDirty ();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Cracks at most 10 blocks per frame, then hands over to Rebuild, so destruction always
+	/// follows cracking.
+	/// </summary>
+	private IEnumerator Rebuild2 (Vector3 pos)
+	{
+		yield return new WaitForEndOfFrame ();
+		int rebuildAmount = Mathf.Min (10, list3.Count);
+		for (int i = 0; i < rebuildAmount; i++) {
+			float num = (pos - list3 [0]).sqrMagnitude;
+			DataBlock block = Map.instance.GetBlock (list3 [0]);
+			if (list3 [0].y > 0 && !block.IsFluid () && !block.IsEmpty () && block.block.canPuklina) {
+				// A fresh block gets a crack value scaled to 15 and lowered by a random part of hp
+				// over squared distance; an already cracked block loses up to data over squared
+				// distance, so nearer blocks lose more.
+				block.data = (block.data <= 0) ? (byte)(15f / block.block.hp * (block.block.hp - Random.Range (0f, block.block.hp / num))) : (byte)(block.data - Random.Range (0f, block.data / num));
+				if (block.data <= 0) {
+					list2.Add (list3 [0]);
+				} else {
+					Map.instance.SetBlock (list3 [0], block);
+				}
+			}
+			list3.RemoveAt (0);
+		}
+		if (list3.Count > 0) {
+			StartCoroutine (Rebuild2 (pos));
+		} else {
+			StartCoroutine (Rebuild ());
+		}
+	}
+
+	private void CheckList (Vector3i vec3i)
+	{
+		CheckList (vec3i.x, vec3i.y, vec3i.z);
+	}
+	/// <summary>
+	/// Records the chunk of a block, plus the neighbouring chunk when the block lies on a chunk
+	/// face, since the neighbour's mesh borders it. With 16-wide chunks, x = 31 gives chunk 1 at
+	/// local 15, so chunk 2 is also added.
+	/// </summary>
+	private void CheckList (int x, int y, int z)
+	{
+		Vector3i item = new Vector3i (x / 16, y / 16, z / 16);
+		Vector3i item2 = new Vector3i (x % 16, y % 16, z % 16);
+		if (!list.Contains (item)) {
+			list.Add (item);
+		}
+		if (item2.x == 0 && !list.Contains (item - Vector3i.right)) {
+			list.Add (item - Vector3i.right);
+		}
+		if (item2.y == 0 && !list.Contains (item - Vector3i.up)) {
+			list.Add (item - Vector3i.up);
+		}
+		if (item2.z == 0 && !list.Contains (item - Vector3i.forward)) {
+			list.Add (item - Vector3i.forward);
+		}
+		if (item2.x == 15 && !list.Contains (item + Vector3i.right)) {
+			list.Add (item + Vector3i.right);
+		}
+		if (item2.y == 15 && !list.Contains (item + Vector3i.up)) {
+			list.Add (item + Vector3i.up);
+		}
+		if (item2.z == 15 && !list.Contains (item + Vector3i.forward)) {
+			list.Add (item + Vector3i.forward);
+		}
+	}
+
+	private void OnEnable ()
+	{
+		StartCoroutine (PlayExplosion ());
+	}
+
+	private IEnumerator PlayExplosion ()
+	{
+		// The trigger gets its full size for the first frame only, while explosive force is
+		// applied; after that it shrinks to one unit and only the lower damage without force is
+		// dealt.
+		explossionTrigger.enabled = true;
+		aplikateExplosiveForce = true;
+		SetTNT (Vector3i.Floor (transform.position));
+		yield return 0;
+		aplikateExplosiveForce = false;
+		explossionTrigger.size = Vector3.one;
+		Object.Destroy (gameObject, 2f);
+
+	}
+
+	private void OnTriggerEnter (Collider coll)
+	{
+		IDamegable component = coll.gameObject.GetComponent<IDamegable> ();
+		islandID = GameManager.GetIslandID ();
+		int error = 0;
+		if (GameManager.survival) {
+			Vector3 vector = coll.ClosestPointOnBounds (base.transform.position);
+			// Damage falls off with distance from the blast; touching the centre gives 30, four
+			// units away gives 6.
+			float num = 1f + Vector3.Distance (vector, base.transform.position);
+			Debug.Log (coll.name + (component != null));
+			if (component != null) {
+				string tag = coll.transform.tag;
+				switch (tag) {
+				case "mob":
+					// Harming a villager on island 8 turns the settlement hostile, unless hint 24
+					// is shown instead.
+					if (islandID == 8 && !VillagerAI.Utok) {
+						if (!hint_manager.ShowHint (24)) {
+							VillagerAI.Utok = true;
+							villagerGen.Spawn (true);
+						}
+					}
+					break;
+				case "villager":
+					if (islandID == 8 && !VillagerAI.Utok) {
+						if (!hint_manager.ShowHint (24)) {
+							VillagerAI.Utok = true;
+							villagerGen.Spawn (true);
+						}
+					}
+					break;
+				case "aztecBuilder":
+					if (islandID == 47) {
+						if (!hint_manager.ShowHint (47)) {
+							AztecAI.Utok2 = true;
+							aztecGate.ZatvorBranu ();
+						}
+					} else if (!hint_manager.ShowHint (46)) {
+						AztecAI.Utok = true;
+						aztecGate.ZatvorBranu ();
+					}
+					break;
+				case "aztecArcher":
+					if (islandID == 47) {
+						if (!hint_manager.ShowHint (47)) {
+							AztecAI.Utok2 = true;
+							aztecGate.ZatvorBranu ();
+						}
+					} else if (!hint_manager.ShowHint (46)) {
+						AztecAI.Utok = true;
+						aztecGate.ZatvorBranu ();
+					}
+					break;
+				case "aztecVillager":
+					if (islandID == 47) {
+						if (!hint_manager.ShowHint (47)) {
+							AztecAI.Utok2 = true;
+							aztecGate.ZatvorBranu ();
+						}
+					} else if (!hint_manager.ShowHint (46)) {
+						AztecAI.Utok = true;
+						aztecGate.ZatvorBranu ();
+					}
+					break;
+				case "xavier":
+					// Tag "xavier" takes damage without knockback.
+					error = 1;
+					break;
+				}
+				if (error == 0 && aplikateExplosiveForce) {
+					component.Hit (30f / num, base.transform.position + Vector3.down * 0.5f, 1, 3000f, 4f);
+				} else {
+					component.Hit (30f / num, 1);
+				}
+			} else {
+				string tag = coll.transform.tag;
+				switch (tag) {
+				case "Player":
+					coll.gameObject.GetComponent<Stats>().HPMinus (30f / num, base.transform.position, 10f / num);
+					break;
+				case "trader0":
+					coll.gameObject.GetComponent<TraderAI> ().Hit (30f / num, 1);
+					if (islandID == 8 && !VillagerAI.Utok) {
+						if (!hint_manager.ShowHint (24)) {
+							VillagerAI.Utok = true;
+							villagerGen.Spawn (true);
+						}
+					}
+					// Setting error here has no effect, because damage in this branch is already
+					// dealt directly.
+					error = 1;
+					break;
+				case "trader2":
+				case "trader3":
+					coll.gameObject.GetComponent<TraderAI18> ().Hit (30f / num, 1);
+					if (islandID == 18 && !TraderAI18.Utok && !hint_manager.ShowHint (38)) {
+						TraderAI18.Utok = true;
+					}
+					error = 1;
+					break;
+				case "aztecTrader":
+				case "aztecShaman":
+					coll.gameObject.GetComponent<AztecWomanTraderAI> ().Hit (30f / num, 1);
+					if (islandID == 47) {
+						if (!hint_manager.ShowHint (47)) {
+							AztecAI.Utok2 = true;
+							aztecGate.ZatvorBranu ();
+						}
+					} else if (!hint_manager.ShowHint (46)) {
+						AztecAI.Utok = true;
+						aztecGate.ZatvorBranu ();
+					}
+					error = 1;
+					break;
+				case "mojaOpica":
+					Object.FindObjectOfType<PetAI> ().Hit (Inventory.petId, coll.gameObject, 30f / num, 1);
+					break;
+				case "villagerO":
+					coll.gameObject.GetComponent<VillagerOAI> ().Hit (30f / num, 1);
+					break;
+				}
+			}
+		}
+	}
+
+	private static Vector3i ToVector (BlockDirection dir)
+	{
+		if (dir == BlockDirection.LEFT) {
+			return Vector3i.left;
+		}
+		if (dir == BlockDirection.RIGHT) {
+			return Vector3i.right;
+		}
+		if (dir == BlockDirection.BACKWARD) {
+			return Vector3i.back;
+		}
+		if (dir == BlockDirection.FORWARD) {
+			return Vector3i.forward;
+		}
+		// Directions other than the four horizontal ones give zero, so the companion cell is the
+		// block itself.
+		return Vector3i.zero;
+	}
+}

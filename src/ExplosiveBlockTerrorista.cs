@@ -1,0 +1,469 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Explosive block: after a short fuse it destroys or damages blocks in a 5x5x5 cube, sets off
+/// nearby mines and explosive blocks and hurts whatever enters its trigger.
+/// </summary>
+public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
+{
+	public GameObject explosive;
+
+	public Rigidbody myRigidbody;
+
+	public Collider myCollider;
+
+	public Collider explossionTrigger;
+
+	private DataBlock prazdny;
+
+	private bool activated;
+
+	private bool aplicateExplosiveForce = true;
+
+	private List<Vector3i> list = new List<Vector3i>();
+
+	private List<Vector3i> list2 = new List<Vector3i>();
+
+	private List<Vector3i> list3 = new List<Vector3i>();
+
+	public bool Kaput
+	{
+		get
+		{
+			return false;
+		}
+		set
+		{
+		}
+	}
+
+	public bool Pasca
+	{
+		get
+		{
+			return false;
+		}
+		set
+		{
+		}
+	}
+
+	/// <summary>
+	/// Only the first call starts the fuse; activated is never reset, so later calls are ignored.
+	/// </summary>
+	public void Play(float time)
+	{
+		if (!activated)
+		{
+			activated = true;
+			if (time < 0f)
+			{
+				time = 0f;
+			}
+			StartCoroutine(TimeActivation(time));
+		}
+	}
+
+	public void Hit(float damage, Vector3 enemy, int player, float force, float radius)
+	{
+		// Only blast hits (radius > 0) or hits from player 1 light the fuse, with a random 0.2 to
+		// 0.4 second delay.
+		if (radius > 0f || player == 1)
+		{
+			Play(Random.Range(0.2f, 0.4f));
+		}
+	}
+
+	public void KillOnHit(float damage, Vector3 enemy, int player, float force, float radius)
+	{
+		if (radius > 0f || player == 1)
+		{
+			Play(Random.Range(0.2f, 0.4f));
+		}
+	}
+
+	public void Hit(float damage, int player)
+	{
+	}
+
+	/// <summary>
+	/// Waits one frame after the blast so the trigger can hit what is already inside, then shrinks
+	/// it to a unit cube and stops applying explosive force.
+	/// </summary>
+	private IEnumerator TimeActivation(float time)
+	{
+		yield return new WaitForSeconds(time);
+		ActivateBlock();
+		yield return 0;
+		(explossionTrigger as BoxCollider).size = Vector3.one;
+		aplicateExplosiveForce = false;
+	}
+
+	private void ActivateBlock()
+	{
+		Vector3i vector3i = Vector3i.Floor(base.transform.position);
+		for (int i = vector3i.y - 2; i <= vector3i.y + 2; i++)
+		{
+			// Rows outside 1 to 80 are skipped.
+			if (i < 1 || i > 80)
+			{
+				continue;
+			}
+			for (int j = vector3i.x - 2; j <= vector3i.x + 2; j++)
+			{
+				if (j < 0 || j > Map.size - 1)
+				{
+					continue;
+				}
+				for (int k = vector3i.z - 2; k <= vector3i.z + 2; k++)
+				{
+					if (k < 0 || k > Map.size - 1 || (Vector3)vector3i == new Vector3(j, i, k))
+					{
+						continue;
+					}
+					// Squared distance to the centre, so corner cells lie at 12 and edge-adjacent
+					// ones at 1.
+					float num = ((Vector3)vector3i - new Vector3(j, i, k)).sqrMagnitude;
+					// A cell is touched only when the random roll exceeds its squared distance;
+					// for example distance² 5 with roll 9 is reached.
+					float num2 = Random.Range(2f, 12f);
+					if (!(num2 > num))
+					{
+						continue;
+					}
+					DataBlock block = Map.instance.GetBlock(j, i, k);
+					float num3 = (block.block ? block.block.hp : 0f);
+					if (i > 0 && !block.IsFluid() && !block.IsEmpty())
+					{
+						// The roll must also beat the block's hp to remove it; for example roll 9,
+						// distance² 5, hp 3 removes it, while hp 6 only damages it in Rebuild2.
+						if (num2 > num + num3)
+						{
+							// In multiplayer mode 2 blocks are never removed or damaged, but other
+							// explosives are still set off.
+							if (!GameManager.mpl || GameManager.mpmode != 2)
+							{
+								// These block IDs also take the cell below with them, doors and
+								// stone lamps the cell above, and the directional blocks the
+								// neighbour along or against their direction.
+								if (block.block.blockID == 224 || block.block.blockID == 450)
+								{
+									CheckList(j, i - 1, k);
+									list2.Add(new Vector3i(j, i - 1, k));
+								}
+								else if (block.block.IsDoor() || block.block.IsStoneLamp())
+								{
+									CheckList(j, i + 1, k);
+									list2.Add(new Vector3i(j, i + 1, k));
+								}
+								else if (block.block.blockID == 425 || block.block.blockID == 493)
+								{
+									CheckList(new Vector3i(j, i, k) + ToVector(block.direction));
+									list2.Add(new Vector3i(j, i, k) + ToVector(block.direction));
+								}
+								else if (block.block.IsBed() || block.block.IsCoffeeTable())
+								{
+									CheckList(new Vector3i(j, i, k) - ToVector(block.direction));
+									list2.Add(new Vector3i(j, i, k) - ToVector(block.direction));
+								}
+								CheckList(j, i, k);
+								list2.Add(new Vector3i(j, i, k));
+							}
+							if ((bool)block.block && block.block.blockID == 324)
+							{
+								// Other explosives are found by a GameObject name built from their
+								// coordinates and fired only when they are not already on.
+								GameObject gameObject = GameObject.Find("Mine Trap Active#" + j + "#" + i + "#" + k);
+								if ((bool)gameObject && gameObject.transform.childCount > 0 && !gameObject.GetComponent<MineTrapAc>().on)
+								{
+									gameObject.transform.GetChild(0).GetComponent<MineTrap>().Play(Random.Range(0.2f, 0.4f));
+								}
+							}
+							else if ((bool)block.block && block.block.blockID == 215)
+							{
+								GameObject gameObject2 = GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
+								if ((bool)gameObject2 && gameObject2.transform.childCount > 0 && !gameObject2.GetComponent<ExplosiveBlockAc>().on)
+								{
+									gameObject2.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(Random.Range(0.2f, 0.4f));
+								}
+							}
+						}
+						else if (!GameManager.mpl || GameManager.mpmode != 2)
+						{
+							CheckList(j, i, k);
+							list3.Add(new Vector3i(j, i, k));
+						}
+					}
+				}
+			}
+		}
+		myRigidbody.isKinematic = true;
+		myRigidbody.useGravity = false;
+		myCollider.enabled = false;
+		explossionTrigger.enabled = true;
+		GetComponent<Renderer>().enabled = false;
+		explosive.GetComponent<ParticleSystem>().Play();
+		Sound.Play(Sound.clip[67 + Random.Range(0, 2)], base.transform.position, 100f);
+		// Rebuild2 weakens blocks first, then hands over to Rebuild, which removes everything
+		// queued in list2.
+		StartCoroutine(Rebuild2((Vector3)vector3i));
+	}
+
+	private void CheckList(Vector3i vec3i)
+	{
+		CheckList(vec3i.x, vec3i.y, vec3i.z);
+	}
+
+	/// <summary>
+	/// Records the 16-block chunk of a cell, plus the neighbouring chunk when the cell lies on a
+	/// chunk face, so shared faces get remeshed.
+	/// </summary>
+	private void CheckList(int x, int y, int z)
+	{
+		// Integer division and % assume non-negative coordinates; ActivateBlock only passes in-map
+		// cells, though the neighbour cells it adds can lie just outside.
+		Vector3i item = new Vector3i(x / 16, y / 16, z / 16);
+		Vector3i vector3i = new Vector3i(x % 16, y % 16, z % 16);
+		if (!list.Contains(item))
+		{
+			list.Add(item);
+		}
+		if (vector3i.x == 0 && !list.Contains(item - Vector3i.right))
+		{
+			list.Add(item - Vector3i.right);
+		}
+		if (vector3i.y == 0 && !list.Contains(item - Vector3i.up))
+		{
+			list.Add(item - Vector3i.up);
+		}
+		if (vector3i.z == 0 && !list.Contains(item - Vector3i.forward))
+		{
+			list.Add(item - Vector3i.forward);
+		}
+		if (vector3i.x == 15 && !list.Contains(item + Vector3i.right))
+		{
+			list.Add(item + Vector3i.right);
+		}
+		if (vector3i.y == 15 && !list.Contains(item + Vector3i.up))
+		{
+			list.Add(item + Vector3i.up);
+		}
+		if (vector3i.z == 15 && !list.Contains(item + Vector3i.forward))
+		{
+			list.Add(item + Vector3i.forward);
+		}
+	}
+
+	private void OnTriggerEnter(Collider coll)
+	{
+		// Does nothing until the block has gone off, and only in survival.
+		if (!myCollider || !GameManager.survival || !activated)
+		{
+			return;
+		}
+		IDamegable component = coll.gameObject.GetComponent<IDamegable>();
+		if (component == null)
+		{
+			// Falls back to the root so hits on child colliders reach the owner.
+			component = coll.gameObject.transform.root.GetComponent<IDamegable>();
+		}
+		if (component != null)
+		{
+			// If the trigger reaches the object this block belongs to, it gets a 1000 damage
+			// blast.
+			if (aplicateExplosiveForce && !component.Kaput && ((MonoBehaviour)(object)component).transform == base.transform.root)
+			{
+				component.Hit(1000f, base.transform.position, 1, 3000f, 4f);
+			}
+			switch (coll.transform.tag)
+			{
+			case "mob":
+				// Blasting villagers or mobs on island 8 turns the village hostile once, unless
+				// hint 24 is showing.
+				if (GameManager.GetIslandID() == 8 && !VillagerAI.Utok && !Object.FindObjectOfType<HintManager>().ShowHint(24))
+				{
+					VillagerAI.Utok = true;
+					Object.FindObjectOfType<VillagerGenerator>().Spawn(vil3: true);
+				}
+				break;
+			case "villager":
+				if (GameManager.GetIslandID() == 8 && !VillagerAI.Utok && !Object.FindObjectOfType<HintManager>().ShowHint(24))
+				{
+					VillagerAI.Utok = true;
+					Object.FindObjectOfType<VillagerGenerator>().Spawn(vil3: true);
+				}
+				break;
+			case "trader3":
+				if (GameManager.GetIslandID() == 18 && !TraderAI18.Utok && !Object.FindObjectOfType<HintManager>().ShowHint(38))
+				{
+					TraderAI18.Utok = true;
+				}
+				break;
+			case "aztecBuilder":
+				if (GameManager.GetIslandID() == 47 && !Object.FindObjectOfType<HintManager>().ShowHint(47))
+				{
+					AztecAI.Utok2 = true;
+					Object.FindObjectOfType<AztecGate>().ZatvorBranu();
+				}
+				else if (GameManager.GetIslandID() != 47 && !Object.FindObjectOfType<HintManager>().ShowHint(46))
+				{
+					AztecAI.Utok = true;
+					Object.FindObjectOfType<AztecGate>().ZatvorBranu();
+				}
+				break;
+			case "aztecArcher":
+				if (GameManager.GetIslandID() == 47 && !Object.FindObjectOfType<HintManager>().ShowHint(47))
+				{
+					AztecAI.Utok2 = true;
+					Object.FindObjectOfType<AztecGate>().ZatvorBranu();
+				}
+				else if (GameManager.GetIslandID() != 47 && !Object.FindObjectOfType<HintManager>().ShowHint(46))
+				{
+					AztecAI.Utok = true;
+					Object.FindObjectOfType<AztecGate>().ZatvorBranu();
+				}
+				break;
+			}
+			// During the blast frame hits carry explosive force; afterwards only plain damage.
+			// Damage is 25 divided by the x scale, so larger blocks hurt less.
+			if (aplicateExplosiveForce)
+			{
+				component.Hit(25f / base.transform.localScale.x, base.transform.position, 1, 3000f, 4f);
+			}
+			else
+			{
+				component.Hit(25f / base.transform.localScale.x, 1);
+			}
+			return;
+		}
+		switch (coll.transform.tag)
+		{
+		case "Player":
+			coll.gameObject.GetComponent<Stats>().HPMinus(25f / base.transform.localScale.x, base.transform.position, 10f);
+			break;
+		case "mojaOpica":
+			Object.FindObjectOfType<PetAI>().Hit(Inventory.petId, coll.gameObject, 25f / base.transform.localScale.x, 1);
+			break;
+		case "villagerO":
+			coll.gameObject.GetComponent<VillagerOAI>().Hit(25f / base.transform.localScale.x, 1);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Removes at most 10 queued blocks per frame to spread the cost; water refill is checked only
+	/// at y 21 or below.
+	/// </summary>
+	private IEnumerator Rebuild()
+	{
+		yield return new WaitForEndOfFrame();
+		int num = Mathf.Min(10, list2.Count);
+		for (int i = 0; i < num; i++)
+		{
+			if ((bool)Map.instance.GetBlock(list2[0]).block)
+			{
+				Map.instance.GetBlock(list2[0]).block.OnBlockDestroy(list2[0]);
+			}
+			Map.instance.SetBlock(list2[0], prazdny);
+			if (list2[0].y <= 21)
+			{
+				StartCoroutine(Builder.instance.CheckForAddingWater(addAll: true, list2[0], Map.instance));
+			}
+			list2.RemoveAt(0);
+		}
+		if (list2.Count > 0)
+		{
+			StartCoroutine(Rebuild());
+			yield break;
+		}
+		// Outside survival, each finished explosion adds one TNT to every inventory.
+		if (!GameManager.survival)
+		{
+			Inventory.pocetTNT++;
+			Inventory[] array = Object.FindObjectsOfType<Inventory>();
+			foreach (Inventory inventory in array)
+			{
+				inventory.SetTNT(Inventory.pocetTNT);
+			}
+		}
+		// Finally clears the explosive's own cell and marks all recorded chunks dirty for
+		// remeshing.
+		MapBuilder.SetBlockAndRebuildLite(Map.instance, Vector3i.Floor(base.transform.position), prazdny);
+		if ((int)base.transform.position.y <= 21)
+		{
+			StartCoroutine(Builder.instance.CheckForAddingWater(addAll: true, Vector3i.V3ToV3i(base.transform.position), Map.instance));
+		}
+		for (int j = 0; j < list.Count; j++)
+		{
+			Chunk chunk = Map.instance.grid.Get(list[j].x, list[j].y, list[j].z);
+			if (chunk != null)
+			{
+				chunk.GetChunkRendererInstance().SetDirty();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Weakens at most 10 blocks per frame; the loss grows with hp and shrinks with squared
+	/// distance, and blocks falling to 0 are queued for removal.
+	/// </summary>
+	private IEnumerator Rebuild2(Vector3 pos)
+	{
+		yield return new WaitForEndOfFrame();
+		int num = Mathf.Min(10, list3.Count);
+		for (int i = 0; i < num; i++)
+		{
+			float sqrMagnitude = (pos - (Vector3)list3[0]).sqrMagnitude;
+			DataBlock block = Map.instance.GetBlock(list3[0]);
+			if (list3[0].y > 0 && !block.IsFluid() && !block.IsEmpty())
+			{
+				// Undamaged blocks (data 0) start from a 0 to 15 scale of remaining hp; already
+				// damaged ones lose a random share of data over distance².
+				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrMagnitude)))) : ((byte)((float)(int)block.data - Random.Range(0f, (float)(int)block.data / sqrMagnitude))));
+				if (block.data <= 0)
+				{
+					list2.Add(list3[0]);
+				}
+				else
+				{
+					Map.instance.SetBlock(list3[0], block);
+				}
+			}
+			list3.RemoveAt(0);
+		}
+		if (list3.Count > 0)
+		{
+			StartCoroutine(Rebuild2(pos));
+		}
+		else
+		{
+			StartCoroutine(Rebuild());
+		}
+	}
+
+	/// <summary>
+	/// Only the four horizontal directions map to an offset; any other gives zero.
+	/// </summary>
+	private static Vector3i ToVector(BlockDirection dir)
+	{
+		if (dir == BlockDirection.LEFT)
+		{
+			return Vector3i.left;
+		}
+		if (dir == BlockDirection.RIGHT)
+		{
+			return Vector3i.right;
+		}
+		if (dir == BlockDirection.BACKWARD)
+		{
+			return Vector3i.back;
+		}
+		if (dir == BlockDirection.FORWARD)
+		{
+			return Vector3i.forward;
+		}
+		return Vector3i.zero;
+	}
+}
