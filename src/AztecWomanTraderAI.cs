@@ -193,7 +193,7 @@ public class AztecWomanTraderAI : MonoBehaviour, IDamegable
     /// means a trap. A positive value is a player and gives kill credit. Zero damage from a nonzero
     /// source still triggers hostility.
     /// </summary>
-    public void Hit(float damage, int player)
+    public void Hit(float damage, int player = 1)
     {
         int islandId = GameManager.GetIslandID();
         HP -= damage;

@@ -933,7 +933,7 @@ public class Builder : MonoBehaviour {
                                     if (b.playerIsOnBoat) {
                                         float add = Mathf.Min(inventory.GetBar(), 105 - b.HP);
                                         b.HP += add;
-                                        b.SetHPBar();
+                                        ((BaseBoat)b).SetHPBar();
                                         inventory.SetBar(add);
                                     }
                                 }

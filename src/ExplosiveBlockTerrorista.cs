@@ -285,14 +285,14 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 				if (GameManager.GetIslandID() == 8 && !VillagerAI.Utok && !Object.FindObjectOfType<HintManager>().ShowHint(24))
 				{
 					VillagerAI.Utok = true;
-					Object.FindObjectOfType<VillagerGenerator>().Spawn(vil3: true);
+					Object.FindObjectOfType<VillagerGenerator>().Spawn(true);
 				}
 				break;
 			case "villager":
 				if (GameManager.GetIslandID() == 8 && !VillagerAI.Utok && !Object.FindObjectOfType<HintManager>().ShowHint(24))
 				{
 					VillagerAI.Utok = true;
-					Object.FindObjectOfType<VillagerGenerator>().Spawn(vil3: true);
+					Object.FindObjectOfType<VillagerGenerator>().Spawn(true);
 				}
 				break;
 			case "trader3":
@@ -369,7 +369,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 			Map.instance.SetBlock(list2[0], prazdny);
 			if (list2[0].y <= 21)
 			{
-				StartCoroutine(Builder.instance.CheckForAddingWater(addAll: true, list2[0], Map.instance));
+				StartCoroutine(Builder.instance.CheckForAddingWater(true, list2[0], Map.instance));
 			}
 			list2.RemoveAt(0);
 		}
@@ -393,7 +393,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		MapBuilder.SetBlockAndRebuildLite(Map.instance, Vector3i.Floor(base.transform.position), prazdny);
 		if ((int)base.transform.position.y <= 21)
 		{
-			StartCoroutine(Builder.instance.CheckForAddingWater(addAll: true, Vector3i.V3ToV3i(base.transform.position), Map.instance));
+			StartCoroutine(Builder.instance.CheckForAddingWater(true, Vector3i.V3ToV3i(base.transform.position), Map.instance));
 		}
 		for (int j = 0; j < list.Count; j++)
 		{

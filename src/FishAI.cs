@@ -272,7 +272,7 @@ public class FishAI : MonoBehaviour
 		}
 	}
 
-	public void Hit(float damage, int player)
+	public void Hit(float damage, int player = 1)
 	{
 		HP -= damage;
 		if ((bool)materialAnimation)

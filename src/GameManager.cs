@@ -26,6 +26,7 @@ public class GameManager : MonoBehaviour
     public static bool survival;
     public static bool mpl;
     public static int mpmode;
+    public class MPmode : MultiplayerModes { }
 
 
     public static Vector2i islandPos;
@@ -61,6 +62,7 @@ public class GameManager : MonoBehaviour
     //list of islands
     public enum Islands
     {
+        None = 0,
         StartIsland = 11,
         AztekCityIsland = 44,
         K2 = 45,

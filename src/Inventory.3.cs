@@ -87,26 +87,26 @@ public partial class Inventory : MonoBehaviour
             // Pet lifetime runs only in single-player survival. Slot 48 holds the pet item, and
             // its hp mirrors the remaining seconds.
             if (GameManager.survival && !GameManager.mpl) {
-                if (this.opicaTime > 0f) {
-                    this.opicaTime -= Time.deltaTime;
-                    this.items [48].hp = this.opicaTime;
+                if (opicaTime > 0f) {
+                    opicaTime -= Time.deltaTime;
+                    this.items [48].hp = opicaTime;
                     // The bar is redrawn only when the remaining time crosses a 10-second step.
                     // For example, 59.9s and 50.0s both give 5, so the bar updates once per 10
                     // seconds instead of every frame.
-                    int newOpicaDraw = (int)(this.opicaTime / 10f);
+                    int newOpicaDraw = (int)(opicaTime / 10f);
                     if (this.opicaDTime != newOpicaDraw) {
                         this.opicaDTime = newOpicaDraw;
-                        SetBarOpica (this.opicaTime);
+                        SetBarOpica (opicaTime);
                     }
                 }
                 // The pet item is removed once its time is up, or when the pet object is missing
                 // or its IDamegable reports Kaput. The block check stops this from repeating once
                 // slot 48 is empty. The GetComponent call runs only when opica exists, because the
                 // || short-circuits.
-                if ((this.opicaTime <= 0f && this.opica) || (!this.opica || this.opica.GetComponent<IDamegable>().Kaput)) {
+                if ((opicaTime <= 0f && opica) || (!opica || opica.GetComponent<IDamegable>().Kaput)) {
                     if (this.items [48].block) {
-                        if (this.opica) {
-                            FindObjectOfType<PetAI> ().UnFollow (this.petId, this.opica);
+                        if (opica) {
+                            FindObjectOfType<PetAI> ().UnFollow (petId, opica);
                         }
                         Sound.Play (Sound.clip [198], Sound.LISTENER.TV);
                         this.RemoveItem (48, true);
@@ -115,11 +115,11 @@ public partial class Inventory : MonoBehaviour
             }
             // The tag lookup runs every frame. The reference is cleared if the found object has no
             // IDamegable or is Kaput, so later code can treat a non-null mojaOpica as alive.
-            this.mojaOpica = GameObject.FindGameObjectWithTag ("mojaOpica");
-            if (this.mojaOpica) {
-                IDamegable komp = this.mojaOpica.GetComponent<IDamegable>();
+            mojaOpica = GameObject.FindGameObjectWithTag ("mojaOpica");
+            if (mojaOpica) {
+                IDamegable komp = mojaOpica.GetComponent<IDamegable>();
                 if(komp == null || komp.Kaput)
-                    this.mojaOpica = null;
+                    mojaOpica = null;
             }
             // Deferred inventory load: a comma-separated list of entries is added one by one, and
             // then the string is cleared so the load happens once. After loading, the selected
@@ -134,7 +134,7 @@ public partial class Inventory : MonoBehaviour
                 this.nacitajDoInventory = string.Empty;
                 this.builder.SetSelectedBlock (this.items [this.selectedItem].block);
                 this.SetTool (this.items [this.selectedItem].block);
-                this.mapIsInInv = this.IsMapInInv ();
+                mapIsInInv = this.IsMapInInv ();
                 if (GameManager.survival) {
                     this.OblecArmor ();
                 }
@@ -362,14 +362,14 @@ public partial class Inventory : MonoBehaviour
                                     // 10, a click in the lowest bag row (y offset 94 to 140, 94/47
                                     // = 2) gives 10*(3-2) = 10 plus the column, so slots 10 to 19.
                                     // The middle row gives 20 to 29 and the top gives 30 to 39.
-                                    this.tmpSelectedItem = this.column * (3 - (int)(vector.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                    this.tmpSelectedItem = column * (3 - (int)(vector.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                     this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                                 }
                             }
                             // Creative mode: picking from outside the hotbar (index >= column)
                             // leaves a visual copy in place, because creative slots are sources,
                             // not stock.
-                            if (!GameManager.survival && this.movItemTmp && this.tmpSelectedItem >= this.column) {
+                            if (!GameManager.survival && this.movItemTmp && this.tmpSelectedItem >= column) {
                                 if (GameObject.Find ("tmpobj" + ((!this.playerGP) ? "pc" : "gp"))) {
                                     UnityEngine.Object.DestroyImmediate (GameObject.Find ("tmpobj" + ((!this.playerGP) ? "pc" : "gp")));
                                 }
@@ -448,7 +448,7 @@ public partial class Inventory : MonoBehaviour
                             // press turns it into a whole-stack drag later.
                             if (!GameManager.survival || this.items [this.tmpSelectedItem].count == 1 || (this.typ == 0 && this.tmpSelectedItem == 44) || (this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63) || (this.typ == 4 && this.tmpSelectedItem >= 74 && this.tmpSelectedItem < 82)) {
                                 this.split = true;
-                                this.splitTimer = this.splitTime;
+                                this.splitTimer = splitTime;
                                 this.movItem = this.movItemTmp;
                             } else {
                                 Item[] array4 = this.items;
@@ -498,14 +498,14 @@ public partial class Inventory : MonoBehaviour
                         // splitTime frames locks in a single-item drag. Holding still for
                         // splitTime frames returns the lifted item and switches to dragging the
                         // whole stack.
-                        if (!this.split && this.splitTimer < this.splitTime) {
+                        if (!this.split && this.splitTimer < splitTime) {
                             this.splitTimer++;
                             if (Vector2.Distance (this.splitVec, vector2) > 7f) {
-                                this.splitTimer = this.splitTime;
+                                this.splitTimer = splitTime;
                                 if (this.items [this.tmpSelectedItem].count > 1) {
                                     this.movItemTmp.transform.GetChild (0).gameObject.SetActive (true);
                                 }
-                            } else if (this.splitTimer >= this.splitTime) {
+                            } else if (this.splitTimer >= splitTime) {
                                 this.split = true;
                                 Item[] array5 = this.items;
                                 int num5 = this.tmpSelectedItem;
@@ -552,7 +552,7 @@ public partial class Inventory : MonoBehaviour
                                     num6 = 64 + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                 } else {
                                     if (this.typ != 3 && ((vector3.y >= this.ReturnScreenYEq (97) && vector3.y < this.ReturnScreenYEq (144) && this.bag > 1) || (vector3.y >= this.ReturnScreenYEq (144) && vector3.y < this.ReturnScreenYEq (191) && this.bag > 0) || (vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238) && this.bag > -1))) {
-                                        num6 = this.column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                        num6 = column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                     } else {
                                         // Releasing over a locked or empty area cancels the drag.
                                         // The same cancel pattern is used in every rejection
@@ -597,16 +597,16 @@ public partial class Inventory : MonoBehaviour
                                         // reference, and the source keeps it. Outside-to-outside
                                         // is rejected.
                                         if (this.tmpSelectedItem != num6) {
-                                            if (this.tmpSelectedItem < this.column && num6 < this.column) {
+                                            if (this.tmpSelectedItem < column && num6 < column) {
                                                 Item item = this.items [num6];
                                                 this.items [num6] = this.items [this.tmpSelectedItem];
                                                 this.items [this.tmpSelectedItem] = item;
                                                 this.ShowItemInInventory (num6, true);
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                                                 this.SetSelectedItem (num6);
-                                            } else if (this.tmpSelectedItem < this.column) {
+                                            } else if (this.tmpSelectedItem < column) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
-                                            } else if (num6 < this.column) {
+                                            } else if (num6 < column) {
                                                 this.items [num6] = this.items [this.tmpSelectedItem];
                                                 this.ShowItemInInventory (num6, true);
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
@@ -760,7 +760,7 @@ public partial class Inventory : MonoBehaviour
                                     }
                                 } else if (this.typ == 3 && num6 >= 64) {
                                     if (this.items [num6].count + ((!this.split) ? 1 : 0) < 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
-                                        for (int l = 0; l < this.column; l++) {
+                                        for (int l = 0; l < column; l++) {
                                             if (this.items [l].block == this.items [num6].block) {
                                                 this.items [num6].count++;
                                                 this.RemoveItem (l, false);
@@ -1013,7 +1013,7 @@ public partial class Inventory : MonoBehaviour
                         } else if (GameManager.survival && vector3.x > this.ReturnScreenXEq (785) && vector3.x < this.ReturnScreenXEq (836) && vector3.y > this.ReturnScreenYEq (336) && vector3.y < this.ReturnScreenYEq (383) && this.tmpSelectedItem != 44 && this.tmpSelectedItem != 59 && this.tmpSelectedItem != 63) {
                             if (this.tmpSelectedItem == 48) {
                                 this.RemoveItem (this.tmpSelectedItem, true);
-                                FindObjectOfType<PetAI> ().UnFollow (this.petId, this.opica);
+                                FindObjectOfType<PetAI> ().UnFollow (petId, opica);
                             } else {
                                 int id = 0;
                                 if (!GameManager.mpl) {
@@ -1119,7 +1119,7 @@ public partial class Inventory : MonoBehaviour
                             if (vector3.y >= this.ReturnScreenYEq (5) && vector3.y <= this.ReturnScreenYEq (52)) {
                                 num28 = (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                             } else if ((vector3.y >= this.ReturnScreenYEq (97) && vector3.y < this.ReturnScreenYEq (144) && this.bag > 1) || (vector3.y >= this.ReturnScreenYEq (144) && vector3.y < this.ReturnScreenYEq (191) && this.bag > 0) || (vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238) && this.bag > -1)) {
-                                num28 = this.column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                num28 = column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                             } else {
                                 this.click = false;
                                 return;
@@ -1310,7 +1310,7 @@ public partial class Inventory : MonoBehaviour
             if (this.builder.IsLampasSvetloOn()) {
                 // Lantern light is updated only every `column` frames. Intensity runs from 0.4 at
                 // an empty bar to 1.0 at 72. For example, a bar of 36 gives 0.4 + 0.6*0.5 = 0.7.
-                if (Time.frameCount % this.column == 0) {
+                if (Time.frameCount % column == 0) {
                     if (this.lampas) {
                         this.builder.lampas.GetComponent<Light>().intensity = 0.4f + 0.6f * this.lampas.GetComponentInChildren<Bar>().val / 72f;
                         this.lanternChar.transform.GetChild(1).GetComponent<Light>().intensity = 0.4f + 0.6f * this.lampas.GetComponentInChildren<Bar>().val / 72f;

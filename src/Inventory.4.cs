@@ -319,7 +319,7 @@ public partial class Inventory : MonoBehaviour
 		RemoveItem(block, all);
 	}
 
-	public void RemoveItem(int id, bool all)
+	public void RemoveItem(int id, bool all = true)
 	{
 		if (id > -1)
 		{

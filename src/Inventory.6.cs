@@ -7,14 +7,6 @@ using Random = UnityEngine.Random;
 
 public partial class Inventory : MonoBehaviour
 {
-	// foto preview toolov
-	[Serializable]
-	public struct ToolTexture
-	{
-		public Block block;
-		public Texture2D texture;
-	}
-	
 	private static int mapaId = 0;
 	private static string mapaName = string.Empty;
 	private static int compassId = 0;

@@ -803,7 +803,8 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
 
     }
 
-    public void Hit(float damage, int player)
+    // Called without a player only by a tower-defence mob that reaches the tower: no kill to count.
+    public void Hit(float damage, int player = 0)
     {
         Debug.Log("Hit Prve");
         // Id 8 hides in its shell on the first player hit and ignores all damage while hidden.

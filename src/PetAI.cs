@@ -89,7 +89,7 @@ public class PetAI : MonoBehaviour {
 	/// <summary>
 	/// All pet ids take the same hit, with a 1500 push force and 0 for the last argument.
 	/// </summary>
-	public void Hit(int id, GameObject pet, float damage, Vector3 enemy, int player) {
+	public void Hit(int id, GameObject pet, float damage, Vector3 enemy, int player = 0) {
 		switch (id) {
 			case 0: pet.GetComponent<IDamegable>().Hit(damage, enemy, player, 1500f, 0f); break;
 			case 1: 

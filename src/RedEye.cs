@@ -54,7 +54,7 @@ public class RedEye : MonoBehaviour
 
 	public void ShowIcon()
 	{
-		if(GameManager.GetIslandID() == (int)Islands.None)
+		if(GameManager.GetIslandID() == (int)GameManager.Islands.None)
 			return;
 
 		// Keeps the danger icon visible for 1.5 s after the last call.

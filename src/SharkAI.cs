@@ -272,7 +272,7 @@ public class SharkAI : MonoBehaviour, IDamegable
 	/// player above 0 counts the kill for statistics and plays the hit sound; kaput guards the
 	/// death path so it runs once.
 	/// </summary>
-	public void Hit(float damage, int player)
+	public void Hit(float damage, int player = 1)
 	{
 		HP -= damage;
 		objAnim.Play(hitAnim);

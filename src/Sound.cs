@@ -11,6 +11,8 @@ public class Sound : MonoBehaviour
         GP = 0,
         TV = 1,
         ALL = 2,
+        // Names the split-screen callers use for the same two listeners.
+        GAMEPAD = GP, Main = GP, L = GP, PLAYER = GP, PC = TV, Second = TV, R = TV,
     }
     public AudioSource _audio;
     public string[] _clipNames;
@@ -38,7 +40,7 @@ public class Sound : MonoBehaviour
             {
                 // For a non-English language the localized clip "sfx/<language>_<name>" is tried
                 // first, falling back to "sfx/<name>" when it does not exist.
-                if (GameManager.language != Languages.En)
+                if (GameManager.language != GameManager.LANGUAGE.ANG)
                 {
 					clip[i] = Resources.Load("sfx/" + GameManager.language + "_" + _clipNames[i], typeof(AudioClip)) as AudioClip;
 					if(clip[i] == null)

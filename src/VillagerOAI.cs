@@ -117,7 +117,7 @@ public class VillagerOAI : MonoBehaviour {
 	}
 	
 	//obrana
-	public void Hit(float damage, int player) {
+	public void Hit(float damage, int player = 1) {
 		HP -= damage;
 		
 		if (player != 0) {

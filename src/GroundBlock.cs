@@ -1,0 +1,6 @@
+/// <summary>
+/// A terrain cube (sand, dirt, grass); it builds as any cube.
+/// </summary>
+public class GroundBlock : CubeBlock
+{
+}

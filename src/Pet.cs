@@ -1,0 +1,7 @@
+/// <summary>
+/// Pet ids (Inventory.petId).
+/// </summary>
+public enum Pet
+{
+	Parrot = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Named indices into Sound.clip.
+/// </summary>
+public enum SoundEffect
+{
+	BAR_BROKE = 192,
+}
