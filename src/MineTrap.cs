@@ -211,7 +211,7 @@ public class MineTrap : MonoBehaviour
             {
                 Inventory.pocetTNT++;
 
-                foreach (Inventory inv in Inventory.instances.Values.ToArray())
+                foreach (Inventory inv in Inventory.instances.Values.Cast<Inventory>().ToArray())
                 {
                     inv.SetTNT(Inventory.pocetTNT);
                 }

@@ -151,15 +151,27 @@ namespace UnityEngine
 		// Scene objects (active in the hierarchy, not prefabs) of a type, or every one with all.
 		internal static IEnumerable<Object> SceneObjects(Type type, bool all)
 		{
+			if (typeof(MonoBehaviour).IsAssignableFrom(type))
+			{
+				for (int i = 0; i < behaviours.Count; i++)
+				{
+					MonoBehaviour mb = behaviours[i];
+					if (!mb.destroyed && type.IsInstanceOfType(mb) && (all || InScene(mb.m_GameObject))) yield return mb;
+				}
+				yield break;
+			}
 			bool goType = type.IsAssignableFrom(typeof(GameObject));
 			for (int i = 0; i < objects.Count; i++)
 			{
 				GameObject go = objects[i];
-				if (go.destroyed || !all && (!go.activeInHierarchy || go.IsPrefab)) continue;
-				if (goType) yield return go;
-				for (int j = 0; j < go.components.Count; j++) if (type.IsInstanceOfType(go.components[j])) yield return go.components[j];
+				if (go.destroyed) continue;
+				if (goType && (all || InScene(go))) yield return go;
+				for (int j = 0; j < go.components.Count; j++)
+					if (type.IsInstanceOfType(go.components[j]) && (all || InScene(go))) yield return go.components[j];
 			}
 		}
+
+		static bool InScene(GameObject go) => go.activeInHierarchy && !go.IsPrefab;
 
 		internal static void QueueDestroy(Object obj, float t) => destroyQueue.Add((obj, Time.timeDouble + t));
 

@@ -19,7 +19,7 @@ namespace UnityEngine.SceneManagement
 		// At the end of the current frame, or at once when no frame runs.
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.LoadScene(sceneName, mode == LoadSceneMode.Additive);
 		public static void UnloadSceneAsync(string sceneName) => EngineHost.UnloadScene(sceneName);
-		public static Scene GetActiveScene() => new Scene(EngineHost.activeScene);
+		public static Scene GetActiveScene() => new Scene(EngineHost.activeScene ?? "");
 
 		internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
 		{

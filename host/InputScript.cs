@@ -1,0 +1,49 @@
+// The host's input: a script of steps, one a line, run between frames (README.md lists them).
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class InputScript
+{
+	public static void Run(string[] lines)
+	{
+		foreach (string raw in lines)
+		{
+			string line = raw.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			int sp = line.IndexOf(' ');
+			string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			switch (cmd)
+			{
+				case "wait": Wait(int.Parse(arg)); break;
+				case "press": Input.SetKey(Key(arg), true); Wait(1); Input.SetKey(Key(arg), false); break;
+				case "hold": Input.SetKey(Key(arg), true); break;
+				case "release": Input.SetKey(Key(arg), false); break;
+				case "mouse":
+					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					Input.SetMousePosition(new Vector3(Float(xy[0]), Float(xy[1]), 0f));
+					break;
+				case "axis":
+					int last = arg.LastIndexOf(' ');
+					Input.SetAxis(arg.Substring(0, last), Float(arg.Substring(last + 1)));
+					break;
+				case "click":
+					GameObject go = GameObject.Find(arg);
+					if (go == null) Console.WriteLine("script: no active object named " + arg);
+					EngineHost.Click(go);
+					break;
+				case "log": Console.WriteLine(arg); break;
+				case "quit": EngineHost.quitRequested = true; return;
+				default: throw new FormatException("script: unknown step '" + line + "'");
+			}
+		}
+	}
+
+	static void Wait(int n)
+	{
+		for (int i = 0; i < n && Program.Step(); i++) { }
+	}
+
+	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+}

@@ -1,0 +1,38 @@
+// The start: does the Unity player's part for the game in src/. It registers the scenes, loads the
+// first one and runs frames, fed by an input script; it holds no game logic.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	static int frames = -1, frame;
+
+	public static int Main(string[] args)
+	{
+		string scene = "Main Menu", script = null, island = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--frames") frames = int.Parse(args[++i]);
+			else if (args[i] == "--script") script = args[++i];
+			else if (args[i] == "--make-default-island") island = i + 1 < args.Length ? args[++i] : "src/Resources/Save";
+			else scene = args[i];
+		}
+		Scenes.Register();
+		if (island != null) return DefaultIsland.Make(island);
+		SceneManager.LoadScene(scene);
+		if (script != null) InputScript.Run(File.ReadAllLines(script));
+		while (Step()) { }
+		return EngineHost.errors.Count > 0 ? 1 : 0;
+	}
+
+	// One frame, unless the game has quit or the frame limit is reached.
+	public static bool Step()
+	{
+		if (EngineHost.quitRequested || frames >= 0 && frame >= frames) return false;
+		frame++;
+		EngineHost.Step();
+		return true;
+	}
+}
