@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Night builder 1 (ancient orc, id 1; tag "enemyNightBuilder1", head Otacanie2Night1): the night enemy
 /// that a trap also holds; the head lets it go when the player comes near.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Night builder 2 (Aztec woman, id 3; tag "enemyNightBuilder2", head Otacanie2Night2): the night enemy
 /// that a trap also holds; the head lets it go when the player comes near.

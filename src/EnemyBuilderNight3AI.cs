@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Night builder 3 (bunny woman, id 4; tag "enemyNightBuilder3", head Otacanie2Night3): the night enemy
 /// that a trap also holds; the head lets it go when the player comes near.

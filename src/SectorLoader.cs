@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// On the survival island's Border: when the player walks into the strip along a map edge, it asks
 /// (GameState.ShowMenu2) whether to travel to the neighbouring island, with GameManager.dir set to
-/// that edge. traverse stays set while the question is open; the Yes button calls
-/// GameState.SaveSector, No calls HideMenu2. The player has to leave the strip before being asked
+/// that edge. traverse stays set while the question is open; Yes travels (GameState.SaveSector), No
+/// closes the question (HideMenu2). The player has to leave the strip before being asked
 /// again.
 /// </summary>
 public class SectorLoader : MonoBehaviour
@@ -37,5 +37,15 @@ public class SectorLoader : MonoBehaviour
 			traverse = true;
 			FindObjectOfType<GameState>().ShowMenu2();
 		}
+	}
+
+	public void Yes()
+	{
+		FindObjectOfType<GameState>().SaveSector();
+	}
+
+	public void No()
+	{
+		FindObjectOfType<GameState>().HideMenu2();
 	}
 }

@@ -69,6 +69,7 @@ namespace UnityEngine
 				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Object.Copier.InitSerialized(c);
 			Attach(c);
 			if (c is MonoBehaviour mb) EngineHost.Refresh(mb);
 			return c;

@@ -123,7 +123,7 @@ namespace UnityEngine
 
 		// Copies field values the way Unity serializes them: for the game's classes the public or [SerializeField]
 		// fields of serializable types; for the engine stand-in's own classes every field.
-		sealed class Copier
+		internal sealed class Copier
 		{
 			static readonly Assembly engine = typeof(Object).Assembly;
 			static readonly object Skip = new object();
@@ -161,6 +161,24 @@ namespace UnityEngine
 				if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract && !t.IsSealed) return false;
 				if (t.Assembly == engine) return true;
 				return t.Assembly != typeof(object).Assembly && !t.IsGenericType && t.IsSerializable;
+			}
+
+			// As Unity's serializer does for a new component: null serialized strings, arrays, lists and
+			// [Serializable] classes of the game's own types become empty ones (7 levels deep at most).
+			internal static void InitSerialized(object o, int depth = 0)
+			{
+				if (o.GetType().Assembly == engine || depth > 7) return;
+				foreach (FieldInfo f in Fields(o.GetType()))
+				{
+					Type t = f.FieldType;
+					if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(t)) continue;
+					object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+						: t.IsGenericType ? Activator.CreateInstance(t)
+						: t.IsClass && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
+					if (v == null) continue;
+					if (t.IsClass && !t.IsArray && !t.IsGenericType && t != typeof(string)) InitSerialized(v, depth + 1);
+					f.SetValue(o, v);
+				}
 			}
 
 			public void CopyFields(object from, object to)
