@@ -1,5 +1,7 @@
 // "Main Menu": the language screen, the main menu and its survival and creative menus, the loading
 // screen and the loader (MenuManager) that builds the island and loads "Game".
+using System.Collections.Generic;
+using System.Reflection;
 using Ceto;
 using Tenkoku.Core;
 using UnityEngine;
@@ -10,7 +12,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	// Sky, sea, settings, sound and text: what every scene of the game starts with.
-	static void Common()
+	static void Common(bool camera = true)
 	{
 		TenkokuModule sky = Obj("Tenkoku DynamicSky").AddComponent<TenkokuModule>();
 		Add<TenkokuWeatherControl>(sky.gameObject, w => w.weathers = new[]
@@ -30,6 +32,8 @@ public static partial class Scenes
 			SettingsSave.GraphicPreset high = new SettingsSave.GraphicPreset { name = "High", textureQuality = 3, antiAliasing = 2, shadowResolution = 2, shadowDistance = 3, waterResolution = 2, waterQuality = 2, skyCloudQuality = 6, skyCloudDetail = 6 };
 			o.daffaultSettings = new SettingsSave { graphicPresets = new[] { low, high } };
 			o.actualSettings = new SettingsSave { graphicPresets = new[] { high } };
+			Set(o, "menuRight", KeyCode.RightArrow); Set(o, "menuLeft", KeyCode.LeftArrow);
+			Set(o, "menuBack", KeyCode.Escape); Set(o, "pause", KeyCode.Escape);
 		});
 		Add<TextData>(Obj("TextData"));
 		Add<Sound>(Obj("Sound"), s =>
@@ -38,8 +42,46 @@ public static partial class Scenes
 			s._clipNames = new string[252];
 			for (int i = 0; i < s._clipNames.Length; i++) s._clipNames[i] = "sfx" + i;
 		});
-		Obj("Main Camera", null, "MainCamera").AddComponent<Camera>();
+		if (camera) Obj("Main Camera", null, "MainCamera").AddComponent<Camera>();
 		Obj("EventSystem").AddComponent<EventSystem>();
+	}
+
+	static readonly Dictionary<string, (float min, float max)> sliders = new Dictionary<string, (float, float)>
+	{
+		{ "lookSpeed", (1, 10) }, { "creativeFlySpeed", (1, 10) }, { "skyCloudQuality", (0, 10) }, { "skyCloudDetail", (0, 10) },
+		{ "gamma", (-10, 10) }, { "music", (0, 100) }, { "sfx", (0, 100) },
+	};
+
+	// The settings panel: a control for each setting of SettingsMenuLoadSave (named after it), and
+	// the apply, default and back buttons. Hidden until opened.
+	static GameObject Settings(Transform parent)
+	{
+		GameObject panel = Obj("Settings", parent, null, false);
+		SettingsMenuLoadSave load = Add<SettingsMenuLoadSave>(panel);
+		foreach (FieldInfo f in typeof(SettingsMenuLoadSave).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+		{
+			GameObject go = Obj(f.Name, panel.transform);
+			if (f.FieldType == typeof(SettingsCheckBox)) f.SetValue(load, Add<SettingsCheckBox>(go, c => c.toggle = go.AddComponent<Toggle>()));
+			else if (f.FieldType == typeof(SettingsSlider))
+				f.SetValue(load, Add<SettingsSlider>(go, c =>
+				{
+					c.slider = go.AddComponent<Slider>();
+					c.slider.wholeNumbers = true;
+					(c.slider.minValue, c.slider.maxValue) = sliders[f.Name];
+				}));
+			else if (f.FieldType == typeof(SettingsDropdownItem))
+				f.SetValue(load, Add<SettingsDropdownItem>(go, c =>
+				{
+					c.dropDown = go.AddComponent<Dropdown>();
+					c.dropDown.AddOptions(new List<string> { "0", "1", "2", "3", "4", "5" });
+				}));
+			else if (f.FieldType == typeof(SettingsKeyBox)) f.SetValue(load, Add<SettingsKeyBox>(go));
+		}
+		SettingsMenu menu = Add<SettingsMenu>(panel, m => m.settingsMenuLoadSave = load);
+		Button("btn_settings_apply", panel.transform, menu.Apply);
+		Button("btn_settings_default", panel.transform, menu.Default);
+		Button("btn_settings_back", panel.transform, menu.Back);
+		return panel;
 	}
 
 	static void MainMenu()
@@ -68,10 +110,10 @@ public static partial class Scenes
 			l.times = new[] { new Vector3(10f, 0f, 0f), new Vector3(17f, 30f, 0f), new Vector3(12f, 0f, 0f) };
 		});
 
-		// Language: the confirm button stores the choice and opens the main menu.
-		Add<TextLanguage>(Obj("LanguageText", language.transform), t => { t.textName = "language"; t.gameObject.AddComponent<Text>(); });
+		// Language: the confirm button stores the choice and opens the main menu over this screen.
+		Add<TextLanguage>(Obj("LanguageText", canvas), t => { t.textName = "language"; t.gameObject.AddComponent<Text>(); });
 		LanguageSelectControl select = Add<LanguageSelectControl>(language);
-		Button confirm = Button("btn_language_confirm", language.transform, select.OnClickConfirm, Show(language, false), Show(main, true));
+		Button confirm = Button("btn_language_confirm", language.transform, select.OnClickConfirm, Show(main, true));
 		Add<ButonLanguage>(confirm.transform.GetChild(0).gameObject, b => b.buttonName = "confirm");
 		select.confirm = confirm.gameObject;
 		select.languages = new GameObject[9];
@@ -90,6 +132,8 @@ public static partial class Scenes
 		Button("btn_skin_editor", main.transform, Show(main, false), skin.Click);
 		OnClickLoadRanking ranking = Add<OnClickLoadRanking>(Obj("Ranking", main.transform), r => { r.menuCanvas = main; r.infoBox = Obj("RankingInfo", canvas, null, false); });
 		Button("btn_ranking", main.transform, lerp.SetRankingMenuPosition, ranking.Click);
+		GameObject settings = Settings(canvas);
+		Button("btn_options", main.transform, Show(settings, true));
 
 		// Survival: a new game (asking first when a save exists) or the saved one.
 		Button cont = Button("btn_continue", survival.transform);
@@ -107,14 +151,7 @@ public static partial class Scenes
 		Button("btn_survival_back", survival.transform, Show(survival, false), Show(main, true), lerp.SetMainMenuPosition);
 
 		// Creative: a new island, flat terrain, or a saved slot.
-		OnClickCretiveStartGame start = Add<OnClickCretiveStartGame>(Obj("NewCreative", creative.transform), c => c.iSland = island);
-		Button("btn_new_creative", creative.transform, start.OnClick);
-		GameObject height = Obj("FlatHeight", creative.transform);
-		Slider slider = height.AddComponent<Slider>();
-		slider.minValue = 1f; slider.maxValue = 60f; slider.value = 10f;
-		SettingsSlider flatHeight = Add<SettingsSlider>(height, s => s.slider = slider);
-		OnClickCretiveStartGameFlat flat = Add<OnClickCretiveStartGameFlat>(Obj("NewFlat", creative.transform), c => { c.iSland = island; c.terrainHeight = flatHeight; });
-		Button("btn_new_flat", creative.transform, flat.OnClick);
+		NewCreative(creative.transform, island);
 		for (int slot = 1; slot <= 4; slot++)
 		{
 			int s = slot;

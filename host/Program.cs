@@ -1,13 +1,17 @@
 // The start: does the Unity player's part for the game in src/. It registers the scenes, loads the
 // first one and runs frames, fed by an input script; it holds no game logic.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Program
 {
 	static int frames = -1, frame;
+	static bool fast;
+	static readonly Stopwatch clock = Stopwatch.StartNew();
 
 	public static int Main(string[] args)
 	{
@@ -16,6 +20,7 @@ public static class Program
 		{
 			if (args[i] == "--frames") frames = int.Parse(args[++i]);
 			else if (args[i] == "--script") script = args[++i];
+			else if (args[i] == "--fast") fast = true;
 			else if (args[i] == "--make-default-island") island = i + 1 < args.Length ? args[++i] : "src/Resources/Save";
 			else scene = args[i];
 		}
@@ -27,11 +32,14 @@ public static class Program
 		return EngineHost.errors.Count > 0 ? 1 : 0;
 	}
 
-	// One frame, unless the game has quit or the frame limit is reached.
+	// One frame, unless the game has quit or the frame limit is reached. Frames keep to the clock
+	// (a frame every EngineHost.frameTime) as a player does, unless --fast.
 	public static bool Step()
 	{
 		if (EngineHost.quitRequested || frames >= 0 && frame >= frames) return false;
 		frame++;
+		int wait = (int)(frame * EngineHost.frameTime * 1000 - clock.ElapsedMilliseconds);
+		if (!fast && wait > 0) Thread.Sleep(wait);
 		EngineHost.Step();
 		return true;
 	}

@@ -30,8 +30,8 @@ public static partial class Scenes
 		EngineHost.RegisterScene(name, () =>
 		{
 			build();
-			// What the scene file leaves unset comes as Unity's serializer gives it.
-			for (int i = 0; i < built.Count; i++) Blank(built[i], built[i].transform);
+			// What the scene file leaves unset comes blank.
+			for (int i = 0; i < built.Count; i++) Blank(built[i]);
 			built.Clear();
 		});
 	}
@@ -70,53 +70,31 @@ public static partial class Scenes
 		return b;
 	}
 
+	// A serialized private field, as the scene file sets it.
+	static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+
 	static UnityAction Show(GameObject go, bool on) => () => go.SetActive(on);
 
-	// Serialized fields that the scene leaves unset, as Unity gives them: "" for a string, an empty
-	// array or list, a new serializable object; a blank object (named after the field, under the
-	// component) for an engine object or asset. References to the game's own components and blocks
-	// stay null unless the scene sets them.
-	static void Blank(object o, Transform owner)
+	// Engine objects and art that the scene leaves unset come blank: an object named after the field
+	// under the component for a GameObject, Transform or engine component, a blank asset otherwise.
+	// References to the game's own components and blocks stay null unless the scene sets them.
+	static void Blank(Component c)
 	{
-		for (Type t = o.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+		for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-				object v = f.GetValue(o);
-				if (v is Object uo ? (object)uo != null : v != null)
-				{
-					if (!(v is Object) && f.FieldType.IsClass && f.FieldType.Assembly == game && f.FieldType.IsSerializable) Blank(v, owner);
-					continue;
-				}
-				object b = BlankValue(f.FieldType, f.Name, owner);
-				if (b != null) f.SetValue(o, b);
+				Type ft = f.FieldType;
+				if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField)) || ft.Assembly != typeof(Object).Assembly
+					|| ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft) || (Object)f.GetValue(c) != null) continue;
+				object b = ft == typeof(GameObject) ? Obj(f.Name, c.transform)
+					: ft == typeof(Transform) ? Obj(f.Name, c.transform).transform
+					: ft == typeof(Animation) ? Limb(f.Name, c.transform).GetComponent<Animation>()
+					: typeof(Component).IsAssignableFrom(ft) ? Obj(f.Name, c.transform).AddComponent(ft)
+					: ft == typeof(Texture2D) ? new Texture2D(2, 2) { name = f.Name }
+					: ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
+				if (b is Object a) a.name = f.Name;
+				f.SetValue(c, b);
 			}
-	}
-
-	static object BlankValue(Type t, string name, Transform owner)
-	{
-		if (t == typeof(string)) return "";
-		if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-		if (t.Assembly == game)
-		{
-			if (!t.IsClass || t.IsAbstract || typeof(Object).IsAssignableFrom(t) || !t.IsSerializable) return null;
-			object n = Activator.CreateInstance(t, true);
-			Blank(n, owner);
-			return n;
-		}
-		if (t.Assembly != typeof(Object).Assembly || t.IsAbstract) return null;
-		if (!typeof(Object).IsAssignableFrom(t)) return t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
-		if (t == typeof(GameObject)) return Obj(name, owner);
-		if (t == typeof(Transform)) return Obj(name, owner).transform;
-		if (typeof(Component).IsAssignableFrom(t)) return Obj(name, owner).AddComponent(t);
-		if (t == typeof(Texture2D)) return new Texture2D(2, 2) { name = name };
-		if (typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-		{
-			Object a = (Object)Activator.CreateInstance(t);
-			a.name = name;
-			return a;
-		}
-		return null;
 	}
 }

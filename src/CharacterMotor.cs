@@ -155,7 +155,7 @@ public class CharacterMotor : MonoBehaviour {
 			endposition = y;
 			float fall = startposition - endposition;
 			if (stats && startposition != 0 && fall > safeFall && GameManager.survival) {
-				stats.HPMinus((int)((fall - safeFall) * 8));
+				stats.HPMinus(Mathf.RoundToInt((fall - safeFall) * 8));
 			}
 		}
 		startposition = endposition = 0;

@@ -43,8 +43,8 @@ public class Furnace {
 		vzory.Add(new VzItem(1, 308, 307, 1, -1, 0, 58, 1));
 		vzory.Add(new VzItem(1, 310, 309, 1, -1, 0, 58, 1));
 		vzory.Add(new VzItem(1, 134, 135, 1, -1, 0, 58, 1));
-		vzory.Add(new VzItem(2, 308, 307, 307, 40, 1));
-		vzory.Add(new VzItem(2, 308, 307, 307, 58, 2));
+		vzory.Add(new VzItem(2, 308, 307, 1, 307, 1, 40, 1));
+		vzory.Add(new VzItem(2, 308, 307, 1, 307, 1, 58, 2));
 
 		vzory.Add(new VzItem(1, 99, 100, 1, -1, 0, 58, 1));
 		vzory.Add(new VzItem(1, 363, 364, 1, -1, 0, 58, 1));

@@ -217,11 +217,9 @@ public partial class Inventory : MonoBehaviour
                 this.selectorTimer = 0f;
             }
             if (!this.crafting && GameManager.survival) {
-                // This branch tests the same KeyUp call as the drop branch below. In a frame where
-                // it fires, dropTimer grows by one frame and is then reset below. The 0.5s
-                // crossing check plays the "drop whole stack" animation only on the frame the
-                // threshold is passed.
-                if (Options1.instance.DropFly_KeyUp ()) {
+                // dropTimer grows while the drop key is held. The 0.5s crossing check plays the
+                // "drop whole stack" animation only on the frame the threshold is passed.
+                if (Options1.instance.DropFly_Key ()) {
                     this.dropTimer += Time.deltaTime;
                     if (this.items [this.selectedItem].count > 1 && this.dropTimer > 0.5f && this.dropTimer - Time.deltaTime <= 0.5f) {
                         GameObject.Find (this.itemname + this.selectedItem).GetComponent<Animation> ().Play ();

@@ -348,12 +348,13 @@ public class MineTrap : MonoBehaviour
 
     public void Play(float time)
     {
-        // Nothing in this class sets activated, so repeat triggers are stopped only by the
-        // callers' checks on mineTrapAc.on.
+        // Any further call after the first is ignored, so a held detonate key or a chain cannot
+        // set it off twice before mineTrapAc.on is raised.
         if (activated)
         {
             return;
         }
+        activated = true;
         StartCoroutine(Eplosion(time));
     }
 

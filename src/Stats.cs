@@ -233,13 +233,14 @@ public class Stats : MonoBehaviour, IBotable
 		EndTowerDefence();
 	}
 
-	/// <summary>The result is written once, by the local player's Stats.</summary>
+	/// <summary>The result is written once, by the local player's Stats; the menu shows it (TDStatistics) on return.</summary>
 	private void EndTowerDefence()
 	{
 		if (towerEnd || instance != this)
 			return;
 		towerEnd = true;
 		FindObjectOfType<TowerDefenceGenerator>().End();
+		TDStatistics.prechod = true;
 	}
 
 	/// <summary>The gamepad rumble of the console builds; this build has no rumble device.</summary>

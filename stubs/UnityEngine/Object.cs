@@ -60,7 +60,14 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) { foreach (Object o in EngineHost.SceneObjects(type, false)) return o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object => ToArray<T>(EngineHost.SceneObjects(typeof(T), false));
-		public static Object[] FindObjectsOfType(Type type) => ToArray<Object>(EngineHost.SceneObjects(type, false));
+		// As in Unity, the array's element type is the type asked for, so `as Stats[]` works on it.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			Object[] found = ToArray<Object>(EngineHost.SceneObjects(type, false));
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
+		}
 
 		internal static T[] ToArray<T>(IEnumerable<Object> objects)
 		{

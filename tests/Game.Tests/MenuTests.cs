@@ -8,7 +8,8 @@ using Tenkoku.Core;
 using Xunit;
 
 // The menus as the game joins them: the settings menu over Options1, the language screen with
-// GetName, and the new creative game from its buttons through IslandGenerator and MenuManager.
+// GetName, the new survival game through its intro, and the new creative game from its buttons
+// through IslandGenerator and MenuManager.
 public class MenuTests : GameTest
 {
 	// Reset destroys objects without their callbacks, so the statics they set are put back here.

@@ -20,7 +20,6 @@ public class PlayerTests : GameTest
 
 	public override void Dispose()
 	{
-		foreach (var e in EngineHost.errors) System.Console.WriteLine("ERR " + e);
 		GameInitializer.generatingMap = true;
 		base.Dispose();
 	}
@@ -61,7 +60,8 @@ public class PlayerTests : GameTest
 		character.height = 1.8f;
 		character.radius = 0.3f;
 		player.AddComponent<CharacterMotor>();
-		player.AddComponent<CharacterMotorSwimming>();
+		// On land the walking motor runs and the swimming one is off.
+		player.AddComponent<CharacterMotorSwimming>().enabled = false;
 		Inventory inventory = player.AddComponent<Inventory>();
 		GameObject crafting = new GameObject("_craftingInventory");
 		foreach (string name in new[] { "w_pet", "expGP", "level" })
@@ -160,25 +160,163 @@ public class PlayerTests : GameTest
 		Assert.True(HintManager.instance.ShowHint(13));
 	}
 
+	static void MakeSound()
+	{
+		GameObject sound = new GameObject("sound");
+		sound.AddComponent<Sound>()._clipNames = new string[260];
+		sound.GetComponent<Sound>()._audio = EngineHost.MakePrefab(new GameObject("sound_as")).AddComponent<AudioSource>();
+	}
+
+	// The scene's block list; id 0 is the empty block.
+	static void MakeBlockSet(params Block[] blocks)
+	{
+		BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
+		set.AddBlock(new CubeBlock { name = "Empty" });
+		foreach (Block b in blocks)
+			set.AddBlock(b);
+	}
+
+	static Options1 MakeOptions()
+	{
+		Options1 options = new GameObject("Options").AddComponent<Options1>();
+		Fill(options);
+		options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
+		return options;
+	}
+
+	// Eating is the use key with food in hand and no block in reach (Builder).
 	[Fact]
 	public void EatingAndDrinkingStopAtTheCapAndDamageTakesHP()
+	{
+		CrossBlock mango = new CrossBlock { name = "Mango", canBeDamaged = false, jedlo = true, jedlo_int = 30 };
+		CrossBlock mushroom = new CrossBlock { name = "Red Mushroom", canBeDamaged = false, jedlo = true, jedlo_int = 5 };
+		CrossBlock juice = new CrossBlock { name = "Limeberry Juice", canBeDamaged = false, voda = true, voda_int = 25 };
+		GameObject player = null;
+		EngineHost.Build(() =>
+		{
+			MakeOptions();
+			MakeSound();
+			MakeBlockSet(mango, mushroom, juice);
+			player = MakePlayer();
+			MakeCamera(player);
+			Builder builder = player.AddComponent<Builder>();
+			builder.water = new FluidBlock();
+			GameObject rod = new GameObject("rod");
+			builder.rod = rod.AddComponent<Rod>();
+			player.GetComponent<Inventory>().rod = rod;
+			Fill(builder);
+			player.AddComponent<CameraController>();
+			player.AddComponent<Dalekohlad>();
+			new GameObject("level").AddComponent<Level>();
+		});
+		EngineHost.Step();
+		Builder eater = player.GetComponent<Builder>();
+		Stats stats = player.GetComponent<Stats>();
+		stats.meal = 90;
+		stats.water = 90;
+
+		foreach (Block food in new Block[] { mushroom, mango, juice })
+		{
+			eater.SetSelectedBlock(food);
+			Input.SetKey(KeyCode.Mouse0, true);
+			EngineHost.Step();
+			Input.SetKey(KeyCode.Mouse0, false);
+			EngineHost.Step();
+		}
+
+		Assert.Equal(100, stats.GetMeal());
+		Assert.Equal(100, stats.GetWater());
+		// The red mushroom feeds a little and takes 30 HP.
+		Assert.Equal(Stats.maxHP - 30, stats.GetHP());
+	}
+
+	// An empty need takes 1 HP a second; the air goes only with the head under water.
+	[Fact]
+	public void StarvingTakesHPAndTheAirRunsOutUnderWater()
 	{
 		GameObject player = null;
 		EngineHost.Build(() => player = MakePlayer());
 		EngineHost.Step();
 		Stats stats = player.GetComponent<Stats>();
-		stats.meal = 90;
-		stats.water = 10;
+		stats.meal = 0;
+		player.GetComponent<CharacterMotorSwimming>().IAmUnderWater = true;
 
-		stats.AddMeal(25);
-		stats.AddWater(30);
-		stats.AddWater(-60);
-		stats.HPMinus(30);
-		stats.HPMinus(20f, Vector3.zero);
+		EngineHost.Step(160);
 
-		Assert.Equal(100, stats.GetMeal());
-		Assert.Equal(0, stats.GetWater());
-		Assert.Equal(Stats.maxHP - 50, stats.GetHP());
+		Assert.Equal(Stats.maxHP - 3, stats.GetHP());
+		Assert.Equal(90, stats.GetOxy());
+		player.GetComponent<CharacterMotorSwimming>().IAmUnderWater = false;
+		EngineHost.Step();
+		Assert.Equal(100, stats.GetOxy());
+	}
+
+	// The land motor on a stone floor (top at y 21): a fall of 9 m lands with (9 - 4) * 8 HP lost,
+	// then a jump rises over a block's height and comes back down to the floor.
+	[Fact]
+	public void AFallHurtsAndAJumpLandsBackOnTheFloor()
+	{
+		CubeBlock stone = new CubeBlock { name = "Stone", createCollider = true };
+		GameObject player = null;
+		EngineHost.Build(() =>
+		{
+			MakeBlockSet(stone);
+			player = MakePlayer();
+			player.transform.position = new Vector3(10.5f, 30f, 10.5f);
+		});
+		for (int x = 8; x < 14; x++)
+			for (int z = 8; z < 14; z++)
+				Map.instance.SetBlock(new Vector3i(x, 20, z), stone);
+		CharacterMotor motor = player.GetComponent<CharacterMotor>();
+		EngineHost.Step();
+		// Fed below half, so no HP comes back meanwhile.
+		player.GetComponent<Stats>().meal = 40;
+
+		EngineHost.Step(150);
+		Assert.True(motor.IsGrounded());
+		Assert.Equal(21f, player.transform.position.y, 1);
+		Assert.Equal(Stats.maxHP - 40, player.GetComponent<Stats>().GetHP());
+
+		// The key is held: the jump input is given once, the hold for the whole jump.
+		motor.inputJump = motor.holdingInputJump = true;
+		float top = 0;
+		for (int i = 0; i < 100; i++)
+		{
+			EngineHost.Step();
+			motor.inputJump = false;
+			top = Mathf.Max(top, player.transform.position.y);
+		}
+		Assert.InRange(top, 22.1f, 23f);
+		Assert.Equal(21f, player.transform.position.y, 1);
+		Assert.Equal(Stats.maxHP - 40, player.GetComponent<Stats>().GetHP());
+	}
+
+	// The water motor in a pool up to y 20 (surface 20.7): with emersion the swimmer comes up and
+	// floats with the head out; without it the swimmer sinks.
+	[Fact]
+	public void ASwimmerFloatsUpAndSinksWithoutEmersion()
+	{
+		FluidBlock water = new FluidBlock { name = "Water" };
+		GameObject player = null;
+		EngineHost.Build(() =>
+		{
+			MakeBlockSet(water);
+			player = MakePlayer();
+			player.transform.position = new Vector3(10.5f, 15f, 10.5f);
+		});
+		for (int y = 10; y <= 20; y++)
+			Map.instance.SetBlock(new Vector3i(10, y, 10), water);
+		CharacterMotorSwimming swimming = player.GetComponent<CharacterMotorSwimming>();
+		player.GetComponent<CharacterMotor>().enabled = false;
+		swimming.enabled = true;
+		swimming.inputEmersion = true;
+
+		EngineHost.Step(300);
+		Assert.True(swimming.IsInWater());
+		Assert.InRange(player.transform.position.y, 19.6f, 20.7f);
+
+		swimming.inputEmersion = false;
+		EngineHost.Step(100);
+		Assert.True(player.transform.position.y < 18f);
 	}
 
 	[Fact]
@@ -190,10 +328,8 @@ public class PlayerTests : GameTest
 			MakePlayer();
 			level = new GameObject("level").AddComponent<Level>();
 			level.gameObject.AddComponent<Animation>();
-			new GameObject("sound").AddComponent<Sound>()._clipNames = new string[40];
-			new GameObject("sound_as").AddComponent<AudioSource>();
+			MakeSound();
 		});
-		Object.FindObjectOfType<Sound>()._audio = GameObject.Find("sound_as").GetComponent<AudioSource>();
 		EngineHost.Step();
 
 		level.AddExp(140);

@@ -1,0 +1,108 @@
+// The prefabs that the game scene's generators instantiate: animals, fish, villagers, night enemies
+// and boats, each named and tagged as the code finds it, with its AI and what the AIs look up.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static GameObject smallCube;
+
+	// The dropped item that a broken block or a killed animal leaves: a cube whose mesh shows the
+	// item's icon and its count on two labels.
+	static GameObject SmallCube()
+	{
+		if (smallCube != null) return smallCube;
+		smallCube = Prefab("SmallCube");
+		GameObject mesh = Limb("mesh", Obj("cube", smallCube.transform).transform);
+		SmallCubeCollision c = Add<SmallCubeCollision>(smallCube, s => s.rend = mesh.AddComponent<MeshRenderer>());
+		c.textMesh = Obj("count", mesh.transform).AddComponent<TextMesh>();
+		Obj("count", mesh.transform).AddComponent<TextMesh>();
+		return smallCube;
+	}
+
+	// A creature (20 hit points): motors (off until its AI runs them), the head "Hlava" (or "hlava") with its
+	// looking script, the animated model, the AI with its drops and the shared dropped item.
+	static GameObject Mob(string name, string tag, Type ai, Type head = null, params string[] drops)
+	{
+		GameObject go = Prefab(name);
+		go.tag = tag;
+		Add<CharacterCollider>(go, c => { c.height = 1f; c.radius = 0.4f; });
+		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
+		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
+		go.AddComponent<CapsuleCollider>();
+		GameObject hlava = Limb(ai.Name.StartsWith("Enemy") ? "hlava" : "Hlava", go.transform);
+		if (head != null) built.Add(hlava.AddComponent(head));
+		Component c = go.AddComponent(ai);
+		built.Add(c);
+		Wire(c, "objWithAnim", Limb("model", go.transform));
+		Wire(c, "_smallCube", SmallCube());
+		Wire(c, "movementMotor", walk);
+		Wire(c, "swimmingMotor", swim);
+		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
+		Wire(c, "HP", 20f);
+		Wire(c, "maxHP", 20f);
+		return go;
+	}
+
+	static void Wire(Component c, string field, object value)
+	{
+		FieldInfo f = c.GetType().GetField(field);
+		if (f != null && f.FieldType.IsInstanceOfType(value)) f.SetValue(c, value);
+	}
+
+	static void Generators(GameObject scripts)
+	{
+		smallCube = null;
+		Type mob = typeof(MobAIOld);
+		Add<MobGenerator>(scripts, g => g.mob = new[]
+		{
+			Mob("chicken_new", "mob", mob, typeof(Otacanie), "Raw Chicken"), Mob("Boar", "mob", mob, typeof(Otacanie), "Raw Pork"),
+			Mob("Baby Boar", "mob", mob, typeof(Otacanie), "Raw Pork"), Mob("Small Spider", "mob", mob, typeof(Otacanie), "String"),
+			Mob("pig", "mob", mob, typeof(Otacanie), "Raw Pork"), Mob("Monkey", "monkey", typeof(MonkeyAI), null, "Banana"),
+			Mob("Turtle", "mob", mob, typeof(Otacanie), "Raw Turtle Meat"), Mob("Small Scorpion", "scorpion", typeof(ScorpionAI), null, "Scorpion Meat"),
+			Mob("Parrot", "mob", mob, typeof(Otacanie), "Parrot Feather"), Mob("Crab", "mob", mob, typeof(Otacanie), "Raw Crab"),
+			Mob("Gorilla", "gorilla", typeof(GorillaAI), null, "Raw Gorilla Meat"), Mob("Komodo Dragon", "mob", mob, typeof(Otacanie), "Raw Lizard Meat"),
+			Mob("BigCrab", "mob", mob, typeof(Otacanie), "Raw Crab"), Mob("Bunny", "bunny", typeof(BunnyAI), typeof(Otacanie), "Rabbit"),
+			Mob("Kraken", "kraken", typeof(KrakenAI)),
+		});
+		GameObject[] fish = new GameObject[11];
+		for (int i = 0; i < fish.Length; i++)
+			fish[i] = i == 3 || i == 4 ? Mob("Squid", "squid", typeof(SquidAI), null, "Squid Tentacle")
+				: i == 5 ? Mob("Raya", "raya", typeof(RayaAI)) : Mob(i == 6 ? "Pufferfish" : "Fish" + i, "fish", typeof(FishAI), null, "Raw Sailfish");
+		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = Mob("Jellyfish", "fish", typeof(FishAI)); });
+		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
+			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
+		Add<EagleGenerator>(scripts, g => g.mob = new[] { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather") });
+		Add<VillagerGenerator>(scripts, g => g.villager = new[]
+		{
+			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
+			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
+			Mob("Trader", "trader0", typeof(TraderAI)),
+		});
+		Add<EnemyGenerator>(scripts, g => g.enemy = new[]
+		{
+			Mob("Cannibal", "enemy", typeof(EnemyAI), typeof(Otacanie1)), Mob("Night Builder", "enemyNightBuilder1", typeof(EnemyBuilderNight1AI), typeof(Otacanie2Night1)),
+			Mob("Night Shooter", "enemyNightShooter", typeof(EnemyShooterNightAI), typeof(Otacanie20NightS)), Mob("Night Builder 2", "enemyNightBuilder2", typeof(EnemyBuilderNight2AI), typeof(Otacanie2Night2)),
+			Mob("Night Builder 3", "enemyNightBuilder3", typeof(EnemyBuilderNight3AI), typeof(Otacanie2Night3)), Mob("Night Shooter 2", "enemyNightShooter", typeof(EnemyShooterNightAI), typeof(Otacanie20NightS)),
+			Mob("Cannibal 2", "enemy", typeof(EnemyAI), typeof(Otacanie1)), Mob("Cannibal Boss", "cannibalBoss", typeof(EnemyNightBossAI), typeof(OtacanieNightBoss)),
+			Mob("Cannibal 3", "enemy", typeof(EnemyAI), typeof(Otacanie1)),
+		});
+		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
+		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
+		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
+		Add<VillagerOGenerator>(scripts);
+		Add<Trader16Generator>(scripts);
+		Add<Trader18Generator>(scripts);
+		Add<AztecGenerator>(scripts);
+		Add<ZachodarGen>(scripts);
+		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });
+	}
+
+	static GameObject Boat(string name, Type kind)
+	{
+		GameObject go = Prefab(name, typeof(Boat), kind);
+		go.tag = "boat";
+		return go;
+	}
+}

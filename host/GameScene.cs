@@ -1,0 +1,155 @@
+// "Game": the island that the menu's loader carried over (Map, BlockSet), the player, the HUD and
+// menus that the code finds, the game's managers and the prefabs that its generators instantiate.
+using UnityEngine;
+using UnityStandardAssets.CinematicEffects;
+using Object = UnityEngine.Object;
+
+public static partial class Scenes
+{
+	static void Game()
+	{
+		Common(false);
+		GameObject trader = Obj("Trader");
+		Add<Trader>(trader, t => t.vzory = new System.Collections.Generic.List<TrItem>());
+
+		// HUD and menus looked up by name.
+		Obj("CameraUI").AddComponent<Camera>().cullingMask = 32;
+		GameObject pleasewait = Obj("pleasewait", null, null, false);
+		Obj("statsObjs"); Obj("puklina2"); Obj("fxCloudSphere");
+		Obj("Border").AddComponent<SectorLoader>();
+		GameObject menu = Obj("PauseMenu", null, null, false), menu2 = Obj("TravelQuestion", null, null, false);
+		SwitchMenu pages = Add<SwitchMenu>(menu);
+		SetTexQuestion question = Add<SetTexQuestion>(Obj("Text", Obj("Panel", menu2.transform).transform));
+
+		// The player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
+		GameObject player = Obj("Player", null, "Player");
+		Transform pivot = Obj("Pivot", player.transform).transform;
+		pivot.localPosition = new Vector3(0f, 1.6f, 0f);
+		GameObject cam = Obj("Main Camera GP", pivot, "MainCamera");
+		cam.AddComponent<Camera>();
+		cam.AddComponent<GUILayer>();
+		cam.AddComponent<Bloom>();
+		Add<CamMotionBlur>(cam);
+		Obj("telo", player.transform); Obj("Rain", player.transform);
+		Add<CamAnimation>(Obj("Body", player.transform), a =>
+		{
+			a.nohaL = Limb("nohaL", a.transform); a.nohaP = Limb("nohaP", a.transform);
+			a.rukaL = Limb("rukaL", a.transform); a.rukaP = Limb("rukaP", a.transform);
+		});
+		Add<CharacterCollider>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
+		Add<CharacterMotor>(player);
+		Add<CharacterMotorSwimming>(player, m => m.enabled = false);
+		Add<CharacterMotorFlying>(player, m => { m.enabled = false; m.player = player; });
+		Add<CharacterInputController>(player, c => c.ccameragp = cam);
+		Add<Stats>(player);
+		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false));
+		GameObject lantern = Obj("lantern", player.transform, null, false);
+		lantern.AddComponent<MeshRenderer>();
+		Obj("flame", lantern.transform).AddComponent<ParticleSystem>();
+		Add<flickering>(Obj("light", lantern.transform), f => f.gameObject.AddComponent<Light>());
+		Add<Inventory>(player, i =>
+		{
+			i.lanternChar = lantern;
+			i.backpackTextures = Textures(3);
+			i.armorTextures = Textures(14);
+			i.petTex = Textures(18);
+			i.trader = trader;
+			i.rod = rod.gameObject;
+			i._item = ItemIcon();
+			i._selectedItemName = Label("selectedItemName").gameObject;
+			EngineHost.MakePrefab(i._selectedItemName);
+			i._craftingInventory = Prefab("CraftingInventory");
+			i._craftingInventory.SetActive(false);
+			Obj("w_pet", i._craftingInventory.transform).AddComponent<GUITexture>();
+			Obj("expGP", i._craftingInventory.transform).AddComponent<GUITexture>();
+			Label("level", i._craftingInventory.transform);
+			i.craftingScreen = Add<CraftingScreen>(Obj("CraftingScreen", player.transform));
+		});
+		Add<Builder>(player, b =>
+		{
+			b.water = Blocks.Find("Water");
+			b.hlava = pivot.gameObject;
+			b.rod = rod;
+			b.puklinaTex = Textures(Builder.pukTex);
+			b.cursor = Prefab("cursor");
+			b.cursor.AddComponent<MeshRenderer>();
+			b.chest = Prefab("chest", typeof(Chest));
+			b.chest.tag = "chest";
+		});
+		Add<CameraController>(player, c => c.cam = cam.transform);
+		Add<MouseLook>(player, m => m.pivot = pivot);
+		Add<Dalekohlad>(player, d => d.cam = cam.GetComponent<Camera>());
+		Add<AntiHack>(player, a => a.player = player.GetComponent<Stats>());
+
+		// The game's managers.
+		GameObject scripts = Obj("GameScripts");
+		Add<GameState>(scripts, g =>
+		{
+			g.pleasewait = pleasewait; g.menu = menu; g.menu2 = menu2; g.switchMenu = pages; g.trader = trader;
+			g.sleepTexture = Obj("sleepTexture", null, null, false).AddComponent<GUITexture>();
+			g.sleepText = Obj("sleepText", null, null, false).AddComponent<GUIText>();
+		});
+		GameState state = scripts.GetComponent<GameState>();
+		Button("btn_resume", menu.transform, state.Resume);
+		Button("btn_main_menu", menu.transform, state.MainMenu);
+		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
+		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
+		Add<HintManager>(scripts);
+		Level level = Add<Level>(scripts);
+		Add<Statistika>(scripts, s => s.level = level);
+		Add<Mapa>(scripts);
+		Add<GeneratePngMap>(scripts);
+		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
+		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(6));
+		Add<VypinacGUI>(scripts);
+		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
+		Generators(scripts);
+	}
+
+	static Texture2D[] Textures(int n)
+	{
+		Texture2D[] a = new Texture2D[n];
+		for (int i = 0; i < n; i++) a[i] = new Texture2D(2, 2) { name = "texture" + i };
+		return a;
+	}
+
+	static T[] Blanks<T>(int n) where T : Object, new()
+	{
+		T[] a = new T[n];
+		for (int i = 0; i < n; i++) a[i] = new T { name = typeof(T).Name + i };
+		return a;
+	}
+
+	// The clips that the code plays by name, blank, half a second each.
+	static readonly string[] clips = ("DisapearKrakenMaterialAnimationBody DisapearMobMaterialAnimationBody HitKrakenMaterialAnimationBody " +
+		"HitMobMaterialAnimationBody Plavak Plavak2 anim attack attack1 attack2 climb close close2 craft die down fishing_0 fishing_1 fishing_2 " +
+		"fishing_3 hit hlavaDown hlavaUp in jump ladder ladderEnter lantern_down lantern_up open open2 out run run_b run_f shooting_f stay " +
+		"swimming swimming1 " +
+		"transformDown transformUp up walk walkLeft walkRight walk_b walk_f").Split(' ');
+
+	// An animated part: its Animation holds every clip the code plays.
+	static GameObject Limb(string name, Transform parent)
+	{
+		GameObject go = Obj(name, parent);
+		Animation a = go.AddComponent<Animation>();
+		foreach (string c in clips) a.AddClip(new AnimationClip { name = c, length = 0.5f }, c);
+		return go;
+	}
+
+	static UpdateText Label(string name, Transform parent = null)
+	{
+		UpdateText t = Add<UpdateText>(Obj(name, parent));
+		t.gameObject.AddComponent<GUIText>();
+		return t;
+	}
+
+	// An inventory icon: the picture, its count (child 0) and its wear bar (child 1).
+	static GameObject ItemIcon()
+	{
+		GameObject item = Prefab("item");
+		item.AddComponent<GUITexture>();
+		Label("count", item.transform);
+		Add<Bar>(Obj("bar", item.transform, null, false));
+		return item;
+	}
+}

@@ -1,0 +1,899 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Steamworks;
+using Tenkoku.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Scene pieces shared by the skin editor, ranking, achievement, tower-defence and split-screen tests.
+static class Meta
+{
+	public static T Make<T>(string name, Transform parent = null, bool active = true) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent) go.transform.parent = parent;
+		if (!active) go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	public static GameObject Obj(string name, bool active = true) => Make<Transform>(name, null, active).gameObject;
+
+	public static Texture2D Solid(int size, Color c)
+	{
+		Texture2D t = new Texture2D(size, size);
+		t.SetPixels(Enumerable.Repeat(c, size * size).ToArray());
+		return t;
+	}
+
+	// What Sound.Start leaves: the clip table and the source that each sound copies.
+	public static void Sounds()
+	{
+		Sound.clip = new AudioClip[200];
+		Sound.audio = EngineHost.MakePrefab(new GameObject("sound_as")).AddComponent<AudioSource>();
+	}
+
+	// Private fields that the scene file sets, and the game's statics.
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+	public static void Set(object o, string field, object value) => o.GetType().GetField(field, Any).SetValue(o, value);
+	public static object Get(object o, string field) => o.GetType().GetField(field, Any).GetValue(o);
+	public static void SetStatic(Type t, string field, object value) => t.GetField(field, Any).SetValue(null, value);
+}
+
+// The skin editor scene ("SkinEditorPS4"): strokes on the character texture with their undo history,
+// the save slots (base64 PNG under "CustomSkin{n}") and the editor that loads a slot back.
+public class MetaSkinEditorTests : GameTest
+{
+	static readonly Color preset = new Color(1f, 0f, 0f, 1f);
+
+	public override void Dispose()
+	{
+		Skin.actualSkin = 0;
+		base.Dispose();
+	}
+
+	class Editor
+	{
+		public SkinEditorMenu menu;
+		public UndoRedoSkinEditor undo;
+		public OnClickSaveSkin save;
+		public OnClickYesOverrideSkinSave yes;
+		public OnSelectSkin select;
+		public Texture2D Skin => (Texture2D)menu.actualMaterial.mainTexture;
+	}
+
+	static Editor BuildEditor()
+	{
+		Editor e = new Editor();
+		EngineHost.Build(() =>
+		{
+			e.menu = Meta.Make<SkinEditorMenu>("SkinEditorMenu");
+			e.menu.actualMaterial = new Material();
+			e.menu.defaulMaterials = new[] { new Material { mainTexture = Meta.Solid(4, preset) } };
+			e.menu.customMaterials = new[] { new Material(), new Material(), new Material() };
+			e.undo = Meta.Make<UndoRedoSkinEditor>("UndoRedo");
+			e.undo.characterMaterial = e.menu.actualMaterial;
+			e.undo.undoButton = Meta.Make<Button>("Undo");
+			e.undo.rendoButton = Meta.Make<Button>("Redo");
+			e.yes = Meta.Make<OnClickYesOverrideSkinSave>("Yes");
+			e.save = Meta.Make<OnClickSaveSkin>("Slot1");
+			e.save.skinEditorMenu = e.menu;
+			e.save.socket = 1;
+			e.save.savePanel = Meta.Obj("SavePanel");
+			e.save.saveGraphic = Meta.Obj("SaveGraphic");
+			e.save.MessageBoxSkinWasSaved = Meta.Obj("Saved", false);
+			e.save.MessageBoxOverrideSave = Meta.Obj("Override", false);
+			e.save.onClickYesOverrideSkinSave = e.yes;
+			LoadSkin load = Meta.Make<LoadSkin>("YesCancel", null, false);
+			load.skinEditorMenu = e.menu;
+			// Indexed by skin id: presets first, the custom slots from 10.
+			load.materials = new Material[13];
+			load.materials[10] = e.menu.customMaterials[0];
+			e.select = Meta.Make<OnSelectSkin>("SkinButton10");
+			e.select.skinID = 10;
+			e.select.undoRedoSkinEditor = e.undo;
+			e.select.yesCancel = load.gameObject;
+			e.select.rightPanel = Meta.Obj("RightPanel", false);
+			e.select.models = Meta.Obj("Models");
+			e.select.ui = Meta.Obj("UI");
+			e.select.myButton = e.select.gameObject.AddComponent<Button>();
+		});
+		EngineHost.Step();
+		return e;
+	}
+
+	// One pixel as DrawCursor paints it: the snapshot first, then the pixel.
+	static void Stroke(Texture2D skin, int x, int y, Color c)
+	{
+		UndoRedoSkinEditor.instance.Write();
+		skin.SetPixel(x, y, c);
+		skin.Apply();
+	}
+
+	// The older editor (CustomSkin) on Player1's model, which loads the slot Skin.actualSkin.
+	static (CustomSkin custom, Texture2D tex) BuildCustomSkin(params Texture2D[] defaults)
+	{
+		CustomSkin custom = null;
+		Texture2D tex = new Texture2D(1, 1);
+		EngineHost.Build(() =>
+		{
+			GameObject player = Meta.Obj("Player1");
+			SkinnedMeshRenderer body = Meta.Make<SkinnedMeshRenderer>("body", player.transform);
+			body.sharedMaterial = new Material { mainTexture = tex };
+			Meta.Make<TextData>("TextData");
+			custom = Meta.Make<CustomSkin>("CustomSkin");
+			custom.skinR = new GUISkin();
+			custom.skinG = new GUISkin();
+			custom.skinB = new GUISkin();
+			custom.color_mat = new Material();
+			custom.ramcekPicker = Meta.Obj("ramcekPicker");
+			custom.ramcekZoom = Meta.Obj("ramcekZoom");
+			custom.information = Meta.Make<UpdateText>("information").gameObject;
+			custom.bodyParts = new GameObject[0];
+			Meta.Set(custom, "defaultTexture", defaults);
+			Meta.Set(custom, "customskinTex", new Texture2D(1, 1));
+		});
+		EngineHost.Step();
+		return (custom, tex);
+	}
+
+	[Fact]
+	public void PaintUndoRedoSaveAndLoadBack()
+	{
+		Editor e = BuildEditor();
+		Texture2D skin = e.Skin;
+		Assert.NotSame(e.menu.defaulMaterials[0].mainTexture, skin);
+		Assert.Equal(preset, skin.GetPixel(1, 2));
+
+		Stroke(skin, 1, 2, Color.blue);
+		Assert.True(e.undo.undoButton.interactable);
+		e.undo.Undo();
+		Assert.Equal(preset, skin.GetPixel(1, 2));
+		Assert.False(e.undo.undoButton.interactable);
+		Assert.True(e.undo.rendoButton.interactable);
+		e.undo.Redo();
+		Assert.Equal(Color.blue, skin.GetPixel(1, 2));
+
+		e.save.OnClick();
+		Assert.True(e.save.MessageBoxSkinWasSaved.activeSelf);
+		Assert.False(e.save.savePanel.activeSelf);
+		Assert.Empty(EngineHost.errors);
+
+		// A later run: the preferences come from their file, the editor paints the slot onto Player1.
+		EngineHost.Reset();
+		(CustomSkin custom, Texture2D tex) = BuildCustomSkin();
+		Assert.Equal(4, tex.width);
+		Assert.Equal(Color.blue, tex.GetPixel(1, 2));
+		Assert.Equal(preset, tex.GetPixel(2, 2));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void AnOccupiedSlotIsOverwrittenOnlyThroughYesAndKeepsItsOwnCopy()
+	{
+		Editor e = BuildEditor();
+		Stroke(e.Skin, 0, 0, Color.green);
+		e.save.OnClick();
+		Stroke(e.Skin, 0, 0, Color.white);
+		Assert.Equal(Color.green, ((Texture2D)e.menu.customMaterials[0].mainTexture).GetPixel(0, 0));
+
+		// The save button shown again finds the slot taken and asks first.
+		e.save.gameObject.SetActive(false);
+		e.save.MessageBoxSkinWasSaved.SetActive(false);
+		e.save.gameObject.SetActive(true);
+		e.save.OnClick();
+		Assert.True(e.save.MessageBoxOverrideSave.activeSelf);
+		Assert.False(e.save.MessageBoxSkinWasSaved.activeSelf);
+		Texture2D stored = new Texture2D(1, 1);
+		stored.LoadImage(Convert.FromBase64String(Prefs.GetString("CustomSkin1")));
+		Assert.Equal(Color.green, stored.GetPixel(0, 0));
+
+		e.yes.OnClick();
+		Assert.False(e.save.MessageBoxOverrideSave.activeSelf);
+		Assert.True(e.save.MessageBoxSkinWasSaved.activeSelf);
+		stored.LoadImage(Convert.FromBase64String(Prefs.GetString("CustomSkin1")));
+		Assert.Equal(Color.white, stored.GetPixel(0, 0));
+	}
+
+	[Fact]
+	public void StrokeHistoryDropsRedoOnANewStrokeAndKeepsTheLastHundred()
+	{
+		Editor e = BuildEditor();
+		Texture2D skin = e.Skin;
+		Stroke(skin, 0, 0, Color.blue);
+		e.undo.Undo();
+		Stroke(skin, 0, 0, Color.green);
+		Assert.False(e.undo.CaneRendo());
+		Assert.False(e.undo.rendoButton.interactable);
+		e.undo.Redo();
+		Assert.Equal(Color.green, skin.GetPixel(0, 0));
+
+		// A stroke that changed nothing withdraws its snapshot.
+		e.undo.Undo();
+		Stroke(skin, 0, 0, preset);
+		e.undo.UndoWrite();
+		Assert.False(e.undo.CaneUndo());
+		Assert.False(e.undo.undoButton.interactable);
+
+		// 101 strokes: the oldest snapshot (the preset) is dropped.
+		for (int i = 0; i < 101; i++) Stroke(skin, 0, 0, new Color(0f, 0f, i / 255f, 1f));
+		for (int i = 0; i < 101; i++) e.undo.Undo();
+		Assert.Equal(new Color(0f, 0f, 0f, 1f), skin.GetPixel(0, 0));
+	}
+
+	[Fact]
+	public void ChoosingASkinAsksFirstWhenThereAreStrokes()
+	{
+		Editor e = BuildEditor();
+		// Skin 10 is custom slot 1: its button works only once that slot is saved.
+		Assert.False(e.select.myButton.interactable);
+		Stroke(e.Skin, 3, 3, Color.green);
+		e.save.OnClick();
+		e.select.gameObject.SetActive(false);
+		e.select.gameObject.SetActive(true);
+		Assert.True(e.select.myButton.interactable);
+
+		Stroke(e.Skin, 3, 3, Color.white);
+		e.select.OnClick();
+		Assert.True(e.select.yesCancel.activeSelf);
+		Assert.Equal(Color.white, e.Skin.GetPixel(3, 3));
+
+		// Yes loads a copy of the slot and clears the history of the old skin.
+		e.select.yesCancel.GetComponent<LoadSkin>().Load();
+		Assert.Equal(Color.green, e.Skin.GetPixel(3, 3));
+		Assert.NotSame(e.menu.customMaterials[0].mainTexture, e.Skin);
+		Assert.False(e.undo.CaneUndo());
+		e.select.yesCancel.SetActive(false);
+		e.select.OnClick();
+		Assert.False(e.select.yesCancel.activeSelf);
+		Assert.True(e.select.rightPanel.activeSelf);
+	}
+
+	[Fact]
+	public void ChangingTheSlotShowsItsSavedSkinOrItsPreset()
+	{
+		Texture2D saved = Meta.Solid(2, Color.green);
+		Prefs.SetString("CustomSkin2", Convert.ToBase64String(saved.EncodeToPNG()));
+		(CustomSkin custom, Texture2D tex) = BuildCustomSkin(Meta.Solid(2, Color.red), Meta.Solid(2, Color.blue), Meta.Solid(2, Color.white));
+		Assert.Equal(Color.red, tex.GetPixel(0, 0));
+		custom.ChangeSkinId();
+		Assert.Equal(1, Skin.actualSkin);
+		Assert.Equal(Color.green, tex.GetPixel(0, 0));
+		custom.ChangeSkinId();
+		Assert.Equal(Color.white, tex.GetPixel(0, 0));
+		custom.ChangeSkinId();
+		Assert.Equal(0, Skin.actualSkin);
+		Assert.Equal(Color.red, tex.GetPixel(0, 0));
+
+		// The older editor's save button stores the model's texture in the current slot.
+		custom.StartCoroutine(custom.ApplyChanges());
+		EngineHost.Step(10);
+		Assert.Equal(Convert.ToBase64String(tex.EncodeToPNG()), Prefs.GetString("CustomSkin1"));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void PaletteSlotsKeepTheirColoursAndTheSlidersFollowTheSelectedSlot()
+	{
+		PalleteControl palette = null;
+		EngineHost.Build(() =>
+		{
+			palette = Meta.Make<PalleteControl>("Palette");
+			palette.gameObject.AddComponent<RawImage>();
+			palette.gameObject.AddComponent<ProceduralPalleteGenerator>().width = 8;
+			palette.GetComponent<ProceduralPalleteGenerator>().height = 8;
+			palette.paleteImageRectTransform = Meta.Make<RectTransform>("Image");
+			palette.paleteImageRectTransform.sizeDelta = new Vector2(200, 100);
+			palette.palleteCursor = Meta.Obj("Cursor").transform;
+			Slider Slider(string n, float max) { Slider s = Meta.Make<Slider>(n); s.maxValue = max; s.wholeNumbers = true; return s; }
+			palette.sSlider = Slider("S", 100);
+			palette.rSlider = Slider("R", 255);
+			palette.gSlider = Slider("G", 255);
+			palette.bSlider = Slider("B", 255);
+			palette.sValueText = Meta.Make<Text>("SText");
+			palette.rValueText = Meta.Make<Text>("RText");
+			palette.gValueText = Meta.Make<Text>("GText");
+			palette.bValueText = Meta.Make<Text>("BText");
+			for (int i = 0; i < 8; i++)
+			{
+				palette.collorsButtons[i] = Meta.Make<Image>("Colour" + i);
+				palette.collorsButtons[i].color = Color.white;
+				Meta.Obj("Marker").transform.parent = palette.collorsButtons[i].transform;
+			}
+		});
+		palette.SetColor(Color.red);
+		Assert.Equal(255, palette.RedSlider);
+		Assert.Equal(0, palette.GreenSlider);
+		Assert.Equal("100", palette.sValueText.text);
+		Assert.Equal(new Vector3(-100f, 0f, 0f), palette.palleteCursor.localPosition);
+		Assert.Equal(Color.red, palette.collorsButtons[0].color);
+
+		// Down from slot 0 wraps to slot 7, which kept its own colour; up comes back to red.
+		palette.ActualCollorIndexDown();
+		Assert.Equal(7, palette.ActualCollorIndex);
+		Assert.True(palette.collorsButtons[7].transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(palette.collorsButtons[0].transform.GetChild(0).gameObject.activeSelf);
+		Assert.Equal(255, palette.GreenSlider);
+		palette.ActualCollorIndexUp();
+		Assert.Equal(0, palette.ActualCollorIndex);
+		Assert.Equal(0, palette.GreenSlider);
+
+		// Grey has no hue: the saturation goes to 0 and the cursor keeps red's column.
+		palette.gSlider.value = 128;
+		palette.bSlider.value = 128;
+		palette.rSlider.value = 128;
+		palette.UpdateRGBFromSliders();
+		Assert.Equal(0f, palette.SaturationSlider);
+		Assert.Equal(-100f, palette.palleteCursor.localPosition.x);
+	}
+}
+
+// The ranking scene over the local Steam: the saved score is uploaded to the "level" board and the
+// table shows the downloaded rows.
+public class MetaRankingTests : GameTest
+{
+	SteamLeaderboards boards;
+	GameObject menuCanvas;
+
+	public MetaRankingTests()
+	{
+		Meta.Sounds();
+		EngineHost.RegisterScene("Ranking", () =>
+		{
+			Meta.Make<TextData>("TextData");
+			RankingTable table = Meta.Make<RankingTable>("RankingTable");
+			table.canvas = Meta.Make<RectTransform>("Canvas").gameObject;
+			((RectTransform)table.canvas.transform).sizeDelta = new Vector2(1920, 1080);
+			boards = Meta.Make<SteamLeaderboards>("SteamLeaderboards");
+			boards.button = Meta.Make<ButonLanguage>("Friends");
+			boards.button.buttonName = "ranking0";
+			Meta.Make<Text>("Text", boards.button.transform);
+			boards.upButton = Meta.Make<Button>("Up");
+			boards.downButton = Meta.Make<Button>("Down");
+			boards.friendButton = Meta.Make<Button>("Friend");
+			boards.backButton = Meta.Make<Button>("Back");
+			boards.upButton.interactable = boards.downButton.interactable = boards.friendButton.interactable = boards.backButton.interactable = false;
+		});
+	}
+
+	// The board's state is static, as in the game; a new run starts without it.
+	public override void Dispose()
+	{
+		foreach (string f in new[] { "s_initialized", "friends", "friendsDownloaded", "globalDownloaded" })
+			Meta.SetStatic(typeof(SteamLeaderboards), f, false);
+		Meta.SetStatic(typeof(SteamLeaderboards), "strana", 0);
+		foreach (string f in new[] { "m_leaderboardEntries", "m_friendLeaderboardEntries" })
+			Meta.SetStatic(typeof(SteamLeaderboards), f, new LeaderboardEntry_t[200]);
+		Meta.SetStatic(typeof(SteamLeaderboards), "m_myLeaderboardEntries", new LeaderboardEntry_t[1]);
+		base.Dispose();
+	}
+
+	static string[] Row(int i) => new[] { RankingTable.tRank[i], RankingTable.tNick[i], RankingTable.tScore[i], RankingTable.tScore2[i], RankingTable.tParam[i] }
+		.Select(t => t.GetComponent<Text>().text).ToArray();
+
+	void OpenFromMenu()
+	{
+		OnClickLoadRanking open = null;
+		EngineHost.Build(() =>
+		{
+			menuCanvas = Meta.Obj("MenuCanvas");
+			open = Meta.Make<OnClickLoadRanking>("Ranking", menuCanvas.transform);
+			open.menuCanvas = menuCanvas;
+			open.infoBox = Meta.Obj("RankingInfo", false);
+		});
+		open.Click();
+		Assert.False(menuCanvas.activeSelf);
+		EngineHost.Step(12);
+	}
+
+	[Fact]
+	public void TheSavedScoreIsUploadedAndShownInTheTable()
+	{
+		// Score is level 1 at 23.4 %, Param the days: packed 1234 * 10000 + 56.
+		Prefs.SetInt("Score", 1234);
+		Prefs.SetInt("Param", 56);
+		OpenFromMenu();
+		string[] expected = { "1", Environment.UserName, "1", 23.4f + "%", "56" };
+		Assert.Equal(expected, Row(0));
+		Assert.Equal(expected, Row(RankingTable.rows));
+		Assert.Equal("", Row(1)[1]);
+		Assert.Equal("2", Row(1)[0]);
+		Assert.True(boards.friendButton.interactable);
+
+		// Escape leaves the ranking and the menu comes back.
+		Input.SetKey(KeyCode.Escape, true);
+		EngineHost.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		EngineHost.Step();
+		Assert.True(menuCanvas.activeSelf);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<SteamLeaderboards>());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void PagesAndTheFriendListWaitForTheirDownloadsAndStopAtTheEnds()
+	{
+		Prefs.SetInt("Score", 5000);
+		EngineHost.Build(() => Meta.Obj("Menu"));
+		SteamLeaderboards.ShowLeaderBoard(null);
+		EngineHost.Step();
+		// Nothing downloaded yet: the buttons do nothing.
+		boards.Down();
+		boards.Friend();
+		Assert.Equal("ranking0", boards.button.buttonName);
+		Assert.False(boards.upButton.interactable);
+
+		EngineHost.Step(12);
+		for (int i = 0; i < 12; i++) boards.Down();
+		Assert.False(boards.downButton.interactable);
+		Assert.True(boards.upButton.interactable);
+		Assert.Equal("181", Row(0)[0]);
+		Assert.Equal("200", Row(RankingTable.rows - 1)[0]);
+		Assert.Equal("5", Row(RankingTable.rows)[2]); // the player's own line stays
+		boards.Up();
+		Assert.True(boards.downButton.interactable);
+		Assert.Equal("161", Row(0)[0]);
+
+		// The friend list opens on its first page; friend rows are numbered by position.
+		boards.Friend();
+		Assert.Equal("ranking1", boards.button.buttonName);
+		Assert.False(boards.upButton.interactable);
+		Assert.True(boards.downButton.interactable);
+		Assert.Equal(new[] { "1", Environment.UserName, "5", 0f + "%", "1" }, Row(0));
+		for (int i = 0; i < 9; i++) boards.Up();
+		Assert.False(boards.upButton.interactable);
+		Assert.Empty(EngineHost.errors);
+	}
+}
+
+// Achievements: Statistika's counters reach a threshold and SteamStatsAndAchievements sets the
+// achievement on the local Steam.
+public class MetaAchievementTests : GameTest
+{
+	// SteamStatsAndAchievements is internal to the game; its worn-armour names are set by the inventory.
+	static readonly Type steamType = typeof(GameManager).Assembly.GetType("SteamStatsAndAchievements");
+	static string[] Armor => (string[])steamType.GetField("Armor").GetValue(null);
+	Statistika stat;
+	GameObject player;
+
+	public MetaAchievementTests()
+	{
+		GameManager.survival = true;
+		GameManager.mpl = false;
+		GameManager.islandPos = new Vector2i(3, 4);
+		Meta.Sounds();
+	}
+
+	public override void Dispose()
+	{
+		for (int i = 0; i < 3; i++) Armor[i] = null;
+		base.Dispose();
+	}
+
+	void BuildGame()
+	{
+		EngineHost.Build(() =>
+		{
+			DayNight.tenkokuModule = Meta.Make<TenkokuModule>("Tenkoku");
+			new GameObject("SteamStatsAndAchievements").AddComponent(steamType);
+			player = Meta.Obj("Player");
+			stat = Meta.Make<Statistika>("Statistika");
+			// The level as Level.Start loads it; its HUD (the inventory) is not part of this scene.
+			stat.level = stat.gameObject.AddComponent<Level>();
+			stat.level.enabled = false;
+			stat.level.level = 3;
+		});
+		EngineHost.Step(3);
+	}
+
+	static bool Achieved(string name)
+	{
+		SteamUserStats.GetAchievement(name, out bool achieved);
+		return achieved;
+	}
+
+	[Fact]
+	public void ABuyUnlocksTheFirstBuyAchievement()
+	{
+		BuildGame();
+		Assert.False(Achieved("ACH_BUY_ONE_ITEM"));
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_BUY_ONE_ITEM"));
+		Assert.False(Achieved("ACH_BUY_25_ITEMS"));
+		Assert.False(Achieved("ACH_REACH_LEVEL_5"));
+		Assert.Equal(GameManager.playerID, (ulong)SteamUser.GetSteamID());
+		EngineHost.Step(2);
+		Assert.Contains("achievement\tACH_BUY_ONE_ITEM", System.IO.File.ReadAllLines(System.IO.Path.Combine(dataPath, "SteamStandIn.txt")));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void ThresholdsCountFromTheirNumberAndAnimalsAddUp()
+	{
+		BuildGame();
+		stat.pigKills = 60;
+		stat.sharkKills = 39;
+		stat.itemsBought = 23;
+		stat.level.level = 4;
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_KILL_ONE_ANIMAL"));
+		Assert.False(Achieved("ACH_KILL_100_ANIMALS"));
+		Assert.False(Achieved("ACH_BUY_25_ITEMS"));
+		Assert.False(Achieved("ACH_REACH_LEVEL_5"));
+		stat.eagleKills = 1;
+		stat.level.level = 5;
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_KILL_100_ANIMALS"));
+		Assert.True(Achieved("ACH_BUY_25_ITEMS"));
+		Assert.True(Achieved("ACH_REACH_LEVEL_5"));
+		Assert.False(Achieved("ACH_KILL_25_EAGLES"));
+	}
+
+	[Fact]
+	public void ArmourCountsOnlyWhenAllThreePiecesAreOfOneFamily()
+	{
+		BuildGame();
+		Armor[0] = "Iron Helmet";
+		Armor[1] = "Iron Chestplate";
+		Armor[2] = "Leather Boots";
+		stat.OnBoughtItem();
+		Assert.False(Achieved("ACH_EQUIP_IRON_ARMOR"));
+		Assert.False(Achieved("ACH_EQUIP_LEATHER_ARMOR"));
+		// The first family in the list wins: "Light Iron" is iron.
+		Armor[2] = "Light Iron Boots";
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_EQUIP_IRON_ARMOR"));
+		Assert.False(Achieved("ACH_EQUIP_LIGHT_DIVING"));
+	}
+
+	[Fact]
+	public void PlacesUnlockOnTheirIslandsAndNothingUnlocksOutsideSinglePlayerSurvival()
+	{
+		BuildGame();
+		stat.itemsBought = 30;
+		GameManager.mpl = true;
+		stat.OnBoughtItem();
+		GameManager.mpl = false;
+		GameManager.survival = false;
+		stat.OnBoughtItem();
+		Assert.False(Achieved("ACH_BUY_ONE_ITEM"));
+
+		GameManager.survival = true;
+		GameManager.islandPos = new Vector2i(10, 5); // island 49, the hidden cave
+		player.transform.position = new Vector3(177f, 56.5f, 78f);
+		stat.OnBoughtItem();
+		Assert.False(Achieved("ACH_FIND_HIDDEN_CAVE"));
+		Assert.False(Achieved("ACH_FIND_NATIVES_ISLAND"));
+		player.transform.position = new Vector3(177.9f, 56.5f, 76.1f);
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_FIND_HIDDEN_CAVE"));
+		GameManager.islandPos = new Vector2i(4, 4); // island 8, the villagers
+		stat.OnBoughtItem();
+		Assert.True(Achieved("ACH_FIND_NATIVES_ISLAND"));
+	}
+
+	[Fact]
+	public void TheCountersComeBackInTheirPlacesAfterASave()
+	{
+		BuildGame();
+		int n = 1;
+		foreach (FieldInfo f in typeof(Statistika).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.FieldType == typeof(int) && f.Name != "timeInWaterBool") f.SetValue(stat, n++);
+		stat.timeInWater = 2.5f;
+		stat.SaveStatistika();
+
+		EngineHost.Reset();
+		BuildGame();
+		n = 1;
+		foreach (FieldInfo f in typeof(Statistika).GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.FieldType == typeof(int) && f.Name != "timeInWaterBool") Assert.Equal((f.Name, n++), (f.Name, (int)f.GetValue(stat)));
+		Assert.Equal(2.5f, stat.timeInWater);
+	}
+}
+
+// Tower defence (split screen, mode 2, islands 70-74): the generator runs the waves of its island's
+// table, the end writes "TowerDefence{id}" and "TDWave{id}", and the menu's TDStatistics shows them.
+public class MetaTowerDefenceTests : GameTest
+{
+	TowerDefenceGenerator gen;
+
+	public MetaTowerDefenceTests()
+	{
+		GameManager.mpl = true;
+		GameManager.mpmode = 2;
+		GameManager.islandPos = new Vector2i(12, 0); // island 70
+		GameInitializer.generatingMap = false;
+		GameState.PAUSE = false;
+		Skin.gp = 0;
+		Skin.tv = 3;
+		EngineHost.frameTime = 0.1f;
+		Meta.Sounds();
+	}
+
+	public override void Dispose()
+	{
+		GameManager.mpl = false;
+		GameManager.mpmode = 0;
+		GameInitializer.generatingMap = true;
+		TDStatistics.prechod = false;
+		TextData.waveIsland70 = null;
+		// Reset destroys without callbacks: what musicGame.OnDestroy would unsubscribe.
+		Meta.SetStatic(typeof(Options1), "UpdateMusicEvent", null);
+		Skin.tv = 0;
+		EngineHost.frameTime = 0.02f;
+		base.Dispose();
+	}
+
+	static GameObject Label(string name, Transform parent = null)
+	{
+		GameObject go = Meta.Make<GUIText>(name, parent).gameObject;
+		go.AddComponent<UpdateText>();
+		return go;
+	}
+
+	static string Text(GameObject label) => label.GetComponent<GUIText>().text;
+
+	// The island's wave table: a header, then "seconds#count of enemy 0#count of enemy 1...", and the
+	// empty line after the last newline.
+	void BuildGame(params string[] waves)
+	{
+		TextData.waveIsland70 = waves;
+		EngineHost.Build(() =>
+		{
+			Meta.Make<TextData>("TextData");
+			Map.Create();
+			gen = Meta.Make<TowerDefenceGenerator>("TowerDefenceGenerator");
+			Label("waveLabel", gen.transform);
+			gen.enemies = new[] { "Boar", "Cannibal", "Spider" }.Select(n => EngineHost.MakePrefab(Meta.Obj(n))).ToArray();
+			gen.ohlasovac = EngineHost.MakePrefab(Label("ohlasovac"));
+			// The game's music needs the whole game scene; its boss switch is all the waves use.
+			Meta.Make<musicGame>("music").enabled = false;
+			// The players' HUD and inventory are not part of this scene: their Stats only count kills.
+			Meta.Make<Stats>("Player1").enabled = false;
+			Meta.Make<Stats>("Player2").enabled = false;
+		});
+	}
+
+	static int Spawned(string name) => UnityEngine.Object.FindObjectsOfType<MojaCesta>().Count(m => m.name == name);
+
+	static TDStatistics BuildMenu()
+	{
+		TDStatistics stats = null;
+		EngineHost.Build(() =>
+		{
+			GameObject box = Meta.Obj("TDResult");
+			for (int i = 0; i < 3; i++) Meta.Make<GUIText>("line" + i, box.transform);
+			for (int i = 0; i < 5; i++) Label("record7" + i);
+			stats = Meta.Make<TDStatistics>("TDStatistics");
+			stats.GOText = EngineHost.MakePrefab(box);
+		});
+		EngineHost.Step();
+		return stats;
+	}
+
+	static string ResultText() => GameObject.Find("TDResult(Clone)").transform.GetChild(2).GetComponent<GUIText>().text;
+
+	[Fact]
+	public void WavesSpawnAndTheWinIsRecordedAndShownInTheMenu()
+	{
+		BuildGame("header", "2#1#1", "1#0#0#2", "");
+		EngineHost.Step(195); // the first countdown: 20 s
+		Assert.Equal("1 !", Text(gen.transform.GetChild(0).gameObject));
+		EngineHost.Step(7);
+		Assert.Equal("wave : 1", Text(gen.transform.GetChild(0).gameObject));
+		Assert.Equal(0, Spawned("Boar") + Spawned("Cannibal"));
+		EngineHost.Step(30); // one enemy a second
+		Assert.Equal(1, Spawned("Boar"));
+		Assert.Equal(1, Spawned("Cannibal"));
+		Assert.All(UnityEngine.Object.FindObjectsOfType<MojaCesta>(), m => Assert.Matches("^Cesta70[01]$", m.cesta));
+		Assert.Contains(GameObject.Find("Boar").transform.position, new[] { new Vector3(157f, 2f, 184f), new Vector3(178f, 2f, 152f) });
+		// The next wave is announced in the last 5 s of its 50 s countdown.
+		EngineHost.Step(500);
+		Assert.Equal(0, Spawned("Spider"));
+		EngineHost.Step(10);
+		Assert.Equal(2, Spawned("Spider"));
+
+		// Two kills, counted for both players; the last boss falls and the check finds the island clear.
+		foreach (Stats s in UnityEngine.Object.FindObjectsOfType<Stats>()) { s.UpdateKills(1); s.UpdateKills(1); }
+		gen.CallCheck();
+		EngineHost.Step(12);
+		Assert.Equal(50, Prefs.GetInt("TDWave70"));
+		Assert.StartsWith("0#2#3#2#", Prefs.GetString("TowerDefence70"));
+		Assert.EndsWith("#50#Record:", Prefs.GetString("TowerDefence70"));
+		Assert.Empty(EngineHost.errors);
+
+		EngineHost.Reset();
+		TDStatistics menu = BuildMenu();
+		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  2\nSkin 4 :  2\nTotal time :  01:1\d\.\d\nHighest wave :  50\n\nRecord:$", ResultText());
+		Assert.True(TDStatistics.jeRecord);
+		Assert.Equal(GetName.GetText("recordText") + 50, Text(GameObject.Find("record70")));
+		Assert.False(TDStatistics.prechod);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void AResultBelowTheRecordKeepsTheRecord()
+	{
+		Prefs.SetInt("TDWave70", 5);
+		Prefs.SetInt("TDWave71", 1);
+		BuildGame("header", "2#1#1", "");
+		EngineHost.Step(210);
+		// The tower falls in the first wave (index 0).
+		gen.End();
+		Assert.Equal(5, Prefs.GetInt("TDWave70"));
+		Assert.EndsWith("#0#", Prefs.GetString("TowerDefence70"));
+		TDStatistics.prechod = true;
+
+		EngineHost.Reset();
+		BuildMenu();
+		Assert.Contains("Highest wave :  0\n\n", ResultText());
+		Assert.False(TDStatistics.jeRecord);
+		Assert.Equal(GetName.GetText("recordText") + 5, Text(GameObject.Find("record70")));
+		Assert.Equal("", Text(GameObject.Find("record71")));
+	}
+
+	[Fact]
+	public void TheWinWaitsForTheLastWaveAndTheBosses()
+	{
+		BuildGame("header", "1#1", "");
+		EngineHost.Step(150);
+		gen.CallCheck();
+		EngineHost.Step(12);
+		Assert.False(Prefs.HasKey("TDWave70"));
+
+		EngineHost.Step(80);
+		Assert.Equal(1, Spawned("Boar"));
+		GameObject boss = Meta.Obj("Trader");
+		boss.tag = "trader0";
+		gen.CallCheck();
+		EngineHost.Step(12);
+		Assert.False(Prefs.HasKey("TDWave70"));
+
+		UnityEngine.Object.Destroy(boss);
+		gen.CallCheck();
+		EngineHost.Step(12);
+		Assert.Equal(50, Prefs.GetInt("TDWave70"));
+		Assert.Equal("youwin", Text(gen.transform.GetChild(0).gameObject));
+		Assert.True(TDStatistics.prechod);
+	}
+}
+
+// Split screen (GameManager.mpl): the game scene holds "Player" and the two players "Player1" and
+// "Player2"; a deathmatch (mode 1) keeps the two, places them on their map's spawns, and a player
+// killed by the other comes back on a spawn point of his side.
+public class MetaSplitScreenTests : GameTest
+{
+	public MetaSplitScreenTests()
+	{
+		Inventory.instances.Clear();
+		Stats.playerGPPos.Clear();
+		Stats.playerTVPos.Clear();
+		Time.timeScale = 1f;
+		GameState.PAUSE = false;
+		// A new game scene: no music of an earlier one listens to the settings.
+		Meta.SetStatic(typeof(Options1), "UpdateMusicEvent", null);
+	}
+
+	public override void Dispose()
+	{
+		GameManager.mpl = false;
+		GameManager.mpmode = 0;
+		GameManager.survival = false;
+		GameManager.slot = "999";
+		GameInitializer.generatingMap = true;
+		Stats.playerTVPos.Clear();
+		Inventory.instances.Clear();
+		base.Dispose();
+	}
+
+	// What the scene gives a component: blank objects, materials, components and arrays (fields
+	// named with "_" are prefabs).
+	static void Fill(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields())
+		{
+			if (f.IsStatic || f.GetValue(c) != null) continue;
+			Type t = f.FieldType;
+			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") || f.Name == "cursor" ? EngineHost.MakePrefab(new GameObject(f.Name)) : new GameObject(f.Name));
+			else if (t == typeof(Material)) f.SetValue(c, new Material());
+			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
+			else if (t.IsSerializable && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(t));
+		}
+	}
+
+	static GameObject MakePlayer(string name)
+	{
+		GameObject player = new GameObject(name);
+		player.tag = "Player";
+		CharacterCollider character = player.AddComponent<CharacterCollider>();
+		character.height = 1.8f;
+		character.radius = 0.3f;
+		player.AddComponent<CharacterMotor>();
+		player.AddComponent<CharacterMotorSwimming>();
+		Inventory inventory = player.AddComponent<Inventory>();
+		GameObject crafting = new GameObject("_craftingInventory");
+		foreach (string n in new[] { "w_pet", "expGP", "level" })
+			new GameObject(n).AddComponent<GUITexture>().transform.parent = crafting.transform;
+		crafting.transform.Find("level").gameObject.AddComponent<GUIText>();
+		crafting.transform.Find("level").gameObject.AddComponent<UpdateText>();
+		inventory._craftingInventory = EngineHost.MakePrefab(crafting);
+		Fill(inventory);
+		Builder builder = player.AddComponent<Builder>();
+		builder.water = new FluidBlock();
+		builder.rod = Meta.Make<Rod>("rod", player.transform);
+		inventory.rod = builder.rod.gameObject;
+		Fill(builder);
+		builder.lampas.SetActive(false);
+		inventory._selectedItemName.AddComponent<UpdateText>();
+		player.AddComponent<Stats>();
+		player.AddComponent<CameraController>();
+		player.AddComponent<Dalekohlad>();
+		return player;
+	}
+
+	static (float, float) XZ(GameObject go) => (go.transform.position.x, go.transform.position.z);
+
+	// The game scene: the three player objects, each half's map, the map and GameInitializer.
+	static void BuildGame()
+	{
+		EngineHost.Build(() =>
+		{
+			Options1 options = Meta.Make<Options1>("Options");
+			Fill(options);
+			options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
+			options.actualSettings.graphicPresets = new SettingsSave.GraphicPreset[1];
+			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
+			Meta.Sounds();
+			new GameObject("BlockSet").AddComponent<BlockSet>();
+			Meta.Make<Map>("Map").gameObject.AddComponent<RuntimeBuilder>().enabled = false;
+			foreach (string n in new[] { "Player", "Player1", "Player2" }) MakePlayer(n);
+			foreach (Mapa map in new Mapa[] { Meta.Make<Mapa1>("Mapa1"), Meta.Make<Mapa2>("Mapa2") })
+			{
+				map.mapa = Meta.Make<GUITexture>("mapa", map.transform);
+				map.hrac = Meta.Make<GUITexture>("hrac", map.transform);
+			}
+			new GameObject("GameInitializer").AddComponent<GameInitializer>().camGPPlayer = Meta.Obj("camGP");
+		});
+		// A loaded map two chunks wide.
+		Map.instance.grid.GetChunkInstance(new ChunkPosition(1, 0, 0));
+		EngineHost.Step(5);
+	}
+
+	[Fact]
+	public void ADeathmatchKeepsBothPlayersOnTheirSpawnsAndAKilledPlayerComesBack()
+	{
+		// As MenuManager leaves a deathmatch on map 5 (island 64).
+		GameManager.mpl = true;
+		GameManager.mpmode = 1;
+		GameManager.survival = true;
+		DeathMatch.mapId = 5;
+		GameManager.slot = "11" + (DeathMatch.mapId - 1);
+		GameManager.islandPos = new Vector2i(11, DeathMatch.mapId - 1);
+		Stats.playerTVPos.Add(new Vector3i(100, 20, 100));
+		BuildGame();
+		GameObject p1 = GameObject.Find("Player1"), p2 = GameObject.Find("Player2");
+		Assert.Null(GameObject.Find("Player"));
+		// Placed half a block into the spawn's cell, then falling (the map here is empty).
+		Assert.Equal((142.5f, 168.5f), XZ(p1));
+		Assert.Equal((193.5f, 168.5f), XZ(p2));
+		Assert.InRange(p1.transform.position.y, 50f, 52.5f);
+		Assert.False(GameInitializer.generatingMap);
+		Assert.Same(p1.GetComponent<Stats>(), Stats.instance);
+		// Each player has his own inventory panels.
+		Assert.NotSame(Meta.Get(p1.GetComponent<Inventory>(), "localInventory"), Meta.Get(p2.GetComponent<Inventory>(), "localInventory"));
+
+		// Player 1 hits player 2 (Builder's attack on a "Player"), then kills him.
+		Stats victim = p2.GetComponent<Stats>();
+		victim.HPMinus(30f, p1.transform.position);
+		Assert.Equal(70f, victim.GetHP());
+		victim.HPMinus(80f, p1.transform.position);
+		Assert.True(p2.GetComponent<Inventory>().dead);
+		EngineHost.Step(160);
+		Assert.False(p2.GetComponent<Inventory>().dead);
+		Assert.Equal(Stats.maxHP, victim.GetHP());
+		Assert.Equal((100.5f, 100.5f), XZ(p2));
+		Assert.Empty(EngineHost.errors);
+	}
+}
