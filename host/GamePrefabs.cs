@@ -21,8 +21,9 @@ public static partial class Scenes
 		return smallCube;
 	}
 
-	// A creature (20 hit points): motors (off until its AI runs them), the head "Hlava" (or "hlava") with its
-	// looking script, the animated model, the AI with its drops and the shared dropped item.
+	// A creature (20 hit points): motors (off until its AI runs them), the head "Hlava" (a night
+	// enemy's "hlava", with its sight triggers) with its looking script, the animated model, the AI
+	// with its drops and the shared dropped item.
 	static GameObject Mob(string name, string tag, Type ai, Type head = null, params string[] drops)
 	{
 		GameObject go = Prefab(name);
@@ -31,7 +32,13 @@ public static partial class Scenes
 		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
 		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
 		go.AddComponent<CapsuleCollider>();
-		GameObject hlava = Limb(ai.Name.StartsWith("Enemy") ? "hlava" : "Hlava", go.transform);
+		bool enemy = ai.Name.StartsWith("Enemy");
+		GameObject hlava = Limb(enemy ? "hlava" : "Hlava", go.transform);
+		if (enemy)
+		{
+			hlava.AddComponent<BoxCollider>();
+			hlava.AddComponent<MeshCollider>();
+		}
 		if (head != null) built.Add(hlava.AddComponent(head));
 		Component c = go.AddComponent(ai);
 		built.Add(c);
@@ -54,6 +61,8 @@ public static partial class Scenes
 	static void Generators(GameObject scripts)
 	{
 		smallCube = null;
+		Add<NightEnemyManager>(scripts);
+		Add<RedEye>(Limb("RedEye", null), r => r.gameObject.AddComponent<GUITexture>());
 		Type mob = typeof(MobAIOld);
 		Add<MobGenerator>(scripts, g => g.mob = new[]
 		{
@@ -70,7 +79,10 @@ public static partial class Scenes
 		for (int i = 0; i < fish.Length; i++)
 			fish[i] = i == 3 || i == 4 ? Mob("Squid", "squid", typeof(SquidAI), null, "Squid Tentacle")
 				: i == 5 ? Mob("Raya", "raya", typeof(RayaAI)) : Mob(i == 6 ? "Pufferfish" : "Fish" + i, "fish", typeof(FishAI), null, "Raw Sailfish");
-		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = Mob("Jellyfish", "fish", typeof(FishAI)); });
+		GameObject jelly = Mob("Jellyfish", "fish", typeof(FishAI));
+		foreach (GameObject f in fish) f.AddComponent<BoxCollider>();
+		jelly.AddComponent<BoxCollider>();
+		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = jelly; });
 		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
 		Add<EagleGenerator>(scripts, g => g.mob = new[] { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather") });

@@ -10,7 +10,7 @@ public static partial class Scenes
 	{
 		Common(false);
 		GameObject trader = Obj("Trader");
-		Add<Trader>(trader, t => t.vzory = new System.Collections.Generic.List<TrItem>());
+		Add<Trader>(trader);
 
 		// HUD and menus looked up by name.
 		Obj("CameraUI").AddComponent<Camera>().cullingMask = 32;
@@ -19,7 +19,7 @@ public static partial class Scenes
 		Obj("Border").AddComponent<SectorLoader>();
 		GameObject menu = Obj("PauseMenu", null, null, false), menu2 = Obj("TravelQuestion", null, null, false);
 		SwitchMenu pages = Add<SwitchMenu>(menu);
-		SetTexQuestion question = Add<SetTexQuestion>(Obj("Text", Obj("Panel", menu2.transform).transform));
+		Add<SetTexQuestion>(Label("Text", Obj("Panel", menu2.transform).transform).gameObject);
 
 		// The player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
 		GameObject player = Obj("Player", null, "Player");
@@ -92,6 +92,10 @@ public static partial class Scenes
 		GameState state = scripts.GetComponent<GameState>();
 		Button("btn_resume", menu.transform, state.Resume);
 		Button("btn_main_menu", menu.transform, state.MainMenu);
+		Add<Btn>(Button("btn_yes", menu2.transform, state.SaveSector).gameObject);
+		Add<Btn>(Button("btn_no", menu2.transform, state.HideMenu2).gameObject);
+		GameObject settings = Settings(menu.transform);
+		Button("btn_options", menu.transform, Show(settings, true));
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
@@ -124,8 +128,7 @@ public static partial class Scenes
 	static readonly string[] clips = ("DisapearKrakenMaterialAnimationBody DisapearMobMaterialAnimationBody HitKrakenMaterialAnimationBody " +
 		"HitMobMaterialAnimationBody Plavak Plavak2 anim attack attack1 attack2 climb close close2 craft die down fishing_0 fishing_1 fishing_2 " +
 		"fishing_3 hit hlavaDown hlavaUp in jump ladder ladderEnter lantern_down lantern_up open open2 out run run_b run_f shooting_f stay " +
-		"swimming swimming1 " +
-		"transformDown transformUp up walk walkLeft walkRight walk_b walk_f").Split(' ');
+		"swimming swimming1 transformDown transformUp up walk walkLeft walkRight walk_b walk_f").Split(' ');
 
 	// An animated part: its Animation holds every clip the code plays.
 	static GameObject Limb(string name, Transform parent)

@@ -15,8 +15,17 @@ public static class InputScript
 			string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
 			switch (cmd)
 			{
-				case "wait": Wait(int.Parse(arg)); break;
-				case "press": Input.SetKey(Key(arg), true); Wait(1); Input.SetKey(Key(arg), false); break;
+				case "wait": if (!Wait(int.Parse(arg))) return; break;
+				case "waitfor":
+					while (GameObject.Find(arg) == null)
+						if (!Program.Step()) return;
+					break;
+				case "press":
+					Input.SetKey(Key(arg), true);
+					bool stepped = Program.Step();
+					Input.SetKey(Key(arg), false);
+					if (!stepped) return;
+					break;
 				case "hold": Input.SetKey(Key(arg), true); break;
 				case "release": Input.SetKey(Key(arg), false); break;
 				case "mouse":
@@ -39,9 +48,12 @@ public static class InputScript
 		}
 	}
 
-	static void Wait(int n)
+	// False once the host stops (the game quit or the frame limit).
+	static bool Wait(int n)
 	{
-		for (int i = 0; i < n && Program.Step(); i++) { }
+		for (int i = 0; i < n; i++)
+			if (!Program.Step()) return false;
+		return true;
 	}
 
 	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);

@@ -39,12 +39,6 @@ public class ArrowPlayerAttack : MonoBehaviour
         // gives a plain arrow.
         explosive = inv.ArrowDamage() == 40;
 
-        if(GameManager.mpl && !explosive)
-        {
-            if(GameManager.mpmode == 1) damage *= 2f;
-            else if(GameManager.mpmode == 2) damage *= 0.8f;
-        }
-
         hint_manager = HintManager.instance;
         village_gen = VillagerGenerator.instance;
         steam = FindObjectOfType<SteamStatsAndAchievements>();
@@ -77,6 +71,11 @@ public class ArrowPlayerAttack : MonoBehaviour
                 // Damage is fixed at release from the current arrow damage times the build
                 // multiplier. Later inventory changes do not affect an arrow already in flight.
                 damage = inv.ArrowDamage() * build.CasDamage();
+                if(GameManager.mpl && !explosive)
+                {
+                    if(GameManager.mpmode == 1) damage *= 2f;
+                    else if(GameManager.mpmode == 2) damage *= 0.8f;
+                }
                 oldpos = transform.position;
                 olddir = transform.forward;
             }

@@ -157,9 +157,10 @@ public class BaseCanoe : BasePaddleBoat
 		}
 		
 		// Every child of items is assumed to carry IBotable; a child without it throws here.
-		foreach(Transform t  in items.transform)
+		// Walked from the end, as UnBoatItem unparents each child and shrinks the list.
+		for(int i = items.transform.childCount - 1; i >= 0; i--)
 		{
-			IBotable bot = t.gameObject.GetComponent<IBotable>();
+			IBotable bot = items.transform.GetChild(i).gameObject.GetComponent<IBotable>();
 			UnBoatItem(bot, !bot.IsPlayer);
 		}
 	}

@@ -1,19 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The crafting book: pages of recipes (TextData.craftingBookTexts, one line a page) that unlock as
-/// the player gets on. Unlocked pages are kept under "CraftArray" as '#'-separated 0/1 flags,
-/// written by SaveCraftAray when the game is saved. Page 0 is always open.
+/// The crafting book's pages of recipes, which unlock as the player gets on. Unlocked pages are
+/// kept under "CraftArray" as '#'-separated 0/1 flags, written by SaveCraftAray when the game is
+/// saved. Page 0 is always open.
 /// </summary>
 public class CraftingScreen : MonoBehaviour
 {
 	public int pageCount = 31;
 	/// <summary>For each page, the block id whose crafting unlocks it (0: none).</summary>
 	public int[] pageItems = new int[0];
-	public UpdateText pageText;
 
 	private bool[] unlocked;
-	private int actualPage;
 
 	void Awake()
 	{
@@ -50,24 +48,5 @@ public class CraftingScreen : MonoBehaviour
 		for (int i = 0; i < pageCount; i++)
 			flags[i] = unlocked[i] ? "1" : "0";
 		Prefs.SetString("CraftArray", string.Join("#", flags));
-	}
-
-	public void NextPage()
-	{
-		ShowPage(Mathf.Min(actualPage + 1, pageCount - 1));
-	}
-
-	public void PreviousPage()
-	{
-		ShowPage(Mathf.Max(actualPage - 1, 0));
-	}
-
-	/// <summary>
-	/// A locked page shows the "lockedpage" text instead of its recipes.
-	/// </summary>
-	public void ShowPage(int page)
-	{
-		actualPage = page;
-		pageText.UpdateName(unlocked[page] && page < TextData.craftingBookTexts.Length ? TextData.craftingBookTexts[page].Trim() : GetName.GetText("lockedpage"));
 	}
 }

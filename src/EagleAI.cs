@@ -501,9 +501,6 @@ public class EagleAI : MonoBehaviour, IDamegable
                 materialAnimation.Play("HitMobMaterialAnimationBody");
             ragdollControl.TurnOn();
             StartCoroutine(ReSpawn());
-            // Fall is set after ReSpawn starts, and ReSpawn clears Fall in its first step, so the
-            // landing check in Update can start the coroutine a second time.
-            Fall = true;    
         }
         else
         {
@@ -564,7 +561,6 @@ public class EagleAI : MonoBehaviour, IDamegable
                 ragdollControl.TurnOnWithForce(startForce * force);
                 StartCoroutine(ReSpawn());
             }
-            Fall = true;
         }
         else
         {
@@ -607,7 +603,6 @@ public class EagleAI : MonoBehaviour, IDamegable
                 ragdollControl.TurnOnWithForce(startForce * force);
                 StartCoroutine(ReSpawn());
             }
-            Fall = true;
         }
     }
 

@@ -516,6 +516,7 @@ public class GameState : MonoBehaviour
 			Prefs.SetString("EnemiesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetEnemies());
 			Prefs.SetString("VillagerSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<VillagerGenerator>().GetEnemies());
 			Prefs.SetString("SharksSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<SharkGenerator>().GetSharks());
+			Prefs.SetString("FishesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<FishGenerator>().GetFishes());
 			Prefs.SetString("EaglesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<EagleGenerator>().GetEagles());
 			Prefs.SetString("SpidersSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<SpiderMotherGenerator>().GetSpiderMothers());
 			Prefs.SetInt("PocetKanibalov" + text2 + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetPocet());

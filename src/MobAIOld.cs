@@ -1225,7 +1225,7 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
 						}
                     }
                 }
-				else if (transform.name.Contains("Crab"))
+				else if (transform.name == "Crab")
                 {
                     statistika.OnKill("crab");
 

@@ -455,9 +455,7 @@ public class MobGenerator : MonoBehaviour {
 					Inventory.opicaTime = float.Parse(petStr[5]);
 					if(petStr.Length > 6){
 						FindObjectOfType<Inventory>().UpgradePet(int.Parse(petStr[6]));
-						// HP is parsed as an int, so a saved HP with a fractional part makes
-						// int.Parse throw.
-						float hp = int.Parse(petStr[7]);
+						float hp = float.Parse(petStr[7]);
 						Spawn(petId, pos, new Vector3(x,y,z), true, hp);
 					}else{
 						Spawn(petId, pos, new Vector3(x,y,z), true);

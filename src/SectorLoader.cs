@@ -3,9 +3,8 @@ using UnityEngine;
 /// <summary>
 /// On the survival island's Border: when the player walks into the strip along a map edge, it asks
 /// (GameState.ShowMenu2) whether to travel to the neighbouring island, with GameManager.dir set to
-/// that edge. traverse stays set while the question is open; Yes travels (GameState.SaveSector), No
-/// closes the question (HideMenu2). The player has to leave the strip before being asked
-/// again.
+/// that edge. traverse stays set while the question is open (Btn's btn_yes / btn_no answer it). The
+/// player has to leave the strip before being asked again.
 /// </summary>
 public class SectorLoader : MonoBehaviour
 {
@@ -37,15 +36,5 @@ public class SectorLoader : MonoBehaviour
 			traverse = true;
 			FindObjectOfType<GameState>().ShowMenu2();
 		}
-	}
-
-	public void Yes()
-	{
-		FindObjectOfType<GameState>().SaveSector();
-	}
-
-	public void No()
-	{
-		FindObjectOfType<GameState>().HideMenu2();
 	}
 }

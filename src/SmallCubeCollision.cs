@@ -368,6 +368,8 @@ public class SmallCubeCollision : MonoBehaviour
 						Object.Destroy(base.gameObject);
 					}
 				}
+				// Taming retags the animal "mojaOpica"; the eaten food must not feed it again below.
+				return;
 			}
 		}
 		// The tagged pet follows when fed its tiers. An owned pet at upgrade 0 also carries other

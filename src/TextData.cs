@@ -44,5 +44,11 @@ public class TextData : MonoBehaviour
         var cbText = Resources.Load("TextData/CraftingBookTexts", typeof(TextAsset)) as TextAsset;
         craftingBookTexts = cbText.text.Split('\n');
         Resources.UnloadAsset(cbText);
+
+        waveIsland70 = (Resources.Load("TextData/WaveIsland70", typeof(TextAsset)) as TextAsset).text.Split('\n');
+        waveIsland71 = (Resources.Load("TextData/WaveIsland71", typeof(TextAsset)) as TextAsset).text.Split('\n');
+        waveIsland72 = (Resources.Load("TextData/WaveIsland72", typeof(TextAsset)) as TextAsset).text.Split('\n');
+        waveIsland73 = (Resources.Load("TextData/WaveIsland73", typeof(TextAsset)) as TextAsset).text.Split('\n');
+        waveIsland74 = (Resources.Load("TextData/WaveIsland74", typeof(TextAsset)) as TextAsset).text.Split('\n');
     }
 }

@@ -5,7 +5,6 @@ namespace Sony.NP
 {
 	public enum ErrorCode
 	{
-		NP_OK = 0,
 		NP_ERR_NOT_SIGNED_IN = 1,
 	}
 

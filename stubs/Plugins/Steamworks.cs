@@ -52,7 +52,7 @@ namespace Steamworks
 	public struct UserStatsStored_t { public ulong m_nGameID; public EResult m_eResult; }
 	public struct UserAchievementStored_t { public ulong m_nGameID; public string m_rgchAchievementName; public uint m_nCurProgress, m_nMaxProgress; }
 	public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public bool m_bLeaderboardFound; }
-	public struct LeaderboardScoreUploaded_t { public bool m_bSuccess; public SteamLeaderboard_t m_hSteamLeaderboard; public int m_nScore; public bool m_bScoreChanged; public int m_nGlobalRankNew; }
+	public struct LeaderboardScoreUploaded_t { public bool m_bSuccess; public int m_nScore; public bool m_bScoreChanged; public int m_nGlobalRankNew; }
 	public struct LeaderboardScoresDownloaded_t { public SteamLeaderboard_t m_hSteamLeaderboard; public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries; public int m_cEntryCount; }
 	public struct LeaderboardEntry_t { public CSteamID m_steamIDUser; public int m_nGlobalRank; public int m_nScore; }
 
@@ -185,7 +185,7 @@ namespace Steamworks
 			if (board == null) return default;
 			bool changed = !s.scores.TryGetValue(board, out int best) || nScore > best;
 			if (changed) { s.scores[board] = nScore; s.Save(); }
-			return s.Post(new LeaderboardScoreUploaded_t { m_bSuccess = true, m_hSteamLeaderboard = hSteamLeaderboard, m_nScore = nScore, m_bScoreChanged = changed, m_nGlobalRankNew = 1 });
+			return s.Post(new LeaderboardScoreUploaded_t { m_bSuccess = true, m_nScore = nScore, m_bScoreChanged = changed, m_nGlobalRankNew = 1 });
 		}
 
 		/// <summary>The board has at most one entry, the user's, at rank 1; it is in a range that holds rank 1 (global), the user (around user), or always (friends).</summary>

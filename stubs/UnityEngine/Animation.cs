@@ -5,23 +5,20 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
+	public enum WrapMode { Once = 1 }
+	public enum QueueMode { CompleteOthers = 0 }
 
 	/// <summary>A placeholder clip; the host gives it a length.</summary>
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class AnimationState
 	{
 		internal float start;
-		public string name { get; internal set; }
 		public AnimationClip clip { get; internal set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; }
 		public float length => clip != null ? clip.length : 0f;
 	}
 
@@ -48,21 +45,14 @@ namespace UnityEngine
 		{
 			var d = play.GetOrCreateValue(this);
 			foreach (var c in clips)
-				if (!d.ContainsKey(c.Key)) d[c.Key] = new AnimationState { name = c.Key, clip = c.Value };
-			if (clip != null && !d.ContainsKey(clip.name)) d[clip.name] = new AnimationState { name = clip.name, clip = clip }; // the default clip is in the list
+				if (!d.ContainsKey(c.Key)) d[c.Key] = new AnimationState { clip = c.Value };
+			if (clip != null && !d.ContainsKey(clip.name)) d[clip.name] = new AnimationState { clip = clip }; // the default clip is in the list
 			return d;
 		}
 
 		AnimationState State(string name) => name != null && States().TryGetValue(name, out AnimationState s) ? s : null;
 
-		bool Loops(AnimationState s)
-		{
-			WrapMode w = s.clip != null && s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
-			return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever;
-		}
-
-		bool Playing(AnimationState s) => s.enabled && (Loops(s) || Time.time <= s.start + s.length);
-		float End(AnimationState s) => Loops(s) ? Time.time : s.start + s.length;
+		bool Playing(AnimationState s) => s.enabled && Time.time <= s.start + s.length;
 
 		AnimationState Missing(string name)
 		{
@@ -70,7 +60,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		void Begin(AnimationState s, float at) { s.enabled = true; s.start = at; s.weight = 1f; }
+		void Begin(AnimationState s, float at) { s.enabled = true; s.start = at; }
 
 		public bool Play() => clip != null && Play(clip.name);
 
@@ -101,10 +91,9 @@ namespace UnityEngine
 			if (s == null) { Missing(animation); return; }
 			if (targetWeight <= 0f) { s.enabled = false; return; }
 			if (!Playing(s)) Begin(s, Time.time);
-			s.weight = targetWeight;
 		}
 
-		/// <summary>CompleteOthers starts the clip when the playing clips end (now if one loops).</summary>
+		/// <summary>CompleteOthers starts the clip when the playing clips end.</summary>
 		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers)
 		{
 			AnimationState s = State(animation);
@@ -112,7 +101,7 @@ namespace UnityEngine
 			float at = Time.time;
 			if (queue == QueueMode.CompleteOthers)
 				foreach (AnimationState o in States().Values)
-					if (o != s && Playing(o)) at = Math.Max(at, End(o));
+					if (o != s && Playing(o)) at = Math.Max(at, o.start + o.length);
 			Begin(s, at);
 			return s;
 		}
@@ -133,14 +122,12 @@ namespace UnityEngine
 	{
 		Keyframe[] m_Keys;
 
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public AnimationCurve() : this(new Keyframe[0]) { }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get => (Keyframe[])m_Keys.Clone();
-			set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
+			m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 		}
+		public AnimationCurve() : this(new Keyframe[0]) { }
 
 		public float Evaluate(float time)
 		{

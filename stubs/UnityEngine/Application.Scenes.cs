@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application's scene loading (legacy LoadLevel API), Quit and player settings.
+// Stand-in for the Unity engine: Application's scene loading (legacy LoadLevel API) and player settings.
 namespace UnityEngine
 {
 	public static partial class Application
@@ -9,7 +9,6 @@ namespace UnityEngine
 		// The build index is the order in which the host registered the scenes.
 		public static int loadedLevel => EngineHost.SceneIndex(EngineHost.activeScene);
 		public static string loadedLevelName => EngineHost.activeScene ?? "";
-		public static void Quit() => EngineHost.quitRequested = true;
 		public static bool isPlaying => true;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);

@@ -18,7 +18,5 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
-
-		public override string ToString() => string.Format("Center: {0}, Extents: {1}", m_Center, m_Extents);
 	}
 }

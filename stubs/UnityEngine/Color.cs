@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-		public static Color operator *(float d, Color a) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
 		// Unity compares colours as Vector4s (squared distance under 1e-10)
 		public static bool operator ==(Color x, Color y)
 		{
@@ -52,7 +51,5 @@ namespace UnityEngine
 
 		public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
 		static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-
-		public override string ToString() => string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject.m_Transform;
 		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string tag) => m_GameObject.tag == tag;
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
@@ -20,8 +19,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
-		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
 	}

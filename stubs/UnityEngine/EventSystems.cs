@@ -65,10 +65,10 @@ namespace UnityEngine.EventSystems
 	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 
-	public enum EventTriggerType { PointerDown = 4, PointerUp = 5, PointerClick = 6 }
+	public enum EventTriggerType { PointerClick = 6 }
 
 	// Runs the callbacks of its entries whose eventID matches the pointer event received.
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+	public class EventTrigger : MonoBehaviour, IPointerClickHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -93,8 +93,6 @@ namespace UnityEngine.EventSystems
 				if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
 		}
 
-		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
 		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
 	}
 }

@@ -13,8 +13,7 @@ namespace UnityEngine.Events
 		readonly List<Delegate> calls = new List<Delegate>();
 
 		protected void Add(Delegate call) { calls.Add(call); }
-		protected void Remove(Delegate call) { calls.Remove(call); }
-		// A copy, so that a listener may add or remove listeners while the event runs.
+		// A copy, so that a listener may change the listeners while the event runs.
 		protected Delegate[] Calls() { return calls.ToArray(); }
 		public void RemoveAllListeners() { calls.Clear(); }
 	}
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { foreach (UnityAction a in Calls()) a(); }
 	}
 
@@ -31,7 +29,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls()) a(arg0); }
 	}
 }

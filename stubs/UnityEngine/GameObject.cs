@@ -59,15 +59,12 @@ namespace UnityEngine
 			EngineHost.Refresh(this);
 		}
 
-		public bool CompareTag(string tag) => this.tag == tag;
-
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
 		{
 			if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Object.Copier.InitSerialized(c);
 			Attach(c);
@@ -141,7 +138,6 @@ namespace UnityEngine
 		}
 
 		// Calls the method on every MonoBehaviour of this object, public or not, with or without the value.
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static readonly HashSet<string> heldButtons = new HashSet<string>(), downButtons = new HashSet<string>(), upButtons = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
@@ -15,44 +14,36 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-		public static bool anyKey => held.Count > 0 || heldButtons.Count > 0;
+		public static bool anyKey => held.Count > 0;
 
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-
-		public static bool GetButton(string name) => heldButtons.Contains(name);
-		public static bool GetButtonDown(string name) => downButtons.Contains(name);
-		public static bool GetButtonUp(string name) => upButtons.Contains(name);
 
 		// "Mouse ScrollWheel" follows the wheel (Unity's default sensitivity 0.1) unless the host set it.
 		public static float GetAxis(string name) =>
 			axes.TryGetValue(name, out float v) ? v : name == "Mouse ScrollWheel" ? mouseScrollDelta.y * 0.1f : 0f;
 
 		// Host side (not Unity): a change made between frames shows in the next frame that runs.
-		public static void SetKey(KeyCode key, bool pressed) => Set(held, down, up, key, pressed);
-		public static void SetButton(string name, bool pressed) => Set(heldButtons, downButtons, upButtons, name, pressed);
-		public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
+		public static void SetKey(KeyCode key, bool pressed)
+		{
+			if (pressed) { if (held.Add(key)) down.Add(key); }
+			else if (held.Remove(key)) up.Add(key);
+		}
 		public static void SetAxis(string name, float value) => axes[name] = value;
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 		public static void SetMouseScroll(Vector2 delta) => mouseScrollDelta = delta;
 
-		static void Set<T>(HashSet<T> h, HashSet<T> d, HashSet<T> u, T k, bool pressed)
-		{
-			if (pressed) { if (h.Add(k)) d.Add(k); }
-			else if (h.Remove(k)) u.Add(k);
-		}
-
 		// Called by the frame loop at the end of each frame.
 		internal static void EndFrame()
 		{
-			down.Clear(); up.Clear(); downButtons.Clear(); upButtons.Clear();
+			down.Clear(); up.Clear();
 			mouseScrollDelta = Vector2.zero;
 		}
 
 		internal static void Clear()
 		{
-			held.Clear(); heldButtons.Clear(); axes.Clear();
+			held.Clear(); axes.Clear();
 			EndFrame();
 			mousePosition = Vector3.zero;
 		}

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{

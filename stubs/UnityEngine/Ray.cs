@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Ray.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Ray
@@ -12,7 +10,5 @@ namespace UnityEngine
 		public Vector3 origin { get => m_Origin; set => m_Origin = value; }
 		public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
 		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
 	}
 }

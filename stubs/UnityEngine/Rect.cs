@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Rect.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Rect
@@ -15,7 +13,5 @@ namespace UnityEngine
 		public float yMax { get => y + height; set => height = value - y; }
 
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
 }

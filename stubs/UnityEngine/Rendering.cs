@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RenderTextureFormat { Default = 7, ARGB32 = 0, Depth = 1, ARGBHalf = 2 }
-	public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+	public enum RenderTextureFormat { Default = 7 }
+	public enum RenderTextureReadWrite { Default = 0 }
 
 	public class Shader : Object
 	{
@@ -19,15 +19,12 @@ namespace UnityEngine
 		internal Renderer owner; // the renderer whose `material` copy this is
 
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
-			shader = source.shader;
 			name = source.name;
 			foreach (var p in source.props) props[p.Key] = p.Value;
 		}
 
-		public Shader shader { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
@@ -71,7 +68,6 @@ namespace UnityEngine
 			set { subMeshes = new List<int[]> { Copy(value) }; }
 		}
 
-		public int[] GetTriangles(int submesh) => (int[])subMeshes[submesh].Clone();
 		public void SetTriangles(int[] triangles, int submesh) { subMeshes[submesh] = Copy(triangles); }
 		public void SetTriangles(List<int> triangles, int submesh) { subMeshes[submesh] = triangles.ToArray(); }
 		public void SetVertices(List<Vector3> inVertices) { m_Vertices = inVertices.ToArray(); }
@@ -90,28 +86,12 @@ namespace UnityEngine
 			bounds = default(Bounds);
 		}
 
-		public void MarkDynamic() { }
-
 		public void RecalculateBounds()
 		{
 			if (m_Vertices.Length == 0) { bounds = default(Bounds); return; }
 			Vector3 lo = m_Vertices[0], hi = m_Vertices[0];
 			foreach (Vector3 v in m_Vertices) { lo = Vector3.Min(lo, v); hi = Vector3.Max(hi, v); }
 			bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
-		}
-
-		/// <summary>Vertex normals as the area-weighted sum of the faces that use the vertex.</summary>
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[m_Vertices.Length];
-			foreach (int[] t in subMeshes)
-				for (int i = 0; i + 2 < t.Length; i += 3)
-				{
-					Vector3 f = Vector3.Cross(m_Vertices[t[i + 1]] - m_Vertices[t[i]], m_Vertices[t[i + 2]] - m_Vertices[t[i]]);
-					n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
-				}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			m_Normals = n;
 		}
 
 		static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
@@ -220,7 +200,6 @@ namespace UnityEngine
 	{
 		public static RenderTexture active { get; set; }
 
-		public RenderTexture() { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
 		{
 			this.width = width;

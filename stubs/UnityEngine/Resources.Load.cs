@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".bytes", ".json", ".csv" };
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		// Text and PNG files load for real; a missing data file gives null as in Unity, missing art a blank placeholder.

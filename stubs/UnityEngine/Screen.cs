@@ -5,9 +5,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
-
-		public override string ToString() => string.Format("{0} x {1} @ {2}Hz", width, height, refreshRate);
 	}
 
 	public static class Screen
@@ -24,7 +21,7 @@ namespace UnityEngine
 			get
 			{
 				var r = new Resolution[modes.GetLength(0)];
-				for (int i = 0; i < r.Length; i++) r[i] = new Resolution { width = modes[i, 0], height = modes[i, 1], refreshRate = 60 };
+				for (int i = 0; i < r.Length; i++) r[i] = new Resolution { width = modes[i, 0], height = modes[i, 1] };
 				return r;
 			}
 		}

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: SystemLanguage with Unity's values.
+// Stand-in for the Unity engine: the SystemLanguage values that the game names, with Unity's numbers.
 namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-		French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-		Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-		ChineseSimplified, ChineseTraditional, Unknown,
-		Hugarian = Hungarian
+		Chinese = 6, English = 10, German = 15, Japanese = 22, Russian = 30, Slovak = 32, Spanish = 34,
+		ChineseSimplified = 40, ChineseTraditional = 41
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 
-		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] data) { this.data = data; }
 
 		public string text
@@ -18,7 +17,5 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(data, bom, data.Length - bom);
 			}
 		}
-		public byte[] bytes => data;
-		public override string ToString() => text;
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine: Texture base (size and sampling settings kept as values).
 namespace UnityEngine
 {
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum FilterMode { Point = 0, Bilinear = 1 }
+	public enum TextureWrapMode { Clamp = 1 }
 
 	public class Texture : Object
 	{

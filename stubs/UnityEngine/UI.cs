@@ -6,9 +6,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter }
 
-	// rect and anchoredPosition follow Unity's formulas from sizeDelta, anchors, pivot and the parent's rect.
+	// rect and anchoredPosition3D follow Unity's formulas from sizeDelta, anchors, pivot and the parent's rect.
 	public class RectTransform : Transform
 	{
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
@@ -33,7 +33,7 @@ namespace UnityEngine
 			}
 		}
 
-		// The point in the parent's space that anchoredPosition is measured from.
+		// The point in the parent's space that the anchored position is measured from.
 		Vector2 AnchorReference()
 		{
 			Rect pr = ParentRect();
@@ -41,15 +41,8 @@ namespace UnityEngine
 				pr.y + pr.height * (anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y));
 		}
 
-		public Vector2 anchoredPosition
-		{
-			get { Vector3 p = localPosition; Vector2 r = AnchorReference(); return new Vector2(p.x - r.x, p.y - r.y); }
-			set { Vector2 r = AnchorReference(); localPosition = new Vector3(value.x + r.x, value.y + r.y, localPosition.z); }
-		}
-
 		public Vector3 anchoredPosition3D
 		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
 			set { Vector2 r = AnchorReference(); localPosition = new Vector3(value.x + r.x, value.y + r.y, value.z); }
 		}
 	}
@@ -161,11 +154,9 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text;
-			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
 		}
 
-		public Text captionText;
 		public List<OptionData> options = new List<OptionData>();
 		public DropdownEvent onValueChanged = new DropdownEvent();
 		int m_Value;
@@ -177,7 +168,6 @@ namespace UnityEngine.UI
 			{
 				if (value == m_Value || options.Count == 0) return;
 				m_Value = Math.Clamp(value, 0, options.Count - 1);
-				RefreshShownValue();
 				onValueChanged.Invoke(m_Value);
 			}
 		}
@@ -185,33 +175,19 @@ namespace UnityEngine.UI
 		public void AddOptions(List<string> options)
 		{
 			foreach (string s in options) this.options.Add(new OptionData(s));
-			RefreshShownValue();
 		}
 
-		public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
+		public void ClearOptions() { options.Clear(); m_Value = 0; }
 
-		public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-
-		public void RefreshShownValue()
-		{
-			if (captionText != null) captionText.text = options.Count > 0 ? options[Math.Clamp(m_Value, 0, options.Count - 1)].text : "";
-		}
+		// No caption is drawn.
+		public void RefreshShownValue() { }
 	}
 
-	// Setting text to a new value fires onValueChanged.
 	public class InputField : Selectable
 	{
-		[Serializable]
-		public class OnChangeEvent : UnityEvent<string> { }
-
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		string m_Text = "";
 
-		public string text
-		{
-			get { return m_Text; }
-			set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); }
-		}
+		public string text { get => m_Text; set => m_Text = value ?? ""; }
 	}
 
 	public class Shadow : UIBehaviour

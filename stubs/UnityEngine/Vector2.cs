@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Vector2 with Unity's formulas and equality.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -34,7 +33,6 @@ namespace UnityEngine
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
@@ -46,6 +44,5 @@ namespace UnityEngine
 		public bool Equals(Vector2 o) => x.Equals(o.x) && y.Equals(o.y);
 		public override bool Equals(object o) => o is Vector2 v && Equals(v);
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Vector4 (a plain four-float value).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Vector4
@@ -8,7 +6,5 @@ namespace UnityEngine
 		public float x, y, z, w;
 
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 	}
 }

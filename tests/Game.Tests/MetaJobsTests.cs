@@ -617,7 +617,6 @@ public class MetaTowerDefenceTests : GameTest
 		GameManager.mpmode = 0;
 		GameInitializer.generatingMap = true;
 		TDStatistics.prechod = false;
-		TextData.waveIsland70 = null;
 		// Reset destroys without callbacks: what musicGame.OnDestroy would unsubscribe.
 		Meta.SetStatic(typeof(Options1), "UpdateMusicEvent", null);
 		Skin.tv = 0;
@@ -634,11 +633,10 @@ public class MetaTowerDefenceTests : GameTest
 
 	static string Text(GameObject label) => label.GetComponent<GUIText>().text;
 
-	// The island's wave table: a header, then "seconds#count of enemy 0#count of enemy 1...", and the
-	// empty line after the last newline.
-	void BuildGame(params string[] waves)
+	// TextData loads the island's wave table (src/Resources/TextData/WaveIsland70.txt): a header, then
+	// "seconds#count of enemy 0#count of enemy 1...", and the empty line after the last newline.
+	void BuildGame()
 	{
-		TextData.waveIsland70 = waves;
 		EngineHost.Build(() =>
 		{
 			Meta.Make<TextData>("TextData");
@@ -656,6 +654,14 @@ public class MetaTowerDefenceTests : GameTest
 	}
 
 	static int Spawned(string name) => UnityEngine.Object.FindObjectsOfType<MojaCesta>().Count(m => m.name == name);
+
+	// The enemies of column c over all the table's waves.
+	static int Total(int c) => TextData.waveIsland70.Skip(1).SkipLast(1).Sum(l => l.Split('#').Skip(c + 1).Select(int.Parse).FirstOrDefault());
+
+	void RunToLastWave()
+	{
+		for (int i = 0; i < 1000 && !(bool)Meta.Get(gen, "posledny"); i++) EngineHost.Step(10);
+	}
 
 	static TDStatistics BuildMenu()
 	{
@@ -677,22 +683,22 @@ public class MetaTowerDefenceTests : GameTest
 	[Fact]
 	public void WavesSpawnAndTheWinIsRecordedAndShownInTheMenu()
 	{
-		BuildGame("header", "2#1#1", "1#0#0#2", "");
+		BuildGame();
 		EngineHost.Step(195); // the first countdown: 20 s
 		Assert.Equal("1 !", Text(gen.transform.GetChild(0).gameObject));
 		EngineHost.Step(7);
-		Assert.Equal("wave : 1", Text(gen.transform.GetChild(0).gameObject));
+		Assert.Equal("Wave : 1", Text(gen.transform.GetChild(0).gameObject));
 		Assert.Equal(0, Spawned("Boar") + Spawned("Cannibal"));
-		EngineHost.Step(30); // one enemy a second
-		Assert.Equal(1, Spawned("Boar"));
-		Assert.Equal(1, Spawned("Cannibal"));
+		EngineHost.Step(300); // the first wave "20#2#2": an enemy every 5 s
+		Assert.Equal((2, 2, 0), (Spawned("Boar"), Spawned("Cannibal"), Spawned("Spider")));
 		Assert.All(UnityEngine.Object.FindObjectsOfType<MojaCesta>(), m => Assert.Matches("^Cesta70[01]$", m.cesta));
 		Assert.Contains(GameObject.Find("Boar").transform.position, new[] { new Vector3(157f, 2f, 184f), new Vector3(178f, 2f, 152f) });
 		// The next wave is announced in the last 5 s of its 50 s countdown.
-		EngineHost.Step(500);
-		Assert.Equal(0, Spawned("Spider"));
-		EngineHost.Step(10);
-		Assert.Equal(2, Spawned("Spider"));
+		EngineHost.Step(420);
+		Assert.Contains("Wave 2", UnityEngine.Object.FindObjectsOfType<GUIText>().Select(g => g.text));
+		RunToLastWave();
+		Assert.Equal("Wave : 3", Text(gen.transform.GetChild(0).gameObject));
+		Assert.Equal((Total(0), Total(1), Total(2)), (Spawned("Boar"), Spawned("Cannibal"), Spawned("Spider")));
 
 		// Two kills, counted for both players; the last boss falls and the check finds the island clear.
 		foreach (Stats s in UnityEngine.Object.FindObjectsOfType<Stats>()) { s.UpdateKills(1); s.UpdateKills(1); }
@@ -705,7 +711,7 @@ public class MetaTowerDefenceTests : GameTest
 
 		EngineHost.Reset();
 		TDStatistics menu = BuildMenu();
-		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  2\nSkin 4 :  2\nTotal time :  01:1\d\.\d\nHighest wave :  50\n\nRecord:$", ResultText());
+		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  2\nSkin 4 :  2\nTotal time :  \d\d:\d\d\.\d\nHighest wave :  50\n\nRecord:$", ResultText());
 		Assert.True(TDStatistics.jeRecord);
 		Assert.Equal(GetName.GetText("recordText") + 50, Text(GameObject.Find("record70")));
 		Assert.False(TDStatistics.prechod);
@@ -717,7 +723,7 @@ public class MetaTowerDefenceTests : GameTest
 	{
 		Prefs.SetInt("TDWave70", 5);
 		Prefs.SetInt("TDWave71", 1);
-		BuildGame("header", "2#1#1", "");
+		BuildGame();
 		EngineHost.Step(210);
 		// The tower falls in the first wave (index 0).
 		gen.End();
@@ -736,14 +742,13 @@ public class MetaTowerDefenceTests : GameTest
 	[Fact]
 	public void TheWinWaitsForTheLastWaveAndTheBosses()
 	{
-		BuildGame("header", "1#1", "");
+		BuildGame();
 		EngineHost.Step(150);
 		gen.CallCheck();
 		EngineHost.Step(12);
 		Assert.False(Prefs.HasKey("TDWave70"));
 
-		EngineHost.Step(80);
-		Assert.Equal(1, Spawned("Boar"));
+		RunToLastWave();
 		GameObject boss = Meta.Obj("Trader");
 		boss.tag = "trader0";
 		gen.CallCheck();
@@ -754,7 +759,7 @@ public class MetaTowerDefenceTests : GameTest
 		gen.CallCheck();
 		EngineHost.Step(12);
 		Assert.Equal(50, Prefs.GetInt("TDWave70"));
-		Assert.Equal("youwin", Text(gen.transform.GetChild(0).gameObject));
+		Assert.Equal("You win!", Text(gen.transform.GetChild(0).gameObject));
 		Assert.True(TDStatistics.prechod);
 	}
 }

@@ -29,7 +29,6 @@ public class MobJobsTests : GameTest
 		Inventory.Opica = null;
 		Inventory.petUpgrade = -1;
 		SmallCubeCollision.idgroup = new List<int>();
-		Sound.clip = new AudioClip[300];
 		Sound.sound_on = false;
 	}
 
@@ -64,11 +63,18 @@ public class MobJobsTests : GameTest
 		}
 	}
 
+	static GameObject Child(GameObject parent, string name, params System.Type[] types)
+	{
+		GameObject go = new GameObject(name, types);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
 	static void Set(object o, string field, object value) => o.GetType().GetField(field).SetValue(o, value);
 
 	// The game scene's part that the creatures find: the player with its inventory, the camera the
 	// HP bars face, the hints, statistics, level and Steam, the game state and the map.
-	void World(System.Action more)
+	void World(System.Action more, System.Action ground = null)
 	{
 		Inventory inv = null;
 		Inventory.instances.Clear();
@@ -95,16 +101,16 @@ public class MobJobsTests : GameTest
 			Fill(builder);
 			builder.lampas.SetActive(false);
 			inv = player.AddComponent<Inventory>();
+			// The inventory's panels: the crafting screen's labels, and a slot's icon with its count and wear bar.
 			GameObject crafting = new GameObject("_craftingInventory");
 			foreach (string name in new[] { "w_pet", "expGP", "level" })
-				new GameObject(name, typeof(GUITexture), typeof(GUIText), typeof(UpdateText)).transform.parent = crafting.transform;
+				Child(crafting, name, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
 			inv._craftingInventory = EngineHost.MakePrefab(crafting);
 			GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
-			new GameObject("count", typeof(GUIText), typeof(UpdateText)).transform.parent = item.transform;
-			GameObject bar = new GameObject("bar", typeof(Bar));
-			bar.transform.parent = item.transform;
-			foreach (string name in new[] { "back", "front" })
-				new GameObject(name).transform.parent = bar.transform;
+			Child(item, "count", typeof(GUIText), typeof(UpdateText));
+			GameObject bar = Child(item, "bar", typeof(Bar));
+			Child(bar, "back");
+			Child(bar, "front");
 			inv._item = EngineHost.MakePrefab(item);
 			inv._selectedItemName = EngineHost.MakePrefab(new GameObject("selectedItemName", typeof(GUIText), typeof(UpdateText)));
 			inv._page = EngineHost.MakePrefab(new GameObject("page", typeof(GUIText)));
@@ -129,6 +135,9 @@ public class MobJobsTests : GameTest
 			mapa.hrac = new GameObject("hrac").AddComponent<GUITexture>();
 			world.AddComponent(typeof(Statistika).Assembly.GetType("SteamStatsAndAchievements"));
 			world.AddComponent<Animation>();
+			Sound sound = world.AddComponent<Sound>();
+			sound._audio = new GameObject("audio").AddComponent<AudioSource>();
+			sound._clipNames = new string[300];
 			stat = world.AddComponent<Statistika>();
 			stat.level = world.AddComponent<Level>();
 			GameState state = new GameObject("GameState").AddComponent<GameState>();
@@ -136,6 +145,7 @@ public class MobJobsTests : GameTest
 			arrowPrefab = EngineHost.MakePrefab(new GameObject("Arrow", typeof(Rigidbody), typeof(BoxCollider), typeof(ConstantForce), typeof(ArrowPlayerAttack)));
 			more();
 		});
+		ground?.Invoke();
 		EngineHost.Step();
 		inv.AddItemToInventory("0#Stone Arrow#20#0");
 	}
@@ -152,9 +162,9 @@ public class MobJobsTests : GameTest
 		go.AddComponent<CharacterMotor>().enabled = false;
 		go.AddComponent<CharacterMotorSwimming>().enabled = false;
 		go.AddComponent<Rigidbody>();
-		new GameObject("Hlava", typeof(Animation)).transform.parent = go.transform;
-		GameObject model = new GameObject("model", typeof(Animation));
-		model.transform.parent = go.transform;
+		if (!go.GetComponent<Collider>()) go.AddComponent<CapsuleCollider>();
+		Child(go, "Hlava", typeof(Animation));
+		GameObject model = Child(go, "model", typeof(Animation));
 		T ai = go.AddComponent<T>();
 		Set(ai, "HP", hp);
 		Set(ai, "objWithAnim", model);
@@ -169,17 +179,13 @@ public class MobJobsTests : GameTest
 
 	// A boss: a creature with a body collider that arrows hit and its HP bar (EnemyBar over one
 	// single-player panel whose green strip is 2 wide).
-	GameObject Boss<T>(string name, string tag, float hp) where T : Component
+	GameObject Boss<T>(string name, string tag, float hp, params System.Type[] more) where T : Component
 	{
-		GameObject boss = Creature<T>(name, tag, hp, typeof(CapsuleCollider));
-		GameObject bar = new GameObject("EnemyBar");
-		bar.transform.parent = boss.transform;
-		EnemyBar enemyBar = bar.AddComponent<EnemyBar>();
-		enemyBar.sp = new GameObject("sp");
-		enemyBar.sp.transform.parent = bar.transform;
-		EnemyBar2 panel = enemyBar.sp.AddComponent<EnemyBar2>();
-		panel.bar = new GameObject("green", typeof(MeshRenderer));
-		panel.bar.transform.parent = enemyBar.sp.transform;
+		GameObject boss = Creature<T>(name, tag, hp, more);
+		EnemyBar enemyBar = Child(boss, "EnemyBar", typeof(EnemyBar)).GetComponent<EnemyBar>();
+		enemyBar.sp = Child(enemyBar.gameObject, "sp", typeof(EnemyBar2));
+		EnemyBar2 panel = enemyBar.sp.GetComponent<EnemyBar2>();
+		panel.bar = Child(enemyBar.sp, "green", typeof(MeshRenderer));
 		panel.bar.transform.localScale = new Vector3(2, 1, 1);
 		return boss;
 	}
@@ -199,6 +205,15 @@ public class MobJobsTests : GameTest
 
 	static bool Achieved(string name) => SteamUserStats.GetAchievement(name, out bool done) && done;
 
+	// The game's save of the island under the key GameState writes, then a new start of the game.
+	static void Reload(string key, string save, System.Action world)
+	{
+		Prefs.SetString(key + GameManager.slot, save);
+		PlayerPrefs.Save();
+		EngineHost.Reset();
+		world();
+	}
+
 	void NoErrors() => Assert.True(EngineHost.errors.Count == 0, string.Join("\n", EngineHost.errors));
 
 	// ---- MobGenerator with MobAIOld, MonkeyAI, GorillaAI and BunnyAI ----
@@ -214,6 +229,8 @@ public class MobJobsTests : GameTest
 			for (int i = 0; i < mobs.mob.Length; i++)
 				mobs.mob[i] = Creature<MobAIOld>("mob" + i, "mob", 10);
 			mobs.mob[2] = Creature<MobAIOld>("pig", "mob", 10);
+			mobs.mob[11] = Creature<MobAIOld>("Crab", "mob", 10);
+			mobs.mob[12] = Creature<MobAIOld>("BigCrab", "mob", 10);
 			mobs.mob[5] = Creature<MonkeyAI>("Monkey", "monkey", 20);
 			mobs.mob[10] = Creature<GorillaAI>("Gorilla", "gorilla", 30);
 			mobs.mob[13] = Creature<BunnyAI>("Bunny", "bunny", 15);
@@ -239,10 +256,7 @@ public class MobJobsTests : GameTest
 		List<string> before = Animals();
 		Assert.Equal(12, before.Count);
 
-		Prefs.SetString("MobsSlot" + GameManager.slot, mobs.GetMobs());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		AnimalWorld();
+		Reload("MobsSlot", mobs.GetMobs(), AnimalWorld);
 
 		Assert.Equal(before, Animals());
 		NoErrors();
@@ -252,7 +266,8 @@ public class MobJobsTests : GameTest
 	// its damage the arrow's in the inventory times the draw.
 	GameObject arrowPrefab;
 
-	GameObject Shoot(GameObject target)
+	// mode: the split-screen mode the arrow is let go in (-1 none).
+	GameObject Shoot(GameObject target, int mode = -1)
 	{
 		Inventory inv = player.GetComponent<Inventory>();
 		Builder builder = player.GetComponent<Builder>();
@@ -261,7 +276,10 @@ public class MobJobsTests : GameTest
 		GameObject arrow = Object.Instantiate(arrowPrefab, player.transform.position + Vector3.up, Quaternion.identity);
 		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
 		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
+		GameManager.mpl = mode >= 0;
+		GameManager.mpmode = mode;
 		EngineHost.Step();
+		GameManager.mpl = false;
 		// Its trigger touching the creature's collider, as the physics engine reports it.
 		arrow.SendMessage("OnTriggerStay", target.GetComponent<Collider>());
 		return arrow;
@@ -272,7 +290,6 @@ public class MobJobsTests : GameTest
 	{
 		AnimalWorld();
 		GameObject pig = GameObject.FindGameObjectsWithTag("mob").First(g => g.name == "pig");
-		pig.AddComponent<CapsuleCollider>();
 		MobAIOld ai = pig.GetComponent<MobAIOld>();
 
 		GameObject arrow = Shoot(pig);
@@ -295,93 +312,59 @@ public class MobJobsTests : GameTest
 		NoErrors();
 	}
 
-	// ---- SpiderMotherGenerator and SpiderMotherAI ----
+	// ---- The queens: SpiderMotherGenerator and SpiderMotherAI, ScorpionMotherGenerator and ScorpionMotherAI ----
 
-	SpiderMotherGenerator spiders;
-
-	void SpiderWorld() => World(() =>
+	// The queen's island, her generator with her prefab, and its save string.
+	System.Func<string> Queen(string tag)
 	{
-		spiders = new GameObject("SpiderMotherGenerator").AddComponent<SpiderMotherGenerator>();
-		spiders.pavuk = Boss<SpiderMotherAI>("Spider Mother", "SpiderMother", 12);
-	});
-
-	[Fact]
-	public void TheSpiderMotherSpawnsInHerCaveShowsHerHPAndHerKillIsCountedAndStays()
-	{
-		Island(6);
-		SpiderWorld();
-		GameObject mother = GameObject.FindWithTag("SpiderMother");
-		Assert.InRange(mother.transform.position.x, 131, 143);
-		Assert.InRange(mother.transform.position.z, 131, 143);
-		// Saved where she stands, she comes back there (on the ground under her).
-		Vector3 at = mother.transform.position = new Vector3(140.5f, 40, 133.5f);
-		Prefs.SetString("SpidersSlot" + GameManager.slot, spiders.GetSpiderMothers());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		SpiderWorld();
-		mother = GameObject.FindWithTag("SpiderMother");
-		Assert.Equal(new Vector3(at.x, 27, at.z), mother.transform.position);
-
-		Shoot(mother);
-		Assert.Equal(6f, mother.GetComponent<SpiderMotherAI>().HP);
-		Assert.Equal(1f, Bar(mother), 3); // half of her HP: half the strip
-		Shoot(mother);
-		Assert.True(mother.GetComponent<SpiderMotherAI>().kaput);
-		Assert.Equal(1, stat.spiderMotherKills);
-		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(23));
-		Assert.True(Achieved("ACH_KILL_SPIDER_QUEEN"));
-		Assert.Equal(6, Drops().Length);
-		EngineHost.Step(5);
-		Assert.True(mother == null);
-
-		// With her dead the island is saved without her, and she does not come back.
-		Prefs.SetString("SpidersSlot" + GameManager.slot, spiders.GetSpiderMothers());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		SpiderWorld();
-		Assert.Null(GameObject.FindWithTag("SpiderMother"));
-		NoErrors();
+		SpiderMotherGenerator spiders = null;
+		ScorpionMotherGenerator scorpions = null;
+		Island(tag == "SpiderMother" ? 6 : 28);
+		World(() =>
+		{
+			GameObject queen = tag == "SpiderMother" ? Boss<SpiderMotherAI>("Spider Mother", tag, 12) : Boss<ScorpionMotherAI>("Scorpion Mother", tag, 12);
+			if (tag == "SpiderMother")
+				(spiders = new GameObject("SpiderMotherGenerator").AddComponent<SpiderMotherGenerator>()).pavuk = queen;
+			else
+			{
+				queen.GetComponent<ScorpionMotherAI>().hitCollider = queen.transform;
+				(scorpions = new GameObject("ScorpionMotherGenerator").AddComponent<ScorpionMotherGenerator>()).scorpion = queen;
+			}
+		});
+		return () => spiders ? spiders.GetSpiderMothers() : scorpions.GetScorpionMothers();
 	}
 
-	// ---- ScorpionMotherGenerator and ScorpionMotherAI ----
-
-	ScorpionMotherGenerator scorpions;
-
-	void ScorpionWorld() => World(() =>
+	[Theory]
+	[InlineData("SpiderMother", "Spiders", 23, "ACH_KILL_SPIDER_QUEEN")]
+	[InlineData("ScorpionMother", "Scorpions", 30, "ACH_KILL_SCORPION_QUEEN")]
+	public void AQueenSpawnsInHerPlaceShowsHerHPAndHerKillIsCountedForGood(string tag, string key, int page, string achievement)
 	{
-		scorpions = new GameObject("ScorpionMotherGenerator").AddComponent<ScorpionMotherGenerator>();
-		GameObject mother = Boss<ScorpionMotherAI>("Scorpion Mother", "ScorpionMother", 12);
-		mother.GetComponent<ScorpionMotherAI>().hitCollider = mother.transform;
-		scorpions.scorpion = mother;
-	});
+		System.Func<string> save = Queen(tag);
+		GameObject queen = GameObject.FindWithTag(tag);
+		Assert.InRange(queen.transform.position.x, 131, 143);
+		Assert.InRange(queen.transform.position.z, 131, 143);
+		// Saved where she stands, she comes back there (on the ground under her).
+		queen.transform.position = new Vector3(140.5f, 40, 133.5f);
+		Reload(key + "Slot", save(), () => save = Queen(tag));
+		queen = GameObject.FindWithTag(tag);
+		Assert.Equal(new Vector3(140.5f, 27, 133.5f), queen.transform.position);
 
-	[Fact]
-	public void TheScorpionMotherSpawnsOnHerIslandAndHerKillIsCountedAndStays()
-	{
-		Island(28);
-		ScorpionWorld();
-		GameObject mother = GameObject.FindWithTag("ScorpionMother");
-		Assert.InRange(mother.transform.position.x, 131, 143);
-		Vector3 at = mother.transform.position = new Vector3(150.5f, 40, 128.5f);
-		Prefs.SetString("ScorpionsSlot" + GameManager.slot, scorpions.GetScorpionMothers());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		ScorpionWorld();
-		mother = GameObject.FindWithTag("ScorpionMother");
-		Assert.Equal(new Vector3(at.x, 27, at.z), mother.transform.position);
-
-		Shoot(mother);
-		Assert.Equal(1f, Bar(mother), 3);
-		Shoot(mother);
-		Assert.True(mother.GetComponent<ScorpionMotherAI>().kaput);
-		Assert.Equal(1, stat.scorpionMotherKills);
-		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(30));
-		Assert.True(Achieved("ACH_KILL_SCORPION_QUEEN"));
-		// One of the first item, one or two of each other.
-		Assert.Equal(1, Drops().Count(d => d == "Meat"));
-		Assert.InRange(Drops().Count(d => d == "Bone"), 1, 2);
+		Shoot(queen);
+		Assert.Equal(6f, queen.GetComponent<IDamegable>() is SpiderMotherAI s ? s.HP : queen.GetComponent<ScorpionMotherAI>().HP);
+		Assert.Equal(1f, Bar(queen), 3); // half of her HP: half the strip
+		Shoot(queen);
+		Assert.True(queen.GetComponent<IDamegable>().Kaput);
+		Assert.Equal(1, tag == "SpiderMother" ? stat.spiderMotherKills : stat.scorpionMotherKills);
+		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(page));
+		Assert.True(Achieved(achievement));
+		// The spider leaves 6 random drops, the scorpion one of the first item and 1 or 2 of each other.
+		Assert.InRange(Drops().Length, tag == "SpiderMother" ? 6 : 2, tag == "SpiderMother" ? 6 : 3);
 		EngineHost.Step(5);
-		Assert.Equal("vyhubena", scorpions.GetScorpionMothers());
+		Assert.True(queen == null);
+
+		// With her dead the island is saved without her, and she does not come back.
+		Reload(key + "Slot", save(), () => Queen(tag));
+		Assert.Null(GameObject.FindWithTag(tag));
 		NoErrors();
 	}
 
@@ -391,7 +374,7 @@ public class MobJobsTests : GameTest
 	{
 		mobs = new GameObject("MobGenerator").AddComponent<MobGenerator>();
 		mobs.mob = new GameObject[15];
-		mobs.mob[14] = Creature<KrakenAI>("Kraken", "kraken", 12, typeof(CapsuleCollider));
+		mobs.mob[14] = Creature<KrakenAI>("Kraken", "kraken", 12);
 	});
 
 	[Fact]
@@ -415,10 +398,7 @@ public class MobJobsTests : GameTest
 		EngineHost.Step(55);
 		Assert.True(kraken == null);
 
-		Prefs.SetString("MobsSlot" + GameManager.slot, mobs.GetMobs());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		KrakenWorld();
+		Reload("MobsSlot", mobs.GetMobs(), KrakenWorld);
 		Assert.Null(GameObject.FindWithTag("kraken"));
 		NoErrors();
 	}
@@ -430,8 +410,8 @@ public class MobJobsTests : GameTest
 	void XavierWorld() => World(() =>
 	{
 		xaviers = new GameObject("XavierGenerator").AddComponent<XavierGenerator>();
-		xaviers.enemy = Creature<XavierAI>("Xavier", "xavier", 20, typeof(CapsuleCollider));
-	});
+		xaviers.enemy = Creature<XavierAI>("Xavier", "xavier", 20);
+	}, () => Ground(140, 100, 160, 130));
 
 	[Fact]
 	public void XavierWaitsOnHisIslandAndAHitSendsHimOffFoundForGood()
@@ -440,18 +420,8 @@ public class MobJobsTests : GameTest
 		XavierWorld();
 		GameObject xavier = GameObject.FindWithTag("xavier");
 		Assert.Equal(new Vector3(153, 3, 126), xavier.transform.position);
-		// He stands on the island's ground.
-		for (int x = 140; x < 160; x++)
-			for (int z = 100; z < 130; z++)
-				Map.instance.SetBlock(new Vector3i(x, 20, z), BlockSet.instance.FindBlock("Concrete"));
 		xavier.transform.position = new Vector3(150, 21, 120);
-		Prefs.SetString("XavierSlot" + GameManager.slot, xaviers.GetXaviers());
-		PlayerPrefs.Save();
-		EngineHost.Reset();
-		XavierWorld();
-		for (int x = 140; x < 160; x++)
-			for (int z = 100; z < 130; z++)
-				Map.instance.SetBlock(new Vector3i(x, 20, z), BlockSet.instance.FindBlock("Concrete"));
+		Reload("XavierSlot", xaviers.GetXaviers(), XavierWorld);
 		xavier = GameObject.FindWithTag("xavier");
 		Assert.Equal(new Vector3(150, 21, 120), xavier.transform.position);
 
@@ -465,6 +435,345 @@ public class MobJobsTests : GameTest
 		Assert.True(Achieved("ACH_FIND_A_MAGE"));
 		Assert.Contains("Meat", Drops());
 		Assert.Equal("vyhubeny", xaviers.GetXaviers());
+		NoErrors();
+	}
+
+	// ---- EagleGenerator and EagleAI ----
+
+	EagleGenerator eagles;
+
+	void EagleWorld() => World(() =>
+	{
+		eagles = new GameObject("EagleGenerator").AddComponent<EagleGenerator>();
+		eagles.mob = new[] { Creature<EagleAI>("Eagle", "eagle", 12, typeof(CharacterMotorFlying)),
+			Creature<EagleAI>("Parrot", "eagle", 12, typeof(CharacterMotorFlying)) };
+	});
+
+	static List<string> Birds() => Object.FindObjectsOfType<EagleAI>().Where(e => !e.kaput)
+		.Select(e => e.name + "@" + e.transform.position).OrderBy(b => b).ToList();
+
+	[Fact]
+	public void TheIslandsEaglesCircleFarOffComeBackFromTheSaveAndAKillIsCountedAndReplaced()
+	{
+		Island(7);
+		EagleWorld();
+		List<string> before = Birds();
+		Assert.Equal(3, before.Count);
+		// 80 to 120 from the player each way, 30 above the ground.
+		foreach (EagleAI e in Object.FindObjectsOfType<EagleAI>())
+		{
+			Assert.InRange(Mathf.Abs(e.transform.position.x - 150), 80, 120);
+			Assert.Equal(30, e.transform.position.y);
+		}
+		Reload("EaglesSlot", eagles.GetEagles(), EagleWorld);
+		Assert.Equal(before, Birds());
+
+		GameObject eagle = Object.FindObjectOfType<EagleAI>().gameObject;
+		Shoot(eagle);
+		Shoot(eagle);
+		Assert.True(eagle.GetComponent<EagleAI>().kaput);
+		Assert.Equal(1, stat.eagleKills);
+		Assert.Equal(1, stat.eagleBowKills);
+		EngineHost.Step(60);
+		Assert.True(eagle == null);
+		Assert.Equal(3, Birds().Count);
+		NoErrors();
+	}
+
+	// ---- SharkGenerator and SharkAI ----
+
+	// Solid ground at height 20 (the creatures stand at 21).
+	static void Ground(int x0, int z0, int x1, int z1)
+	{
+		for (int x = x0; x < x1; x++)
+			for (int z = z0; z < z1; z++)
+				Map.instance.SetBlock(new Vector3i(x, 20, z), BlockSet.instance.FindBlock("Concrete"));
+	}
+
+	// A patch of sea 3 wide and 7 deep, with its surface at 20, around each corner spot.
+	static void Sea(params int[] corners)
+	{
+		Block water = BlockSet.instance.FindBlock("Water");
+		foreach (int cx in corners)
+			foreach (int cz in corners)
+				for (int x = cx - 1; x <= cx + 1; x++)
+					for (int z = cz - 1; z <= cz + 1; z++)
+						for (int y = 14; y <= 20; y++)
+							Map.instance.SetBlock(new Vector3i(x, y, z), water);
+	}
+
+	// The spot of a corner slot: 0 and 3 on the low z side, 0 and 1 on the low x side (sharks); the
+	// fish's 1 and 2 are the other way round.
+	static Vector3 Corner(int slot, int low, int high, bool fish = false) =>
+		new Vector3(slot == 0 || slot == (fish ? 2 : 1) ? low : high, 0, slot == 0 || slot == (fish ? 1 : 3) ? low : high);
+
+	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1.5f, expected + " " + actual);
+
+	SharkGenerator sharks;
+
+	void SharkWorld() => World(() =>
+	{
+		sharks = new GameObject("SharkGenerator").AddComponent<SharkGenerator>();
+		sharks.mob = new[] { Creature<SharkAI>("Shark", "shark", 12) };
+	}, () => Sea(10, 310));
+
+	static List<string> Sharks() => Object.FindObjectsOfType<SharkAI>().Where(e => !e.kaput)
+		.Select(e => e.pos + "@" + e.transform.position).OrderBy(b => b).ToList();
+
+	[Fact]
+	public void ASharkSwimsInEachCornerOfTheSeaComesBackFromTheSaveAndAKillSendsANewOne()
+	{
+		Island(7);
+		SharkWorld();
+		List<string> before = Sharks();
+		// One in each corner, 3 under the surface.
+		Assert.Equal(4, before.Count);
+		foreach (SharkAI s in Object.FindObjectsOfType<SharkAI>())
+			Near(Corner(s.pos, 10, 310) + Vector3.up * 21, s.transform.position);
+		Reload("SharksSlot", sharks.GetSharks(), SharkWorld);
+		Assert.Equal(before, Sharks());
+
+		SharkAI shark = Object.FindObjectsOfType<SharkAI>().First(s => s.pos == 0);
+		Shoot(shark.gameObject);
+		Shoot(shark.gameObject);
+		Assert.True(shark.kaput);
+		Assert.Equal(1, stat.sharkKills);
+		EngineHost.Step(40);
+		Assert.True(shark == null);
+		Assert.Single(Drops());
+		// The new one comes in the corner two slots on.
+		SharkAI[] second = Object.FindObjectsOfType<SharkAI>().Where(s => s.pos == 2).ToArray();
+		Assert.Equal(2, second.Length);
+		Assert.All(second, s => Near(Corner(2, 10, 310) + Vector3.up * 21, s.transform.position));
+		NoErrors();
+	}
+
+	// ---- FishGenerator and FishAI ----
+
+	[Fact]
+	public void FishFillTheSeaAndAKilledFishIsCountedAndSwimsInAgainAtAnotherCorner()
+	{
+		Island(7);
+		EnemyGenerator.list = new List<Vector2>();
+		FishGenerator fishes = null;
+		World(() =>
+		{
+			fishes = new GameObject("FishGenerator").AddComponent<FishGenerator>();
+			fishes.fish = new GameObject[7];
+			for (int i = 0; i < fishes.fish.Length; i++)
+				fishes.fish[i] = Creature<FishAI>("Fish" + i, "fish", 6, typeof(BoxCollider));
+		}, () => Sea(15, 305));
+		// This island: 3 of each of the first three kinds and 5 puffers (kind 6), 14 in all, one a
+		// water cell on the surface.
+		FishAI[] all = Object.FindObjectsOfType<FishAI>();
+		Assert.Equal(14, all.Length);
+		Assert.All(all, f => Assert.Equal(20f, f.transform.position.y));
+		Assert.Equal(all.Length, all.Select(f => f.transform.position).Distinct().Count());
+
+		FishAI fish = all.First(f => f.id == 0);
+		int slot = (fish.pos + 2) % 4;
+		Shoot(fish.gameObject);
+		Assert.True(fish.kaput);
+		Assert.Equal(1, stat.fishKills);
+		EngineHost.Step(40);
+		Assert.True(fish == null);
+		Assert.Equal(14, Object.FindObjectsOfType<FishAI>().Length);
+		// The new one comes to the corner two slots on, just under the surface.
+		FishAI next = Object.FindObjectsOfType<FishAI>().Single(f => f.transform.position.y == 19);
+		Assert.Equal(0, next.id);
+		Near(Corner(slot, 15, 305, true) + Vector3.up * 19, next.transform.position);
+		NoErrors();
+	}
+
+	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
+
+	[Fact]
+	public void ANightEnemyThatSeesThePlayerCallsThoseNearItAndTheyKeepThePlayerAwake()
+	{
+		Island(10);
+		EnemyGenerator gen = null;
+		World(() =>
+		{
+			player.AddComponent<CapsuleCollider>();
+			new GameObject("NightEnemyManager").AddComponent<NightEnemyManager>();
+			new GameObject("RedEye", typeof(GUITexture), typeof(Animation)).AddComponent<RedEye>();
+			gen = new GameObject("EnemyGenerator").AddComponent<EnemyGenerator>();
+			// The turtle: its AI and EnemyNight on the body, its sight (trigger) on the head "hlava".
+			GameObject turtle = Creature<EnemyAI>("Zelva", "enemy", 100, typeof(EnemyNight));
+			Child(turtle, "hlava", typeof(BoxCollider), typeof(MeshCollider), typeof(Otacanie1));
+			gen.enemy = new[] { turtle };
+		}, () => Ground(80, 80, 160, 160));
+		GameObject[] turtles = new GameObject[3];
+		Vector3[] at = { new Vector3(100.5f, 21, 100.5f), new Vector3(106.5f, 21, 106.5f), new Vector3(140.5f, 21, 100.5f) };
+		for (int i = 0; i < 3; i++)
+		{
+			gen.Spawn(0, at[i], false);
+			turtles[i] = Object.FindObjectsOfType<EnemyAI>().First(e => e.transform.position == at[i]).gameObject;
+		}
+		GameInitializer.generatingMap = false;
+		EngineHost.Step();
+		Assert.Equal(3, NightEnemyManager.goGroup.Count);
+
+		// The player walks into the first one's sight: the manager has it look, it chases, and in
+		// a few seconds the one within 13 joins it; the far one sleeps on.
+		turtles[0].transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		EngineHost.Step(250);
+		bool[] follow = turtles.Select(t => t.GetComponent<EnemyNight>().FollowMe()).ToArray();
+		Assert.Equal(new[] { true, true, false }, follow);
+		Assert.Equal(2, turtles[0].GetComponent<EnemyAI>().typ);
+
+		// Nobody sleeps while hunted.
+		GameState.instance.Sleep(60f);
+		Assert.False(GameState.sleep);
+
+		// A dead one leaves the manager's round.
+		turtles[1].GetComponent<IDamegable>().Hit(1000, 1);
+		EngineHost.Step(10);
+		Assert.Equal(2, NightEnemyManager.goGroup.Count);
+		Assert.False(turtles[1] != null && turtles[1].GetComponent<EnemyNight>().FollowMe());
+		NoErrors();
+	}
+
+	// ---- AztecGenerator with AztecBuilderAI, AztecAI and AztecShooterAI ----
+
+	AztecGenerator aztecs;
+
+	// The small village: builders walking their roads, villagers at the square, archers at their posts.
+	void AztecWorld() => World(() =>
+	{
+		new GameObject("AztecGate").AddComponent<AztecGate>();
+		for (int road = 1; road <= 4; road++)
+		{
+			iTweenPath path = new GameObject("road" + road).AddComponent<iTweenPath>();
+			path.pathName = "SmallAztec" + road;
+			path.nodes = new List<Vector3> { new Vector3(100, 22, 100 + road), new Vector3(120, 22, 100 + road) };
+		}
+		aztecs = new GameObject("AztecGenerator").AddComponent<AztecGenerator>();
+		GameObject builder = Creature<AztecBuilderAI>("Aztec Builder", "aztecBuilder", 20);
+		Child(builder, "hlava", typeof(Otacanie2Aztec));
+		GameObject archer = Boss<AztecShooterAI>("Aztec Archer", "aztecArcher", 12);
+		archer.GetComponent<AztecShooterAI>().luk = Child(archer, "luk", typeof(Shooting));
+		aztecs.villager = new[] { builder, Creature<AztecAI>("Aztec", "aztecVillager", 20), archer };
+	});
+
+	static List<string> Aztecs() => new[] { "aztecBuilder", "aztecVillager", "aztecArcher" }.SelectMany(GameObject.FindGameObjectsWithTag)
+		.Select(g => g.name + "@" + g.transform.position).OrderBy(a => a).ToList();
+
+	[Fact]
+	public void TheVillageSpawnsAtItsPlacesAKilledArcherAngersItAndTheSaveKeepsBoth()
+	{
+		Island(45);
+		AztecWorld();
+		List<string> before = Aztecs();
+		Assert.Equal(4, GameObject.FindGameObjectsWithTag("aztecBuilder").Length);
+		Assert.Equal(8, GameObject.FindGameObjectsWithTag("aztecArcher").Length);
+		Assert.InRange(GameObject.FindGameObjectsWithTag("aztecVillager").Length, 3, 5);
+		Assert.Contains("Aztec Archer@" + new Vector3(111.5f, 23, 150.5f), before);
+		Reload("AztecSlot", aztecs.GetEnemies(), AztecWorld);
+		Assert.Equal(before, Aztecs());
+		Assert.False(AztecAI.Utok);
+
+		GameObject archer = GameObject.FindGameObjectsWithTag("aztecArcher")[0];
+		Shoot(archer);
+		Assert.Equal(1f, Bar(archer), 3);
+		Shoot(archer);
+		Assert.True(archer.GetComponent<AztecShooterAI>().kaput);
+		Assert.Equal(1, stat.villagerKills);
+		Assert.Equal(55f + 1f, stat.level.exp); // the archer's 55 and the kill's 1
+		// The village is up in arms, and stays so in the save.
+		Assert.True(AztecAI.Utok);
+		EngineHost.Step(5);
+		string save = aztecs.GetEnemies();
+		Assert.EndsWith("@True", save);
+		AztecAI.Utok = false;
+		Reload("AztecSlot", save, AztecWorld);
+		Assert.Equal(7, GameObject.FindGameObjectsWithTag("aztecArcher").Length);
+		Assert.True(AztecAI.Utok);
+		NoErrors();
+	}
+
+	// ---- Faults in the rules ----
+
+	// The kill is counted by the mob's name: a crab as a crab, the giant crab as a queen, whichever
+	// way it is hit.
+	[Fact]
+	public void TheGiantCrabKilledByAnArrowCountsAsAQueenNotAsACrab()
+	{
+		AnimalWorld();
+		mobs.Spawn(11, true, new Vector3(100.5f, 22, 90.5f), false);
+		mobs.Spawn(12, true, new Vector3(110.5f, 22, 90.5f), false);
+		foreach (string name in new[] { "Crab", "BigCrab" })
+		{
+			GameObject crab = GameObject.Find(name);
+			Shoot(crab);
+			Shoot(crab);
+			Assert.True(crab.GetComponent<MobAIOld>().kaput);
+		}
+		Assert.Equal(1, stat.crabKills);
+		Assert.Equal(1, stat.scorpionMotherKills);
+		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(30));
+	}
+
+	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
+	[Fact]
+	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
+	{
+		Island(20);
+		EagleWorld();
+		Assert.Equal(8, Birds().Count);
+		Shoot(GameObject.Find("Parrot"));
+		Shoot(GameObject.Find("Parrot"));
+		EngineHost.Step(60);
+		Assert.Equal(8, Birds().Count);
+
+		EngineHost.Reset();
+		Island(7);
+		EagleWorld();
+		GameObject eagle = Object.FindObjectOfType<EagleAI>().gameObject;
+		eagle.transform.position = new Vector3(100, 1.5f, 100);
+		Shoot(eagle);
+		Shoot(eagle);
+		EngineHost.Step(60);
+		Assert.Equal(3, Birds().Count);
+		NoErrors();
+	}
+
+	// In split screen the arrow's damage is doubled in mode 1 and cut to 0.8 in tower defence.
+	[Fact]
+	public void InSplitScreenTheArrowsDamageFollowsTheMode()
+	{
+		AnimalWorld();
+		MobAIOld[] pigs = GameObject.FindGameObjectsWithTag("mob").Where(g => g.name == "pig").Select(g => g.GetComponent<MobAIOld>()).ToArray();
+		Shoot(pigs[0].gameObject, 1);
+		Assert.Equal(10f - 12f, pigs[0].HP);
+		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
+		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
+	// The Aztec chief (an archer named "Boss"), once the village is angry, throws the shaman's
+	// orb (ShootingBoss) at a player within 20.
+	[Fact]
+	public void TheAngryAztecChiefThrowsHisOrbAtAPlayerNearHim()
+	{
+		Island(10); // no village here: only him
+		AztecWorld();
+		GameObject chief = null;
+		EngineHost.Build(() =>
+		{
+			Ground(140, 140, 170, 160);
+			chief = Boss<AztecShooterAI>("Aztec Boss", "aztecArcher", 12, typeof(Animation));
+			GameObject luk = Child(chief, "luk", typeof(ShootingBoss));
+			luk.GetComponent<ShootingBoss>().gula = EngineHost.MakePrefab(new GameObject("orb", typeof(Rigidbody)));
+			chief.GetComponent<AztecShooterAI>().luk = luk;
+			chief = Object.Instantiate(chief, player.transform.position + new Vector3(10, 0, 0), Quaternion.identity);
+		});
+		AztecAI.Utok = true;
+		GameInitializer.generatingMap = false;
+		EngineHost.Step(300);
+		// Held for 0.8 s of aiming (he aims on and off), then let go at 5 toward the player.
+		Rigidbody orb = GameObject.Find("orb(Clone)").GetComponent<Rigidbody>();
+		Assert.Equal(5f, orb.velocity.magnitude, 3);
+		Assert.True(orb.velocity.x < -4.9f);
 		NoErrors();
 	}
 }

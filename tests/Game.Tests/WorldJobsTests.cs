@@ -1,0 +1,831 @@
+using System;
+using System.Reflection;
+using Tenkoku.Core;
+using UnityEngine;
+using UnityStandardAssets.CinematicEffects;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The world jobs (pets, boats, fishing, day and night, weather) in the "Game" scene as the game
+// joins them: the player, the sky, the generators and GameState that saves them all.
+public abstract class WorldJobsTest : GameTest
+{
+	protected GameObject player;
+	protected TenkokuModule sky;
+	protected TenkokuWeatherControl weather;
+	protected Inventory inv;
+	protected BlockSet set;
+
+	protected WorldJobsTest()
+	{
+		GameManager.survival = true;
+		GameManager.mpl = false;
+		GameManager.slot = "1";
+		GameManager.islandPos = new Vector2i(3, 4); // island 0: no wild animals or night waves of its own
+		GameInitializer.generatingMap = false;
+		GameState.PAUSE = GameState.PAUSE2 = GameState.sleep = false;
+		Time.timeScale = 1f;
+		Cursor.visible = false;
+		Inventory.Opica = null;
+		Inventory.petUpgrade = -1;
+		Sound.sound_on = false;
+		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
+	}
+
+	public override void Dispose()
+	{
+		foreach (Exception e in EngineHost.errors) Console.WriteLine("ERR " + e);
+		Cursor.visible = Sound.sound_on = true;
+		GameInitializer.generatingMap = true;
+		base.Dispose();
+	}
+
+	protected static GameObject Prefab(string name, params Type[] types) => EngineHost.MakePrefab(new GameObject(name, types));
+
+	protected static GameObject Child(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name, types);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// A walking body: the collider (height, radius 0.3) and the land and water motors (water off).
+	protected static void Body(GameObject go, float height)
+	{
+		CharacterCollider character = go.AddComponent<CharacterCollider>();
+		character.height = height;
+		character.radius = 0.3f;
+		go.AddComponent<CharacterMotor>();
+		go.AddComponent<CharacterMotorSwimming>().enabled = false;
+	}
+
+	// What the scene wires: a blank object (a prefab for "_" names), material, array or component
+	// for each empty field.
+	static T Fill<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields())
+		{
+			Type t = f.FieldType;
+			if (f.IsStatic || f.GetValue(c) != null) continue;
+			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") ? Prefab(f.Name) : new GameObject(f.Name));
+			else if (t == typeof(Material)) f.SetValue(c, new Material());
+			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
+		}
+		return c;
+	}
+
+	// The block catalogue (Resources/BlockSet.txt: id;class;name;field=value...), blank art.
+	static BlockSet Blocks()
+	{
+		BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
+		foreach (string line in Resources.Load<TextAsset>("BlockSet").text.Split('\n'))
+		{
+			if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
+			string[] parts = line.TrimEnd('\r').Split(';');
+			Type type = typeof(Block).Assembly.GetType(parts[1]);
+			Block block = (Block)Activator.CreateInstance(type);
+			block.name = parts[2];
+			block.icon = new Texture2D(2, 2);
+			foreach (FieldInfo f in type.GetFields())
+				if (f.FieldType == typeof(Face)) f.SetValue(block, new Face { material = new Material(), rect = new Rect(0f, 0f, 1f, 1f) });
+			for (int i = 3; i < parts.Length; i++)
+			{
+				string[] kv = parts[i].Split('=');
+				FieldInfo f = type.GetField(kv[0]);
+				if (f.FieldType == typeof(bool)) f.SetValue(block, kv[1] == "1");
+				else if (f.FieldType != typeof(Block)) f.SetValue(block, Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			set.AddBlock(block);
+		}
+		return set;
+	}
+
+	protected static WeatherStructure Weather(string name, float rain) => new WeatherStructure
+	{
+		weatherName = name, startPeriod = 60, endPeriod = 61, rainAmountAvg = new Vector2(rain, rain), startFogAvg = new Vector2(100f, 100f)
+	};
+
+	static readonly Type[] generators = { typeof(MobGenerator), typeof(FishGenerator), typeof(EnemyGenerator), typeof(VillagerGenerator), typeof(SharkGenerator), typeof(EagleGenerator), typeof(SpiderMotherGenerator), typeof(Trader16Generator), typeof(ScorpionMotherGenerator), typeof(VillagerOGenerator), typeof(Trader18Generator), typeof(AztecGenerator), typeof(ZachodarGen), typeof(XavierGenerator), typeof(BoatGenerator) };
+
+	// Registers and loads the "Game" scene; the generators of live run, extra adds what a test
+	// needs before the scene wakes.
+	protected void LoadGame(Action extra = null, params Type[] live)
+	{
+		Inventory.instances.Clear();
+		EngineHost.RegisterScene("Game", () =>
+		{
+			Map.Create();
+			set = Blocks();
+			GameObject world = new GameObject("world");
+			sky = world.AddComponent<TenkokuModule>();
+			weather = world.AddComponent<TenkokuWeatherControl>();
+			weather.weathers = new[] { Weather("NormalWeather", 0f), Weather("RainWeather", 0.8f) };
+			Options1 options = world.AddComponent<Options1>();
+			options.daffaultSettings = new SettingsSave { graphicPresets = new SettingsSave.GraphicPreset[2] };
+			options.actualSettings = new SettingsSave { graphicPresets = new SettingsSave.GraphicPreset[1] };
+			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
+			options.tenkokuModule = sky;
+			options.projectGrid = world.AddComponent<Ceto.ProjectedGrid>();
+			options.waveSpectrum = world.AddComponent<Ceto.WaveSpectrum>();
+			world.AddComponent<Ceto.Ocean>();
+			world.AddComponent<TextData>();
+			world.AddComponent<HintManager>();
+			world.AddComponent(typeof(Inventory).Assembly.GetType("SteamStatsAndAchievements"));
+			world.AddComponent<Statistika>().level = world.AddComponent<Level>();
+			world.AddComponent<Zalievac>().water = set.FindBlock("Water");
+			world.AddComponent<PetAI>();
+			new GameObject("fxCloudSphere");
+			Sound sound = world.AddComponent<Sound>();
+			sound._audio = Prefab("AudioSource", typeof(AudioSource)).GetComponent<AudioSource>();
+			sound._clipNames = new string[300];
+			for (int i = 0; i < 300; i++) sound._clipNames[i] = "sfx" + i;
+			world.AddComponent<Mapa>().mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
+			world.GetComponent<Mapa>().hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			foreach (Type t in generators) ((MonoBehaviour)new GameObject(t.Name).AddComponent(t)).enabled = Array.IndexOf(live, t) >= 0;
+			Trader trader = Fill(new GameObject("trader").AddComponent<Trader>());
+			DayNight dayNight = world.AddComponent<DayNight>();
+			dayNight.trader = trader.gameObject;
+			foreach (string n in new[] { "dayT", "hourT", "minT" })
+				typeof(DayNight).GetField(n).SetValue(dayNight, new GameObject(n, typeof(GUIText)).AddComponent<UpdateText>());
+			Fill(new GameObject("GameState").AddComponent<GameState>()).trader = trader.gameObject;
+			MakePlayer(trader);
+			extra?.Invoke();
+		});
+		Application.LoadLevel("Game");
+		EngineHost.Step();
+	}
+
+	// The player on the island: collider and motors, stats, input, limbs, the inventory with its
+	// panels, the builder (off unless a test turns it on) with the rod, the camera on its pivot.
+	void MakePlayer(Trader trader)
+	{
+		player = new GameObject("Player", typeof(Rigidbody), typeof(CapsuleCollider));
+		player.tag = "Player";
+		player.transform.position = new Vector3(100.5f, 21f, 100.5f);
+		Body(player, 1.8f);
+		player.AddComponent<Stats>();
+		GameObject pivot = Child(player, "pivot");
+		GameObject cam = Child(pivot, "Main Camera GP", typeof(Camera), typeof(Bloom));
+		cam.tag = "MainCamera";
+		Builder builder = player.AddComponent<Builder>();
+		builder.enabled = false;
+		builder.hlava = pivot;
+		builder.lampas = Child(player, "lampas");
+		builder.lampas.SetActive(false);
+		builder.powerBar = Child(player, "powerBar", typeof(Bar));
+		builder.rod = Child(player, "Rod").AddComponent<Rod>();
+		builder.water = set.FindBlock("Water");
+		player.AddComponent<Dalekohlad>();
+		player.AddComponent<CameraController>();
+		Child(player, "telo");
+		Fill(player.AddComponent<CharacterInputController>()).ccameragp = cam;
+		CamAnimation limbs = Child(player, "limbs").AddComponent<CamAnimation>();
+		foreach (string n in new[] { "nohaL", "nohaP", "rukaL", "rukaP", "trup" })
+			typeof(CamAnimation).GetField(n).SetValue(limbs, Child(limbs.gameObject, n, typeof(Animation)));
+		inv = player.AddComponent<Inventory>();
+		GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
+		Child(item, "count", typeof(GUIText), typeof(UpdateText));
+		GameObject bar = Child(item, "bar", typeof(Bar));
+		Child(bar, "back");
+		Child(bar, "front");
+		inv._item = EngineHost.MakePrefab(item);
+		GameObject crafting = new GameObject("craftingInventory");
+		foreach (string n in new[] { "w_pet", "expGP", "level" })
+			Child(crafting, n, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
+		inv._craftingInventory = EngineHost.MakePrefab(crafting);
+		inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
+		inv.rod = builder.rod.gameObject;
+		inv.petTex = new Texture2D[18];
+		inv.backpackTextures = new Texture2D[3];
+		inv.petOn = new GameObject("petOn", typeof(GUIText), typeof(UpdateText)).AddComponent<Animation>();
+		inv.trader = trader.gameObject;
+		builder._smallCube = inv._smallCube = Prefab("smallCube", typeof(MeshRenderer), typeof(SmallCubeCollision));
+		inv._smallCube.GetComponent<SmallCubeCollision>().rend = inv._smallCube.GetComponent<MeshRenderer>();
+		inv._smallCube.GetComponent<MeshRenderer>().sharedMaterial = new Material();
+		Fill(inv);
+		Fill(builder);
+		foreach (GameObject tool in new[] { inv.hatchet, inv.pickaxe, inv.sword })
+			tool.AddComponent<MeshRenderer>();
+	}
+
+	// A new session of the same slot: the prefs are read back from storage and the scene loads again.
+	protected void Reload(Action extra = null, params Type[] live) { EngineHost.Reset(); LoadGame(extra, live); }
+
+	// A floor of concrete at height 20 around the player, to stand and walk on.
+	protected void Floor()
+	{
+		for (int x = 80; x < 140; x++)
+			for (int z = 80; z < 140; z++)
+				Map.instance.SetBlock(new Vector3i(x, 20, z), new DataBlock(set.FindBlock("Concrete")));
+	}
+
+	// The name of the block in an inventory slot, or null.
+	protected string Slot(int i)
+	{
+		Item item = ((Item[])typeof(Inventory).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inv))[i];
+		return item.block ? item.block.name : null;
+	}
+
+	// The chicken as the scene's prefab has it: body with motors, head (Hlava), the AI's turning
+	// part (Otacanie) and the animated model.
+	protected GameObject ChickenPrefab()
+	{
+		GameObject go = new GameObject("Chicken", typeof(Rigidbody), typeof(CapsuleCollider));
+		go.tag = "mob";
+		Body(go, 0.8f);
+		go.AddComponent<CheckDistance>();
+		Child(go, "Hlava");
+		Child(go, "head", typeof(Otacanie));
+		MobAIOld ai = go.AddComponent<MobAIOld>();
+		ai.HP = 10f;
+		ai.objWithAnim = Child(go, "model", typeof(Animation));
+		ai.objWithMat = new GameObject[0];
+		ai.sfx = ai.sfxHit = new[] { 0 };
+		ai.item = new[] { set.FindBlock("Egg"), set.FindBlock("Egg") };
+		ai._smallCube = inv._smallCube;
+		ai.soundSourceParent = go;
+		return EngineHost.MakePrefab(go);
+	}
+
+	protected static void StepUntil(Func<bool> done, int max = 5000)
+	{
+		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	protected static void Save() => GameState.instance.Save(GameManager.slot, string.Empty);
+}
+
+// Day and night: the sky's clock runs, DayNight follows it each game minute and switches the night
+// spawns on; the day and the time go into the slot and come back.
+public class WorldJobsDayNightTests : WorldJobsTest
+{
+	[Fact]
+	public void TheClockRunsIntoANewDayThatIsSavedAndLoaded()
+	{
+		Prefs.SetInt("DaySlot1", 2);
+		Prefs.SetString("TimeSurvivalSlot1", "59#23");
+		LoadGame();
+		Assert.Equal(2, DayNight.instance.GetDays());
+
+		EngineHost.Step(150); // 60 game seconds a real second, 50 frames a second
+		Assert.Equal(3, DayNight.instance.GetDays());
+		Assert.Equal(1f, DayNight.Cas);
+		Save();
+
+		Reload();
+		Assert.Equal(3, DayNight.instance.GetDays());
+		Assert.Equal(1f, DayNight.instance.GetTime());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// At 20:00 the night spawns come on and the cannibal counts of every island are dropped, once a
+	// night: the morning turns the spawns off and arms the next night's reset.
+	[Fact]
+	public void TheNightTurnsTheSpawnsOnOnceANightAndTheMorningOff()
+	{
+		Prefs.SetString("TimeSurvivalSlot1", "58#19");
+		LoadGame();
+		EnemyGenerator gen = Object.FindObjectOfType<EnemyGenerator>();
+		Prefs.SetInt("PocetKanibalov45", 7);
+		EngineHost.Step(60);
+		Assert.False(EnemyGenerator.canspawn);
+		Assert.True(Prefs.HasKey("PocetKanibalov45"));
+
+		StepUntil(() => DayNight.Cas == 1200);
+		Assert.True(EnemyGenerator.canspawn);
+		Assert.True(gen.enabled);
+		Assert.False(Prefs.HasKey("PocetKanibalov45"));
+
+		// Back at 20:00 the same night (the cheat keys move the clock) nothing is dropped again.
+		Prefs.SetInt("PocetKanibalov45", 7);
+		sky.currentHour = 19; sky.currentMinute = 59;
+		StepUntil(() => DayNight.Cas == 1200);
+		Assert.True(Prefs.HasKey("PocetKanibalov45"));
+
+		sky.currentHour = 4; sky.currentMinute = 40;
+		StepUntil(() => DayNight.Cas == 281);
+		Assert.False(EnemyGenerator.canspawn);
+		sky.currentHour = 19; sky.currentMinute = 59;
+		StepUntil(() => DayNight.Cas == 1200);
+		Assert.False(Prefs.HasKey("PocetKanibalov45"));
+		Assert.Empty(EngineHost.errors);
+	}
+}
+
+// Weather: the sky's weather runs out and the next one is drawn (rain by rainChance), blending
+// from the last; the weather's name goes into the slot and comes back.
+public class WorldJobsWeatherTests : WorldJobsTest
+{
+	[Fact]
+	public void RainStartsWhenTheWeatherRunsOutIsSavedAndStops()
+	{
+		LoadGame();
+		Assert.False(WeatherStructure.isRaining);
+		Assert.Equal(0f, sky.weather_RainAmt);
+
+		weather.rainChance = 1f;
+		StepUntil(() => sky.weather_RainAmt > 0f);
+		Assert.True(WeatherStructure.isRaining);
+		Save();
+		Assert.Equal("RainWeather", Prefs.GetString("WeatherSurvivalSlot1"));
+
+		Reload();
+		EngineHost.Step();
+		Assert.True(WeatherStructure.isRaining);
+		Assert.Equal(0.8f, sky.weather_RainAmt);
+		Assert.Equal(0.8f, DayNight.rainIntesity);
+
+		weather.rainChance = 0f;
+		StepUntil(() => !WeatherStructure.isRaining);
+		Assert.Equal(0f, sky.weather_RainAmt);
+		Assert.Equal("NormalWeather", weather.GetTenkokuWeather());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The next weather blends from where the last one ended over its whole period.
+	[Fact]
+	public void RainFadesOutOverTheNextWeathersPeriod()
+	{
+		Prefs.SetString("WeatherSurvivalSlot1", "RainWeather");
+		LoadGame(() => weather.weathers[0].startPeriod = weather.weathers[0].endPeriod = 600);
+		weather.rainChance = 0f;
+		StepUntil(() => sky.weather_RainAmt < 0.8f);
+		StepUntil(() => sky.weather_RainAmt <= 0.4f);
+		Assert.Equal(0.4f, sky.weather_RainAmt, 2);
+		Assert.True(WeatherStructure.isRaining);
+		StepUntil(() => sky.weather_RainAmt == 0f);
+	}
+}
+
+// Boats: BoatGenerator launches and restores them; the player boards when the boat's trigger takes
+// the player's collider, paddles with the sail keys and gets off when the trigger lets go;
+// damage and wear take HP, a wreck puts everyone off.
+public class WorldJobsBoatTests : WorldJobsTest
+{
+	static void Set(object o, string field, object value) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+
+	// A boat prefab as the scene has it: tagged "boat", its body, the items and pet places.
+	static GameObject BoatPrefab<T>(string name) where T : BaseBoat
+	{
+		GameObject go = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider));
+		go.tag = "boat";
+		go.layer = 29;
+		T boat = go.AddComponent<T>();
+		boat.items = Child(go, "items");
+		boat.otherAIDrivers = Child(go, "drivers");
+		boat.pets = new[] { Child(go, "pet") };
+		if (boat is BaseMotorBoat motor)
+		{
+			motor.fanAnimation = Child(go, "fan", typeof(Animation)).GetComponent<Animation>();
+			Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
+			Set(motor, "motor", Child(go, "motor").transform);
+			motor.boatTriggers = new[] { Child(go, "bow", typeof(BoatTrigger)).GetComponent<BoatTrigger>(), Child(go, "stern", typeof(BoatTrigger)).GetComponent<BoatTrigger>() };
+			foreach (BoatTrigger t in motor.boatTriggers) t.baseMotorBoat = motor;
+		}
+		return EngineHost.MakePrefab(go);
+	}
+
+	// The boat generator's prefabs (raft, canoe, motor boat) and the manager of the colliders that
+	// the riders take on board.
+	void Boats()
+	{
+		Object.FindObjectOfType<BoatGenerator>().boat = new[] { BoatPrefab<BaseWoodenRaft>("Wooden Raft"), BoatPrefab<BaseCanoe>("Canoe"), BoatPrefab<BaseMotorBoat>("Motorboat") };
+		BoatColliderManager manager = new GameObject("BoatColliderManager").AddComponent<BoatColliderManager>();
+		Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
+		Set(manager, "boatsParent", new GameObject("boats").transform);
+		Set(manager, "garbageParent", new GameObject("garbage").transform);
+	}
+
+	void LoadBoats() => LoadGame(Boats, typeof(BoatGenerator));
+
+	T Launch<T>(int id, Vector3 pos, float angle) where T : BaseBoat
+	{
+		BoatGenerator.instance.Spawn(id, pos, angle, id == 2 ? 5 : 100, 0, false);
+		EngineHost.Step();
+		return Object.FindObjectOfType<T>();
+	}
+
+	void Board(BaseBoat boat)
+	{
+		player.transform.position = boat.transform.position + Vector3.up * 0.3f;
+		player.transform.rotation = boat.transform.rotation;
+		boat.SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
+	}
+
+	void Hold(KeyCode key, int frames)
+	{
+		Input.SetKey(key, true);
+		EngineHost.Step(frames);
+		Input.SetKey(key, false);
+		EngineHost.Step();
+	}
+
+	[Fact]
+	public void ThePlayerBoardsPaddlesGetsOffAndTheBoatIsSavedWhereItIs()
+	{
+		LoadBoats();
+		BaseCanoe canoe = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 90f);
+		Stats stats = player.GetComponent<Stats>();
+
+		Board(canoe);
+		EngineHost.Step();
+		Assert.Same(canoe.transform, player.transform.parent);
+		Assert.Same(canoe, stats.boat);
+		Assert.IsType<CharacterColliderBoat>(player.GetComponent<CharacterMotor>().character);
+
+		// A stroke on the right paddle (once the boat has levelled out) drives the canoe forward
+		// (east) and turns it left.
+		EngineHost.Step(50);
+		Hold(KeyCode.RightArrow, 30);
+		Assert.True(canoe.GetComponent<Rigidbody>().velocity.x > 0.1f);
+		Assert.True(canoe.transform.eulerAngles.y < 90f);
+		Assert.True(canoe.HP < 100f);
+
+		canoe.SendMessage("OnTriggerExit", player.GetComponent<CapsuleCollider>());
+		Assert.Null(player.transform.parent);
+		Assert.Equal((false, false), (stats.onBoat, canoe.playerIsOnBoat));
+		Assert.IsNotType<CharacterColliderBoat>(player.GetComponent<CharacterMotor>().character);
+
+		canoe.transform.position = new Vector3(120f, 20.8f, 104f);
+		float yaw = canoe.transform.eulerAngles.y, hp = canoe.HP;
+		Save();
+		Reload(Boats, typeof(BoatGenerator));
+		BaseCanoe loaded = Object.FindObjectOfType<BaseCanoe>();
+		Assert.Equal((new Vector3(120f, 20.8f, 104f), yaw, hp), (loaded.transform.position, loaded.transform.eulerAngles.y, loaded.HP));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The boat takes damage times its damageReduction; at 0 HP it is wrecked and puts the player
+	// off first. A boat tipped over 45 degrees puts everyone off and sinks 10 HP a second.
+	[Fact]
+	public void HitsWreckTheBoatAndAFlippedBoatPutsThePlayerOff()
+	{
+		LoadBoats();
+		BaseCanoe canoe = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 0f);
+		Stats stats = player.GetComponent<Stats>();
+		Board(canoe);
+		canoe.Hit(300f, 1);
+		Assert.Equal(70f, canoe.HP, 3);
+
+		canoe.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
+		EngineHost.Step(50);
+		Assert.Null(player.transform.parent);
+		Assert.False(stats.onBoat);
+		Assert.Equal(60f, canoe.HP, 0);
+
+		Board(canoe);
+		canoe.transform.rotation = Quaternion.identity;
+		canoe.Hit(700f, 1);
+		EngineHost.Step();
+		Assert.True(canoe == null);
+		Assert.Null(player.transform.parent);
+		Assert.False(stats.onBoat);
+		Assert.IsNotType<CharacterColliderBoat>(player.GetComponent<CharacterMotor>().character);
+
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A wreck puts every animal riding along off before the boat goes.
+	[Fact]
+	public void AWreckedCanoePutsEveryAnimalOff()
+	{
+		LoadGame(() => { Boats(); Object.FindObjectOfType<MobGenerator>().mob = new[] { ChickenPrefab(), ChickenPrefab() }; }, typeof(BoatGenerator), typeof(MobGenerator));
+		BaseCanoe canoe = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 0f);
+		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
+		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
+		MobAIOld[] riders = Object.FindObjectsOfType<MobAIOld>();
+		foreach (MobAIOld rider in riders) canoe.SendMessage("OnTriggerEnter", rider.GetComponent<CapsuleCollider>());
+		Assert.Equal(2, canoe.items.transform.childCount);
+
+		canoe.Hit(1000f, 0);
+		EngineHost.Step();
+		Assert.True(canoe == null);
+		foreach (MobAIOld rider in riders)
+			Assert.True(rider != null && rider.transform.parent == null && !rider.isOnBoat);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A boat that rams another at speed 15 head on: the other takes the full (capped) blow less its
+	// own reduction, this one a quarter of it; the same contact within 5 frames and a bump under
+	// speed 10 do nothing.
+	[Fact]
+	public void RammingABoatDamagesBothButABumpDoesNot()
+	{
+		LoadBoats();
+		BaseCanoe a = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 0f);
+		BaseWoodenRaft b = Launch<BaseWoodenRaft>(0, new Vector3(110.5f, 20.8f, 104.5f), 0f);
+		b.GetComponent<Rigidbody>().mass = 100f;
+		a.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 15f);
+		Collision hit = new Collision { collider = b.GetComponent<Collider>(), relativeVelocity = new Vector3(0f, 0f, 15f) };
+
+		a.SendMessage("OnCollisionEnter", hit);
+		a.SendMessage("OnCollisionEnter", hit);
+		Assert.Equal(95f, b.HP, 3);
+		Assert.Equal(100f - 31.25f * 0.1f, a.HP, 3);
+
+		EngineHost.Step(6);
+		a.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 9f);
+		a.SendMessage("OnCollisionEnter", new Collision { collider = b.GetComponent<Collider>(), relativeVelocity = new Vector3(0f, 0f, 9f) });
+		Assert.Equal(95f, b.HP, 3);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A motor boat takes the player once through either of its triggers and lets go when the last
+	// one does. Launched with 5 HP of fuel its motor is cut; fuelled, one press shifts a gear and
+	// the boat keeps going until the next.
+	[Fact]
+	public void AMotorBoatBoardsThroughItsTriggersAndRunsOnFuelInGears()
+	{
+		LoadBoats();
+		BaseMotorBoat boat = Launch<BaseMotorBoat>(2, new Vector3(110.5f, 20.8f, 100.5f), 0f);
+		Collider body = player.GetComponent<CapsuleCollider>();
+		player.transform.position = boat.transform.position + Vector3.up * 0.3f;
+		boat.boatTriggers[0].SendMessage("OnTriggerEnter", body);
+		boat.boatTriggers[1].SendMessage("OnTriggerEnter", body);
+		Assert.Same(boat.transform, player.transform.parent);
+		EngineHost.Step(50);
+
+		Hold(KeyCode.UpArrow, 1);
+		EngineHost.Step(10);
+		Assert.Equal(Vector3.zero, boat.GetComponent<Rigidbody>().velocity);
+
+		boat.HP += 50f;
+		Hold(KeyCode.UpArrow, 1);
+		EngineHost.Step(10);
+		float speed = boat.GetComponent<Rigidbody>().velocity.z;
+		EngineHost.Step(10);
+		Assert.True(boat.GetComponent<Rigidbody>().velocity.z > speed);
+		Assert.True(boat.HP < 55f);
+		Hold(KeyCode.DownArrow, 1);
+		speed = boat.GetComponent<Rigidbody>().velocity.z;
+		EngineHost.Step(10);
+		Assert.True(boat.GetComponent<Rigidbody>().velocity.z < speed);
+
+		boat.boatTriggers[0].SendMessage("OnTriggerExit", body);
+		Assert.Same(boat.transform, player.transform.parent);
+		boat.boatTriggers[1].SendMessage("OnTriggerExit", body);
+		Assert.Null(player.transform.parent);
+		Assert.False(player.GetComponent<Stats>().onBoat);
+		Assert.Empty(EngineHost.errors);
+	}
+}
+
+// Pets: food dropped on an animal tames it (PetAI.Follow); the pet follows the player, food heals
+// it and lengthens its time; MobGenerator saves it with the slot and brings it back tamed.
+public class WorldJobsPetTests : WorldJobsTest
+{
+	MobAIOld Chicken => Object.FindObjectOfType<MobAIOld>();
+
+	void Pets() => Object.FindObjectOfType<MobGenerator>().mob = new[] { ChickenPrefab(), ChickenPrefab() };
+
+	void LoadPets(bool reload = false)
+	{
+		if (reload) Reload(Pets, typeof(MobGenerator));
+		else LoadGame(Pets, typeof(MobGenerator));
+		Floor();
+	}
+
+	// Food dropped on the animal (as Builder drops it), which its trigger takes.
+	void Feed(string food, GameObject animal)
+	{
+		GameObject item = Object.Instantiate(inv._smallCube, animal.transform.position, Quaternion.identity);
+		item.GetComponent<SmallCubeCollision>().block = set.FindBlock(food);
+		EngineHost.Step();
+		item.SendMessage("OnTriggerStay", animal.GetComponent<CapsuleCollider>());
+		EngineHost.Step();
+	}
+
+	float Distance(GameObject a) => Vector3.Distance(a.transform.position, player.transform.position);
+
+	// A wild chicken that MobGenerator spawns at pos.
+	static GameObject Wild(Vector3 pos)
+	{
+		MobGenerator.instance.Spawn(1, true, pos, false);
+		MobAIOld[] all = Object.FindObjectsOfType<MobAIOld>();
+		EngineHost.Step();
+		return all[all.Length - 1].gameObject;
+	}
+
+	[Fact]
+	public void BreadTamesAChickenThatFollowsIsHealedAndComesBackWithTheSave()
+	{
+		LoadPets();
+		GameObject chicken = Wild(new Vector3(115.5f, 21f, 100.5f));
+
+		Feed("Bread", chicken);
+		Assert.Same(chicken, Inventory.opica);
+		Assert.Equal(("mojaOpica", 1, true, "Pet Chicken"), (chicken.tag, Inventory.petId, Chicken.follow, Slot(48)));
+		Assert.Equal(1250f, Inventory.opicaTime, 0);
+
+		float far = Distance(chicken);
+		EngineHost.Step(150);
+		Assert.True(Distance(chicken) < far - 3f);
+
+		Chicken.Hit(5f, 1);
+		Assert.Equal(5f, Chicken.HP);
+		float time = Inventory.opicaTime;
+		Feed("Bread", chicken);
+		Assert.Equal(7f, Chicken.HP);
+		Assert.Equal(time + 1250f, Inventory.opicaTime, 0);
+
+		Save();
+		LoadPets(true);
+		EngineHost.Step();
+		Assert.Equal(("mojaOpica", 1, true, 7f), (Inventory.opica.tag, Inventory.petId, Chicken.follow, Chicken.HP));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A pet hurt by an enemy's tenth of a blow has HP with a fraction; it comes back with it.
+	[Fact]
+	public void APetWithAFractionOfHPComesBackWithTheSave()
+	{
+		LoadPets();
+		GameObject chicken = Wild(new Vector3(104.5f, 21f, 100.5f));
+		Feed("Bread", chicken);
+		Object.FindObjectOfType<PetAI>().Hit(Inventory.petId, chicken, 2.5f, 1);
+		Assert.Equal(7.5f, Chicken.HP);
+
+		Save();
+		LoadPets(true);
+		EngineHost.Step();
+		Assert.Equal("mojaOpica", Inventory.opica.tag);
+		Assert.Equal(7.5f, Chicken.HP);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// One pet at a time: food on another animal is eaten but tames nothing. When the pet's time
+	// runs out it goes wild, its slot empties and the next animal can be tamed.
+	[Fact]
+	public void OnePetAtATimeAndItGoesWildWhenItsTimeRunsOut()
+	{
+		LoadPets();
+		GameObject first = Wild(new Vector3(104.5f, 21f, 100.5f));
+		GameObject second = Wild(new Vector3(96.5f, 21f, 100.5f));
+		Feed("Bread", first);
+		Feed("Bread", second);
+		Assert.Equal("mob", second.tag);
+		Assert.Same(first, Inventory.opica);
+
+		Inventory.opicaTime = 0.5f;
+		EngineHost.Step(30);
+		Assert.Equal(("mob", false, null), (first.tag, first.GetComponent<MobAIOld>().follow, Slot(48)));
+		Assert.Null(Inventory.opica);
+
+		Feed("Bread", second);
+		Assert.Same(second, Inventory.opica);
+		Assert.Equal("Pet Chicken", Slot(48));
+		Assert.Empty(EngineHost.errors);
+	}
+}
+
+// Fishing: the attack key charges the rod (Builder) and casts the float (Rod); the float lands on
+// water and waits (Plavak); a fish that swims into it bites, the use key pulls it in and the
+// caught fish drops as an item that goes into the inventory.
+public class WorldJobsFishingTests : WorldJobsTest
+{
+	readonly SettingsSave keys = new SettingsSave();
+
+	// Land up to x 105, then water at height 20; the fishing float and a fish to catch.
+	void Fishing()
+	{
+		// BlockSet.txt gives the tools no hp yet, and an item's wear is capped by it: the rod holds 100.
+		set.FindBlock("Fishing Rod").hp = 100;
+		Rod rod = player.GetComponent<Builder>().rod;
+		GameObject plavak = new GameObject("Plavak", typeof(Rigidbody), typeof(BoxCollider));
+		Child(plavak, "model", typeof(Animation));
+		plavak.AddComponent<Plavak>();
+		rod._plavak = EngineHost.MakePrefab(plavak);
+		GameObject fish = new GameObject("Clownfish", typeof(BoxCollider));
+		fish.tag = "fish";
+		FishAI ai = fish.AddComponent<FishAI>();
+		ai.HP = 10f;
+		ai.speed = 0f; // it stays at the float: the stand-in has no sea floor to turn it
+		ai.item = new[] { set.FindBlock("Clownfish") };
+		ai._smallCube = inv._smallCube;
+		ai.objWithMat = new GameObject[0];
+		ai.sfxHit = new int[0];
+		Object.FindObjectOfType<FishGenerator>().fish = new[] { EngineHost.MakePrefab(fish) };
+		player.GetComponent<Builder>().enabled = true;
+	}
+
+	void LoadFishing()
+	{
+		Prefs.SetString("InventorySlot1", "0#Fishing Rod#1#100");
+		LoadGame(Fishing);
+		Floor();
+		for (int x = 106; x < 140; x++)
+			for (int z = 80; z < 140; z++)
+			{
+				Map.instance.SetBlock(new Vector3i(x, 20, z), new DataBlock(set.FindBlock("Water")));
+				Map.instance.SetBlock(new Vector3i(x, 15, z), new DataBlock(set.FindBlock("Concrete")));
+			}
+		player.transform.position = new Vector3(104.5f, 21f, 100.5f);
+		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		EngineHost.Step();
+	}
+
+	// Charges the rod with the attack key and lets go: the float is thrown.
+	Plavak Cast()
+	{
+		Input.SetKey(keys.destroyAttack, true);
+		EngineHost.Step(20);
+		Input.SetKey(keys.destroyAttack, false);
+		EngineHost.Step();
+		return player.GetComponent<Builder>().rod.plavak.GetComponent<Plavak>();
+	}
+
+	GameObject Fish(Vector3 pos)
+	{
+		Object.FindObjectOfType<FishGenerator>().Spawn(0, 0, pos);
+		EngineHost.Step();
+		return Object.FindObjectOfType<FishAI>().gameObject;
+	}
+
+	[Fact]
+	public void ACastFloatHooksAFishThatIsPulledInAndGoesIntoTheInventory()
+	{
+		LoadFishing();
+		Rod rod = player.GetComponent<Builder>().rod;
+		Assert.Equal("Fishing Rod", Slot(0));
+
+		Plavak plavak = Cast();
+		Assert.True(rod.nahodene);
+		Assert.True(rod.plavak.GetComponent<Rigidbody>().velocity.x > 0f);
+
+		// The float flies (the physics' part) and comes down on the water.
+		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		EngineHost.Step();
+		Assert.False(plavak.hod);
+		Assert.Equal(20.85f, plavak.transform.position.y, 3);
+
+		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
+		Assert.True(plavak.rybaNaHacku);
+
+		Input.SetKey(keys.createUseAutoAim, true);
+		EngineHost.Step();
+		Input.SetKey(keys.createUseAutoAim, false);
+		Assert.True(plavak == null);
+		StepUntil(() => fish == null, 200);
+		EngineHost.Step();
+
+		SmallCubeCollision caught = Object.FindObjectOfType<SmallCubeCollision>();
+		Assert.Equal("Clownfish", caught.name);
+		StepUntil(() => { caught.SendMessage("OnTriggerStay", player.GetComponent<Collider>()); return caught == null; }, 50);
+		Assert.Contains("Clownfish", new[] { Slot(1), Slot(2), Slot(3) });
+		Assert.False(rod.nahodene);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A float that comes down on land, or flies into a block, is gone and the cast ends; the rod
+	// can be cast again.
+	[Fact]
+	public void AFloatOnLandOrInABlockEndsTheCast()
+	{
+		LoadFishing();
+		Rod rod = player.GetComponent<Builder>().rod;
+		Plavak plavak = Cast();
+		plavak.transform.position = new Vector3(100.5f, 20.6f, 100.5f);
+		EngineHost.Step();
+		Assert.True(plavak == null);
+		Assert.False(rod.nahodene);
+
+		Map.instance.SetBlock(new Vector3i(100, 22, 95), new DataBlock(set.FindBlock("Concrete")));
+		plavak = Cast();
+		Assert.True(rod.nahodene);
+		plavak.transform.position = new Vector3(100.5f, 22.5f, 95.5f);
+		EngineHost.Step();
+		Assert.True(plavak == null);
+		Assert.False(rod.nahodene);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A hooked fish that is not pulled within its bite (10 to 15 s) gets away; the use key then
+	// reels the empty float in and the cast ends at the player.
+	[Fact]
+	public void AFishGetsAwayAfterItsBiteAndTheEmptyFloatIsReeledIn()
+	{
+		LoadFishing();
+		Rod rod = player.GetComponent<Builder>().rod;
+		Plavak plavak = Cast();
+		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		EngineHost.Step();
+		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
+		EngineHost.Step(499);
+		Assert.True(plavak.rybaNaHacku);
+		EngineHost.Step(260);
+		Assert.Equal((false, null), (plavak.rybaNaHacku, plavak.ryba));
+
+		Input.SetKey(keys.createUseAutoAim, true);
+		StepUntil(() => plavak == null, 200);
+		Input.SetKey(keys.createUseAutoAim, false);
+		EngineHost.Step();
+		Assert.False(rod.nahodene);
+		Assert.True(fish != null);
+		Assert.Empty(EngineHost.errors);
+	}
+}
