@@ -39,10 +39,13 @@ public abstract class GameTest : IDisposable
 				if (t.ContainsGenericParameters) continue;
 				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, Copy(f.GetValue(null))));
+					if (!f.IsLiteral && (!f.IsInitOnly || f.GetValue(null) is ICollection c && c.Count == 0 && !(c is Array)))
+						statics.Add((f, Copy(f.GetValue(null))));
 			}
 		}
-		foreach (var (f, v) in statics) f.SetValue(null, Copy(v));
+		foreach (var (f, v) in statics)
+			if (f.IsInitOnly) f.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(f.GetValue(null), null);
+			else f.SetValue(null, Copy(v));
 	}
 
 	// Arrays and collections are copied, so that a test's changes to them don't reach the next test.

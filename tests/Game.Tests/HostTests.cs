@@ -14,13 +14,6 @@ public class HostTests : GameTest
 		Click("btn_language_confirm");
 	}
 
-	public override void Dispose()
-	{
-		MenuManager.loadold = MenuManager.loadnew = false;
-		GameInitializer.generatingMap = true;
-		base.Dispose();
-	}
-
 	static void Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
