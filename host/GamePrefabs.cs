@@ -10,7 +10,7 @@ public static partial class Scenes
 
 	// The dropped item that a broken block or a killed animal leaves: a cube whose mesh shows the
 	// item's icon and its count on two labels.
-	static GameObject SmallCube()
+	internal static GameObject SmallCube()
 	{
 		if (smallCube != null) return smallCube;
 		smallCube = Prefab("SmallCube");

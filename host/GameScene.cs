@@ -131,7 +131,7 @@ public static partial class Scenes
 		"swimming swimming1 transformDown transformUp up walk walkLeft walkRight walk_b walk_f").Split(' ');
 
 	// An animated part: its Animation holds every clip the code plays.
-	static GameObject Limb(string name, Transform parent)
+	internal static GameObject Limb(string name, Transform parent)
 	{
 		GameObject go = Obj(name, parent);
 		Animation a = go.AddComponent<Animation>();

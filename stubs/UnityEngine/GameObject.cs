@@ -66,7 +66,6 @@ namespace UnityEngine
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
-			Object.Copier.InitSerialized(c);
 			Attach(c);
 			if (c is MonoBehaviour mb) EngineHost.Refresh(mb);
 			return c;

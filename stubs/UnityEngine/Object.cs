@@ -24,7 +24,12 @@ namespace UnityEngine
 		internal bool destroyed;
 		public HideFlags hideFlags;
 
-		public Object() { if (!(this is GameObject) && !(this is Component)) assets.AddOrUpdate(this, null); }
+		// The game's own objects start with their serialized fields filled, as Unity's serializer gives them.
+		public Object()
+		{
+			if (!(this is GameObject) && !(this is Component)) assets.AddOrUpdate(this, null);
+			Copier.InitSerialized(this);
+		}
 
 		// A component's name is its GameObject's.
 		internal virtual Object NameOwner => this;
@@ -166,7 +171,7 @@ namespace UnityEngine
 				return t.Assembly != typeof(object).Assembly && !t.IsGenericType && t.IsSerializable;
 			}
 
-			// As Unity's serializer does for a new component: null serialized strings, arrays, lists and
+			// As Unity's serializer does for a new object: null serialized strings, arrays, lists and
 			// [Serializable] classes of the game's own types become empty ones (7 levels deep at most).
 			internal static void InitSerialized(object o, int depth = 0)
 			{

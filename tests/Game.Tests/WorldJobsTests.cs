@@ -691,8 +691,6 @@ public class WorldJobsFishingTests : WorldJobsTest
 	// Land up to x 105, then water at height 20; the fishing float and a fish to catch.
 	void Fishing()
 	{
-		// BlockSet.txt gives the tools no hp yet, and an item's wear is capped by it: the rod holds 100.
-		set.FindBlock("Fishing Rod").hp = 100;
 		Rod rod = player.GetComponent<Builder>().rod;
 		GameObject plavak = new GameObject("Plavak", typeof(Rigidbody), typeof(BoxCollider));
 		Child(plavak, "model", typeof(Animation));
