@@ -92,6 +92,8 @@ public static partial class Scenes
 		GameState state = scripts.GetComponent<GameState>();
 		Button("btn_resume", menu.transform, state.Resume);
 		Button("btn_main_menu", menu.transform, state.MainMenu);
+		UnityEngine.UI.Button save = Button("btn_save", menu.transform);
+		save.onClick.AddListener(Add<OnClickSaveGame>(save.gameObject).OnClick);
 		Add<Btn>(Button("btn_yes", menu2.transform, state.SaveSector).gameObject);
 		Add<Btn>(Button("btn_no", menu2.transform, state.HideMenu2).gameObject);
 		GameObject settings = Settings(menu.transform);

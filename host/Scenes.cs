@@ -37,7 +37,7 @@ public static partial class Scenes
 	}
 
 	// A named object; tag and activity as in the scene.
-	static GameObject Obj(string name, Transform parent = null, string tag = null, bool active = true)
+	public static GameObject Obj(string name, Transform parent = null, string tag = null, bool active = true)
 	{
 		GameObject go = new GameObject(name);
 		if (parent) go.transform.SetParent(parent, false);
@@ -62,7 +62,7 @@ public static partial class Scenes
 		return go;
 	}
 
-	static Button Button(string name, Transform parent, params UnityAction[] onClick)
+	public static Button Button(string name, Transform parent, params UnityAction[] onClick)
 	{
 		Button b = Obj(name, parent).AddComponent<Button>();
 		Obj("Text", b.transform).AddComponent<Text>();
@@ -71,7 +71,7 @@ public static partial class Scenes
 	}
 
 	// A serialized private field, as the scene file sets it.
-	static void Set(object o, string field, object value) =>
+	public static void Set(object o, string field, object value) =>
 		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
 
 	static UnityAction Show(GameObject go, bool on) => () => go.SetActive(on);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Tenkoku.Core;
 using UnityEngine;
 using Xunit;
@@ -28,20 +27,11 @@ public class BuildJobsTests : GameTest
 
 	public BuildJobsTests()
 	{
-		foreach (Block b in new Block[] { stone, sand, rock, ladder })
-			foreach (FieldInfo f in b.GetType().GetFields())
-				if (f.FieldType == typeof(Face))
-					f.SetValue(b, new Face { material = new Material(), rect = new Rect(0f, 0f, 0.5f, 0.5f) });
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "6";
 		GameManager.islandPos = new Vector2i(3, 4);
 		GameInitializer.generatingMap = false;
-		GameState.PAUSE = GameState.PAUSE2 = GameState.sleep = false;
-		Time.timeScale = 1f;
 		Cursor.visible = false;
-		Inventory.instances.Clear();
-		Inventory.Opica = null;
 		SmallCubeCollision.idgroup = new List<int>();
 		Sound.clip = new AudioClip[256];
 		Sound.sound_on = false;
@@ -49,44 +39,8 @@ public class BuildJobsTests : GameTest
 
 	public override void Dispose()
 	{
-		Sound.sound_on = true;
 		Cursor.visible = true;
-		GameInitializer.generatingMap = true;
 		base.Dispose();
-	}
-
-	static GameObject Child(GameObject parent, string name, params System.Type[] types)
-	{
-		GameObject go = new GameObject(name, types);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// What the scene wires into a component: a blank object, material, component, array or class
-	// for each empty field (fields named with "_" are prefabs).
-	static void Fill(Component c)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			System.Type t = f.FieldType;
-			if (f.IsStatic || f.GetValue(c) != null)
-				continue;
-			if (t == typeof(GameObject))
-				f.SetValue(c, f.Name.StartsWith("_") ? Prefab(f.Name) : new GameObject(f.Name));
-			else if (t == typeof(Material))
-				f.SetValue(c, new Material());
-			else if (t.IsArray)
-				f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-				f.SetValue(c, new GameObject(f.Name).AddComponent(t));
-			else if (t.IsClass && !t.IsAbstract && t.GetConstructor(System.Type.EmptyTypes) != null)
-				f.SetValue(c, System.Activator.CreateInstance(t));
-		}
-	}
-
-	static GameObject Prefab(string name, params System.Type[] types)
-	{
-		return EngineHost.MakePrefab(new GameObject(name, types));
 	}
 
 	// A door's scene object: the block's prefab, holding the Open state and its animation.
@@ -146,9 +100,9 @@ public class BuildJobsTests : GameTest
 			}
 			new GameObject("Map", typeof(SunLightmap), typeof(GlowLightmap));
 			GameObject world = new GameObject("world");
-			Options1 options = world.AddComponent<Options1>();
-			Fill(options);
+			Options1 options = Fill(world.AddComponent<Options1>());
 			options.daffaultSettings.graphicPresets = options.actualSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
+			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
 			world.AddComponent<TenkokuModule>();
 			world.AddComponent<Ceto.Ocean>();
 			world.AddComponent<DayNight>();
@@ -158,17 +112,13 @@ public class BuildJobsTests : GameTest
 			statistika.level = world.AddComponent<Level>();
 			world.AddComponent<Animation>();
 			Sound.audio = world.AddComponent<AudioSource>();
-			world.AddComponent<Mapa>().mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
-			world.GetComponent<Mapa>().hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			AddMapa(world);
 
 			player = new GameObject("Player");
 			player.tag = "Player";
 			player.transform.position = new Vector3(10.5f, 30f, 10.5f);
-			CharacterCollider character = player.AddComponent<CharacterCollider>();
-			character.height = 1.8f;
-			character.radius = 0.3f;
-			player.AddComponent<CharacterMotor>().enabled = false;
-			player.AddComponent<CharacterMotorSwimming>().enabled = false;
+			Body(player, 1.8f);
+			player.GetComponent<CharacterMotor>().enabled = false;
 			player.AddComponent<Stats>();
 			player.AddComponent<CameraController>();
 			player.AddComponent<Dalekohlad>();
@@ -191,22 +141,12 @@ public class BuildJobsTests : GameTest
 			Fill(builder);
 			builder.lampas.SetActive(false);
 			builder.compass.SetActive(false);
-			GameObject anim = Child(player, "cam", typeof(CamAnimation), typeof(Animation));
-			foreach (string n in new[] { "nohaL", "nohaP", "rukaL", "rukaP", "trup" })
-				typeof(CamAnimation).GetField(n).SetValue(anim.GetComponent<CamAnimation>(), Child(anim, n, typeof(Animation)));
+			Limbs(Child(player, "cam", typeof(CamAnimation), typeof(Animation)).GetComponent<CamAnimation>());
 
 			// The inventory's panels: the slot icon carries the wear bar as child 1.
 			inv = player.AddComponent<Inventory>();
-			GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
-			Child(item, "count", typeof(GUIText), typeof(UpdateText));
-			GameObject bar = Child(item, "bar", typeof(Bar));
-			Child(bar, "back");
-			Child(bar, "front");
-			inv._item = EngineHost.MakePrefab(item);
-			GameObject crafting = new GameObject("craftingInventory");
-			foreach (string n in new[] { "w_pet", "expGP", "level" })
-				Child(crafting, n, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
-			inv._craftingInventory = EngineHost.MakePrefab(crafting);
+			inv._item = ItemPrefab();
+			inv._craftingInventory = CraftingPrefab();
 			inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
 			Fill(inv);
 			inv.rod = builder.rod.gameObject;
@@ -219,14 +159,6 @@ public class BuildJobsTests : GameTest
 		EngineHost.Step();
 	}
 
-	void Press(KeyCode key, int frames = 1)
-	{
-		Input.SetKey(key, true);
-		EngineHost.Step(frames);
-		Input.SetKey(key, false);
-		EngineHost.Step();
-	}
-
 	// Puts the player's feet at feet, turned to yaw, with the head turned to look at target.
 	void Aim(Vector3 feet, Vector3 target, float yaw = 0f)
 	{
@@ -235,9 +167,7 @@ public class BuildJobsTests : GameTest
 		builder.hlava.transform.rotation = Quaternion.LookRotation(target - builder.hlava.transform.position);
 	}
 
-	Item[] Items => (Item[])typeof(Inventory).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inv);
-
-	string Slot(int i) => Items[i].block ? Items[i].block.name + "x" + Items[i].count : "-";
+	string Slot(int i) => Slot(inv, i);
 
 	[Fact]
 	public void TheSelectedBlockIsPlacedOnTheAimedFaceFacingThePlayer()
@@ -285,7 +215,7 @@ public class BuildJobsTests : GameTest
 		Assert.True(map.GetBlock(wall).IsEmpty());
 		Assert.Equal(1, statistika.destroying);
 		Assert.Equal(1f, statistika.level.exp);
-		Assert.True(Items[0].hp < 100f);
+		Assert.True(Items(inv)[0].hp < 100f);
 
 		// The pickup falls where the block was; the player walking into it takes it (the stand-in
 		// has no trigger overlaps, so the test sends what the physics would).

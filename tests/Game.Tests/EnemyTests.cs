@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Tenkoku.Core;
 using UnityEngine;
@@ -12,19 +11,11 @@ public class EnemyTests : GameTest
 	public EnemyTests()
 	{
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "1";
 		GameManager.islandPos = new Vector2i(4, 5); // island 9: ordinary night waves
 		// While the map is generated the enemies stand idle, as at a load; the generator works on.
 		GameInitializer.generatingMap = true;
 		BuildWorld();
-	}
-
-	public override void Dispose()
-	{
-		GameInitializer.generatingMap = false;
-		EnemyGenerator.attackZone = false;
-		base.Dispose();
 	}
 
 	// The game scene's part that the night enemies find, and the generator with one prefab per id.
@@ -36,9 +27,7 @@ public class EnemyTests : GameTest
 			new GameObject("Tenkoku").AddComponent<TenkokuModule>();
 			new GameObject("DayNight").AddComponent<DayNight>();
 			new GameObject("NightEnemyManager").AddComponent<NightEnemyManager>();
-			BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-			set.AddBlock(new CubeBlock { name = "Empty" });
-			set.AddBlock(new FluidBlock { name = "Water" });
+			MakeBlockSet(new FluidBlock { name = "Water" });
 			gen = new GameObject("EnemyGenerator").AddComponent<EnemyGenerator>();
 			GameObject turtle = Enemy<EnemyAI, Otacanie1>("enemy", "Zelva");
 			gen.enemy = new[] {
@@ -66,20 +55,16 @@ public class EnemyTests : GameTest
 		go.AddComponent<CharacterMotor>().enabled = false;
 		go.AddComponent<CharacterMotorSwimming>().enabled = false;
 		go.AddComponent<CapsuleCollider>();
-		GameObject model = new GameObject("model", typeof(Animation));
-		model.transform.parent = go.transform;
-		GameObject hlava = new GameObject("hlava", typeof(BoxCollider), typeof(MeshCollider), typeof(THead));
-		hlava.transform.parent = go.transform;
+		GameObject model = Child(go, "model", typeof(Animation));
+		Child(go, "hlava", typeof(BoxCollider), typeof(MeshCollider), typeof(THead));
 		Component ai = go.AddComponent<TAI>();
 		if (ai is EnemyNightBossAI boss) {
 			boss.HP = 100;
 			boss.objWithAnim = model;
-			boss.objWithMat = new GameObject[0];
 		} else if (ai is EnemyShooterAI shooter) {
 			shooter.HP = 100;
 			shooter.objWithAnim = model;
-			shooter.luk = new GameObject("luk");
-			shooter.luk.transform.parent = go.transform;
+			shooter.luk = Child(go, "luk");
 		}
 		return EngineHost.MakePrefab(go);
 	}

@@ -8,7 +8,7 @@ using UnityEngine;
 
 // Base of the tests: a fresh data folder, an empty engine world and the game's static fields as they
 // were at start, for each test (a Unity player starts each run with fresh statics too).
-public abstract class GameTest : IDisposable
+public abstract partial class GameTest : IDisposable
 {
 	protected readonly string dataPath;
 	static List<(FieldInfo field, object value)> statics;

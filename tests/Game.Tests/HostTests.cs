@@ -3,7 +3,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The jobs run from the main menu on the host's scenes: a new survival game on the default island,
-// saved and brought back with Continue, and a new creative game on a generated island.
+// saved with the pause menu and brought back with Continue, and a new creative game on a generated
+// island, saved into a free creative slot and loaded from it.
 public class HostTests : GameTest
 {
 	public HostTests()
@@ -19,14 +20,6 @@ public class HostTests : GameTest
 		GameObject go = GameObject.Find(name);
 		Assert.True(go != null, name);
 		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		EngineHost.Step();
-		Input.SetKey(key, false);
 		EngineHost.Step();
 	}
 
@@ -50,17 +43,7 @@ public class HostTests : GameTest
 		Assert.Equal((89f, 237f), (player.transform.position.x, player.transform.position.z));
 		Assert.Equal("Sand Block", Map.instance.GetBlock(new Vector3i(89, 20, 237)).block.name);
 
-		// The player builds a stone block, climbs on it and saves (what the pause menu's save does).
-		Vector3i stone = new Vector3i(92, Map.instance.GetMaxY(92, 240) + 1, 240);
-		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, stone, new DataBlock(BlockSet.instance.FindBlock("Stone Block"))));
-		player.transform.position = new Vector3(92.5f, stone.y + 1, 240.5f);
-		EngineHost.Step(5);
-		Vector3 saved = player.transform.position;
-		Object.FindObjectOfType<GameState>().Save("1", string.Empty);
-
-		Press(KeyCode.Escape);
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		(Vector3i stone, Vector3 saved) = BuildAndSave(player, 92, 240);
 		Click("btn_survival");
 		Click("btn_continue");
 		player = Play();
@@ -68,9 +51,26 @@ public class HostTests : GameTest
 		Assert.Equal(saved, player.transform.position);
 	}
 
-	[Fact]
-	public void NewCreativeGamePlacesThePlayerOnTheGeneratedIsland()
+	// The player builds a stone block at (x, z), climbs on it, saves with the pause menu's save
+	// button and goes back to the main menu.
+	static (Vector3i, Vector3) BuildAndSave(GameObject player, int x, int z)
 	{
+		Vector3i stone = new Vector3i(x, Map.instance.GetMaxY(x, z) + 1, z);
+		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, stone, new DataBlock(BlockSet.instance.FindBlock("Stone Block"))));
+		player.transform.position = new Vector3(x + 0.5f, stone.y + 1, z + 0.5f);
+		EngineHost.Step(5);
+		Vector3 saved = player.transform.position;
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		return (stone, saved);
+	}
+
+	[Fact]
+	public void NewCreativeGameIsSavedIntoTheFirstFreeSlotAndLoadedFromIt()
+	{
+		Prefs.SetString("SaveCreativeDateSlot1", "taken");
 		Click("btn_creative");
 		Click("btn_new_creative");
 		GameObject player = Play();
@@ -78,5 +78,14 @@ public class HostTests : GameTest
 		Assert.Equal((160f, 160f), (at.x, at.z));
 		Assert.Equal(Map.instance.GetMaxY(160, 160) + 1, Mathf.RoundToInt(at.y));
 		Assert.False(GameManager.survival);
+
+		(Vector3i stone, Vector3 saved) = BuildAndSave(player, 165, 160);
+		Assert.Equal("taken", Prefs.GetString("SaveCreativeDateSlot1"));
+		Click("btn_creative");
+		Click("btn_creative_slot2");
+		player = Play();
+		Assert.Equal("Stone Block", Map.instance.GetBlock(stone).block.name);
+		Assert.Equal(saved, player.transform.position);
+		Assert.Empty(EngineHost.errors);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Tenkoku.Core;
 using UnityEngine;
 using Xunit;
@@ -17,28 +16,12 @@ public class InventoryJobsTests : GameTest
 	public InventoryJobsTests()
 	{
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "5";
 		GameManager.islandPos = new Vector2i(3, 4);
 		GameInitializer.generatingMap = false;
-		GameState.PAUSE = GameState.PAUSE2 = GameState.sleep = false;
-		Time.timeScale = 1f;
-		VypinacGUI.vypni = true;
-		Inventory.instances.Clear();
-		Inventory.Opica = null;
 		Sound.clip = new AudioClip[256];
 		Sound.sound_on = false;
 		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
-		// A fresh process: no listeners left on the settings' static events by earlier scenes.
-		foreach (string e in new[] { "UpdateMusicEvent", "UpdateSfxEvent" })
-			typeof(Options1).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
-	public override void Dispose()
-	{
-		Sound.sound_on = true;
-		GameInitializer.generatingMap = true;
-		base.Dispose();
 	}
 
 	// Blank blocks b0..b419 (the place in the set is the id that the recipes use).
@@ -51,29 +34,6 @@ public class InventoryJobsTests : GameTest
 			s.AddBlock(new CubeBlock { name = name, itemName = name, hp = 1, icon = new Texture2D(2, 2), bag = i == 116, ibaBuranie = i == 11 });
 		}
 		return s;
-	}
-
-	static GameObject Prefab(string name, params System.Type[] types)
-	{
-		return EngineHost.MakePrefab(new GameObject(name, types));
-	}
-
-	static GameObject Child(GameObject parent, string name, params System.Type[] types)
-	{
-		GameObject go = new GameObject(name, types);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// The slot icon: a texture with the count label (child 0) and the wear bar (child 1, two parts).
-	static GameObject ItemPrefab()
-	{
-		GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
-		Child(item, "count", typeof(GUIText), typeof(UpdateText));
-		GameObject bar = Child(item, "bar", typeof(Bar));
-		Child(bar, "back");
-		Child(bar, "front");
-		return EngineHost.MakePrefab(item);
 	}
 
 	// The game scene's player with the inventory panels, and the objects the inventory finds.
@@ -98,8 +58,7 @@ public class InventoryJobsTests : GameTest
 			world.AddComponent(typeof(Inventory).Assembly.GetType("SteamStatsAndAchievements"));
 			world.AddComponent<Statistika>().level = world.AddComponent<Level>();
 			world.AddComponent<Animation>();
-			world.AddComponent<Mapa>().mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
-			world.GetComponent<Mapa>().hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			AddMapa(world);
 
 			// The player stands at (20, 10, 20) and looks along +z at the table or furnace block.
 			player = new GameObject("Player");
@@ -119,24 +78,13 @@ public class InventoryJobsTests : GameTest
 			player.AddComponent<Dalekohlad>();
 			inv = player.AddComponent<Inventory>();
 			inv._item = ItemPrefab();
-			GameObject crafting = new GameObject("craftingInventory");
-			foreach (string n in new[] { "w_pet", "expGP", "level" })
-				Child(crafting, n, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
-			inv._craftingInventory = EngineHost.MakePrefab(crafting);
+			inv._craftingInventory = CraftingPrefab();
 			GameObject furnace = new GameObject("furnace");
 			Child(furnace, "fire", typeof(Bar));
 			Child(furnace, "done");
 			inv._furnace = EngineHost.MakePrefab(furnace);
 			inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
 			inv._page = Prefab("page", typeof(GUIText));
-			foreach (FieldInfo f in typeof(Inventory).GetFields())
-				if (f.FieldType == typeof(GameObject) && f.GetValue(inv) == null)
-					f.SetValue(inv, f.Name.StartsWith("_") ? Prefab(f.Name) : new GameObject(f.Name));
-			inv.rod.AddComponent<Rod>();
-			foreach (GameObject tool in new[] { inv.hatchet, inv.pickaxe, inv.sword })
-				tool.AddComponent<MeshRenderer>();
-			inv.toolTextures = new Inventory.ToolTexture[0];
-			inv.backpackMat = new Material();
 			inv.backpackTextures = new Texture2D[3];
 			inv.craftingScreen = new GameObject("craftingScreen").AddComponent<CraftingScreen>();
 			inv.furnaceSmoke = Prefab("smoke", typeof(ParticleEmitter));
@@ -149,6 +97,10 @@ public class InventoryJobsTests : GameTest
 			trader._count = Prefab("count", typeof(GUIText));
 			trader.text = new GameObject("text", typeof(GUIText));
 			inv.trader = trader.gameObject;
+			Fill(inv);
+			inv.rod.AddComponent<Rod>();
+			foreach (GameObject tool in new[] { inv.hatchet, inv.pickaxe, inv.sword })
+				tool.AddComponent<MeshRenderer>();
 			more?.Invoke();
 		});
 	}
@@ -180,14 +132,6 @@ public class InventoryJobsTests : GameTest
 		Pointer(b, false);
 	}
 
-	void Key(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		EngineHost.Step();
-		Input.SetKey(key, false);
-		EngineHost.Step();
-	}
-
 	// Slot centres on the layout.
 	static (int, int) Hotbar(int i) => (197 + 51 * i, 28);
 	static (int, int) ChestRow(int i) => (197 + 51 * i, 214);
@@ -198,9 +142,7 @@ public class InventoryJobsTests : GameTest
 	static readonly (int, int) HandResult = (607, 360), BagSlot = (247, 333), TableResult = (531, 332);
 	static readonly (int, int) FurnaceIn = (376, 382), Fuel = (402, 284), FurnaceOut = (531, 332);
 
-	Item[] Items => (Item[])typeof(Inventory).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inv);
-
-	string Slot(int i) => Items[i].block ? Items[i].block.name + "x" + Items[i].count : "-";
+	string Slot(int i) => Slot(inv, i);
 
 	[Fact]
 	public void HandCraftingTakesTheRecipeFromTheGridAndUsesItsItems()
@@ -210,7 +152,7 @@ public class InventoryJobsTests : GameTest
 		EngineHost.Step();
 		Assert.Equal("b23x3", Slot(0));
 
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Assert.True(inv.crafting);
 		// The selected hotbar item goes one at a time into the clicked cell: b23 above b40 in the
 		// left column makes b15.
@@ -259,7 +201,7 @@ public class InventoryJobsTests : GameTest
 		Prefs.SetString("InventorySlot5", "0#b10#60#0,1#b10#50#0,2#b11#5#0");
 		Build();
 		EngineHost.Step();
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Drag(Hotbar(0), Hotbar(1), true);
 		Assert.Equal(("b10x60", "b10x50"), (Slot(0), Slot(1)));
 		Drag(Hotbar(0), Hotbar(1), false);
@@ -278,14 +220,11 @@ public class InventoryJobsTests : GameTest
 		Build();
 		EngineHost.Step();
 		KeyCode drop = new SettingsSave().dropItemFlyOnOf;
-		Key(drop);
+		Press(drop);
 		Assert.Equal("b10x4", Slot(0));
 		Assert.Equal((B(10), 1), (Dropped[0].block, Dropped[0].count));
 
-		Input.SetKey(drop, true);
-		EngineHost.Step(30);
-		Input.SetKey(drop, false);
-		EngineHost.Step();
+		Press(drop, 30);
 		Assert.Equal("-", Slot(0));
 		Assert.Equal(new[] { 1, 4 }, System.Array.ConvertAll(Dropped, c => c.count));
 		Assert.Empty(EngineHost.errors);
@@ -350,15 +289,14 @@ public class InventoryJobsTests : GameTest
 	// What GameState.Save asks for besides the player and the inventory.
 	GameState SaveParts()
 	{
-		GameObject pivot = Child(player, "pivot");
-		Child(pivot, "Main Camera GP", typeof(Camera));
+		MakeCamera(player);
 		player.AddComponent<CharacterCollider>();
 		player.AddComponent<CharacterMotor>();
 		player.AddComponent<Stats>();
 		GameObject world = new GameObject("saved");
 		world.AddComponent<TenkokuWeatherControl>().weathers = new[] { new WeatherStructure { weatherName = "NormalWeather" } };
 		world.AddComponent<Zalievac>();
-		foreach (System.Type t in new[] { typeof(MobGenerator), typeof(FishGenerator), typeof(EnemyGenerator), typeof(VillagerGenerator), typeof(SharkGenerator), typeof(EagleGenerator), typeof(SpiderMotherGenerator), typeof(Trader16Generator), typeof(ScorpionMotherGenerator), typeof(VillagerOGenerator), typeof(Trader18Generator), typeof(AztecGenerator), typeof(ZachodarGen), typeof(XavierGenerator), typeof(BoatGenerator) })
+		foreach (System.Type t in generators)
 			new GameObject(t.Name).AddComponent(t);
 		GameState gameState = new GameObject("GameState").AddComponent<GameState>();
 		gameState.menu = new GameObject("menu");
@@ -438,12 +376,12 @@ public class InventoryJobsTests : GameTest
 		Prefs.SetString("InventorySlot5", "0#b23#2#0,1#b40#2#0,2#b2#1#0,3#b3#1#0,4#b4#1#0,5#b5#1#0,6#b6#1#0,7#b7#1#0,8#b8#1#0,9#b9#1#0");
 		Build();
 		EngineHost.Step();
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Drag(Hotbar(0), HandGrid(0, 0), true);
 		Drag(Hotbar(1), HandGrid(0, 1), false);
 		Drag(HandResult, Hotbar(0), true);
 		Assert.Equal(("b15x1", "b40x1", "b23x1"), (Slot(0), Slot(1), Slot(40)));
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Assert.Equal("-", Slot(40));
 		Assert.Equal((B(23), 1), (Dropped[0].block, Dropped[0].count));
 		Assert.Empty(EngineHost.errors);
@@ -456,9 +394,9 @@ public class InventoryJobsTests : GameTest
 		Build();
 		EngineHost.Step();
 		Assert.False(inv.AddItemToInventoryTest("-1#b20#1#0"));
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Drag(Hotbar(9), BagSlot, true);
-		Key(KeyCode.I);
+		Press(KeyCode.I);
 		Assert.Equal((0, "Small Backpackx1"), (inv.GetBags(), Slot(46)));
 		Assert.Equal((0, 0, 0), (inv.AddItemToInventory("-1#b20#1#0"), inv.AddItemToInventory("-1#b21#1#0"), inv.AddItemToInventory("-1#b10#4#0")));
 		Assert.Equal(("b10x5", "b20x1", "b21x1"), (Slot(0), Slot(9), Slot(10)));

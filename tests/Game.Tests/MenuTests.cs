@@ -12,32 +12,6 @@ using Xunit;
 // through IslandGenerator and MenuManager.
 public class MenuTests : GameTest
 {
-	// Reset destroys objects without their callbacks, so the statics they set are put back here.
-	public override void Dispose()
-	{
-		GameManager.language = GameManager.LANGUAGE.ANG;
-		SettingsMenu.settungsIsActive = false;
-		IslandGenerator.wantWater = true;
-		IslandGenerator.levelOfWater = 20.7f;
-		MenuManager.loadold = MenuManager.loadnew = false;
-		base.Dispose();
-	}
-
-	static T Make<T>(string name, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent) go.transform.parent = parent;
-		return go.AddComponent<T>();
-	}
-
-	static Button MakeButton(string name, UnityEngine.Events.UnityAction click)
-	{
-		Button button = Make<Button>(name);
-		Make<Text>("Text", button.transform);
-		button.onClick.AddListener(click);
-		return button;
-	}
-
 	// --- settings ---
 
 	class SettingsScene
@@ -108,9 +82,9 @@ public class MenuTests : GameTest
 			SettingsMenu menu = load.gameObject.AddComponent<SettingsMenu>();
 			menu.settingsMenuLoadSave = load;
 			scene.load = load;
-			scene.apply = MakeButton("btn_apply", menu.Apply);
-			scene.defaults = MakeButton("btn_default", menu.Default);
-			scene.back = MakeButton("btn_back", menu.Back);
+			scene.apply = Scenes.Button("btn_apply", null, menu.Apply);
+			scene.defaults = Scenes.Button("btn_default", null, menu.Default);
+			scene.back = Scenes.Button("btn_back", null, menu.Back);
 		});
 		EngineHost.Step();
 		return scene;
@@ -199,7 +173,7 @@ public class MenuTests : GameTest
 		EngineHost.Build(() =>
 		{
 			screen = Make<LanguageSelectControl>("LanguageSelect");
-			Button confirm = MakeButton("btn_confirm", screen.OnClickConfirm);
+			Button confirm = Scenes.Button("btn_confirm", null, screen.OnClickConfirm);
 			confirm.transform.GetChild(0).gameObject.AddComponent<ButonLanguage>().buttonName = "apply";
 			screen.confirm = confirm.gameObject;
 			title = Make<TextLanguage>("title");
@@ -209,7 +183,7 @@ public class MenuTests : GameTest
 			for (int i = 0; i < 9; i++)
 			{
 				int id = i;
-				Button b = MakeButton("lang" + i, () => screen.OnClickLangugage(id));
+				Button b = Scenes.Button("lang" + i, null, () => screen.OnClickLangugage(id));
 				b.gameObject.AddComponent<ButtonControlExtension>();
 				screen.languages[i] = b.gameObject;
 			}
@@ -244,21 +218,13 @@ public class MenuTests : GameTest
 		EngineHost.RegisterScene("Game", () => new GameObject("GameSceneLoaded"));
 		EngineHost.Build(() =>
 		{
-			BlockSet set = Make<BlockSet>("BlockSet");
-			set.AddBlock(new CubeBlock { name = "Empty" });
-			set.AddBlock(new CubeBlock { name = "Stone Block" });
-			set.AddBlock(new GroundBlock { name = "Dirt Block" });
-			set.AddBlock(new GroundBlock { name = "Grass Block" });
-			set.AddBlock(new GroundBlock { name = "Sand Block" });
-			set.AddBlock(new FluidBlock { name = "Water" });
+			BlockSet set = MakeBlockSet(new CubeBlock { name = "Stone Block" }, new GroundBlock { name = "Dirt Block" }, new GroundBlock { name = "Grass Block" },
+				new GroundBlock { name = "Sand Block" }, new FluidBlock { name = "Water" });
 			EngineHost.MakePrefab(set.gameObject);
 
 			MenuManager manager = Make<MenuManager>("MenuManager");
-			manager._musle = new GameObject[0];
 			manager._blockSetPrefab = set;
-			GameObject map = new GameObject("Map");
-			map.AddComponent<SunLightmap>();
-			map.AddComponent<GlowLightmap>();
+			new GameObject("Map", typeof(SunLightmap), typeof(GlowLightmap));
 
 			PWscreen pw = Make<PWscreen>("PleaseWait");
 			pw.pleaseWaitText = new GameObject("text");
@@ -286,7 +252,7 @@ public class MenuTests : GameTest
 			newGame.introPlayer = Make<IntroPlayer>("Intro");
 			intro = newGame.introPlayer.videoScreen = new GameObject("IntroVideo");
 			intro.SetActive(false);
-			startButton = MakeButton("btn_start", newGame.OnClick);
+			startButton = Scenes.Button("btn_start", null, newGame.OnClick);
 		});
 		EngineHost.Step();
 		GameManager.survival = false;
@@ -325,13 +291,13 @@ public class MenuTests : GameTest
 				start.terrainHeight.slider = start.terrainHeight.gameObject.AddComponent<Slider>();
 				start.terrainHeight.slider.maxValue = 60;
 				start.terrainHeight.slider.value = height;
-				startButton = MakeButton("btn_start", start.OnClick);
+				startButton = Scenes.Button("btn_start", null, start.OnClick);
 			}
 			else
 			{
 				OnClickCretiveStartGame start = Make<OnClickCretiveStartGame>("btn_island");
 				start.iSland = island;
-				startButton = MakeButton("btn_start", start.OnClick);
+				startButton = Scenes.Button("btn_start", null, start.OnClick);
 			}
 		});
 		EngineHost.Step();

@@ -10,16 +10,6 @@ using Xunit;
 // Scene pieces shared by the skin editor, ranking, achievement, tower-defence and split-screen tests.
 static class Meta
 {
-	public static T Make<T>(string name, Transform parent = null, bool active = true) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent) go.transform.parent = parent;
-		if (!active) go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
-	public static GameObject Obj(string name, bool active = true) => Make<Transform>(name, null, active).gameObject;
-
 	public static Texture2D Solid(int size, Color c)
 	{
 		Texture2D t = new Texture2D(size, size);
@@ -33,12 +23,6 @@ static class Meta
 		Sound.clip = new AudioClip[200];
 		Sound.audio = EngineHost.MakePrefab(new GameObject("sound_as")).AddComponent<AudioSource>();
 	}
-
-	// Private fields that the scene file sets, and the game's statics.
-	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-	public static void Set(object o, string field, object value) => o.GetType().GetField(field, Any).SetValue(o, value);
-	public static object Get(object o, string field) => o.GetType().GetField(field, Any).GetValue(o);
-	public static void SetStatic(Type t, string field, object value) => t.GetField(field, Any).SetValue(null, value);
 }
 
 // The skin editor scene ("SkinEditorPS4"): strokes on the character texture with their undo history,
@@ -46,12 +30,6 @@ static class Meta
 public class MetaSkinEditorTests : GameTest
 {
 	static readonly Color preset = new Color(1f, 0f, 0f, 1f);
-
-	public override void Dispose()
-	{
-		Skin.actualSkin = 0;
-		base.Dispose();
-	}
 
 	class Editor
 	{
@@ -68,35 +46,35 @@ public class MetaSkinEditorTests : GameTest
 		Editor e = new Editor();
 		EngineHost.Build(() =>
 		{
-			e.menu = Meta.Make<SkinEditorMenu>("SkinEditorMenu");
+			e.menu = Make<SkinEditorMenu>("SkinEditorMenu");
 			e.menu.actualMaterial = new Material();
 			e.menu.defaulMaterials = new[] { new Material { mainTexture = Meta.Solid(4, preset) } };
 			e.menu.customMaterials = new[] { new Material(), new Material(), new Material() };
-			e.undo = Meta.Make<UndoRedoSkinEditor>("UndoRedo");
+			e.undo = Make<UndoRedoSkinEditor>("UndoRedo");
 			e.undo.characterMaterial = e.menu.actualMaterial;
-			e.undo.undoButton = Meta.Make<Button>("Undo");
-			e.undo.rendoButton = Meta.Make<Button>("Redo");
-			e.yes = Meta.Make<OnClickYesOverrideSkinSave>("Yes");
-			e.save = Meta.Make<OnClickSaveSkin>("Slot1");
+			e.undo.undoButton = Make<Button>("Undo");
+			e.undo.rendoButton = Make<Button>("Redo");
+			e.yes = Make<OnClickYesOverrideSkinSave>("Yes");
+			e.save = Make<OnClickSaveSkin>("Slot1");
 			e.save.skinEditorMenu = e.menu;
 			e.save.socket = 1;
-			e.save.savePanel = Meta.Obj("SavePanel");
-			e.save.saveGraphic = Meta.Obj("SaveGraphic");
-			e.save.MessageBoxSkinWasSaved = Meta.Obj("Saved", false);
-			e.save.MessageBoxOverrideSave = Meta.Obj("Override", false);
+			e.save.savePanel = Scenes.Obj("SavePanel");
+			e.save.saveGraphic = Scenes.Obj("SaveGraphic");
+			e.save.MessageBoxSkinWasSaved = Scenes.Obj("Saved", null, null, false);
+			e.save.MessageBoxOverrideSave = Scenes.Obj("Override", null, null, false);
 			e.save.onClickYesOverrideSkinSave = e.yes;
-			LoadSkin load = Meta.Make<LoadSkin>("YesCancel", null, false);
+			LoadSkin load = Make<LoadSkin>("YesCancel", null, false);
 			load.skinEditorMenu = e.menu;
 			// Indexed by skin id: presets first, the custom slots from 10.
 			load.materials = new Material[13];
 			load.materials[10] = e.menu.customMaterials[0];
-			e.select = Meta.Make<OnSelectSkin>("SkinButton10");
+			e.select = Make<OnSelectSkin>("SkinButton10");
 			e.select.skinID = 10;
 			e.select.undoRedoSkinEditor = e.undo;
 			e.select.yesCancel = load.gameObject;
-			e.select.rightPanel = Meta.Obj("RightPanel", false);
-			e.select.models = Meta.Obj("Models");
-			e.select.ui = Meta.Obj("UI");
+			e.select.rightPanel = Scenes.Obj("RightPanel", null, null, false);
+			e.select.models = Scenes.Obj("Models");
+			e.select.ui = Scenes.Obj("UI");
 			e.select.myButton = e.select.gameObject.AddComponent<Button>();
 		});
 		EngineHost.Step();
@@ -118,21 +96,20 @@ public class MetaSkinEditorTests : GameTest
 		Texture2D tex = new Texture2D(1, 1);
 		EngineHost.Build(() =>
 		{
-			GameObject player = Meta.Obj("Player1");
-			SkinnedMeshRenderer body = Meta.Make<SkinnedMeshRenderer>("body", player.transform);
+			GameObject player = Scenes.Obj("Player1");
+			SkinnedMeshRenderer body = Make<SkinnedMeshRenderer>("body", player.transform);
 			body.sharedMaterial = new Material { mainTexture = tex };
-			Meta.Make<TextData>("TextData");
-			custom = Meta.Make<CustomSkin>("CustomSkin");
+			Make<TextData>("TextData");
+			custom = Make<CustomSkin>("CustomSkin");
 			custom.skinR = new GUISkin();
 			custom.skinG = new GUISkin();
 			custom.skinB = new GUISkin();
 			custom.color_mat = new Material();
-			custom.ramcekPicker = Meta.Obj("ramcekPicker");
-			custom.ramcekZoom = Meta.Obj("ramcekZoom");
-			custom.information = Meta.Make<UpdateText>("information").gameObject;
-			custom.bodyParts = new GameObject[0];
-			Meta.Set(custom, "defaultTexture", defaults);
-			Meta.Set(custom, "customskinTex", new Texture2D(1, 1));
+			custom.ramcekPicker = Scenes.Obj("ramcekPicker");
+			custom.ramcekZoom = Scenes.Obj("ramcekZoom");
+			custom.information = Make<UpdateText>("information").gameObject;
+			Scenes.Set(custom, "defaultTexture", defaults);
+			Scenes.Set(custom, "customskinTex", new Texture2D(1, 1));
 		});
 		EngineHost.Step();
 		return (custom, tex);
@@ -279,27 +256,27 @@ public class MetaSkinEditorTests : GameTest
 		PalleteControl palette = null;
 		EngineHost.Build(() =>
 		{
-			palette = Meta.Make<PalleteControl>("Palette");
+			palette = Make<PalleteControl>("Palette");
 			palette.gameObject.AddComponent<RawImage>();
 			palette.gameObject.AddComponent<ProceduralPalleteGenerator>().width = 8;
 			palette.GetComponent<ProceduralPalleteGenerator>().height = 8;
-			palette.paleteImageRectTransform = Meta.Make<RectTransform>("Image");
+			palette.paleteImageRectTransform = Make<RectTransform>("Image");
 			palette.paleteImageRectTransform.sizeDelta = new Vector2(200, 100);
-			palette.palleteCursor = Meta.Obj("Cursor").transform;
-			Slider Slider(string n, float max) { Slider s = Meta.Make<Slider>(n); s.maxValue = max; s.wholeNumbers = true; return s; }
+			palette.palleteCursor = Scenes.Obj("Cursor").transform;
+			Slider Slider(string n, float max) { Slider s = Make<Slider>(n); s.maxValue = max; s.wholeNumbers = true; return s; }
 			palette.sSlider = Slider("S", 100);
 			palette.rSlider = Slider("R", 255);
 			palette.gSlider = Slider("G", 255);
 			palette.bSlider = Slider("B", 255);
-			palette.sValueText = Meta.Make<Text>("SText");
-			palette.rValueText = Meta.Make<Text>("RText");
-			palette.gValueText = Meta.Make<Text>("GText");
-			palette.bValueText = Meta.Make<Text>("BText");
+			palette.sValueText = Make<Text>("SText");
+			palette.rValueText = Make<Text>("RText");
+			palette.gValueText = Make<Text>("GText");
+			palette.bValueText = Make<Text>("BText");
 			for (int i = 0; i < 8; i++)
 			{
-				palette.collorsButtons[i] = Meta.Make<Image>("Colour" + i);
+				palette.collorsButtons[i] = Make<Image>("Colour" + i);
 				palette.collorsButtons[i].color = Color.white;
-				Meta.Obj("Marker").transform.parent = palette.collorsButtons[i].transform;
+				Scenes.Obj("Marker").transform.parent = palette.collorsButtons[i].transform;
 			}
 		});
 		palette.SetColor(Color.red);
@@ -341,32 +318,20 @@ public class MetaRankingTests : GameTest
 		Meta.Sounds();
 		EngineHost.RegisterScene("Ranking", () =>
 		{
-			Meta.Make<TextData>("TextData");
-			RankingTable table = Meta.Make<RankingTable>("RankingTable");
-			table.canvas = Meta.Make<RectTransform>("Canvas").gameObject;
+			Make<TextData>("TextData");
+			RankingTable table = Make<RankingTable>("RankingTable");
+			table.canvas = Make<RectTransform>("Canvas").gameObject;
 			((RectTransform)table.canvas.transform).sizeDelta = new Vector2(1920, 1080);
-			boards = Meta.Make<SteamLeaderboards>("SteamLeaderboards");
-			boards.button = Meta.Make<ButonLanguage>("Friends");
+			boards = Make<SteamLeaderboards>("SteamLeaderboards");
+			boards.button = Make<ButonLanguage>("Friends");
 			boards.button.buttonName = "ranking0";
-			Meta.Make<Text>("Text", boards.button.transform);
-			boards.upButton = Meta.Make<Button>("Up");
-			boards.downButton = Meta.Make<Button>("Down");
-			boards.friendButton = Meta.Make<Button>("Friend");
-			boards.backButton = Meta.Make<Button>("Back");
+			Make<Text>("Text", boards.button.transform);
+			boards.upButton = Make<Button>("Up");
+			boards.downButton = Make<Button>("Down");
+			boards.friendButton = Make<Button>("Friend");
+			boards.backButton = Make<Button>("Back");
 			boards.upButton.interactable = boards.downButton.interactable = boards.friendButton.interactable = boards.backButton.interactable = false;
 		});
-	}
-
-	// The board's state is static, as in the game; a new run starts without it.
-	public override void Dispose()
-	{
-		foreach (string f in new[] { "s_initialized", "friends", "friendsDownloaded", "globalDownloaded" })
-			Meta.SetStatic(typeof(SteamLeaderboards), f, false);
-		Meta.SetStatic(typeof(SteamLeaderboards), "strana", 0);
-		foreach (string f in new[] { "m_leaderboardEntries", "m_friendLeaderboardEntries" })
-			Meta.SetStatic(typeof(SteamLeaderboards), f, new LeaderboardEntry_t[200]);
-		Meta.SetStatic(typeof(SteamLeaderboards), "m_myLeaderboardEntries", new LeaderboardEntry_t[1]);
-		base.Dispose();
 	}
 
 	static string[] Row(int i) => new[] { RankingTable.tRank[i], RankingTable.tNick[i], RankingTable.tScore[i], RankingTable.tScore2[i], RankingTable.tParam[i] }
@@ -377,10 +342,10 @@ public class MetaRankingTests : GameTest
 		OnClickLoadRanking open = null;
 		EngineHost.Build(() =>
 		{
-			menuCanvas = Meta.Obj("MenuCanvas");
-			open = Meta.Make<OnClickLoadRanking>("Ranking", menuCanvas.transform);
+			menuCanvas = Scenes.Obj("MenuCanvas");
+			open = Make<OnClickLoadRanking>("Ranking", menuCanvas.transform);
 			open.menuCanvas = menuCanvas;
-			open.infoBox = Meta.Obj("RankingInfo", false);
+			open.infoBox = Scenes.Obj("RankingInfo", null, null, false);
 		});
 		open.Click();
 		Assert.False(menuCanvas.activeSelf);
@@ -402,10 +367,7 @@ public class MetaRankingTests : GameTest
 		Assert.True(boards.friendButton.interactable);
 
 		// Escape leaves the ranking and the menu comes back.
-		Input.SetKey(KeyCode.Escape, true);
-		EngineHost.Step();
-		Input.SetKey(KeyCode.Escape, false);
-		EngineHost.Step();
+		Press(KeyCode.Escape);
 		Assert.True(menuCanvas.activeSelf);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<SteamLeaderboards>());
 		Assert.Empty(EngineHost.errors);
@@ -415,7 +377,7 @@ public class MetaRankingTests : GameTest
 	public void PagesAndTheFriendListWaitForTheirDownloadsAndStopAtTheEnds()
 	{
 		Prefs.SetInt("Score", 5000);
-		EngineHost.Build(() => Meta.Obj("Menu"));
+		EngineHost.Build(() => Scenes.Obj("Menu"));
 		SteamLeaderboards.ShowLeaderBoard(null);
 		EngineHost.Step();
 		// Nothing downloaded yet: the buttons do nothing.
@@ -465,32 +427,20 @@ public class MetaAchievementTests : GameTest
 		Meta.Sounds();
 	}
 
-	public override void Dispose()
-	{
-		for (int i = 0; i < 3; i++) Armor[i] = null;
-		base.Dispose();
-	}
-
 	void BuildGame()
 	{
 		EngineHost.Build(() =>
 		{
-			DayNight.tenkokuModule = Meta.Make<TenkokuModule>("Tenkoku");
+			DayNight.tenkokuModule = Make<TenkokuModule>("Tenkoku");
 			new GameObject("SteamStatsAndAchievements").AddComponent(steamType);
-			player = Meta.Obj("Player");
-			stat = Meta.Make<Statistika>("Statistika");
+			player = Scenes.Obj("Player");
+			stat = Make<Statistika>("Statistika");
 			// The level as Level.Start loads it; its HUD (the inventory) is not part of this scene.
 			stat.level = stat.gameObject.AddComponent<Level>();
 			stat.level.enabled = false;
 			stat.level.level = 3;
 		});
 		EngineHost.Step(3);
-	}
-
-	static bool Achieved(string name)
-	{
-		SteamUserStats.GetAchievement(name, out bool achieved);
-		return achieved;
 	}
 
 	[Fact]
@@ -604,29 +554,14 @@ public class MetaTowerDefenceTests : GameTest
 		GameManager.mpmode = 2;
 		GameManager.islandPos = new Vector2i(12, 0); // island 70
 		GameInitializer.generatingMap = false;
-		GameState.PAUSE = false;
-		Skin.gp = 0;
 		Skin.tv = 3;
 		EngineHost.frameTime = 0.1f;
 		Meta.Sounds();
 	}
 
-	public override void Dispose()
-	{
-		GameManager.mpl = false;
-		GameManager.mpmode = 0;
-		GameInitializer.generatingMap = true;
-		TDStatistics.prechod = false;
-		// Reset destroys without callbacks: what musicGame.OnDestroy would unsubscribe.
-		Meta.SetStatic(typeof(Options1), "UpdateMusicEvent", null);
-		Skin.tv = 0;
-		EngineHost.frameTime = 0.02f;
-		base.Dispose();
-	}
-
 	static GameObject Label(string name, Transform parent = null)
 	{
-		GameObject go = Meta.Make<GUIText>(name, parent).gameObject;
+		GameObject go = Make<GUIText>(name, parent).gameObject;
 		go.AddComponent<UpdateText>();
 		return go;
 	}
@@ -639,17 +574,17 @@ public class MetaTowerDefenceTests : GameTest
 	{
 		EngineHost.Build(() =>
 		{
-			Meta.Make<TextData>("TextData");
+			Make<TextData>("TextData");
 			Map.Create();
-			gen = Meta.Make<TowerDefenceGenerator>("TowerDefenceGenerator");
+			gen = Make<TowerDefenceGenerator>("TowerDefenceGenerator");
 			Label("waveLabel", gen.transform);
-			gen.enemies = new[] { "Boar", "Cannibal", "Spider" }.Select(n => EngineHost.MakePrefab(Meta.Obj(n))).ToArray();
+			gen.enemies = new[] { "Boar", "Cannibal", "Spider" }.Select(n => EngineHost.MakePrefab(Scenes.Obj(n))).ToArray();
 			gen.ohlasovac = EngineHost.MakePrefab(Label("ohlasovac"));
 			// The game's music needs the whole game scene; its boss switch is all the waves use.
-			Meta.Make<musicGame>("music").enabled = false;
+			Make<musicGame>("music").enabled = false;
 			// The players' HUD and inventory are not part of this scene: their Stats only count kills.
-			Meta.Make<Stats>("Player1").enabled = false;
-			Meta.Make<Stats>("Player2").enabled = false;
+			Make<Stats>("Player1").enabled = false;
+			Make<Stats>("Player2").enabled = false;
 		});
 	}
 
@@ -660,7 +595,7 @@ public class MetaTowerDefenceTests : GameTest
 
 	void RunToLastWave()
 	{
-		for (int i = 0; i < 1000 && !(bool)Meta.Get(gen, "posledny"); i++) EngineHost.Step(10);
+		for (int i = 0; i < 1000 && !(bool)Get(gen, "posledny"); i++) EngineHost.Step(10);
 	}
 
 	static TDStatistics BuildMenu()
@@ -668,10 +603,10 @@ public class MetaTowerDefenceTests : GameTest
 		TDStatistics stats = null;
 		EngineHost.Build(() =>
 		{
-			GameObject box = Meta.Obj("TDResult");
-			for (int i = 0; i < 3; i++) Meta.Make<GUIText>("line" + i, box.transform);
+			GameObject box = Scenes.Obj("TDResult");
+			for (int i = 0; i < 3; i++) Make<GUIText>("line" + i, box.transform);
 			for (int i = 0; i < 5; i++) Label("record7" + i);
-			stats = Meta.Make<TDStatistics>("TDStatistics");
+			stats = Make<TDStatistics>("TDStatistics");
 			stats.GOText = EngineHost.MakePrefab(box);
 		});
 		EngineHost.Step();
@@ -749,7 +684,7 @@ public class MetaTowerDefenceTests : GameTest
 		Assert.False(Prefs.HasKey("TDWave70"));
 
 		RunToLastWave();
-		GameObject boss = Meta.Obj("Trader");
+		GameObject boss = Scenes.Obj("Trader");
 		boss.tag = "trader0";
 		gen.CallCheck();
 		EngineHost.Step(12);
@@ -769,65 +704,18 @@ public class MetaTowerDefenceTests : GameTest
 // killed by the other comes back on a spawn point of his side.
 public class MetaSplitScreenTests : GameTest
 {
-	public MetaSplitScreenTests()
-	{
-		Inventory.instances.Clear();
-		Stats.playerGPPos.Clear();
-		Stats.playerTVPos.Clear();
-		Time.timeScale = 1f;
-		GameState.PAUSE = false;
-		// A new game scene: no music of an earlier one listens to the settings.
-		Meta.SetStatic(typeof(Options1), "UpdateMusicEvent", null);
-	}
-
-	public override void Dispose()
-	{
-		GameManager.mpl = false;
-		GameManager.mpmode = 0;
-		GameManager.survival = false;
-		GameManager.slot = "999";
-		GameInitializer.generatingMap = true;
-		Stats.playerTVPos.Clear();
-		Inventory.instances.Clear();
-		base.Dispose();
-	}
-
-	// What the scene gives a component: blank objects, materials, components and arrays (fields
-	// named with "_" are prefabs).
-	static void Fill(Component c)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			if (f.IsStatic || f.GetValue(c) != null) continue;
-			Type t = f.FieldType;
-			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") || f.Name == "cursor" ? EngineHost.MakePrefab(new GameObject(f.Name)) : new GameObject(f.Name));
-			else if (t == typeof(Material)) f.SetValue(c, new Material());
-			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
-			else if (t.IsSerializable && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(t));
-		}
-	}
-
 	static GameObject MakePlayer(string name)
 	{
 		GameObject player = new GameObject(name);
 		player.tag = "Player";
-		CharacterCollider character = player.AddComponent<CharacterCollider>();
-		character.height = 1.8f;
-		character.radius = 0.3f;
-		player.AddComponent<CharacterMotor>();
-		player.AddComponent<CharacterMotorSwimming>();
+		Body(player, 1.8f);
+		player.GetComponent<CharacterMotorSwimming>().enabled = true;
 		Inventory inventory = player.AddComponent<Inventory>();
-		GameObject crafting = new GameObject("_craftingInventory");
-		foreach (string n in new[] { "w_pet", "expGP", "level" })
-			new GameObject(n).AddComponent<GUITexture>().transform.parent = crafting.transform;
-		crafting.transform.Find("level").gameObject.AddComponent<GUIText>();
-		crafting.transform.Find("level").gameObject.AddComponent<UpdateText>();
-		inventory._craftingInventory = EngineHost.MakePrefab(crafting);
+		inventory._craftingInventory = CraftingPrefab();
 		Fill(inventory);
 		Builder builder = player.AddComponent<Builder>();
 		builder.water = new FluidBlock();
-		builder.rod = Meta.Make<Rod>("rod", player.transform);
+		builder.rod = Make<Rod>("rod", player.transform);
 		inventory.rod = builder.rod.gameObject;
 		Fill(builder);
 		builder.lampas.SetActive(false);
@@ -845,21 +733,20 @@ public class MetaSplitScreenTests : GameTest
 	{
 		EngineHost.Build(() =>
 		{
-			Options1 options = Meta.Make<Options1>("Options");
-			Fill(options);
+			Options1 options = Fill(Make<Options1>("Options"));
 			options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
 			options.actualSettings.graphicPresets = new SettingsSave.GraphicPreset[1];
 			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
 			Meta.Sounds();
 			new GameObject("BlockSet").AddComponent<BlockSet>();
-			Meta.Make<Map>("Map").gameObject.AddComponent<RuntimeBuilder>().enabled = false;
+			Make<Map>("Map").gameObject.AddComponent<RuntimeBuilder>().enabled = false;
 			foreach (string n in new[] { "Player", "Player1", "Player2" }) MakePlayer(n);
-			foreach (Mapa map in new Mapa[] { Meta.Make<Mapa1>("Mapa1"), Meta.Make<Mapa2>("Mapa2") })
+			foreach (Mapa map in new Mapa[] { Make<Mapa1>("Mapa1"), Make<Mapa2>("Mapa2") })
 			{
-				map.mapa = Meta.Make<GUITexture>("mapa", map.transform);
-				map.hrac = Meta.Make<GUITexture>("hrac", map.transform);
+				map.mapa = Make<GUITexture>("mapa", map.transform);
+				map.hrac = Make<GUITexture>("hrac", map.transform);
 			}
-			new GameObject("GameInitializer").AddComponent<GameInitializer>().camGPPlayer = Meta.Obj("camGP");
+			new GameObject("GameInitializer").AddComponent<GameInitializer>().camGPPlayer = Scenes.Obj("camGP");
 		});
 		// A loaded map two chunks wide.
 		Map.instance.grid.GetChunkInstance(new ChunkPosition(1, 0, 0));
@@ -887,7 +774,7 @@ public class MetaSplitScreenTests : GameTest
 		Assert.False(GameInitializer.generatingMap);
 		Assert.Same(p1.GetComponent<Stats>(), Stats.instance);
 		// Each player has his own inventory panels.
-		Assert.NotSame(Meta.Get(p1.GetComponent<Inventory>(), "localInventory"), Meta.Get(p2.GetComponent<Inventory>(), "localInventory"));
+		Assert.NotSame(Get(p1.GetComponent<Inventory>(), "localInventory"), Get(p2.GetComponent<Inventory>(), "localInventory"));
 
 		// Player 1 hits player 2 (Builder's attack on a "Player"), then kills him.
 		Stats victim = p2.GetComponent<Stats>();

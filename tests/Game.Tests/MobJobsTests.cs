@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Steamworks;
 using Tenkoku.Core;
 using UnityEngine;
 using Xunit;
@@ -18,26 +16,13 @@ public class MobJobsTests : GameTest
 	public MobJobsTests()
 	{
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "3";
 		Island(11);
 		// The mobs stand idle as while a map loads; their generators work on.
 		GameInitializer.generatingMap = true;
-		GameState.PAUSE = GameState.PAUSE2 = GameState.sleep = false;
-		Time.timeScale = 1f;
-		Inventory.instances.Clear();
-		Inventory.Opica = null;
 		Inventory.petUpgrade = -1;
 		SmallCubeCollision.idgroup = new List<int>();
 		Sound.sound_on = false;
-	}
-
-	public override void Dispose()
-	{
-		Sound.sound_on = true;
-		GameInitializer.generatingMap = false;
-		AztecAI.Utok = AztecAI.Utok2 = false;
-		base.Dispose();
 	}
 
 	// GameManager.islandPos of an island id in the sector table.
@@ -48,72 +33,33 @@ public class MobJobsTests : GameTest
 				if (GameManager.sector[x, y] == id) { GameManager.islandPos = new Vector2i(x, y); return; }
 	}
 
-	// What the scene gives a component: blank objects, components, arrays and settings for its empty fields.
-	static void Fill(Component c)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			System.Type t = f.FieldType;
-			if (f.IsStatic || f.GetValue(c) != null) continue;
-			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") ? EngineHost.MakePrefab(new GameObject(f.Name)) : new GameObject(f.Name));
-			else if (t == typeof(Material)) f.SetValue(c, new Material());
-			else if (t.IsArray) f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
-			else if (t.IsClass && t.IsSerializable && t.GetConstructor(System.Type.EmptyTypes) != null) f.SetValue(c, System.Activator.CreateInstance(t));
-		}
-	}
-
-	static GameObject Child(GameObject parent, string name, params System.Type[] types)
-	{
-		GameObject go = new GameObject(name, types);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static void Set(object o, string field, object value) => o.GetType().GetField(field).SetValue(o, value);
-
 	// The game scene's part that the creatures find: the player with its inventory, the camera the
 	// HP bars face, the hints, statistics, level and Steam, the game state and the map.
 	void World(System.Action more, System.Action ground = null)
 	{
 		Inventory inv = null;
-		Inventory.instances.Clear();
+		Inventory.instances.Clear(); // a new start after Reload
 		EngineHost.Build(() =>
 		{
 			Map.Create();
-			BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-			set.AddBlock(new CubeBlock { name = "Empty" });
-			set.AddBlock(new FluidBlock { name = "Water" });
-			set.AddBlock(meat = new CubeBlock { name = "Meat", itemName = "Meat", icon = new Texture2D(2, 2) });
-			set.AddBlock(bone = new CubeBlock { name = "Bone", itemName = "Bone", icon = new Texture2D(2, 2) });
-			set.AddBlock(new CubeBlock { name = "Concrete", createCollider = true });
-			set.AddBlock(new CubeBlock { name = "Stone Arrow", itemName = "Stone Arrow", sip = true, damage = 6, icon = new Texture2D(2, 2) });
+			MakeBlockSet(new FluidBlock { name = "Water" }, meat = new CubeBlock { name = "Meat", itemName = "Meat", icon = new Texture2D(2, 2) },
+				bone = new CubeBlock { name = "Bone", itemName = "Bone", icon = new Texture2D(2, 2) }, new CubeBlock { name = "Concrete", createCollider = true },
+				new CubeBlock { name = "Stone Arrow", itemName = "Stone Arrow", sip = true, damage = 6, icon = new Texture2D(2, 2) });
 			player = new GameObject("Player");
 			player.tag = "Player";
 			player.transform.position = new Vector3(150, 22, 150);
-			CharacterCollider character = player.AddComponent<CharacterCollider>();
-			character.height = 1.8f;
-			character.radius = 0.3f;
-			player.AddComponent<CharacterMotor>();
-			player.AddComponent<CharacterMotorSwimming>();
+			Body(player, 1.8f);
+			player.GetComponent<CharacterMotorSwimming>().enabled = true;
 			Builder builder = player.AddComponent<Builder>();
 			builder.enabled = false;
 			Fill(builder);
 			builder.lampas.SetActive(false);
 			inv = player.AddComponent<Inventory>();
 			// The inventory's panels: the crafting screen's labels, and a slot's icon with its count and wear bar.
-			GameObject crafting = new GameObject("_craftingInventory");
-			foreach (string name in new[] { "w_pet", "expGP", "level" })
-				Child(crafting, name, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
-			inv._craftingInventory = EngineHost.MakePrefab(crafting);
-			GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
-			Child(item, "count", typeof(GUIText), typeof(UpdateText));
-			GameObject bar = Child(item, "bar", typeof(Bar));
-			Child(bar, "back");
-			Child(bar, "front");
-			inv._item = EngineHost.MakePrefab(item);
-			inv._selectedItemName = EngineHost.MakePrefab(new GameObject("selectedItemName", typeof(GUIText), typeof(UpdateText)));
-			inv._page = EngineHost.MakePrefab(new GameObject("page", typeof(GUIText)));
+			inv._craftingInventory = CraftingPrefab();
+			inv._item = ItemPrefab();
+			inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
+			inv._page = Prefab("page", typeof(GUIText));
 			Fill(inv);
 			inv.rod.AddComponent<Rod>();
 			foreach (GameObject tool in new[] { inv.hatchet, inv.pickaxe, inv.sword })
@@ -123,16 +69,13 @@ public class MobJobsTests : GameTest
 			player.AddComponent<Stats>();
 			new GameObject("Main Camera GP").AddComponent<Camera>();
 			GameObject world = new GameObject("world");
-			Options1 options = world.AddComponent<Options1>();
-			Fill(options);
+			Options1 options = Fill(world.AddComponent<Options1>());
 			options.daffaultSettings.graphicPresets = options.actualSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
 			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
 			world.AddComponent<TenkokuModule>();
 			Fill(world.AddComponent<DayNight>());
 			world.AddComponent<HintManager>();
-			Mapa mapa = world.AddComponent<Mapa>();
-			mapa.mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
-			mapa.hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			AddMapa(world);
 			world.AddComponent(typeof(Statistika).Assembly.GetType("SteamStatsAndAchievements"));
 			world.AddComponent<Animation>();
 			Sound sound = world.AddComponent<Sound>();
@@ -140,9 +83,8 @@ public class MobJobsTests : GameTest
 			sound._clipNames = new string[300];
 			stat = world.AddComponent<Statistika>();
 			stat.level = world.AddComponent<Level>();
-			GameState state = new GameObject("GameState").AddComponent<GameState>();
-			Fill(state);
-			arrowPrefab = EngineHost.MakePrefab(new GameObject("Arrow", typeof(Rigidbody), typeof(BoxCollider), typeof(ConstantForce), typeof(ArrowPlayerAttack)));
+			Fill(new GameObject("GameState").AddComponent<GameState>());
+			arrowPrefab = Prefab("Arrow", typeof(Rigidbody), typeof(BoxCollider), typeof(ConstantForce), typeof(ArrowPlayerAttack));
 			more();
 		});
 		ground?.Invoke();
@@ -156,23 +98,20 @@ public class MobJobsTests : GameTest
 	{
 		GameObject go = new GameObject(name, more);
 		go.tag = tag;
-		CharacterCollider character = go.AddComponent<CharacterCollider>();
-		character.height = 1f;
-		character.radius = 0.3f;
-		go.AddComponent<CharacterMotor>().enabled = false;
-		go.AddComponent<CharacterMotorSwimming>().enabled = false;
+		Body(go, 1f);
+		go.GetComponent<CharacterMotor>().enabled = false;
 		go.AddComponent<Rigidbody>();
 		if (!go.GetComponent<Collider>()) go.AddComponent<CapsuleCollider>();
 		Child(go, "Hlava", typeof(Animation));
 		GameObject model = Child(go, "model", typeof(Animation));
 		T ai = go.AddComponent<T>();
-		Set(ai, "HP", hp);
-		Set(ai, "objWithAnim", model);
-		FieldInfo item = typeof(T).GetField("item");
+		Scenes.Set(ai, "HP", hp);
+		Scenes.Set(ai, "objWithAnim", model);
+		System.Reflection.FieldInfo item = typeof(T).GetField("item");
 		if (item != null)
 		{
 			item.SetValue(ai, item.FieldType.IsArray ? (object)new[] { meat, bone } : meat);
-			Set(ai, "_smallCube", SmallCube());
+			Scenes.Set(ai, "_smallCube", SmallCube());
 		}
 		return EngineHost.MakePrefab(go);
 	}
@@ -195,15 +134,13 @@ public class MobJobsTests : GameTest
 	// The drop: a pickup that shows its block.
 	static GameObject SmallCube()
 	{
-		GameObject cube = new GameObject("smallCube", typeof(SmallCubeCollision), typeof(MeshRenderer), typeof(TextMesh));
+		GameObject cube = Prefab("smallCube", typeof(SmallCubeCollision), typeof(MeshRenderer), typeof(TextMesh));
 		cube.GetComponent<SmallCubeCollision>().rend = cube.GetComponent<MeshRenderer>();
 		cube.GetComponent<SmallCubeCollision>().textMesh = cube.GetComponent<TextMesh>();
-		return EngineHost.MakePrefab(cube);
+		return cube;
 	}
 
 	static string[] Drops() => Object.FindObjectsOfType<SmallCubeCollision>().Select(c => c.block.name).ToArray();
-
-	static bool Achieved(string name) => SteamUserStats.GetAchievement(name, out bool done) && done;
 
 	// The game's save of the island under the key GameState writes, then a new start of the game.
 	static void Reload(string key, string save, System.Action world)
@@ -272,7 +209,7 @@ public class MobJobsTests : GameTest
 		Inventory inv = player.GetComponent<Inventory>();
 		Builder builder = player.GetComponent<Builder>();
 		Assert.Equal(7, inv.FindArrow(false));
-		typeof(Builder).GetField("casTahaj2", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(builder, 0.5f);
+		Scenes.Set(builder, "casTahaj2", 0.5f);
 		GameObject arrow = Object.Instantiate(arrowPrefab, player.transform.position + Vector3.up, Quaternion.identity);
 		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
 		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
@@ -763,7 +700,7 @@ public class MobJobsTests : GameTest
 			Ground(140, 140, 170, 160);
 			chief = Boss<AztecShooterAI>("Aztec Boss", "aztecArcher", 12, typeof(Animation));
 			GameObject luk = Child(chief, "luk", typeof(ShootingBoss));
-			luk.GetComponent<ShootingBoss>().gula = EngineHost.MakePrefab(new GameObject("orb", typeof(Rigidbody)));
+			luk.GetComponent<ShootingBoss>().gula = Prefab("orb", typeof(Rigidbody));
 			chief.GetComponent<AztecShooterAI>().luk = luk;
 			chief = Object.Instantiate(chief, player.transform.position + new Vector3(10, 0, 0), Quaternion.identity);
 		});

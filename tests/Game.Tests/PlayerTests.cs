@@ -1,4 +1,3 @@
-using System.Reflection;
 using Tenkoku.Core;
 using UnityEngine;
 using Xunit;
@@ -9,44 +8,9 @@ public class PlayerTests : GameTest
 	public PlayerTests()
 	{
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "7";
 		GameManager.islandPos = new Vector2i(3, 4);
 		GameInitializer.generatingMap = false;
-		GameState.PAUSE = GameState.PAUSE2 = false;
-		Time.timeScale = 1f;
-		Inventory.instances.Clear();
-	}
-
-	public override void Dispose()
-	{
-		GameInitializer.generatingMap = true;
-		base.Dispose();
-	}
-
-	// Wires what the scene gives a component: every empty object, material, component and array
-	// field gets a blank one (fields named with "_" and the cursor are prefabs).
-	static void Fill(Component c)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			if (f.IsStatic || f.GetValue(c) != null)
-				continue;
-			System.Type t = f.FieldType;
-			if (t == typeof(GameObject))
-			{
-				GameObject go = new GameObject(f.Name);
-				f.SetValue(c, f.Name.StartsWith("_") || f.Name == "cursor" ? EngineHost.MakePrefab(go) : go);
-			}
-			else if (t == typeof(Material))
-				f.SetValue(c, new Material());
-			else if (t.IsArray)
-				f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-				f.SetValue(c, new GameObject(f.Name).AddComponent(t));
-			else if (t.IsSerializable && t.IsClass && t.GetConstructor(System.Type.EmptyTypes) != null)
-				f.SetValue(c, System.Activator.CreateInstance(t));
-		}
 	}
 
 	// The player object as the game scene has it: collider, motors, inventory (with its panel
@@ -56,32 +20,13 @@ public class PlayerTests : GameTest
 		Map.Create();
 		GameObject player = new GameObject("Player");
 		player.tag = "Player";
-		CharacterCollider character = player.AddComponent<CharacterCollider>();
-		character.height = 1.8f;
-		character.radius = 0.3f;
-		player.AddComponent<CharacterMotor>();
 		// On land the walking motor runs and the swimming one is off.
-		player.AddComponent<CharacterMotorSwimming>().enabled = false;
+		Body(player, 1.8f);
 		Inventory inventory = player.AddComponent<Inventory>();
-		GameObject crafting = new GameObject("_craftingInventory");
-		foreach (string name in new[] { "w_pet", "expGP", "level" })
-			new GameObject(name).AddComponent<GUITexture>().transform.parent = crafting.transform;
-		crafting.transform.Find("level").gameObject.AddComponent<GUIText>();
-		crafting.transform.Find("level").gameObject.AddComponent<UpdateText>();
-		inventory._craftingInventory = EngineHost.MakePrefab(crafting);
+		inventory._craftingInventory = CraftingPrefab();
 		Fill(inventory);
 		player.AddComponent<Stats>();
 		return player;
-	}
-
-	static GameObject MakeCamera(GameObject player)
-	{
-		GameObject pivot = new GameObject("pivot");
-		pivot.transform.parent = player.transform;
-		GameObject cam = new GameObject("Main Camera GP");
-		cam.transform.parent = pivot.transform;
-		cam.AddComponent<Camera>();
-		return cam;
 	}
 
 	// A survival island with everything that GameState.Save asks for.
@@ -102,11 +47,9 @@ public class PlayerTests : GameTest
 			world.AddComponent<Level>();
 			world.AddComponent<Statistika>();
 			world.AddComponent<Zalievac>();
-			foreach (System.Type t in new[] { typeof(MobGenerator), typeof(FishGenerator), typeof(EnemyGenerator), typeof(VillagerGenerator), typeof(SharkGenerator), typeof(EagleGenerator), typeof(SpiderMotherGenerator), typeof(Trader16Generator), typeof(ScorpionMotherGenerator), typeof(VillagerOGenerator), typeof(Trader18Generator), typeof(AztecGenerator), typeof(ZachodarGen), typeof(XavierGenerator), typeof(BoatGenerator) })
+			foreach (System.Type t in generators)
 				new GameObject(t.Name).AddComponent(t);
-			Mapa mapa = new GameObject("mapa").AddComponent<Mapa>();
-			mapa.mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
-			mapa.hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			AddMapa(new GameObject("mapa"));
 			player.GetComponent<Inventory>().craftingScreen = new GameObject("crafting").AddComponent<CraftingScreen>();
 			gameState = new GameObject("GameState").AddComponent<GameState>();
 			gameState.menu = new GameObject("menu");
@@ -167,19 +110,9 @@ public class PlayerTests : GameTest
 		sound.GetComponent<Sound>()._audio = EngineHost.MakePrefab(new GameObject("sound_as")).AddComponent<AudioSource>();
 	}
 
-	// The scene's block list; id 0 is the empty block.
-	static void MakeBlockSet(params Block[] blocks)
-	{
-		BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-		set.AddBlock(new CubeBlock { name = "Empty" });
-		foreach (Block b in blocks)
-			set.AddBlock(b);
-	}
-
 	static Options1 MakeOptions()
 	{
-		Options1 options = new GameObject("Options").AddComponent<Options1>();
-		Fill(options);
+		Options1 options = Fill(new GameObject("Options").AddComponent<Options1>());
 		options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
 		return options;
 	}
@@ -218,10 +151,7 @@ public class PlayerTests : GameTest
 		foreach (Block food in new Block[] { mushroom, mango, juice })
 		{
 			eater.SetSelectedBlock(food);
-			Input.SetKey(KeyCode.Mouse0, true);
-			EngineHost.Step();
-			Input.SetKey(KeyCode.Mouse0, false);
-			EngineHost.Step();
+			Press(KeyCode.Mouse0);
 		}
 
 		Assert.Equal(100, stats.GetMeal());

@@ -25,9 +25,7 @@ public class VoxelDataTests : GameTest
 		// The scene's BlockSet gets its list before it wakes; the list position is the block's id.
 		EngineHost.Build(() =>
 		{
-			BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-			foreach (Block b in new Block[] { new CubeBlock { name = "Empty" }, stone, sand, stair, glass, water, trap })
-				set.AddBlock(b);
+			MakeBlockSet(stone, sand, stair, glass, water, trap);
 		});
 	}
 

@@ -26,12 +26,8 @@ public class VoxelMeshTests : GameTest
 		// As the menu scene holds them: the block set, and the map object with its lightmaps.
 		EngineHost.Build(() =>
 		{
-			BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-			foreach (Block b in new Block[] { new CubeBlock { name = "Empty" }, stone, glass, water })
-				set.AddBlock(b);
-			GameObject go = new GameObject("Map");
-			go.AddComponent<SunLightmap>();
-			go.AddComponent<GlowLightmap>();
+			MakeBlockSet(stone, glass, water);
+			new GameObject("Map", typeof(SunLightmap), typeof(GlowLightmap));
 		});
 		map = Map.Create();
 	}

@@ -19,14 +19,10 @@ public abstract class WorldJobsTest : GameTest
 	protected WorldJobsTest()
 	{
 		GameManager.survival = true;
-		GameManager.mpl = false;
 		GameManager.slot = "1";
 		GameManager.islandPos = new Vector2i(3, 4); // island 0: no wild animals or night waves of its own
 		GameInitializer.generatingMap = false;
-		GameState.PAUSE = GameState.PAUSE2 = GameState.sleep = false;
-		Time.timeScale = 1f;
 		Cursor.visible = false;
-		Inventory.Opica = null;
 		Inventory.petUpgrade = -1;
 		Sound.sound_on = false;
 		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
@@ -35,44 +31,8 @@ public abstract class WorldJobsTest : GameTest
 	public override void Dispose()
 	{
 		foreach (Exception e in EngineHost.errors) Console.WriteLine("ERR " + e);
-		Cursor.visible = Sound.sound_on = true;
-		GameInitializer.generatingMap = true;
+		Cursor.visible = true;
 		base.Dispose();
-	}
-
-	protected static GameObject Prefab(string name, params Type[] types) => EngineHost.MakePrefab(new GameObject(name, types));
-
-	protected static GameObject Child(GameObject parent, string name, params Type[] types)
-	{
-		GameObject go = new GameObject(name, types);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// A walking body: the collider (height, radius 0.3) and the land and water motors (water off).
-	protected static void Body(GameObject go, float height)
-	{
-		CharacterCollider character = go.AddComponent<CharacterCollider>();
-		character.height = height;
-		character.radius = 0.3f;
-		go.AddComponent<CharacterMotor>();
-		go.AddComponent<CharacterMotorSwimming>().enabled = false;
-	}
-
-	// What the scene wires: a blank object (a prefab for "_" names), material, array or component
-	// for each empty field.
-	static T Fill<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields())
-		{
-			Type t = f.FieldType;
-			if (f.IsStatic || f.GetValue(c) != null) continue;
-			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") ? Prefab(f.Name) : new GameObject(f.Name));
-			else if (t == typeof(Material)) f.SetValue(c, new Material());
-			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
-		}
-		return c;
 	}
 
 	// The block catalogue (Resources/BlockSet.txt: id;class;name;field=value...), blank art.
@@ -87,8 +47,6 @@ public abstract class WorldJobsTest : GameTest
 			Block block = (Block)Activator.CreateInstance(type);
 			block.name = parts[2];
 			block.icon = new Texture2D(2, 2);
-			foreach (FieldInfo f in type.GetFields())
-				if (f.FieldType == typeof(Face)) f.SetValue(block, new Face { material = new Material(), rect = new Rect(0f, 0f, 1f, 1f) });
 			for (int i = 3; i < parts.Length; i++)
 			{
 				string[] kv = parts[i].Split('=');
@@ -105,8 +63,6 @@ public abstract class WorldJobsTest : GameTest
 	{
 		weatherName = name, startPeriod = 60, endPeriod = 61, rainAmountAvg = new Vector2(rain, rain), startFogAvg = new Vector2(100f, 100f)
 	};
-
-	static readonly Type[] generators = { typeof(MobGenerator), typeof(FishGenerator), typeof(EnemyGenerator), typeof(VillagerGenerator), typeof(SharkGenerator), typeof(EagleGenerator), typeof(SpiderMotherGenerator), typeof(Trader16Generator), typeof(ScorpionMotherGenerator), typeof(VillagerOGenerator), typeof(Trader18Generator), typeof(AztecGenerator), typeof(ZachodarGen), typeof(XavierGenerator), typeof(BoatGenerator) };
 
 	// Registers and loads the "Game" scene; the generators of live run, extra adds what a test
 	// needs before the scene wakes.
@@ -140,14 +96,13 @@ public abstract class WorldJobsTest : GameTest
 			sound._audio = Prefab("AudioSource", typeof(AudioSource)).GetComponent<AudioSource>();
 			sound._clipNames = new string[300];
 			for (int i = 0; i < 300; i++) sound._clipNames[i] = "sfx" + i;
-			world.AddComponent<Mapa>().mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
-			world.GetComponent<Mapa>().hrac = new GameObject("hrac").AddComponent<GUITexture>();
+			AddMapa(world);
 			foreach (Type t in generators) ((MonoBehaviour)new GameObject(t.Name).AddComponent(t)).enabled = Array.IndexOf(live, t) >= 0;
 			Trader trader = Fill(new GameObject("trader").AddComponent<Trader>());
 			DayNight dayNight = world.AddComponent<DayNight>();
 			dayNight.trader = trader.gameObject;
 			foreach (string n in new[] { "dayT", "hourT", "minT" })
-				typeof(DayNight).GetField(n).SetValue(dayNight, new GameObject(n, typeof(GUIText)).AddComponent<UpdateText>());
+				Scenes.Set(dayNight, n, new GameObject(n, typeof(GUIText)).AddComponent<UpdateText>());
 			Fill(new GameObject("GameState").AddComponent<GameState>()).trader = trader.gameObject;
 			MakePlayer(trader);
 			extra?.Invoke();
@@ -165,12 +120,11 @@ public abstract class WorldJobsTest : GameTest
 		player.transform.position = new Vector3(100.5f, 21f, 100.5f);
 		Body(player, 1.8f);
 		player.AddComponent<Stats>();
-		GameObject pivot = Child(player, "pivot");
-		GameObject cam = Child(pivot, "Main Camera GP", typeof(Camera), typeof(Bloom));
+		GameObject cam = MakeCamera(player, typeof(Bloom));
 		cam.tag = "MainCamera";
 		Builder builder = player.AddComponent<Builder>();
 		builder.enabled = false;
-		builder.hlava = pivot;
+		builder.hlava = cam.transform.parent.gameObject;
 		builder.lampas = Child(player, "lampas");
 		builder.lampas.SetActive(false);
 		builder.powerBar = Child(player, "powerBar", typeof(Bar));
@@ -180,20 +134,10 @@ public abstract class WorldJobsTest : GameTest
 		player.AddComponent<CameraController>();
 		Child(player, "telo");
 		Fill(player.AddComponent<CharacterInputController>()).ccameragp = cam;
-		CamAnimation limbs = Child(player, "limbs").AddComponent<CamAnimation>();
-		foreach (string n in new[] { "nohaL", "nohaP", "rukaL", "rukaP", "trup" })
-			typeof(CamAnimation).GetField(n).SetValue(limbs, Child(limbs.gameObject, n, typeof(Animation)));
+		Limbs(Child(player, "limbs").AddComponent<CamAnimation>());
 		inv = player.AddComponent<Inventory>();
-		GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
-		Child(item, "count", typeof(GUIText), typeof(UpdateText));
-		GameObject bar = Child(item, "bar", typeof(Bar));
-		Child(bar, "back");
-		Child(bar, "front");
-		inv._item = EngineHost.MakePrefab(item);
-		GameObject crafting = new GameObject("craftingInventory");
-		foreach (string n in new[] { "w_pet", "expGP", "level" })
-			Child(crafting, n, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
-		inv._craftingInventory = EngineHost.MakePrefab(crafting);
+		inv._item = ItemPrefab();
+		inv._craftingInventory = CraftingPrefab();
 		inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
 		inv.rod = builder.rod.gameObject;
 		inv.petTex = new Texture2D[18];
@@ -223,7 +167,7 @@ public abstract class WorldJobsTest : GameTest
 	// The name of the block in an inventory slot, or null.
 	protected string Slot(int i)
 	{
-		Item item = ((Item[])typeof(Inventory).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inv))[i];
+		Item item = Items(inv)[i];
 		return item.block ? item.block.name : null;
 	}
 
@@ -240,7 +184,6 @@ public abstract class WorldJobsTest : GameTest
 		MobAIOld ai = go.AddComponent<MobAIOld>();
 		ai.HP = 10f;
 		ai.objWithAnim = Child(go, "model", typeof(Animation));
-		ai.objWithMat = new GameObject[0];
 		ai.sfx = ai.sfxHit = new[] { 0 };
 		ai.item = new[] { set.FindBlock("Egg"), set.FindBlock("Egg") };
 		ai._smallCube = inv._smallCube;
@@ -364,9 +307,6 @@ public class WorldJobsWeatherTests : WorldJobsTest
 // damage and wear take HP, a wreck puts everyone off.
 public class WorldJobsBoatTests : WorldJobsTest
 {
-	static void Set(object o, string field, object value) =>
-		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-
 	// A boat prefab as the scene has it: tagged "boat", its body, the items and pet places.
 	static GameObject BoatPrefab<T>(string name) where T : BaseBoat
 	{
@@ -380,8 +320,8 @@ public class WorldJobsBoatTests : WorldJobsTest
 		if (boat is BaseMotorBoat motor)
 		{
 			motor.fanAnimation = Child(go, "fan", typeof(Animation)).GetComponent<Animation>();
-			Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
-			Set(motor, "motor", Child(go, "motor").transform);
+			Scenes.Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
+			Scenes.Set(motor, "motor", Child(go, "motor").transform);
 			motor.boatTriggers = new[] { Child(go, "bow", typeof(BoatTrigger)).GetComponent<BoatTrigger>(), Child(go, "stern", typeof(BoatTrigger)).GetComponent<BoatTrigger>() };
 			foreach (BoatTrigger t in motor.boatTriggers) t.baseMotorBoat = motor;
 		}
@@ -394,9 +334,9 @@ public class WorldJobsBoatTests : WorldJobsTest
 	{
 		Object.FindObjectOfType<BoatGenerator>().boat = new[] { BoatPrefab<BaseWoodenRaft>("Wooden Raft"), BoatPrefab<BaseCanoe>("Canoe"), BoatPrefab<BaseMotorBoat>("Motorboat") };
 		BoatColliderManager manager = new GameObject("BoatColliderManager").AddComponent<BoatColliderManager>();
-		Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
-		Set(manager, "boatsParent", new GameObject("boats").transform);
-		Set(manager, "garbageParent", new GameObject("garbage").transform);
+		Scenes.Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
+		Scenes.Set(manager, "boatsParent", new GameObject("boats").transform);
+		Scenes.Set(manager, "garbageParent", new GameObject("garbage").transform);
 	}
 
 	void LoadBoats() => LoadGame(Boats, typeof(BoatGenerator));
@@ -415,14 +355,6 @@ public class WorldJobsBoatTests : WorldJobsTest
 		boat.SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
 	}
 
-	void Hold(KeyCode key, int frames)
-	{
-		Input.SetKey(key, true);
-		EngineHost.Step(frames);
-		Input.SetKey(key, false);
-		EngineHost.Step();
-	}
-
 	[Fact]
 	public void ThePlayerBoardsPaddlesGetsOffAndTheBoatIsSavedWhereItIs()
 	{
@@ -439,7 +371,7 @@ public class WorldJobsBoatTests : WorldJobsTest
 		// A stroke on the right paddle (once the boat has levelled out) drives the canoe forward
 		// (east) and turns it left.
 		EngineHost.Step(50);
-		Hold(KeyCode.RightArrow, 30);
+		Press(KeyCode.RightArrow, 30);
 		Assert.True(canoe.GetComponent<Rigidbody>().velocity.x > 0.1f);
 		Assert.True(canoe.transform.eulerAngles.y < 90f);
 		Assert.True(canoe.HP < 100f);
@@ -548,18 +480,18 @@ public class WorldJobsBoatTests : WorldJobsTest
 		Assert.Same(boat.transform, player.transform.parent);
 		EngineHost.Step(50);
 
-		Hold(KeyCode.UpArrow, 1);
+		Press(KeyCode.UpArrow);
 		EngineHost.Step(10);
 		Assert.Equal(Vector3.zero, boat.GetComponent<Rigidbody>().velocity);
 
 		boat.HP += 50f;
-		Hold(KeyCode.UpArrow, 1);
+		Press(KeyCode.UpArrow);
 		EngineHost.Step(10);
 		float speed = boat.GetComponent<Rigidbody>().velocity.z;
 		EngineHost.Step(10);
 		Assert.True(boat.GetComponent<Rigidbody>().velocity.z > speed);
 		Assert.True(boat.HP < 55f);
-		Hold(KeyCode.DownArrow, 1);
+		Press(KeyCode.DownArrow);
 		speed = boat.GetComponent<Rigidbody>().velocity.z;
 		EngineHost.Step(10);
 		Assert.True(boat.GetComponent<Rigidbody>().velocity.z < speed);
@@ -703,8 +635,6 @@ public class WorldJobsFishingTests : WorldJobsTest
 		ai.speed = 0f; // it stays at the float: the stand-in has no sea floor to turn it
 		ai.item = new[] { set.FindBlock("Clownfish") };
 		ai._smallCube = inv._smallCube;
-		ai.objWithMat = new GameObject[0];
-		ai.sfxHit = new int[0];
 		Object.FindObjectOfType<FishGenerator>().fish = new[] { EngineHost.MakePrefab(fish) };
 		player.GetComponent<Builder>().enabled = true;
 	}

@@ -1,0 +1,123 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+// Scene pieces that several tests build as the game's scenes hold them.
+public abstract partial class GameTest
+{
+	// A child object with the given components; it keeps its world place (transform.parent =).
+	protected static GameObject Child(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name, types);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	protected static GameObject Prefab(string name, params Type[] types) => EngineHost.MakePrefab(new GameObject(name, types));
+
+	// A named object with the component T (host/Scenes.cs: Obj).
+	protected static T Make<T>(string name, Transform parent = null, bool active = true) where T : Component =>
+		Scenes.Obj(name, parent, null, active).AddComponent<T>();
+
+	// What the scene wires into a component's empty public fields: a blank object (a prefab for the
+	// "_" names and the cursor, which the code instantiates), material or component.
+	protected static T Fill<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(c) != null) continue;
+			if (t == typeof(GameObject)) f.SetValue(c, f.Name.StartsWith("_") || f.Name == "cursor" ? Prefab(f.Name) : new GameObject(f.Name));
+			else if (t == typeof(Material)) f.SetValue(c, new Material());
+			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, new GameObject(f.Name).AddComponent(t));
+		}
+		return c;
+	}
+
+	// A walking body: the collider (height, radius 0.3) and the land and water motors (water off).
+	protected static void Body(GameObject go, float height)
+	{
+		CharacterCollider character = go.AddComponent<CharacterCollider>();
+		character.height = height;
+		character.radius = 0.3f;
+		go.AddComponent<CharacterMotor>();
+		go.AddComponent<CharacterMotorSwimming>().enabled = false;
+	}
+
+	// The scene's block list; the place in it is the block's id, 0 the empty block.
+	protected static BlockSet MakeBlockSet(params Block[] blocks)
+	{
+		BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
+		set.AddBlock(new CubeBlock { name = "Empty" });
+		foreach (Block b in blocks) set.AddBlock(b);
+		return set;
+	}
+
+	// The camera "Main Camera GP" on its pivot under the player.
+	protected static GameObject MakeCamera(GameObject player, params Type[] more)
+	{
+		GameObject cam = Child(Child(player, "pivot"), "Main Camera GP", typeof(Camera));
+		foreach (Type t in more) cam.AddComponent(t);
+		return cam;
+	}
+
+	// The map's picture and the player's mark on it.
+	protected static Mapa AddMapa(GameObject go)
+	{
+		Mapa mapa = go.AddComponent<Mapa>();
+		mapa.mapa = new GameObject("mapaTex").AddComponent<GUITexture>();
+		mapa.hrac = new GameObject("hrac").AddComponent<GUITexture>();
+		return mapa;
+	}
+
+	// The inventory's slot icon: a texture with the count label (child 0) and the wear bar (child 1, two parts).
+	protected static GameObject ItemPrefab()
+	{
+		GameObject item = new GameObject("item", typeof(GUITexture), typeof(Animation));
+		Child(item, "count", typeof(GUIText), typeof(UpdateText));
+		GameObject bar = Child(item, "bar", typeof(Bar));
+		Child(bar, "back");
+		Child(bar, "front");
+		return EngineHost.MakePrefab(item);
+	}
+
+	// The crafting screen's pet, experience and level labels.
+	protected static GameObject CraftingPrefab()
+	{
+		GameObject crafting = new GameObject("craftingInventory");
+		foreach (string n in new[] { "w_pet", "expGP", "level" })
+			Child(crafting, n, typeof(GUITexture), typeof(GUIText), typeof(UpdateText));
+		return EngineHost.MakePrefab(crafting);
+	}
+
+	// The animated limbs of the player's body that CamAnimation moves.
+	protected static CamAnimation Limbs(CamAnimation a)
+	{
+		foreach (string n in new[] { "nohaL", "nohaP", "rukaL", "rukaP", "trup" })
+			Scenes.Set(a, n, Child(a.gameObject, n, typeof(Animation)));
+		return a;
+	}
+
+	// The generators that GameState saves.
+	protected static readonly Type[] generators = { typeof(MobGenerator), typeof(FishGenerator), typeof(EnemyGenerator), typeof(VillagerGenerator), typeof(SharkGenerator), typeof(EagleGenerator), typeof(SpiderMotherGenerator), typeof(Trader16Generator), typeof(ScorpionMotherGenerator), typeof(VillagerOGenerator), typeof(Trader18Generator), typeof(AztecGenerator), typeof(ZachodarGen), typeof(XavierGenerator), typeof(BoatGenerator) };
+
+	protected static object Get(object o, string field) =>
+		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+	protected static Item[] Items(Inventory inv) => (Item[])Get(inv, "items");
+
+	// An inventory slot as "name" + "x" + count, or "-".
+	protected static string Slot(Inventory inv, int i) => Items(inv)[i].block ? Items(inv)[i].block.name + "x" + Items(inv)[i].count : "-";
+
+	// An achievement set on the local Steam.
+	protected static bool Achieved(string name) => Steamworks.SteamUserStats.GetAchievement(name, out bool done) && done;
+
+	// A key held for frames, then let go.
+	protected static void Press(KeyCode key, int frames = 1)
+	{
+		Input.SetKey(key, true);
+		EngineHost.Step(frames);
+		Input.SetKey(key, false);
+		EngineHost.Step();
+	}
+}
