@@ -64,7 +64,7 @@ public static class Blocks
 		}
 		else if (n.StartsWith("Mine Trap"))
 		{
-			MineTrap m = Child("charge", go).AddComponent<MineTrap>();
+			MineTrap m = Scenes.Obj("charge", go.transform).AddComponent<MineTrap>();
 			m.mineTrapAc = go.AddComponent<MineTrapAc>();
 			m.particleSystem = m.gameObject.AddComponent<ParticleSystem>();
 			m.explossionCollider = m.gameObject.AddComponent<BoxCollider>();
@@ -76,28 +76,17 @@ public static class Blocks
 		}
 		else if (n == "Furnace" || n == "Fireplace")
 		{
-			FurnanceControl f = Child("control", go).AddComponent<FurnanceControl>();
+			FurnanceControl f = Scenes.Obj("control", go.transform).AddComponent<FurnanceControl>();
 			f.fernanceRenderer = f.gameObject.AddComponent<MeshRenderer>();
 			f.fernanceRenderer.sharedMaterials = new[] { new Material(), new Material(), new Material() };
-			f.fireObject = Child("fire", go);
+			f.fireObject = Scenes.Obj("fire", go.transform);
 			f.fireObject.AddComponent<ParticleSystem>();
 			f.fireObject.SetActive(false);
-			f.coalObject = Child("coal", go);
+			f.coalObject = Scenes.Obj("coal", go.transform);
 			f.coalObject.SetActive(false);
 			foreach (string cracks in new[] { "frontSideCracksAmbientOclusion", "frontSideCracksNormal", "sideCracksAmbientOclusion", "sideCracksNormal" })
-			{
-				Texture2D[] t = new Texture2D[Builder.pukTex];
-				for (int i = 0; i < t.Length; i++) t[i] = new Texture2D(2, 2) { name = cracks + i };
-				typeof(FurnanceControl).GetField(cracks, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(f, t);
-			}
+				Scenes.Set(f, cracks, Scenes.Textures(Builder.pukTex));
 		}
-		return go;
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
 		return go;
 	}
 

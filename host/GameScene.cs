@@ -112,7 +112,7 @@ public static partial class Scenes
 		Generators(scripts);
 	}
 
-	static Texture2D[] Textures(int n)
+	internal static Texture2D[] Textures(int n)
 	{
 		Texture2D[] a = new Texture2D[n];
 		for (int i = 0; i < n; i++) a[i] = new Texture2D(2, 2) { name = "texture" + i };

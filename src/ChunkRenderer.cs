@@ -66,7 +66,7 @@ public class ChunkRenderer : MonoBehaviour {
 	public void Build() {
 		dirty = dirtyPuklina = false;
 		Vector3i p = chunk.position;
-		if (p.x >= 0 && p.y >= 0 && p.z >= 0 && p.x < MapLOD.mapChunks.GetLength(0) && p.y < MapLOD.mapChunks.GetLength(1) && p.z < MapLOD.mapChunks.GetLength(2)) {
+		if (InLOD(p)) {
 			MapLOD.mapChunks[p.x, p.y, p.z] = gameObject;
 			if (!built) lod0 = MapLOD.Lods0 != null && MapLOD.Lods0[p.x, p.y, p.z];
 		}
@@ -177,10 +177,14 @@ public class ChunkRenderer : MonoBehaviour {
 		meshRenderer.sharedMaterials = materials;
 	}
 
+	// The chunk position has a slot in MapLOD.mapChunks.
+	static bool InLOD(Vector3i p) {
+		return p.x >= 0 && p.y >= 0 && p.z >= 0 && p.x < MapLOD.mapChunks.GetLength(0) && p.y < MapLOD.mapChunks.GetLength(1) && p.z < MapLOD.mapChunks.GetLength(2);
+	}
+
 	void OnDestroy() {
 		Vector3i p = chunk != null ? (Vector3i)chunk.position : new Vector3i(-1, -1, -1);
-		if (p.x >= 0 && p.y >= 0 && p.z >= 0 && p.x < MapLOD.mapChunks.GetLength(0) && p.y < MapLOD.mapChunks.GetLength(1) && p.z < MapLOD.mapChunks.GetLength(2)
-			&& MapLOD.mapChunks[p.x, p.y, p.z] == gameObject)
+		if (InLOD(p) && MapLOD.mapChunks[p.x, p.y, p.z] == gameObject)
 			MapLOD.mapChunks[p.x, p.y, p.z] = null;
 		if (rendererMeshInstance) Destroy(rendererMeshInstance.mesh);
 		if (meshCollider) Destroy(meshCollider.sharedMesh);

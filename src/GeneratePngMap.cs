@@ -12,9 +12,8 @@ public class GeneratePngMap : MonoBehaviour
 
 	/// <summary>Blocks per pixel of the saved picture.</summary>
 	public int step = 2;
-	public Color waterColor = new Color(0.2f, 0.4f, 0.8f);
-	public Color sandColor = new Color(0.9f, 0.85f, 0.6f);
-	public Color landColor = new Color(0.3f, 0.6f, 0.2f);
+	/// <summary>Colours of the picture, shared with NewCreativeMap's preview.</summary>
+	public static readonly Color waterColor = new Color(0.2f, 0.4f, 0.8f), sandColor = new Color(0.9f, 0.85f, 0.6f), landColor = new Color(0.3f, 0.6f, 0.2f);
 
 	void Start()
 	{

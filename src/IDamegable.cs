@@ -12,7 +12,7 @@ public interface IDamegable
 	/// <summary>Caught in a trap.</summary>
 	bool Pasca { get; set; }
 
-	/// <summary>player: 1 when the player caused the hit (the default, as arrows call it), 0 otherwise, -1 poison.</summary>
+	/// <summary>player: 1 when the player caused the hit (the default, as arrows call it), 0 otherwise, -1 a trap.</summary>
 	void Hit(float damage, int player = 1);
 
 	/// <summary>enemy is the attacker's position; force knocks back, radius 0 means no area.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Makes the map of a new creative game: an island in the middle of the map, with the sea up to
-/// height 20 when voda is on, or flat terrain whose top blocks lie at height flatTerrain. Generate
+/// height 20 when wantWater is on, or flat terrain whose top blocks lie at height flatTerrain. Generate
 /// starts the creative load of a slot that has no save (MenuManager.Load finds no files, so it keeps
 /// the generated blocks, lights them and loads "Game"), then fills the map. wantWater and
 /// levelOfWater are set by the menu buttons before Generate, and saved with the game.

@@ -79,7 +79,7 @@ public static class LightComputerUtils {
 	/// <summary>
 	/// Spreads light outward from the listed cells for as long as it raises a neighbour.
 	/// </summary>
-	public static void Scatter(Map map, CommonLightmap lightmap, List<Vector3i> list, bool sun) {
+	static void Scatter(Map map, CommonLightmap lightmap, List<Vector3i> list, bool sun) {
 		Queue<Vector3i> queue = new Queue<Vector3i>(list);
 		while (queue.Count > 0) {
 			Vector3i pos = queue.Dequeue();

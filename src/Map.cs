@@ -9,7 +9,7 @@ public class Map : MonoBehaviour
 	public static Map instance;
 
 	public const int size = 320;
-	public const int sizeChunks = 20;
+	public const int sizeChunks = size / Chunk.SIZE;
 
 	public ChunkGrid grid;
 

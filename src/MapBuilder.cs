@@ -60,10 +60,7 @@ public static class MapBuilder {
 	}
 
 	static void UpdateLight(Map map, Vector3i pos, DataBlock block) {
-		if (SunLightmap.instance) {
-			if (block.IsEmpty()) SunLightComputer.RemoveBlock(SunLightmap.instance, map, pos);
-			else SunLightComputer.AddBlock(SunLightmap.instance, map, pos);
-		}
+		if (SunLightmap.instance) SunLightComputer.RemoveBlock(SunLightmap.instance, map, pos);
 		if (GlowLightmap.instance) {
 			if (block.block && block.block.glow > 0) GlowLightComputer.AddBlock(GlowLightmap.instance, map, pos);
 			else GlowLightComputer.RemoveBlock(GlowLightmap.instance, map, pos);

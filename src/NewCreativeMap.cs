@@ -42,7 +42,7 @@ public class NewCreativeMap : MonoBehaviour
 			for (int z = 0; z < previewSize; z++)
 			{
 				int h = iSland.Height(x * Map.size / previewSize, z * Map.size / previewSize);
-				texture.SetPixel(x, z, iSland.voda && h <= 20 ? new Color(0.2f, 0.4f, 0.8f) : h <= 22 ? new Color(0.9f, 0.85f, 0.6f) : Color.Lerp(new Color(0.2f, 0.5f, 0.1f), Color.white, (h - 22) / 40f));
+				texture.SetPixel(x, z, iSland.voda && h <= 20 ? GeneratePngMap.waterColor : h <= 22 ? GeneratePngMap.sandColor : Color.Lerp(GeneratePngMap.landColor, Color.white, (h - 22) / 40f));
 			}
 		texture.Apply();
 	}

@@ -15,16 +15,10 @@ public static class SunLightComputer {
 	}
 
 	/// <summary>
-	/// The block at pos has been taken away: light comes into the cell again.
+	/// The cell at pos has changed (a block taken away or put there): its light and what it
+	/// shades are worked out again.
 	/// </summary>
 	public static void RemoveBlock(SunLightmap lightmap, Map map, Vector3i pos) {
-		LightComputerUtils.Recompute(map, lightmap.lightmap, pos, true, 0);
-	}
-
-	/// <summary>
-	/// A block has been put at pos: what it shades goes darker.
-	/// </summary>
-	public static void AddBlock(SunLightmap lightmap, Map map, Vector3i pos) {
 		LightComputerUtils.Recompute(map, lightmap.lightmap, pos, true, 0);
 	}
 }

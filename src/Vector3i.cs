@@ -36,7 +36,7 @@ public struct Vector3i
 
 	public Vector3i Mul(int n)
 	{
-		return new Vector3i(x * n, y * n, z * n);
+		return this * n;
 	}
 
 	/// <summary>

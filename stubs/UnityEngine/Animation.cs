@@ -25,8 +25,8 @@ namespace UnityEngine
 	/// <summary>Clips are added by the host with AddClip; Play on a missing clip warns and returns false.</summary>
 	public class Animation : Behaviour
 	{
-		// Clip list copied on write so that an Instantiate copy sharing it stays apart; play state lives per instance.
-		List<KeyValuePair<string, AnimationClip>> clips = new List<KeyValuePair<string, AnimationClip>>();
+		// Instantiate copies the clip list; play state lives per instance, so a copy starts stopped.
+		readonly List<KeyValuePair<string, AnimationClip>> clips = new List<KeyValuePair<string, AnimationClip>>();
 		static readonly ConditionalWeakTable<Animation, Dictionary<string, AnimationState>> play = new ConditionalWeakTable<Animation, Dictionary<string, AnimationState>>();
 
 		public AnimationClip clip { get; set; }
@@ -34,7 +34,8 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			clips = new List<KeyValuePair<string, AnimationClip>>(clips.FindAll(c => c.Key != newName)) { new KeyValuePair<string, AnimationClip>(newName, clip) };
+			clips.RemoveAll(c => c.Key == newName);
+			clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
 			States().Remove(newName);
 		}
 

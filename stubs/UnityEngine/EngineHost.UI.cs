@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		static void Send<T>(GameObject go, Action<T> call) where T : class
 		{
-			for (Transform t = go != null && go.activeInHierarchy ? go.transform : null; t != null; t = t.parent)
+			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				bool found = false;
 				foreach (T h in t.gameObject.GetComponents<T>())

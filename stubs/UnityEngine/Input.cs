@@ -9,7 +9,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
-		public static Vector2 mouseScrollDelta { get; private set; }
+		// The wheel is the "Mouse ScrollWheel" axis that the host sets (Unity's default sensitivity 0.1).
+		public static Vector2 mouseScrollDelta => new Vector2(0f, GetAxis("Mouse ScrollWheel") / 0.1f);
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -20,9 +21,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-		// "Mouse ScrollWheel" follows the wheel (Unity's default sensitivity 0.1) unless the host set it.
-		public static float GetAxis(string name) =>
-			axes.TryGetValue(name, out float v) ? v : name == "Mouse ScrollWheel" ? mouseScrollDelta.y * 0.1f : 0f;
+		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
 
 		// Host side (not Unity): a change made between frames shows in the next frame that runs.
 		public static void SetKey(KeyCode key, bool pressed)
@@ -32,14 +31,9 @@ namespace UnityEngine
 		}
 		public static void SetAxis(string name, float value) => axes[name] = value;
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
-		public static void SetMouseScroll(Vector2 delta) => mouseScrollDelta = delta;
 
 		// Called by the frame loop at the end of each frame.
-		internal static void EndFrame()
-		{
-			down.Clear(); up.Clear();
-			mouseScrollDelta = Vector2.zero;
-		}
+		internal static void EndFrame() { down.Clear(); up.Clear(); }
 
 		internal static void Clear()
 		{

@@ -146,8 +146,7 @@ namespace UnityEngine
 				MeshFilter f = GetComponent<MeshFilter>();
 				if (f == null || f.sharedMesh == null) return new Bounds(transform.position, Vector3.zero);
 				Bounds b = f.sharedMesh.bounds;
-				Vector3 s = Vector3.Scale(b.size, Collider.WorldScale(transform));
-				return new Bounds(transform.TransformPoint(b.center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+				return new Bounds(transform.TransformPoint(b.center), Collider.Abs(Vector3.Scale(b.size, transform.LossyScale)));
 			}
 		}
 	}

@@ -15,18 +15,12 @@ namespace UnityEngine
 		protected Transform() { }
 		internal static Transform Create() => new Transform();
 
-		// Unity normalizes what is set; the game passes new Quaternion(0, 0, 0, 0) for "no rotation".
-		static Quaternion Norm(Quaternion q)
-		{
-			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-		}
-
 		static Vector3 Divide(Vector3 v, Vector3 s) =>
 			new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
 
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = Norm(value); }
+		// Unity normalizes what is set; the game passes new Quaternion(0, 0, 0, 0) for "no rotation".
+		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = Quaternion.Normalize(value); }
 		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
@@ -38,7 +32,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get => (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
-			set => m_LocalRotation = (object)m_Parent == null ? Norm(value) : Quaternion.Inverse(m_Parent.rotation) * Norm(value);
+			set => m_LocalRotation = (object)m_Parent == null ? Quaternion.Normalize(value) : Quaternion.Inverse(m_Parent.rotation) * Quaternion.Normalize(value);
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		internal Vector3 LossyScale => (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.LossyScale, m_LocalScale);
@@ -122,9 +116,9 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
-		public void Rotate(Vector3 eulers) => m_LocalRotation = Norm(m_LocalRotation * Quaternion.Euler(eulers));
+		public void Rotate(Vector3 eulers) => m_LocalRotation = Quaternion.Normalize(m_LocalRotation * Quaternion.Euler(eulers));
 		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-		public void Rotate(Vector3 axis, float angle) => m_LocalRotation = Norm(m_LocalRotation * Quaternion.AngleAxis(angle, axis));
+		public void Rotate(Vector3 axis, float angle) => m_LocalRotation = Quaternion.Normalize(m_LocalRotation * Quaternion.AngleAxis(angle, axis));
 
 		public void Translate(Vector3 translation) => position += TransformDirection(translation);
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
