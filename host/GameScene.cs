@@ -21,8 +21,44 @@ public static partial class Scenes
 		SwitchMenu pages = Add<SwitchMenu>(menu);
 		Add<SetTexQuestion>(Label("Text", Obj("Panel", menu2.transform).transform).gameObject);
 
-		// The player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
-		GameObject player = Obj("Player", null, "Player");
+		GameObject player = Player("Player", trader);
+		Transform pivot = player.transform.Find("Pivot");
+
+		// The game's managers.
+		GameObject scripts = Obj("GameScripts");
+		Add<GameState>(scripts, g =>
+		{
+			g.pleasewait = pleasewait; g.menu = menu; g.menu2 = menu2; g.switchMenu = pages; g.trader = trader;
+			g.sleepTexture = Obj("sleepTexture", null, null, false).AddComponent<GUITexture>();
+			g.sleepText = Obj("sleepText", null, null, false).AddComponent<GUIText>();
+		});
+		GameState state = scripts.GetComponent<GameState>();
+		Button("btn_resume", menu.transform, state.Resume);
+		Button("btn_main_menu", menu.transform, state.MainMenu);
+		UnityEngine.UI.Button save = Button("btn_save", menu.transform);
+		save.onClick.AddListener(Add<OnClickSaveGame>(save.gameObject).OnClick);
+		Add<Btn>(Button("btn_yes", menu2.transform, state.SaveSector).gameObject);
+		Add<Btn>(Button("btn_no", menu2.transform, state.HideMenu2).gameObject);
+		GameObject settings = Settings(menu.transform);
+		Button("btn_options", menu.transform, Show(settings, true));
+		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
+		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
+		Add<HintManager>(scripts);
+		Level level = Add<Level>(scripts);
+		Add<Statistika>(scripts, s => s.level = level);
+		Add<Mapa>(scripts);
+		Add<GeneratePngMap>(scripts);
+		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
+		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(6));
+		Add<VypinacGUI>(scripts);
+		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
+		Generators(scripts);
+	}
+
+	// A player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
+	static GameObject Player(string name, GameObject trader)
+	{
+		GameObject player = Obj(name, null, "Player");
 		Transform pivot = Obj("Pivot", player.transform).transform;
 		pivot.localPosition = new Vector3(0f, 1.6f, 0f);
 		GameObject cam = Obj("Main Camera GP", pivot, "MainCamera");
@@ -81,35 +117,7 @@ public static partial class Scenes
 		Add<Dalekohlad>(player, d => d.cam = cam.GetComponent<Camera>());
 		Add<AntiHack>(player, a => a.player = player.GetComponent<Stats>());
 
-		// The game's managers.
-		GameObject scripts = Obj("GameScripts");
-		Add<GameState>(scripts, g =>
-		{
-			g.pleasewait = pleasewait; g.menu = menu; g.menu2 = menu2; g.switchMenu = pages; g.trader = trader;
-			g.sleepTexture = Obj("sleepTexture", null, null, false).AddComponent<GUITexture>();
-			g.sleepText = Obj("sleepText", null, null, false).AddComponent<GUIText>();
-		});
-		GameState state = scripts.GetComponent<GameState>();
-		Button("btn_resume", menu.transform, state.Resume);
-		Button("btn_main_menu", menu.transform, state.MainMenu);
-		UnityEngine.UI.Button save = Button("btn_save", menu.transform);
-		save.onClick.AddListener(Add<OnClickSaveGame>(save.gameObject).OnClick);
-		Add<Btn>(Button("btn_yes", menu2.transform, state.SaveSector).gameObject);
-		Add<Btn>(Button("btn_no", menu2.transform, state.HideMenu2).gameObject);
-		GameObject settings = Settings(menu.transform);
-		Button("btn_options", menu.transform, Show(settings, true));
-		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
-		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
-		Add<HintManager>(scripts);
-		Level level = Add<Level>(scripts);
-		Add<Statistika>(scripts, s => s.level = level);
-		Add<Mapa>(scripts);
-		Add<GeneratePngMap>(scripts);
-		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
-		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(6));
-		Add<VypinacGUI>(scripts);
-		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
-		Generators(scripts);
+		return player;
 	}
 
 	internal static Texture2D[] Textures(int n)

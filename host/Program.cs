@@ -16,16 +16,21 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string scene = "Main Menu", script = null, island = null;
+		int islandId = 11;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--frames") frames = int.Parse(args[++i]);
 			else if (args[i] == "--script") script = args[++i];
 			else if (args[i] == "--fast") fast = true;
-			else if (args[i] == "--make-default-island") island = i + 1 < args.Length ? args[++i] : "src/Resources/Save";
+			else if (args[i] == "--make-default-island")
+			{
+				island = i + 1 < args.Length ? args[++i] : "src/Resources/Save";
+				if (i + 1 < args.Length && int.TryParse(args[i + 1], out islandId)) i++;
+			}
 			else scene = args[i];
 		}
 		Scenes.Register();
-		if (island != null) return DefaultIsland.Make(island);
+		if (island != null) return DefaultIsland.Make(island, islandId);
 		SceneManager.LoadScene(scene);
 		if (script != null) InputScript.Run(File.ReadAllLines(script));
 		while (Step()) { }

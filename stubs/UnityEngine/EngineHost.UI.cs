@@ -8,7 +8,8 @@ namespace UnityEngine
 	{
 		// Pointer down, up and click, each sent like Unity's ExecuteHierarchy: to the enabled handlers on
 		// the object, or on its nearest ancestor that has one. The object also becomes EventSystem.current's
-		// selected object. Nothing happens when it is not active in the hierarchy.
+		// selected object. Nothing happens when it is not active in the hierarchy. An exception thrown by a
+		// handler is logged, as Unity does, and the click goes on.
 		public static void Click(GameObject go)
 		{
 			if (go == null || !go.activeInHierarchy) return;
@@ -32,7 +33,8 @@ namespace UnityEngine
 					Behaviour b = h as Behaviour;
 					if ((object)b != null && (b == null || !b.enabled || !b.gameObject.activeInHierarchy)) continue;
 					found = true;
-					call(h);
+					try { call(h); }
+					catch (Exception e) { Debug.LogException(e); }
 				}
 				if (found) return;
 			}
