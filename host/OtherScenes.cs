@@ -42,35 +42,6 @@ public static partial class Scenes
 		Add<NewCreativeMenuControl>(menu.gameObject, c => c.uiButtons = new[] { GameObject.Find("btn_new_creative") });
 	}
 
-	// The skin editor: the player's texture with undo, saving into a skin slot, and the way back.
-	static void SkinEditor()
-	{
-		Material actual = Skin("actual");
-		GameObject editor = Obj("SkinEditor");
-		SkinEditorMenu menu = Add<SkinEditorMenu>(editor, m =>
-		{
-			m.actualMaterial = actual;
-			m.defaulMaterials = new[] { Skin("default1"), Skin("default2") };
-			m.customMaterials = new[] { Skin("custom1"), Skin("custom2"), Skin("custom3"), Skin("custom4") };
-		});
-		UndoRedoSkinEditor undo = Add<UndoRedoSkinEditor>(editor, u => u.characterMaterial = actual);
-		OnClickExitSkinEditor exit = Add<OnClickExitSkinEditor>(Obj("Exit", editor.transform), e => { e.skinEditorMenu = menu; e.undoRedoSkinEditor = undo; });
-		Button("btn_skin_exit", editor.transform, exit.Exit);
-		for (int socket = 1; socket <= 4; socket++)
-		{
-			int s = socket;
-			Button b = Button("btn_skin_save" + socket, editor.transform);
-			OnClickSaveSkin save = Add<OnClickSaveSkin>(b.gameObject, o =>
-			{
-				o.socket = s; o.skinEditorMenu = menu;
-				o.onClickYesOverrideSkinSave = Add<OnClickYesOverrideSkinSave>(Obj("btn_skin_override" + s, b.transform, null, false));
-			});
-			b.onClick.AddListener(save.OnClick);
-		}
-	}
-
-	static Material Skin(string name) => new Material { name = name, mainTexture = new Texture2D(128, 128) { name = name } };
-
 	static void Ranking()
 	{
 		Add<RankingTable>(Obj("RankingTable"), r => r.canvas = Obj("RankingCanvas", null).AddComponent<RectTransform>().gameObject);
