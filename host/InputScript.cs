@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class InputScript
 {
@@ -37,9 +38,17 @@ public static class InputScript
 					Input.SetAxis(arg.Substring(0, last), Float(arg.Substring(last + 1)));
 					break;
 				case "click":
-					GameObject go = GameObject.Find(arg);
+					GameObject go = GameObject.Find(arg) ?? Named(arg);
 					if (go == null) Console.WriteLine("script: no active object named " + arg);
 					EngineHost.Click(go);
+					break;
+				case "type":
+					int cut = arg.IndexOf(' ');
+					InputField field = GameObject.Find(arg.Substring(0, cut))?.GetComponent<InputField>();
+					if (field == null) { Console.WriteLine("script: no active input field named " + arg.Substring(0, cut)); break; }
+					// The old text selected, then a key a character: each key changes the text and fires its events.
+					string typed = arg.Substring(cut + 1);
+					for (int i = 0; i < typed.Length; i++) field.text = (i == 0 ? "" : field.text) + typed[i];
 					break;
 				case "log": Console.WriteLine(arg); break;
 				case "quit": EngineHost.quitRequested = true; return;
@@ -55,6 +64,11 @@ public static class InputScript
 			if (!Program.Step()) return false;
 		return true;
 	}
+
+	// An active object whose whole name is name, for names holding '/' (the file browser's rows are
+	// named after their paths).
+	static GameObject Named(string name) =>
+		Array.Find(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == name);
 
 	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);

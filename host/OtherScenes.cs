@@ -82,10 +82,44 @@ public static partial class Scenes
 		Add<RankingControls>(boards.gameObject);
 	}
 
+	// The file browser over the caller's scene: a row for each drive, directory or file (made from
+	// the filePanel prefab, named by the browser after its path), the open and save panels (the file
+	// name, the new directory) and the questions before opening or overwriting a file.
 	static void FileBrowserScene()
 	{
 		FileBrowser browser = Add<FileBrowser>(Obj("FileBrowser"));
-		Button("btn_file_cancel", browser.transform, browser.OnCancel);
-		browser.saveButton = Button("btn_file_save", browser.transform, browser.OnClickSave);
+		Transform t = browser.transform;
+		Button("btn_file_cancel", t, browser.OnCancel);
+		browser.browserPanel = Obj("BrowserPanel", t);
+		browser.browserPanel.AddComponent<RectTransform>();
+		browser.browserPanel.AddComponent<VerticalLayoutGroup>().spacing = 5f;
+		GameObject row = Prefab("filePanel", typeof(RectTransform), typeof(UnityEngine.EventSystems.EventTrigger));
+		row.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 30f);
+		Add<FilePanel>(row, p => { p.images = new[] { Obj("Icon", row.transform).AddComponent<Image>() }; p.texts = new[] { Obj("Name", row.transform).AddComponent<Text>() }; });
+		browser.filePanel = row;
+
+		browser.openPanel = Obj("OpenPanel", t, null, false);
+		browser.linkTextOpenFile = Obj("Path", browser.openPanel.transform).AddComponent<Text>();
+		browser.savePanel = Obj("SavePanel", t, null, false);
+		browser.linkTextSaveFile = Obj("Path", browser.savePanel.transform).AddComponent<Text>();
+		browser.saveButton = Button("btn_file_save", browser.savePanel.transform, browser.OnClickSave);
+		browser.saveButtonText = browser.saveButton.GetComponentInChildren<Text>();
+		InputField name = browser.fileNameTextSaveFile = Obj("inp_file_name", browser.savePanel.transform).AddComponent<InputField>();
+		FileNameFilter filter = Add<FileNameFilter>(name.gameObject, f => { f.inputField = name; f.submitButton = browser.saveButton; });
+		name.onValueChanged.AddListener(s => filter.Check());
+		name.onValueChanged.AddListener(s => browser.OnSaveNameChange());
+		Button directory = Button("btn_file_new_directory", t, browser.OnClickCreateNewDirectory);
+		directory.gameObject.SetActive(false);
+		browser.createNewDirectory = directory.gameObject;
+		browser.directoryName = Obj("inp_file_directory", directory.transform).AddComponent<InputField>();
+
+		browser.overridePanel = Obj("OverridePanel", t, null, false);
+		browser.overrideText = Obj("Text", browser.overridePanel.transform).AddComponent<Text>();
+		Button("btn_file_override_yes", browser.overridePanel.transform, browser.OnOverrideFile);
+		Button("btn_file_override_no", browser.overridePanel.transform, Show(browser.overridePanel, false));
+		browser.openFilePanel = Obj("OpenFilePanel", t, null, false);
+		browser.openFileText = Obj("Text", browser.openFilePanel.transform).AddComponent<Text>();
+		browser.yesOpenFileButton = Button("btn_file_open_yes", browser.openFilePanel.transform);
+		Button("btn_file_open_no", browser.openFilePanel.transform, Show(browser.openFilePanel, false));
 	}
 }

@@ -219,9 +219,9 @@ public class FileBrowser : MonoBehaviour
     public void OnClickCreateNewDirectory()
     {
          
-        // The trailing backslash keeps _path in the separator-terminated form that the other path
+        // The trailing separator keeps _path in the separator-terminated form that the other path
         // helpers expect.
-        _path = _path + directoryName.text + "\\";
+        _path = _path + directoryName.text + Path.DirectorySeparatorChar;
         if (!Directory.Exists(_path))
         {
             Directory.CreateDirectory(_path);
@@ -361,8 +361,8 @@ public class FileBrowser : MonoBehaviour
             //Go all paths
             foreach (string directoryPath in directoryPaths)
             {
-                // Directory paths get a trailing backslash here, as _path expects.
-                string tempDirectory = directoryPath + @"\";
+                // Directory paths get a trailing separator here, as _path expects.
+                string tempDirectory = directoryPath + Path.DirectorySeparatorChar;
                 //Protect from false folder
                 if (!CheckDirectory(tempDirectory))
                 {

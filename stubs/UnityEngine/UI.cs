@@ -183,11 +183,20 @@ namespace UnityEngine.UI
 		public void RefreshShownValue() { }
 	}
 
+	// Setting text to a new value fires onValueChanged, as typing does.
 	public class InputField : Selectable
 	{
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		string m_Text = "";
 
-		public string text { get => m_Text; set => m_Text = value ?? ""; }
+		public string text
+		{
+			get => m_Text;
+			set { value = value ?? ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); }
+		}
 	}
 
 	public class Shadow : UIBehaviour
