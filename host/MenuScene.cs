@@ -159,6 +159,7 @@ public static partial class Scenes
 			OnClickLoadCreative c = Add<OnClickLoadCreative>(b.gameObject, l => { l.saveSlot = s; l.textUI = b.GetComponentInChildren<Text>(); });
 			b.onClick.AddListener(c.OnClick);
 		}
+		ExportImport(canvas, creative);
 		Button("btn_creative_back", creative.transform, Show(creative, false), Show(main, true), lerp.SetMainMenuPosition);
 
 		lerp.mainMenuPosition = Obj("MainMenuView").transform;
