@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -28,6 +30,13 @@ public class SkinEditorTests : GameTest
 			EngineHost.Click(go);
 			EngineHost.Step();
 		}
+	}
+
+	// The file browser's row of a file, named after its path.
+	static void ClickRow(string path)
+	{
+		EngineHost.Click(UnityEngine.Object.FindObjectsOfType<GameObject>().First(g => g.name == path));
+		EngineHost.Step();
 	}
 
 	static bool Shown(string name) => GameObject.Find(name) != null;
@@ -114,6 +123,43 @@ public class SkinEditorTests : GameTest
 		Assert.True(Shown("OverrideSkinSave"));
 		Click("btn_skin_override_no", "btn_skin_save", "btn_skin_save3");
 		Assert.False(Shown("OverrideSkinSave"));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void APngOf128IsImportedAndTheSkinExportedThroughTheFileBrowser()
+	{
+		string dir = dataPath + Path.DirectorySeparatorChar;
+		PlayerPrefs.SetString("SaveDirectory", dir);
+		Texture2D png = new Texture2D(128, 128);
+		png.SetPixel(5, 6, Color.green);
+		File.WriteAllBytes(dir + "skin.png", png.EncodeToPNG());
+		File.WriteAllBytes(dir + "small.png", new Texture2D(64, 64).EncodeToPNG());
+		Texture2D skin = Skin;
+
+		// Another size is refused and the skin stays.
+		Click("btn_skin_import");
+		ClickRow(dir + "small.png");
+		Click("btn_file_open_yes");
+		Assert.True(Shown("ImportFailed"));
+		Click("btn_skin_ok");
+
+		Click("btn_skin_import");
+		ClickRow(dir + "skin.png");
+		Click("btn_file_open_yes");
+		Assert.True(Shown("ImportSucessfull"));
+		Assert.Same(skin, Skin);
+		Assert.Equal(png.GetPixels(), Skin.GetPixels());
+		Click("btn_skin_ok");
+		Assert.True(UnityEngine.Object.FindObjectOfType<DrawCursor>().enabled);
+
+		Click("btn_skin_export");
+		GameObject.Find("inp_file_name").GetComponent<UnityEngine.UI.InputField>().text = "out";
+		Click("btn_file_save");
+		Assert.True(Shown("ExportSucessfull"));
+		Texture2D exported = new Texture2D(1, 1);
+		exported.LoadImage(File.ReadAllBytes(dir + "out.png"));
+		Assert.Equal(png.GetPixels(), exported.GetPixels());
 		Assert.Empty(EngineHost.errors);
 	}
 }
