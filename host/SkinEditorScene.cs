@@ -23,7 +23,8 @@ public static partial class Scenes
 		Add<LoadCustomSkins>(editor, l => l.skinEditorMenu = menu);
 		Obj("SkinEditorCamera", root).AddComponent<Camera>();
 
-		// The model: each part renders the player's material; the motor zooms to the part that ModelControl picks (keys Q, E).
+		// The model: each part renders the player's material; the motor zooms to the part that
+		// ModelControl picks (keys Q, E).
 		Transform character = Obj("Character", root).transform;
 		GameObject[] part = new[] { "head", "body", "rightHand", "leftHand", "rightLeg", "leftLeg" }.Select(p =>
 		{
@@ -44,7 +45,8 @@ public static partial class Scenes
 			c.selectors = Enumerable.Range(0, 8).Select(i => Obj("View" + i, modelControl.transform)).ToArray();
 		});
 
-		// The tools: palette (a click on it picks the colour), saturation and RGB sliders, eight colour slots, undo and redo.
+		// The tools: palette (a click on it picks the colour), saturation and RGB sliders, eight colour
+		// slots, undo and redo.
 		Transform tools = Obj("SkinTools", root).transform;
 		GameObject image = Obj("Palette", tools);
 		image.AddComponent<RawImage>();
@@ -52,10 +54,10 @@ public static partial class Scenes
 		{
 			p.proceduralPalleteGenerator = Add<ProceduralPalleteGenerator>(image);
 			p.paleteImageRectTransform = image.AddComponent<RectTransform>();
-			p.sSlider = Slider("SkinSaturation", tools, 100f, p.UpdateSaturationFromSliders);
-			p.rSlider = Slider("SkinRed", tools, 255f, p.UpdateRGBFromSliders);
-			p.gSlider = Slider("SkinGreen", tools, 255f, p.UpdateRGBFromSliders);
-			p.bSlider = Slider("SkinBlue", tools, 255f, p.UpdateRGBFromSliders);
+			p.sSlider = SkinSlider("SkinSaturation", tools, 100f, p.UpdateSaturationFromSliders);
+			p.rSlider = SkinSlider("SkinRed", tools, 255f, p.UpdateRGBFromSliders);
+			p.gSlider = SkinSlider("SkinGreen", tools, 255f, p.UpdateRGBFromSliders);
+			p.bSlider = SkinSlider("SkinBlue", tools, 255f, p.UpdateRGBFromSliders);
 			UnityAction[] set = { p.SetColor0, p.SetColor1, p.SetColor2, p.SetColor3, p.SetColor4, p.SetColor5, p.SetColor6, p.SetColor7 };
 			Color[] colors = { Color.black, Color.white, Color.red, Color.green, Color.blue, Color.yellow, new Color(0f, 1f, 1f), new Color(1f, 0f, 1f) };
 			for (int i = 0; i < 8; i++)
@@ -76,7 +78,8 @@ public static partial class Scenes
 			d.modelControlMotor = motor;
 		});
 
-		// Import and export of the skin as a PNG; painting and turning are off until the message is closed.
+		// Import and export of the skin as a PNG; painting and turning are off until the message is
+		// closed.
 		UnityAction resume = () => { draw.enabled = true; motor.enabled = true; };
 		ImportExportSkin files = Add<ImportExportSkin>(Obj("ImportExportSkin", root), f =>
 		{
@@ -87,10 +90,10 @@ public static partial class Scenes
 			f.leaveAllChanges = Obj("LeaveAllChanges", root, null, false);
 			Button("btn_skin_import_yes", f.leaveAllChanges.transform, Show(f.leaveAllChanges, false), f.StartImort);
 			Button("btn_skin_import_no", f.leaveAllChanges.transform, Show(f.leaveAllChanges, false), resume);
-			f.importSucessfull = Message("ImportSucessfull", root, resume);
-			f.importFailed = Message("ImportFailed", root, resume);
-			f.exportSucessfull = Message("ExportSucessfull", root, resume);
-			f.exportFailed = Message("ExportFailed", root, resume);
+			f.importSucessfull = SkinMessage("ImportSucessfull", root, resume);
+			f.importFailed = SkinMessage("ImportFailed", root, resume);
+			f.exportSucessfull = SkinMessage("ExportSucessfull", root, resume);
+			f.exportFailed = SkinMessage("ExportFailed", root, resume);
 		});
 		Button("btn_skin_import", tools, files.OnClickImport);
 		Button("btn_skin_export", tools, files.OnClickExport);
@@ -122,8 +125,9 @@ public static partial class Scenes
 		Button("btn_skin_exit_yes", exitQuestion.transform, menu.HideMenu);
 		Button("btn_skin_exit_no", exitQuestion.transform, Show(exitQuestion, false), Show(right, true));
 
-		// Saving: a slot button of the save panel, the question when the slot holds a skin, and the message.
-		GameObject saved = Message("SkinSaved", root), question = Obj("OverrideSkinSave", root, null, false);
+		// Saving: a slot button of the save panel, the question when the slot holds a skin, and the
+		// message.
+		GameObject saved = SkinMessage("SkinSaved", root), question = Obj("OverrideSkinSave", root, null, false);
 		Button yes = Button("btn_skin_override_yes", question.transform);
 		OnClickYesOverrideSkinSave overrideSave = Add<OnClickYesOverrideSkinSave>(yes.gameObject);
 		yes.onClick.AddListener(overrideSave.OnClick);
@@ -170,7 +174,7 @@ public static partial class Scenes
 
 	static Material Skin(string name, bool texture) => new Material { name = name, mainTexture = texture ? new Texture2D(128, 128) { name = name } : null };
 
-	static Slider Slider(string name, Transform parent, float max, UnityAction changed)
+	static Slider SkinSlider(string name, Transform parent, float max, UnityAction changed)
 	{
 		Slider s = Obj(name, parent).AddComponent<Slider>();
 		s.maxValue = max;
@@ -180,7 +184,7 @@ public static partial class Scenes
 	}
 
 	// A message box, hidden, closed by its button btn_skin_ok.
-	static GameObject Message(string name, Transform parent, params UnityAction[] onClose)
+	static GameObject SkinMessage(string name, Transform parent, params UnityAction[] onClose)
 	{
 		GameObject box = Obj(name, parent, null, false);
 		Button("btn_skin_ok", box.transform, onClose.Prepend(Show(box, false)).ToArray());
