@@ -28,7 +28,7 @@ public static partial class Scenes
 			Add<SelectableButtonControlExtension>(b.gameObject);
 			OnClickExportImportMapSlot c = Add<OnClickExportImportMapSlot>(b.gameObject, o =>
 			{
-				o.saveSlot = s; o.textUI = b.GetComponentInChildren<Text>(); o.mapImage = mapImage; o.screenShootImage = screenShot;
+				o.saveSlot = s; o.textUI = b.GetComponentInChildren<Text>(true); o.mapImage = mapImage; o.screenShootImage = screenShot;
 				o.importButton = import; o.exportButton = export; o.importExportMap = map;
 			});
 			b.onClick.AddListener(c.OnClick);

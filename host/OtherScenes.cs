@@ -103,7 +103,7 @@ public static partial class Scenes
 		browser.savePanel = Obj("SavePanel", t, null, false);
 		browser.linkTextSaveFile = Obj("Path", browser.savePanel.transform).AddComponent<Text>();
 		browser.saveButton = Button("btn_file_save", browser.savePanel.transform, browser.OnClickSave);
-		browser.saveButtonText = browser.saveButton.GetComponentInChildren<Text>();
+		browser.saveButtonText = browser.saveButton.GetComponentInChildren<Text>(true);
 		InputField name = browser.fileNameTextSaveFile = Obj("inp_file_name", browser.savePanel.transform).AddComponent<InputField>();
 		FileNameFilter filter = Add<FileNameFilter>(name.gameObject, f => { f.inputField = name; f.submitButton = browser.saveButton; });
 		name.onValueChanged.AddListener(s => filter.Check());

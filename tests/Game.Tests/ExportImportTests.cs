@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The creative map export and import of the main menu's creative menu, through the file browser
+// scene: the map of slot 1 goes to a ".map" file and comes back into slot 2.
+public class ExportImportTests : GameTest
+{
+	public ExportImportTests()
+	{
+		Scenes.Register();
+		SceneManager.LoadScene("Main Menu");
+		EngineHost.Step(2);
+		Click("btn_language_confirm");
+	}
+
+	// Also the file browser's rows, which are named after their paths.
+	static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name) ?? Array.Find(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == name);
+		Assert.True(go != null, name);
+		EngineHost.Click(go);
+		EngineHost.Step();
+	}
+
+	// A key a character, as the host's "type" step.
+	static void Type(string name, string text)
+	{
+		InputField field = GameObject.Find(name).GetComponent<InputField>();
+		for (int i = 0; i < text.Length; i++) field.text = (i == 0 ? "" : field.text) + text[i];
+	}
+
+	// From the drive list down to dir, one directory row at a time.
+	static void Browse(string dir)
+	{
+		string row = "/";
+		Click(row);
+		foreach (string part in dir.Split('/', StringSplitOptions.RemoveEmptyEntries))
+			Click(row += part + "/");
+	}
+
+	static GameObject Play()
+	{
+		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
+			EngineHost.Step();
+		EngineHost.Step(10);
+		return GameObject.Find("Player");
+	}
+
+	void OpenSlot(int slot, string button)
+	{
+		Click("btn_creative");
+		Click("btn_export_import");
+		Click("btn_map_slot" + slot);
+		Click(button);
+	}
+
+	[Fact]
+	public void CreativeMapIsExportedToAFileAndImportedIntoAnotherSlot()
+	{
+		Click("btn_creative");
+		Click("btn_new_creative");
+		Play();
+		Vector3i stone = new Vector3i(165, Map.instance.GetMaxY(165, 160) + 1, 160);
+		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, stone, new DataBlock(BlockSet.instance.FindBlock("Stone Block"))));
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+
+		OpenSlot(1, "btn_map_export");
+		Browse(dataPath);
+		Type("inp_file_name", "island.1");
+		Click("btn_file_save");
+		string file = Path.Combine(dataPath, "island1.map");
+		Assert.True(File.Exists(file));
+		Click("exportSucessfull/btn_ok");
+		Click("btn_map_slot2");
+		Click("btn_map_import");
+		Click(file);
+		Click("btn_file_open_yes");
+		Assert.NotNull(GameObject.Find("importSucessfull"));
+		Assert.Equal(Prefs.GetString("SaveCreativeDateSlot1"), GameObject.Find("btn_map_slot2").GetComponentInChildren<Text>().text);
+		Click("btn_export_import_back");
+		Click("btn_creative_slot2");
+		Play();
+		Assert.Equal("2", GameManager.slot);
+		Assert.Equal("Stone Block", Map.instance.GetBlock(stone).block.name);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void CancelInTheFileBrowserChangesNothing()
+	{
+		Prefs.SetString("SaveCreativeDateSlot1", "taken");
+		OpenSlot(1, "btn_map_export");
+		Browse(dataPath);
+		Type("inp_file_name", "island");
+		Click("btn_file_cancel");
+		Assert.Null(GameObject.Find("FileBrowser"));
+		Assert.Empty(Directory.GetFiles(dataPath, "*.map"));
+		Assert.Null(GameObject.Find("exportSucessfull"));
+
+		Click("btn_map_slot2");
+		Click("btn_map_import");
+		Click("btn_file_cancel");
+		Assert.Null(GameObject.Find("FileBrowser"));
+		Assert.Equal("", Prefs.GetString("SaveCreativeDateSlot2", ""));
+		Assert.Null(GameObject.Find("importSucessfull"));
+		Assert.Null(GameObject.Find("importFailed"));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void FileThatIsNoMapIsNotImported()
+	{
+		File.WriteAllText(Path.Combine(dataPath, "broken.map"), "no map");
+		OpenSlot(2, "btn_map_import");
+		Browse(dataPath);
+		Click(Path.Combine(dataPath, "broken.map"));
+		Click("btn_file_open_yes");
+		Assert.NotNull(GameObject.Find("importFailed"));
+		Assert.Null(GameObject.Find("importSucessfull"));
+	}
+}
