@@ -9,12 +9,15 @@ using UnityEngine.SceneManagement;
 
 public static class DefaultIsland
 {
-	// Each island's shape (radius, hill height, sea floor, noise offset), set so that its map saves
-	// in the MenuManager.MapIdCount[id] + 1 batches that the loader reads.
-	static readonly Dictionary<int, (float radius, int hill, int floor, Vector2 offset)> shapes = new Dictionary<int, (float, int, int, Vector2)>
+	// Each island's shape (radius, hill height, sea floor, noise offset, sea up to height 20), set so
+	// that its map saves in the MenuManager.MapIdCount[id] + 1 batches that the loader reads.
+	static readonly Dictionary<int, (float radius, int hill, int floor, Vector2 offset, bool water)> shapes = new Dictionary<int, (float, int, int, Vector2, bool)>
 	{
 		// 60 batches, and the survival start (89, 21, 237) stands on the shore at height 20.
-		{ 11, (114f, 76, 10, new Vector2(10f, 50f)) },
+		{ 11, (114f, 76, 10, new Vector2(10f, 50f), true) },
+		// Tower defence: low dry islands (the sea alone would fill a second layer of chunks), their
+		// players' starts (GameInitializer) above the ground.
+		{ 70, (125f, 10, 10, Vector2.zero, false) },
 	};
 
 	public static int Make(string dir, int id)
@@ -22,8 +25,8 @@ public static class DefaultIsland
 		SceneManager.LoadScene("Main Menu");
 		EngineHost.Step(2);
 		IslandGenerator island = UnityEngine.Object.FindObjectOfType<IslandGenerator>();
-		(island.radius, island.hillHeight, island.seaFloor, island.offset) = shapes[id];
-		island.voda = IslandGenerator.wantWater = true;
+		(island.radius, island.hillHeight, island.seaFloor, island.offset, island.voda) = shapes[id];
+		IslandGenerator.wantWater = island.voda;
 		island.Generate();
 		Console.WriteLine("Height at the survival start: " + Map.instance.GetMaxY(89, 237));
 		Directory.CreateDirectory(dir);

@@ -22,6 +22,7 @@ public static partial class Scenes
 		Add<SetTexQuestion>(Label("Text", Obj("Panel", menu2.transform).transform).gameObject);
 
 		GameObject player = Player("Player", trader);
+		Modes(trader);
 		Transform pivot = player.transform.Find("Pivot");
 
 		// The game's managers.

@@ -134,6 +134,7 @@ public static partial class Scenes
 		Button("btn_ranking", main.transform, lerp.SetRankingMenuPosition, ranking.Click);
 		GameObject settings = Settings(canvas);
 		Button("btn_options", main.transform, Show(settings, true));
+		Modes(canvas, main, lerp);
 
 		// Survival: a new game (asking first when a save exists) or the saved one.
 		Button cont = Button("btn_continue", survival.transform);

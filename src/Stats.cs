@@ -56,7 +56,7 @@ public class Stats : MonoBehaviour, IBotable
 		inventory = GetComponent<Inventory>();
 		swimmingMotor = GetComponent<CharacterMotorSwimming>();
 		playerGP = name == "Player" || name == "Player1";
-		if (playerGP)
+		if (name == (GameManager.mpl ? "Player1" : "Player"))
 			instance = this;
 	}
 
