@@ -18,6 +18,10 @@ public static class DefaultIsland
 		// Tower defence: low dry islands (the sea alone would fill a second layer of chunks), their
 		// players' starts (GameInitializer) above the ground.
 		{ 70, (125f, 10, 10, Vector2.zero, false) },
+		{ 71, (185f, 10, 10, Vector2.zero, false) },
+		{ 72, (155f, 10, 10, Vector2.zero, false) },
+		{ 73, (195f, 31, 10, Vector2.zero, false) },
+		{ 74, (180f, 16, 10, Vector2.zero, false) },
 	};
 
 	public static int Make(string dir, int id)
