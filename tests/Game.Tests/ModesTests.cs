@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The split-screen modes from the main menu's mode screen on the host's scenes: a deathmatch and a tag
+// game on a creative slot's map, and tower defence on island 70 with its default data, whose result
+// the main menu shows.
+public class ModesTests : GameTest
+{
+	public ModesTests()
+	{
+		Scenes.Register();
+		SceneManager.LoadScene("Main Menu");
+		EngineHost.Step(2);
+		Click("btn_language_confirm");
+	}
+
+	static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, name);
+		EngineHost.Click(go);
+		EngineHost.Step();
+	}
+
+	// Frames until the game scene has its map and has placed the players.
+	static void Play()
+	{
+		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
+			EngineHost.Step();
+		Assert.False(GameInitializer.generatingMap);
+		EngineHost.Step(10);
+	}
+
+	// A new creative island saved into slot 1 from the pause menu, back in the main menu. The
+	// single-player game keeps only "Player".
+	static void SaveCreativeSlot()
+	{
+		Click("btn_creative");
+		Click("btn_new_creative");
+		Play();
+		Assert.Null(GameObject.Find("Player1"));
+		Assert.Null(GameObject.Find("Player2"));
+		Assert.Equal("Player", Stats.instance.name);
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		Click("btn_modes");
+	}
+
+	// Creative slot 1 holding island 70's map, as a save leaves its batches.
+	static void CreativeSlot()
+	{
+		for (int k = 0; k <= 26; k++)
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, GameManager.playerID + "_CL_C_1_" + k + ".sf"),
+				Convert.FromBase64String(Resources.Load<TextAsset>("Save/DefaultIsland70_" + k).text));
+		Prefs.SetInt("SaveCreativeIdSlot1", 26);
+		Click("btn_modes");
+	}
+
+	static (GameObject, GameObject) Players()
+	{
+		GameObject p1 = GameObject.Find("Player1"), p2 = GameObject.Find("Player2");
+		Assert.True(p1 && p2 && p1.activeSelf && p2.activeSelf);
+		Assert.Null(GameObject.Find("Player"));
+		Assert.Equal("Player1", Stats.instance.name);
+		Assert.True(GameManager.mpl);
+		return (p1, p2);
+	}
+
+	[Fact]
+	public void ADeathmatchOnACreativeSlotsMapPlacesBothPlayersWithAnimals()
+	{
+		SaveCreativeSlot();
+		Click("tgl_animals");
+		Click("btn_deathmatch_slot1");
+		Play();
+		(GameObject p1, GameObject p2) = Players();
+		// Creative slot 1 is deathmatch map 6: survival on island 65, slot "115".
+		Assert.Equal((1, true, "115", 65), (GameManager.mpmode, GameManager.survival, GameManager.slot, GameManager.GetIslandID()));
+		Assert.True(DeathMatch.animals);
+		Assert.False(DeathMatch.enemies);
+		Assert.NotEqual(p1.transform.position, p2.transform.position);
+		foreach (GameObject p in new[] { p1, p2 })
+			Assert.InRange(p.transform.position.y, Map.instance.GetMaxY((int)p.transform.position.x, (int)p.transform.position.z) - 1, 80f);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<MobAIOld>());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void ATagGameStartsOnACreativeSlotsMap()
+	{
+		CreativeSlot();
+		Click("btn_tag_slot1");
+		Play();
+		Players();
+		Assert.Equal((MultiplayerModes.TAG, false, "1"), (GameManager.mpmode, GameManager.survival, GameManager.slot));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	[Fact]
+	public void TowerDefenceWavesComeAlongThePathsUntilTheTowerFallsAndTheMenuShowsTheResult()
+	{
+		EngineHost.frameTime = 0.1f;
+		Click("btn_modes");
+		Click("btn_tower_defence70");
+		Play();
+		(GameObject p1, GameObject p2) = Players();
+		Assert.Equal((2, 70), (GameManager.mpmode, GameManager.GetIslandID()));
+		Assert.Equal((160.5f, 176.5f), (p1.transform.position.x, p1.transform.position.z));
+		Assert.Equal((176.5f, 160.5f), (p2.transform.position.x, p2.transform.position.z));
+
+		// Every enemy follows its spawn point's path to the tower, where it takes the tower's HP.
+		HashSet<string> paths = new HashSet<string>();
+		float nearest = float.MaxValue;
+		for (int i = 0; i < 5000 && TowerDefenceGenerator.towerHP > 0; i++)
+		{
+			EngineHost.Step();
+			foreach (MojaCesta m in UnityEngine.Object.FindObjectsOfType<MojaCesta>())
+			{
+				paths.Add(m.cesta);
+				nearest = Mathf.Min(nearest, Vector2.Distance(new Vector2(m.transform.position.x, m.transform.position.z), new Vector2(168f, 168f)));
+			}
+		}
+		Assert.True(TowerDefenceGenerator.towerHP <= 0);
+		Assert.Equal(new[] { "Cesta700", "Cesta701" }, paths.OrderBy(p => p));
+		Assert.InRange(nearest, 0f, 3f);
+		EngineHost.Step(2);
+		Assert.Equal(2, Prefs.GetInt("TDWave70"));
+		Assert.Matches(@"^0#0#1#0#[\d.]+#2#Record:$", Prefs.GetString("TowerDefence70"));
+
+		Press(KeyCode.Escape);
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		string result = GameObject.Find("TDResult(Clone)").transform.GetChild(2).GetComponent<GUIText>().text;
+		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  0\nSkin 2 :  0\nTotal time :  \d\d:\d\d\.\d\nHighest wave :  2\n\nRecord:$", result);
+		Assert.Equal(GetName.GetText("recordText") + 2, GameObject.Find("record70").GetComponent<GUIText>().text);
+		Assert.Empty(EngineHost.errors);
+	}
+}
