@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class InputScript
 {
@@ -40,6 +41,15 @@ public static class InputScript
 					GameObject go = GameObject.Find(arg);
 					if (go == null) Console.WriteLine("script: no active object named " + arg);
 					EngineHost.Click(go);
+					break;
+				case "set":
+					// A slider's value or a dropdown's index, as dragging or picking sets it.
+					int at = arg.LastIndexOf(' ');
+					GameObject control = GameObject.Find(arg.Substring(0, at));
+					float value = Float(arg.Substring(at + 1));
+					if (control?.GetComponent<Slider>() is Slider slider && slider.IsInteractable()) slider.value = value;
+					else if (control?.GetComponent<Dropdown>() is Dropdown dropdown && dropdown.IsInteractable()) dropdown.value = (int)value;
+					else Console.WriteLine("script: no active slider or dropdown named " + arg.Substring(0, at));
 					break;
 				case "log": Console.WriteLine(arg); break;
 				case "quit": EngineHost.quitRequested = true; return;

@@ -81,6 +81,14 @@ public static partial class Scenes
 		Button("btn_settings_apply", panel.transform, menu.Apply);
 		Button("btn_settings_default", panel.transform, menu.Default);
 		Button("btn_settings_back", panel.transform, menu.Back);
+		// The graphic presets of Options1 (Common: 0 Low, 1 High).
+		for (int i = 0; i < 2; i++)
+		{
+			Button b = Button("btn_settings_preset" + i, panel.transform);
+			Add<ButtonControlExtension>(b.gameObject);
+			int id = i;
+			b.onClick.AddListener(Add<LoadGraphicPrefabButton>(b.gameObject, p => { p.prefabIndex = id; p.settingsMenuLoadSave = load; }).OnClick);
+		}
 		return panel;
 	}
 
@@ -94,6 +102,8 @@ public static partial class Scenes
 		Add<GlowLightmap>(map);
 		Add<MenuManager>(Obj("MenuManager"), m => { m._blockSetPrefab = Blocks.Prefab; m._musle = Blocks.Musle; });
 		IslandGenerator island = Add<IslandGenerator>(Obj("IslandGenerator"));
+		// Sets GameManager.playerID, which names the save files, before a slot loads.
+		built.Add(Obj("SteamStats").AddComponent(game.GetType("SteamStatsAndAchievements")));
 
 		// The menu panels; the loading screen and the intro stay outside, shown while the menu hides.
 		Transform canvas = Obj("Menu").transform, loading = Obj("Loading").transform;
@@ -111,10 +121,10 @@ public static partial class Scenes
 		});
 
 		// Language: the confirm button stores the choice and opens the main menu over this screen.
-		Add<TextLanguage>(Obj("LanguageText", canvas), t => { t.textName = "language"; t.gameObject.AddComponent<Text>(); });
+		Add<TextLanguage>(Obj("LanguageText", canvas), t => { t.textName = "selectlanguage"; t.gameObject.AddComponent<Text>(); });
 		LanguageSelectControl select = Add<LanguageSelectControl>(language);
 		Button confirm = Button("btn_language_confirm", language.transform, select.OnClickConfirm, Show(main, true));
-		Add<ButonLanguage>(confirm.transform.GetChild(0).gameObject, b => b.buttonName = "confirm");
+		Add<ButonLanguage>(confirm.transform.GetChild(0).gameObject, b => b.buttonName = "apply");
 		select.confirm = confirm.gameObject;
 		select.languages = new GameObject[9];
 		for (int i = 0; i < 9; i++)
@@ -134,6 +144,12 @@ public static partial class Scenes
 		Button("btn_ranking", main.transform, lerp.SetRankingMenuPosition, ranking.Click);
 		GameObject settings = Settings(canvas);
 		Button("btn_options", main.transform, Show(settings, true));
+		// Credits: the back button (or the back key) closes them; a link opens its page.
+		GameObject credits = Obj("Credits", canvas, null, false);
+		Button("btn_credits", main.transform, Show(main, false), Show(credits, true));
+		Add<OnClickBackCredits>(credits, c => c.backButton = Button("btn_credits_back", credits.transform, Show(credits, false), Show(main, true)));
+		Button link = Button("btn_credits_link", credits.transform);
+		link.onClick.AddListener(Add<OnClickLoadURL>(link.gameObject, u => u.URL_Link = "https://store.steampowered.com/").OnClick);
 
 		// Survival: a new game (asking first when a save exists) or the saved one.
 		Button cont = Button("btn_continue", survival.transform);
@@ -147,8 +163,8 @@ public static partial class Scenes
 		Button("btn_new_survival", survival.transform, newGame.OnClick);
 		OnClickLoadNewSurvivalGameYes yes = Add<OnClickLoadNewSurvivalGameYes>(question, y => { y.menu = canvas.gameObject; y.introPlayer = intro; });
 		Button("btn_new_survival_yes", question.transform, yes.OnClick);
-		Button("btn_new_survival_no", question.transform, Show(question, false), Show(survival, true));
-		Button("btn_survival_back", survival.transform, Show(survival, false), Show(main, true), lerp.SetMainMenuPosition);
+		Add<MessageBoxControl>(question, m => m.uiBackButton = Button("btn_new_survival_no", question.transform, Show(question, false), Show(survival, true)));
+		Add<MenuControl>(survival, m => m.uiBackButton = Button("btn_survival_back", survival.transform, Show(survival, false), Show(main, true), lerp.SetMainMenuPosition));
 
 		// Creative: a new island, flat terrain, or a saved slot.
 		NewCreative(creative.transform, island);
@@ -159,7 +175,7 @@ public static partial class Scenes
 			OnClickLoadCreative c = Add<OnClickLoadCreative>(b.gameObject, l => { l.saveSlot = s; l.textUI = b.GetComponentInChildren<Text>(); });
 			b.onClick.AddListener(c.OnClick);
 		}
-		Button("btn_creative_back", creative.transform, Show(creative, false), Show(main, true), lerp.SetMainMenuPosition);
+		Add<MenuControl>(creative, m => m.uiBackButton = Button("btn_creative_back", creative.transform, Show(creative, false), Show(main, true), lerp.SetMainMenuPosition));
 
 		lerp.mainMenuPosition = Obj("MainMenuView").transform;
 		lerp.startNewGamePosition = Obj("NewGameView").transform;

@@ -79,6 +79,7 @@ public static partial class Scenes
 		boards.upButton = Button("btn_ranking_up", boards.transform, boards.Up);
 		boards.downButton = Button("btn_ranking_down", boards.transform, boards.Down);
 		boards.friendButton = Button("btn_ranking_friends", boards.transform, boards.Friend);
+		boards.button = Add<ButonLanguage>(boards.friendButton.gameObject, b => b.buttonName = "ranking0");
 		Add<RankingControls>(boards.gameObject);
 	}
 
