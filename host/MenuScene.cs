@@ -163,8 +163,9 @@ public static partial class Scenes
 		Button("btn_new_survival", survival.transform, newGame.OnClick);
 		OnClickLoadNewSurvivalGameYes yes = Add<OnClickLoadNewSurvivalGameYes>(question, y => { y.menu = canvas.gameObject; y.introPlayer = intro; });
 		Button("btn_new_survival_yes", question.transform, yes.OnClick);
-		Add<MessageBoxControl>(question, m => m.uiBackButton = Button("btn_new_survival_no", question.transform, Show(question, false), Show(survival, true)));
+		// Before the question's back key, so that the back key that shows this menu again does not leave it too.
 		Add<MenuControl>(survival, m => m.uiBackButton = Button("btn_survival_back", survival.transform, Show(survival, false), Show(main, true), lerp.SetMainMenuPosition));
+		Add<MessageBoxControl>(question, m => m.uiBackButton = Button("btn_new_survival_no", question.transform, Show(question, false), Show(survival, true)));
 
 		// Creative: a new island, flat terrain, or a saved slot.
 		NewCreative(creative.transform, island);

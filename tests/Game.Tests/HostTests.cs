@@ -1,18 +1,36 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The jobs run from the main menu on the host's scenes: a new survival game on the default island,
-// saved with the pause menu and brought back with Continue, and a new creative game on a generated
-// island, saved into a free creative slot and loaded from it.
+// saved with the pause menu and brought back with Continue after a restart, and a new creative game
+// on a generated island, saved into a free creative slot and loaded from it after a restart.
 public class HostTests : GameTest
 {
-	public HostTests()
+	public HostTests() => Start();
+
+	// The program's start: the first scene, and the language confirmed.
+	static void Start()
 	{
 		Scenes.Register();
 		SceneManager.LoadScene("Main Menu");
 		EngineHost.Step(2);
 		Click("btn_language_confirm");
+	}
+
+	// A restart: the engine and the game's statics fresh (as a new test has them), the data folder kept.
+	class Restart : GameTest
+	{
+		public Restart(string path)
+		{
+			Directory.Delete(dataPath);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", path);
+			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", path);
+			EngineHost.Reset();
+			Start();
+		}
 	}
 
 	static void Click(string name)
@@ -34,7 +52,7 @@ public class HostTests : GameTest
 	}
 
 	[Fact]
-	public void NewSurvivalGameIsSavedAndContinuedWithItsBlocksAndPlace()
+	public void NewSurvivalGameIsSavedAndContinuedAfterARestartWithItsBlocksAndPlace()
 	{
 		Click("btn_survival");
 		Click("btn_new_survival");
@@ -43,17 +61,19 @@ public class HostTests : GameTest
 		Assert.Equal((89f, 237f), (player.transform.position.x, player.transform.position.z));
 		Assert.Equal("Sand Block", Map.instance.GetBlock(new Vector3i(89, 20, 237)).block.name);
 
-		(Vector3i stone, Vector3 saved) = BuildAndSave(player, 92, 240);
+		(Vector3i stone, Vector3 saved, ushort[] map) = BuildAndSave(player, 92, 240);
+		new Restart(dataPath);
 		Click("btn_survival");
 		Click("btn_continue");
 		player = Play();
 		Assert.Equal("Stone Block", Map.instance.GetBlock(stone).block.name);
+		Assert.Equal(map, Blocks());
 		Assert.Equal(saved, player.transform.position);
 	}
 
 	// The player builds a stone block at (x, z), climbs on it, saves with the pause menu's save
-	// button and goes back to the main menu.
-	static (Vector3i, Vector3) BuildAndSave(GameObject player, int x, int z)
+	// button and goes back to the main menu; with the blocks as saved.
+	static (Vector3i, Vector3, ushort[]) BuildAndSave(GameObject player, int x, int z)
 	{
 		Vector3i stone = new Vector3i(x, Map.instance.GetMaxY(x, z) + 1, z);
 		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, stone, new DataBlock(BlockSet.instance.FindBlock("Stone Block"))));
@@ -61,14 +81,27 @@ public class HostTests : GameTest
 		EngineHost.Step(5);
 		Vector3 saved = player.transform.position;
 		Press(KeyCode.Escape);
+		ushort[] map = Blocks();
 		Click("btn_save");
 		Click("btn_main_menu");
 		EngineHost.Step(2);
-		return (stone, saved);
+		return (stone, saved, map);
+	}
+
+	// Every block of the map, by id.
+	static ushort[] Blocks()
+	{
+		int h = ChunkGrid.HEIGHT * Chunk.SIZE;
+		ushort[] ids = new ushort[Map.size * Map.size * h];
+		for (int x = 0; x < Map.size; x++)
+			for (int z = 0; z < Map.size; z++)
+				for (int y = 0; y < h; y++)
+					ids[(x * Map.size + z) * h + y] = Map.instance.GetBlock(x, y, z).blockID;
+		return ids;
 	}
 
 	[Fact]
-	public void NewCreativeGameIsSavedIntoTheFirstFreeSlotAndLoadedFromIt()
+	public void NewCreativeGameIsSavedIntoTheFirstFreeSlotAndLoadedFromItAfterARestart()
 	{
 		Prefs.SetString("SaveCreativeDateSlot1", "taken");
 		Click("btn_creative");
@@ -79,12 +112,14 @@ public class HostTests : GameTest
 		Assert.Equal(Map.instance.GetMaxY(160, 160) + 1, Mathf.RoundToInt(at.y));
 		Assert.False(GameManager.survival);
 
-		(Vector3i stone, Vector3 saved) = BuildAndSave(player, 165, 160);
+		(Vector3i stone, Vector3 saved, ushort[] map) = BuildAndSave(player, 165, 160);
 		Assert.Equal("taken", Prefs.GetString("SaveCreativeDateSlot1"));
+		new Restart(dataPath);
 		Click("btn_creative");
 		Click("btn_creative_slot2");
 		player = Play();
 		Assert.Equal("Stone Block", Map.instance.GetBlock(stone).block.name);
+		Assert.Equal(map, Blocks());
 		Assert.Equal(saved, player.transform.position);
 		Assert.Empty(EngineHost.errors);
 	}
