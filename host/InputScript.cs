@@ -50,6 +50,15 @@ public static class InputScript
 					string typed = arg.Substring(cut + 1);
 					for (int i = 0; i < typed.Length; i++) field.text = (i == 0 ? "" : field.text) + typed[i];
 					break;
+				case "set":
+					// A slider's value or a dropdown's index, as dragging or picking sets it.
+					int at = arg.LastIndexOf(' ');
+					GameObject control = GameObject.Find(arg.Substring(0, at));
+					float value = Float(arg.Substring(at + 1));
+					if (control?.GetComponent<Slider>() is Slider slider && slider.IsInteractable()) slider.value = value;
+					else if (control?.GetComponent<Dropdown>() is Dropdown dropdown && dropdown.IsInteractable()) dropdown.value = (int)value;
+					else Console.WriteLine("script: no active slider or dropdown named " + arg.Substring(0, at));
+					break;
 				case "log": Console.WriteLine(arg); break;
 				case "quit": EngineHost.quitRequested = true; return;
 				default: throw new FormatException("script: unknown step '" + line + "'");
