@@ -15,6 +15,11 @@ public static class DefaultIsland
 	{
 		// 60 batches, and the survival start (89, 21, 237) stands on the shore at height 20.
 		{ 11, (114f, 76, 10, new Vector2(10f, 50f)) },
+		// The islands next to the start (up, left, right, down): plain domes, 56, 63, 56 and 46 batches.
+		{ 9, (170f, 42, 10, Vector2.zero) },
+		{ 10, (170f, 54, 10, Vector2.zero) },
+		{ 12, (170f, 42, 10, Vector2.zero) },
+		{ 16, (170f, 23, 10, Vector2.zero) },
 	};
 
 	public static int Make(string dir, int id)

@@ -14,6 +14,7 @@ public static partial class Scenes
 		Add<GlowLightmap>(map);
 		Add<MenuManager>(Obj("MenuManager"), m => { m._blockSetPrefab = Blocks.Prefab; m._musle = Blocks.Musle; });
 		Add<PWscreen>(Obj("PWscreen"));
+		Add<OnLoadSurvivalSector>(Obj("SectorLoad"));
 	}
 
 	// The new creative island: its generator, the preview that the mouse moves and zooms, and the

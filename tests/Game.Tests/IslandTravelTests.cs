@@ -1,0 +1,68 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Island travel on the host's scenes: from a new survival game on island 11 the player walks into
+// the strip along an edge, answers the travel question, and "Survival Sector" loads the island
+// crossed to, where the player stands at the opposite edge.
+public class IslandTravelTests : GameTest
+{
+	public IslandTravelTests()
+	{
+		Scenes.Register();
+		SceneManager.LoadScene("Main Menu");
+		EngineHost.Step(2);
+		Click("btn_language_confirm");
+		Click("btn_survival");
+		Click("btn_new_survival");
+		Press(KeyCode.Escape); // skips the intro
+	}
+
+	static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, name);
+		EngineHost.Click(go);
+		EngineHost.Step();
+	}
+
+	// Frames until the game scene has built its map and placed the player.
+	static GameObject Play()
+	{
+		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
+			EngineHost.Step();
+		Assert.False(GameInitializer.generatingMap);
+		EngineHost.Step(10);
+		return GameObject.Find("Player");
+	}
+
+	// The player steps into the strip at (x, z) and the travel question comes up.
+	static void ToEdge(GameObject player, float x, float z)
+	{
+		player.transform.position = new Vector3(x, Map.instance.GetMaxY((int)x, (int)z) + 1, z);
+		EngineHost.Step(2);
+		Assert.True(GameObject.Find("TravelQuestion") != null);
+	}
+
+	[Fact]
+	public void CrossingUpLoadsIsland9AndCrossingBackKeepsWhatWasDug()
+	{
+		GameObject player = Play();
+		Vector3i dug = new Vector3i(105, Map.instance.GetMaxY(105, 236), 236);
+		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, dug, default(DataBlock)));
+		ToEdge(player, 100.5f, 317.5f);
+		Click("btn_yes");
+		player = Play();
+		Assert.Equal(9, GameManager.GetIslandID());
+		Assert.Equal((100.5f, 6.5f), (player.transform.position.x, player.transform.position.z));
+
+		ToEdge(player, 100.5f, 2.5f);
+		Click("btn_yes");
+		player = Play();
+		Assert.Equal(11, GameManager.GetIslandID());
+		Assert.Equal((100.5f, 313.5f), (player.transform.position.x, player.transform.position.z));
+		Assert.True(Map.instance.GetBlock(dug).IsEmpty());
+		Assert.Empty(EngineHost.errors);
+	}
+}
