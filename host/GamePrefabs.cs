@@ -85,7 +85,11 @@ public static partial class Scenes
 		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = jelly; });
 		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
-		Add<EagleGenerator>(scripts, g => g.mob = new[] { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather") });
+		GameObject eagle = Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather");
+		Add<CharacterMotorFlying>(eagle);
+		eagle.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", eagle.transform) };
+		eagle.GetComponent<EagleAI>().objWithMat[0].AddComponent<SkinnedMeshRenderer>();
+		Add<EagleGenerator>(scripts, g => g.mob = new[] { eagle });
 		Add<VillagerGenerator>(scripts, g => g.villager = new[]
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
@@ -104,7 +108,12 @@ public static partial class Scenes
 		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
 		Add<VillagerOGenerator>(scripts);
-		Add<Trader16Generator>(scripts);
+		Add<Trader16Generator>(scripts, g =>
+		{
+			g.trader = Mob("Trader", "trader1", typeof(TraderAI16));
+			g.builder = Mob("Builder", "builder16", typeof(EnemyBuilderAI16));
+			g.shooter = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16));
+		});
 		Add<Trader18Generator>(scripts);
 		Add<AztecGenerator>(scripts);
 		Add<ZachodarGen>(scripts);

@@ -49,7 +49,7 @@ public static partial class Scenes
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);
 		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
-		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(6));
+		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(22));
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);
@@ -67,7 +67,7 @@ public static partial class Scenes
 		cam.AddComponent<Bloom>();
 		Add<CamMotionBlur>(cam);
 		Obj("telo", player.transform); Obj("Rain", player.transform);
-		Add<CamAnimation>(Obj("Body", player.transform), a =>
+		Add<CamAnimation>(Limb("Body", player.transform), a =>
 		{
 			a.nohaL = Limb("nohaL", a.transform); a.nohaP = Limb("nohaP", a.transform);
 			a.rukaL = Limb("rukaL", a.transform); a.rukaP = Limb("rukaP", a.transform);
