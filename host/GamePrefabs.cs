@@ -87,8 +87,7 @@ public static partial class Scenes
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
 		GameObject eagle = Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather");
 		Add<CharacterMotorFlying>(eagle);
-		eagle.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", eagle.transform) };
-		eagle.GetComponent<EagleAI>().objWithMat[0].AddComponent<SkinnedMeshRenderer>();
+		eagle.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", eagle.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
 		Add<EagleGenerator>(scripts, g => g.mob = new[] { eagle });
 		Add<VillagerGenerator>(scripts, g => g.villager = new[]
 		{
