@@ -65,4 +65,37 @@ public class IslandTravelTests : GameTest
 		Assert.True(Map.instance.GetBlock(dug).IsEmpty());
 		Assert.Empty(EngineHost.errors);
 	}
+
+	[Fact]
+	public void AnsweringNoKeepsThePlayerAndAsksAgainOnlyAfterLeavingTheStrip()
+	{
+		GameObject player = Play();
+		ToEdge(player, 2.5f, 200.5f);
+		Vector3 at = player.transform.position;
+		Click("btn_no");
+		EngineHost.Step(5);
+		Assert.True(GameObject.Find("TravelQuestion") == null);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal((at.x, at.z), (player.transform.position.x, player.transform.position.z));
+		Assert.False(Prefs.HasKey("IslandSlotxT54"));
+
+		player.transform.position = new Vector3(6.5f, at.y, 200.5f);
+		EngineHost.Step(2);
+		Assert.True(GameObject.Find("TravelQuestion") == null);
+		ToEdge(player, 2.5f, 200.5f);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// Each neighbour of the start island ships the batches that MenuManager's loader reads: 0 to
+	// MapIdCount[id].
+	[Fact]
+	public void TheStartsNeighboursShipTheirDefaultBatches()
+	{
+		int[] last = (int[])typeof(MenuManager).GetField("MapIdCount", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		foreach (int id in new[] { GameManager.sector[4, 5], GameManager.sector[5, 4], GameManager.sector[5, 6], GameManager.sector[6, 5] })
+		{
+			Assert.NotNull(Resources.Load<TextAsset>("Save/DefaultIsland" + id + "_" + last[id]));
+			Assert.Null(Resources.Load<TextAsset>("Save/DefaultIsland" + id + "_" + (last[id] + 1)));
+		}
+	}
 }
