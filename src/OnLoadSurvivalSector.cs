@@ -16,8 +16,6 @@ public class OnLoadSurvivalSector : MonoBehaviour {
 		yield return null;
 		int x = GameManager.islandPos.x + (GameManager.dir == "d" ? 1 : GameManager.dir == "u" ? -1 : 0);
 		int y = GameManager.islandPos.y + (GameManager.dir == "r" ? 1 : GameManager.dir == "l" ? -1 : 0);
-		GameManager.mpl = false;
-		PWscreen.newgame = false;
 		MenuManager.Load(x + "" + y, "Survival");
 	}
 }
