@@ -15,13 +15,18 @@ public static class DefaultIsland
 	{
 		// 60 batches, and the survival start (89, 21, 237) stands on the shore at height 20.
 		{ 11, (114f, 76, 10, new Vector2(10f, 50f), true) },
-		// Tower defence: low dry islands (the sea alone would fill a second layer of chunks), their
-		// players' starts (GameInitializer) above the ground.
+		// Tower defence: low dry islands (the sea alone would fill a second layer of chunks), island
+		// 70's players' starts (GameInitializer) above the ground.
 		{ 70, (125f, 10, 10, Vector2.zero, false) },
 		{ 71, (185f, 10, 10, Vector2.zero, false) },
 		{ 72, (155f, 10, 10, Vector2.zero, false) },
 		{ 73, (195f, 31, 10, Vector2.zero, false) },
 		{ 74, (180f, 16, 10, Vector2.zero, false) },
+		// The islands next to the start (up, left, right, down): plain domes, 56, 63, 56 and 46 batches.
+		{ 9, (170f, 42, 10, Vector2.zero, true) },
+		{ 10, (170f, 54, 10, Vector2.zero, true) },
+		{ 12, (170f, 42, 10, Vector2.zero, true) },
+		{ 16, (170f, 23, 10, Vector2.zero, true) },
 	};
 
 	public static int Make(string dir, int id)
