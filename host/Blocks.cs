@@ -103,7 +103,7 @@ public static class Blocks
 			Type type = typeof(Block).Assembly.GetType(parts[1]);
 			Block block = (Block)Activator.CreateInstance(type);
 			block.name = parts[2];
-			block.icon = new Texture2D(2, 2) { name = parts[2] };
+			block.icon = new Texture2D(16, 16) { name = parts[2] };
 			foreach (FieldInfo f in type.GetFields())
 				if (f.FieldType == typeof(Face))
 					f.SetValue(block, new Face { material = f.Name.EndsWith("LOD1") ? lod1 : lod0, rect = new Rect(0f, 0f, 1f, 1f) });

@@ -60,7 +60,6 @@ public static partial class Scenes
 
 	static void Generators(GameObject scripts)
 	{
-		smallCube = null;
 		Add<NightEnemyManager>(scripts);
 		Add<RedEye>(Limb("RedEye", null), r => r.gameObject.AddComponent<GUITexture>());
 		Type mob = typeof(MobAIOld);

@@ -9,6 +9,7 @@ public static partial class Scenes
 	static void Game()
 	{
 		Common(false);
+		smallCube = null;
 		GameObject trader = Obj("Trader");
 		Add<Trader>(trader);
 
@@ -100,6 +101,18 @@ public static partial class Scenes
 			Obj("expGP", i._craftingInventory.transform).AddComponent<GUITexture>();
 			Label("level", i._craftingInventory.transform);
 			i.craftingScreen = Add<CraftingScreen>(Obj("CraftingScreen", player.transform));
+			i._page = Prefab("page");
+			i._page.AddComponent<GUIText>();
+			i._furnace = Prefab("furnace");
+			Add<Bar>(Obj("fuel", i._furnace.transform));
+			Obj("fire", i._furnace.transform);
+			i.bow = Tool("bow", pivot); i.hatchet = Tool("hatchet", pivot); i.pickaxe = Tool("pickaxe", pivot); i.sword = Tool("sword", pivot);
+			// The creative clock and weather buttons, shown with the inventory; the rain button's
+			// child 0 shows while rain is off.
+			i.btnRain = ScreenButton("btnRain", 0.9f, 0.9f); i.btnFog = ScreenButton("btnFog", 0.9f, 0.8f);
+			Obj("rainOff", i.btnRain.transform);
+			i.btnHourMinus = ScreenButton("btnHourMinus", 0.85f, 0.7f); i.btnHourPlus = ScreenButton("btnHourPlus", 0.95f, 0.7f);
+			i.btnMinutesMinus = ScreenButton("btnMinutesMinus", 0.85f, 0.6f); i.btnMinutesPlus = ScreenButton("btnMinutesPlus", 0.95f, 0.6f);
 		});
 		Add<Builder>(player, b =>
 		{
@@ -111,6 +124,12 @@ public static partial class Scenes
 			b.cursor.AddComponent<MeshRenderer>();
 			b.chest = Prefab("chest", typeof(Chest));
 			b.chest.tag = "chest";
+			b._smallCube = SmallCube();
+			b.puklina = Obj("puklina", null, null, false);
+			b.puklina.AddComponent<MeshRenderer>();
+			b.sparkss = Sparks("sparkss", b.puklina.transform);
+			b.sparkss2 = Sparks("sparkss2", b.puklina.transform);
+			b.lampas = Obj("lampas", pivot, null, false);
 		});
 		Add<CameraController>(player, c => c.cam = cam.transform);
 		Add<MouseLook>(player, m => m.pivot = pivot);
@@ -118,6 +137,33 @@ public static partial class Scenes
 		Add<AntiHack>(player, a => a.player = player.GetComponent<Stats>());
 
 		return player;
+	}
+
+	// The dust of a dug block: its material's texture takes a 2x2 patch of the block's icon.
+	static GameObject Sparks(string name, Transform puklina)
+	{
+		GameObject go = Obj(name, puklina);
+		go.AddComponent<ParticleRenderer>().material.mainTexture = new Texture2D(2, 2) { name = name };
+		return go;
+	}
+
+	// A tool model in the hand, shown while it is held.
+	static GameObject Tool(string name, Transform hand)
+	{
+		GameObject go = Obj(name, hand, null, false);
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	// A button of the legacy GUI: its texture covers 4 % of the screen's width and height about
+	// (x, y), fractions of the screen; hidden until the code shows it.
+	static GameObject ScreenButton(string name, float x, float y)
+	{
+		GameObject go = Obj(name, null, null, false);
+		go.AddComponent<GUITexture>();
+		go.transform.position = new Vector3(x, y, 1f);
+		go.transform.localScale = new Vector3(0.04f, 0.04f, 1f);
+		return go;
 	}
 
 	internal static Texture2D[] Textures(int n)
@@ -156,13 +202,15 @@ public static partial class Scenes
 		return t;
 	}
 
-	// An inventory icon: the picture, its count (child 0) and its wear bar (child 1).
+	// An inventory icon: the picture, its count (child 0) and its wear bar (child 1: back and front).
 	static GameObject ItemIcon()
 	{
 		GameObject item = Prefab("item");
 		item.AddComponent<GUITexture>();
+		item.AddComponent<Animation>();
 		Label("count", item.transform);
-		Add<Bar>(Obj("bar", item.transform, null, false));
+		Bar bar = Add<Bar>(Obj("bar", item.transform, null, false));
+		Obj("back", bar.transform); Obj("front", bar.transform);
 		return item;
 	}
 }
