@@ -45,7 +45,7 @@ public static partial class Scenes
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
-		Level level = Add<Level>(scripts);
+		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);
@@ -68,16 +68,22 @@ public static partial class Scenes
 		cam.AddComponent<Bloom>();
 		Add<CamMotionBlur>(cam);
 		Obj("telo", player.transform); Obj("Rain", player.transform);
-		Add<CamAnimation>(Obj("Body", player.transform), a =>
+		Add<CamAnimation>(Limb("Body", player.transform), a =>
 		{
 			a.nohaL = Limb("nohaL", a.transform); a.nohaP = Limb("nohaP", a.transform);
 			a.rukaL = Limb("rukaL", a.transform); a.rukaP = Limb("rukaP", a.transform);
+			a.trup = Limb("trup", a.transform);
 		});
 		Add<CharacterCollider>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
+		player.AddComponent<CapsuleCollider>();
 		Add<CharacterMotor>(player);
 		Add<CharacterMotorSwimming>(player, m => m.enabled = false);
 		Add<CharacterMotorFlying>(player, m => { m.enabled = false; m.player = player; });
-		Add<CharacterInputController>(player, c => c.ccameragp = cam);
+		Add<CharacterInputController>(player, c =>
+		{
+			c.ccameragp = cam;
+			c.fly = Label("fly").gameObject.AddComponent<Animation>();
+		});
 		Add<Stats>(player);
 		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false));
 		GameObject lantern = Obj("lantern", player.transform, null, false);

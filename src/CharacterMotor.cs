@@ -69,7 +69,8 @@ public class CharacterMotor : MonoBehaviour {
 
 	private void FixedUpdate()
 	{
-		if (GameState.IsPause || !GameState.IsPlaying || (transform.tag == "Player" && (inv.dead || inv.crafting))) {
+		// A flying player is moved by its input controller alone.
+		if (GameState.IsPause || !GameState.IsPlaying || (transform.tag == "Player" && (inv.dead || inv.crafting)) || character.charInput && character.charInput.flying) {
 			return;
 		}
 
