@@ -112,6 +112,9 @@ public static partial class Scenes
 			i._furnace = Prefab("furnace");
 			Add<Bar>(Obj("fuel", i._furnace.transform));
 			Obj("fire", i._furnace.transform);
+			i.furnaceSmoke = Prefab("furnaceSmoke");
+			i.furnaceSmoke.tag = "furnaceSmoke";
+			i.furnaceSmoke.AddComponent<ParticleEmitter>();
 			i.bow = Tool("bow", pivot); i.hatchet = Tool("hatchet", pivot); i.pickaxe = Tool("pickaxe", pivot); i.sword = Tool("sword", pivot);
 			// The creative clock and weather buttons, shown with the inventory; the rain button's
 			// child 0 shows while rain is off.
