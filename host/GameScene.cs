@@ -1,5 +1,6 @@
 // "Game": the island that the menu's loader carried over (Map, BlockSet), the player, the HUD and
 // menus that the code finds, the game's managers and the prefabs that its generators instantiate.
+using System;
 using UnityEngine;
 using UnityStandardAssets.CinematicEffects;
 using Object = UnityEngine.Object;
@@ -45,6 +46,7 @@ public static partial class Scenes
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
+		Add<AutoAimController>(scripts);
 		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
@@ -139,6 +141,10 @@ public static partial class Scenes
 			b.sparkss = Sparks("sparkss", b.puklina.transform);
 			b.sparkss2 = Sparks("sparkss2", b.puklina.transform);
 			b.lampas = Obj("lampas", pivot, null, false);
+			b.armLeft = b.transform.Find("Body/rukaL").gameObject;
+			b.armRight = b.transform.Find("Body/rukaP").gameObject;
+			b.powerBar = Add<Bar>(Obj("powerBar", null, null, false)).gameObject;
+			b.Arrow = Array.ConvertAll(new[] { "Diamond", "Silver", "Iron", "Gold", "Titanium", "Bone", "Stone", "Explosive" }, Arrow);
 		});
 		Add<CameraController>(player, c => c.cam = cam.transform);
 		Add<MouseLook>(player, m => m.pivot = pivot);
@@ -153,6 +159,25 @@ public static partial class Scenes
 	{
 		GameObject go = Obj(name, puklina);
 		go.AddComponent<ParticleRenderer>().material.mainTexture = new Texture2D(2, 2) { name = name };
+		return go;
+	}
+
+	// An arrow as the bow holds it (Inventory.FindArrow gives the kind): the body that flies, its
+	// model, tail and the trail that goes out under water (children 0-2), the explosive arrow's blast.
+	static GameObject Arrow(string kind)
+	{
+		GameObject go = Prefab(kind + " Arrow");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<ConstantForce>();
+		go.AddComponent<BoxCollider>();
+		foreach (string part in new[] { "model", "tail", "trail" }) Obj(part, go.transform);
+		Add<ArrowPlayerAttack>(go, a =>
+		{
+			a._smallCube = SmallCube();
+			a.explosiveArrowObject = Obj("explosion", go.transform);
+			a.explosiveArrow = Add<ExplosiveArrow>(a.explosiveArrowObject, e => { e.water = Blocks.Find("Water"); e.myCollider = e.gameObject.AddComponent<BoxCollider>(); });
+			a.explosiveArrowObject.AddComponent<ParticleSystem>();
+		});
 		return go;
 	}
 
