@@ -87,7 +87,7 @@ public static partial class Scenes
 			c.fly = Label("fly").gameObject.AddComponent<Animation>();
 		});
 		Add<Stats>(player);
-		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false));
+		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false), r => r._plavak = Float());
 		GameObject lantern = Obj("lantern", player.transform, null, false);
 		lantern.AddComponent<MeshRenderer>();
 		Obj("flame", lantern.transform).AddComponent<ParticleSystem>();
@@ -178,6 +178,17 @@ public static partial class Scenes
 			a.explosiveArrow = Add<ExplosiveArrow>(a.explosiveArrowObject, e => { e.water = Blocks.Find("Water"); e.myCollider = e.gameObject.AddComponent<BoxCollider>(); });
 			a.explosiveArrowObject.AddComponent<ParticleSystem>();
 		});
+		return go;
+	}
+
+	// The rod's float: thrown by its Rigidbody, its model (child 0) bobs.
+	static GameObject Float()
+	{
+		GameObject go = Prefab("plavak");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<BoxCollider>();
+		Limb("model", go.transform);
+		Add<Plavak>(go);
 		return go;
 	}
 
