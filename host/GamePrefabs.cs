@@ -42,13 +42,27 @@ public static partial class Scenes
 		if (head != null) built.Add(hlava.AddComponent(head));
 		Component c = go.AddComponent(ai);
 		built.Add(c);
-		Wire(c, "objWithAnim", Limb("model", go.transform));
+		GameObject model = Limb("model", go.transform);
+		Wire(c, "objWithAnim", model);
+		// An archer's bow in its animated model, shooting arrows that hit with ArrowAttack.
+		if (c.GetType().GetField("luk") != null)
+		{
+			GameObject arrow = Prefab("Enemy Arrow");
+			arrow.AddComponent<Rigidbody>();
+			arrow.AddComponent<BoxCollider>();
+			Add<ArrowAttack>(arrow, a => a.mass = 1f);
+			Wire(c, "luk", Add<Shooting>(Obj("luk", model.transform), b => b.arrow = arrow).gameObject);
+		}
 		Wire(c, "_smallCube", SmallCube());
 		Wire(c, "movementMotor", walk);
 		Wire(c, "swimmingMotor", swim);
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
+		// A bite takes 5 HP, a boss's (Mother, Boss, Kraken, Xavier) 15.
+		int damage = name.Contains("Mother") || name.Contains("Boss") || name == "Kraken" || name == "Xavier" ? 15 : 5;
+		Wire(c, "damage", damage);
+		Wire(c, "damage", (float)damage);
 		return go;
 	}
 
