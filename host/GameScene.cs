@@ -47,6 +47,7 @@ public static partial class Scenes
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
 		Add<AutoAimController>(scripts);
+		Add<PetAI>(scripts);
 		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
@@ -56,6 +57,13 @@ public static partial class Scenes
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);
+		// The chest that drifts on the sea toward the island; opened, it drops its loot.
+		GameObject chest = Obj("FloatingChest");
+		chest.AddComponent<Rigidbody>();
+		chest.AddComponent<ConstantForce>();
+		chest.AddComponent<Animation>().clip = new AnimationClip { name = "open", length = 0.5f };
+		chest.AddComponent<Ceto.Buoyancy>();
+		Add<FloatingChest>(chest, f => f._smallCube = SmallCube());
 	}
 
 	// A player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
