@@ -121,13 +121,39 @@ public static partial class Scenes
 		Add<Trader18Generator>(scripts);
 		Add<AztecGenerator>(scripts);
 		Add<ZachodarGen>(scripts);
+		BoatColliders();
 		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });
 	}
 
+	// A boat on layer 29: its body, the places of the items, the other drivers and the pet; the
+	// motor boat's fan, motor and its triggers at bow and stern.
 	static GameObject Boat(string name, Type kind)
 	{
-		GameObject go = Prefab(name, typeof(Boat), kind);
+		GameObject go = Prefab(name);
 		go.tag = "boat";
+		go.layer = 29;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<BoxCollider>();
+		BaseBoat boat = (BaseBoat)go.AddComponent(kind);
+		built.Add(boat);
+		boat.items = Obj("items", go.transform);
+		boat.otherAIDrivers = Obj("drivers", go.transform);
+		boat.pets = new[] { Obj("pet", go.transform) };
+		if (boat is BaseMotorBoat motor)
+		{
+			motor.fanAnimation = Limb("fan", go.transform).GetComponent<Animation>();
+			Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
+			motor.boatTriggers = Array.ConvertAll(new[] { "bow", "stern" }, n => Add<BoatTrigger>(Obj(n, go.transform), t => t.baseMotorBoat = motor));
+		}
 		return go;
+	}
+
+	// Takes the riders' colliders on board: a collider prefab for each kind of boat.
+	static void BoatColliders()
+	{
+		BoatColliderManager manager = Add<BoatColliderManager>(Obj("BoatColliderManager"));
+		Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
+		Set(manager, "boatsParent", Obj("boats").transform);
+		Set(manager, "garbageParent", Obj("garbage").transform);
 	}
 }

@@ -11,8 +11,17 @@ public static partial class Scenes
 	{
 		Common(false);
 		smallCube = null;
+		// The trade panel: its title, the prices (a label each) and the arrows to the goods.
 		GameObject trader = Obj("Trader");
-		Add<Trader>(trader);
+		Add<Trader>(trader, t =>
+		{
+			t.text = Obj("text", trader.transform);
+			t.text.AddComponent<GUIText>();
+			t._count = Prefab("count");
+			t._count.AddComponent<GUIText>();
+			t._arrow = Prefab("arrow");
+			t._smallCube = SmallCube();
+		});
 
 		// HUD and menus looked up by name.
 		Obj("CameraUI").AddComponent<Camera>().cullingMask = 32;
@@ -86,6 +95,7 @@ public static partial class Scenes
 		});
 		Add<CharacterCollider>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
 		player.AddComponent<CapsuleCollider>();
+		player.AddComponent<Rigidbody>();
 		Add<CharacterMotor>(player);
 		Add<CharacterMotorSwimming>(player, m => m.enabled = false);
 		Add<CharacterMotorFlying>(player, m => { m.enabled = false; m.player = player; });
