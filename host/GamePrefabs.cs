@@ -32,7 +32,7 @@ public static partial class Scenes
 		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
 		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
 		go.AddComponent<CapsuleCollider>();
-		bool enemy = ai.Name.StartsWith("Enemy");
+		bool enemy = ai.Name.StartsWith("Enemy") || ai.Name.StartsWith("Aztec");
 		GameObject hlava = Limb(enemy ? "hlava" : "Hlava", go.transform);
 		if (enemy)
 		{
@@ -59,11 +59,23 @@ public static partial class Scenes
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
+		Wire(c, "leafCutter", LeafCutter());
 		// A bite takes 5 HP, a boss's (Mother, Boss, Kraken, Xavier) 15.
 		int damage = name.Contains("Mother") || name.Contains("Boss") || name == "Kraken" || name == "Xavier" ? 15 : 5;
 		Wire(c, "damage", damage);
 		Wire(c, "damage", (float)damage);
 		return go;
+	}
+
+	static GameObject leafCutter;
+
+	// What a builder enemy leaves where it fells a tree: it cuts the tree's leaves and drops them.
+	static GameObject LeafCutter()
+	{
+		if (leafCutter != null) return leafCutter;
+		leafCutter = Prefab("leafCutter");
+		Add<LeafCutter>(leafCutter, l => l._smallCube = SmallCube());
+		return leafCutter;
 	}
 
 	static void Wire(Component c, string field, object value)
@@ -103,7 +115,8 @@ public static partial class Scenes
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
-			Mob("Trader", "trader0", typeof(TraderAI)),
+			Mob("Trader", "trader0", typeof(TraderAI)), Mob("Builder", "enemy1", typeof(EnemyBuilderAI), typeof(Otacanie2)),
+			Mob("Shooter", "enemy2", typeof(EnemyShooterAI), typeof(Otacanie20)),
 		});
 		Add<EnemyGenerator>(scripts, g => g.enemy = new[]
 		{
@@ -116,11 +129,18 @@ public static partial class Scenes
 		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
 		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
-		Add<VillagerOGenerator>(scripts);
-		Add<Trader16Generator>(scripts);
-		Add<Trader18Generator>(scripts);
-		Add<AztecGenerator>(scripts);
-		Add<ZachodarGen>(scripts);
+		GameObject builder16 = Mob("Builder", "builder16", typeof(EnemyBuilderAI16), typeof(Otacanie216)), shooter16 = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16), typeof(Otacanie2016));
+		Add<VillagerOGenerator>(scripts, g => { g.basic = Mob("Villager", "villagerO", typeof(VillagerOAI), typeof(OtacanieO)); g.builder = builder16; g.shooter = shooter16; });
+		Add<Trader16Generator>(scripts, g => { g.trader = Mob("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });
+		Add<Trader18Generator>(scripts, g =>
+		{
+			g.trader = Mob("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Mob("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
+			g.builder = builder16; g.shooter = shooter16;
+		});
+		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Mob("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
+		Add<AztecGenerator>(scripts, g => g.villager = new[] { Mob("Aztec Builder", "aztecBuilder", typeof(AztecBuilderAI), typeof(Otacanie2Aztec)), aztec,
+			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec, aztecTrader, aztecTrader });
+		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Mob("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });
 		BoatColliders();
 		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });
 	}
