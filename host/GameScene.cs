@@ -62,7 +62,7 @@ public static partial class Scenes
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);
 		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
-		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(6));
+		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(22));
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);

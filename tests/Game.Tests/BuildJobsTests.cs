@@ -396,3 +396,27 @@ public class BuildJobsTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 }
+
+// Digging in the host's "Game" scene: the crack, the dust and the drop that Builder makes.
+public class HostBuildJobsTests : HostGameTest
+{
+	// A shore block dug in survival is removed, its drop lies where it was, the sea flows into it.
+	[Fact]
+	public void ADugShoreBlockDropsItselfAndTheSeaFillsItsCell()
+	{
+		LoadGame();
+		Vector3i shore = new Vector3i(85, 20, 237);
+		Aim(new Vector3(86.5f, 21f, 237.5f), (Vector3)shore + new Vector3(0.5f, 0.9f, 0.5f));
+		Input.SetKey(new SettingsSave().destroyAttack, true);
+		for (int i = 0; i < 600 && map.GetBlock(shore).block == B("Sand Block"); i++) EngineHost.Step();
+		Input.SetKey(new SettingsSave().destroyAttack, false);
+		EngineHost.Step(10);
+
+		Assert.Same(B("Water"), map.GetBlock(shore).block);
+		SmallCubeCollision drop = Object.FindObjectOfType<SmallCubeCollision>();
+		Assert.Same(B("Sand Block"), drop.block);
+		Assert.Equal(shore, Vector3i.Floor(drop.transform.position));
+		Assert.Equal(1, Object.FindObjectOfType<Statistika>().destroying);
+		Assert.Empty(EngineHost.errors);
+	}
+}

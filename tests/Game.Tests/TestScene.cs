@@ -121,3 +121,66 @@ public abstract partial class GameTest
 		EngineHost.Step();
 	}
 }
+
+// The host's "Game" scene (host/GameScene.cs), loaded as the menu's loader leaves it: the block
+// catalogue and the map kept over the scene load. The island is small: a sand shore at height 20
+// from x 85 to 100 and z 230 to 245 about the survival start (89, 21, 237), the sea (water up to
+// height 20) west of it; slot 6 on island 0, which spawns no animals or night waves.
+public abstract class HostGameTest : GameTest
+{
+	protected GameObject player;
+	protected Builder builder;
+	protected Inventory inv;
+	protected Map map;
+
+	protected HostGameTest()
+	{
+		GameManager.survival = true;
+		GameManager.slot = "6";
+		GameManager.islandPos = new Vector2i(3, 4);
+		Scenes.Register();
+	}
+
+	public override void Dispose()
+	{
+		Cursor.visible = true;
+		base.Dispose();
+	}
+
+	protected static Block B(string name) => BlockSet.instance.FindBlock(name);
+
+	// The scene with the inventory that the slot's save gives (and what else the menu's loader
+	// sets up), frames until the player stands.
+	protected void LoadGame(string items = "")
+	{
+		Prefs.SetString((GameManager.survival ? "InventorySlot" : "InventoryCreativeSlot") + GameManager.slot, items);
+		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
+		MapBuilder.textureOfWater = MapBuilder.CreateWaterTexture();
+		BlockSet set = UnityEngine.Object.Instantiate(Blocks.Prefab);
+		set.name = "BlockSet";
+		UnityEngine.Object.DontDestroyOnLoad(set);
+		map = Map.Create();
+		for (int x = 75; x <= 100; x++)
+			for (int z = 230; z <= 245; z++)
+				for (int y = 16; y <= 20; y++)
+					map.SetBlock(new Vector3i(x, y, z), new DataBlock(set.FindBlock(x < 85 ? "Water" : "Sand Block")));
+		map.gameObject.AddComponent<RuntimeBuilder>().enabled = false;
+		UnityEngine.Object.DontDestroyOnLoad(map);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+		for (int i = 0; i < 200 && (GameObject.Find("Player") == null || GameInitializer.generatingMap); i++) EngineHost.Step();
+		EngineHost.Step(5);
+		player = GameObject.Find("Player");
+		builder = player.GetComponent<Builder>();
+		inv = player.GetComponent<Inventory>();
+		Cursor.visible = false;
+	}
+
+	// Puts the player's feet at feet, turned toward target, the head (MouseLook's pivot) pitched to it.
+	protected void Aim(Vector3 feet, Vector3 target)
+	{
+		player.transform.position = feet;
+		Vector3 d = target - builder.hlava.transform.position;
+		player.transform.rotation = Quaternion.LookRotation(new Vector3(d.x, 0f, d.z));
+		builder.hlava.transform.localEulerAngles = new Vector3((float)Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg, 0f, 0f);
+	}
+}
