@@ -434,3 +434,85 @@ public class InventoryJobsTests : GameTest
 		Assert.Equal((20, 2, 2), (part.hp, part.palivocount, part.itemCount[0, 0]));
 	}
 }
+
+// The inventory of the host's "Game" scene: the saved slots, the creative screen's buttons and
+// blocks, the trade panel.
+public class HostInventoryJobsTests : HostGameTest
+{
+	const string saved = "0#Lantern#1#72,1#Wooden Bow#1#50,2#Stone Arrow#20#0,3#Iron Sword#1#100";
+
+	// The saved lantern, bow, arrows and sword come back once, with their wear; the lantern is
+	// not lit until the player lights it; held, the sword shows in the hand.
+	[Fact]
+	public void ASavedInventoryIsLoadedOnceAndItsToolsShowInTheHand()
+	{
+		LoadGame(saved);
+		EngineHost.Step(20);
+		Assert.Equal(saved, inv.GetInventory(true).TrimEnd(','));
+		Assert.False(builder.IsLampasSvetloOn());
+		inv.SetSelectedItem(3);
+		Assert.True(inv.sword.activeSelf);
+		Assert.Same(B("Iron Sword").icon, inv.sword.GetComponent<Renderer>().material.mainTexture);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// In creative the inventory screen shows the clock and rain buttons: a click on the rain
+	// button starts rain, one on the hour plus button sets the clock an hour on; a block dragged
+	// from the creative page to the hotbar is placed with the use key.
+	[Fact]
+	public void CreativeButtonsSetRainAndTimeAndAPickedBlockIsPlaced()
+	{
+		GameManager.survival = false;
+		LoadGame();
+		Press(KeyCode.I);
+		Assert.True(inv.btnRain.activeSelf);
+		int hour = DayNight.tenkokuModule.currentHour;
+		Click(inv.btnRain);
+		Click(inv.btnHourPlus);
+		Assert.True(WeatherStructure.isRaining);
+		Assert.Equal(hour + 1, DayNight.tenkokuModule.currentHour);
+
+		Drag(new Vector2(443, 472), new Vector2(443, 63));
+		Press(KeyCode.I);
+		Assert.Equal("Dirt Blockx1", Slot(inv, 0));
+		Aim(new Vector3(90.5f, 21f, 237.5f), new Vector3(92.5f, 20.9f, 237.5f));
+		Press(new SettingsSave().createUseAutoAim);
+		Assert.Same(B("Dirt Block"), map.GetBlock(new Vector3i(92, 21, 237)).block);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	static void Click(GameObject button)
+	{
+		Rect r = button.GetComponent<GUITexture>().GetScreenRect();
+		Input.SetMousePosition(new Vector2(r.x + r.width / 2f, r.y + r.height / 2f));
+		Press(KeyCode.Mouse0);
+	}
+
+	// A drag with the attack key (the mouse's right button) from one screen point to another.
+	static void Drag(Vector2 from, Vector2 to)
+	{
+		KeyCode key = new SettingsSave().destroyAttack;
+		Input.SetMousePosition(from);
+		Input.SetKey(key, true);
+		EngineHost.Step(3);
+		Input.SetMousePosition(to);
+		EngineHost.Step(3);
+		Input.SetKey(key, false);
+		EngineHost.Step();
+	}
+
+	// The trader's panel opens with its goods (slots 74 to 81) and closes again.
+	[Fact]
+	public void TheTradePanelOpensWithItsGoods()
+	{
+		LoadGame();
+		inv.OpenCrafting(4);
+		EngineHost.Step();
+		Assert.True(inv.trader.activeSelf);
+		Assert.Contains(Items(inv)[74..82], i => i.block);
+		inv.OpenCrafting(-1);
+		EngineHost.Step();
+		Assert.False(inv.crafting);
+		Assert.Empty(EngineHost.errors);
+	}
+}
