@@ -269,3 +269,55 @@ public class PlayerTests : GameTest
 		Assert.Equal(15f, level.exp, 3);
 	}
 }
+
+// The player of the host's "Game" scene: walking with its body's steps, flying in creative, the
+// level-up.
+public class HostPlayerTests : HostGameTest
+{
+	// Walking forward moves the player and plays the body's steps; in creative, the fly key lifts
+	// him on the up key while the walking motor keeps still, and puts him down again.
+	[Fact]
+	public void ThePlayerWalksAndInCreativeFliesUpAndLandsAgain()
+	{
+		GameManager.survival = false;
+		LoadGame();
+		SettingsSave keys = new SettingsSave();
+		player.transform.position = new Vector3(90.5f, 21f, 237.5f);
+		player.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		EngineHost.Step(5);
+		Press(keys.moveUp, 50);
+		Assert.True(player.transform.position.x > 91.5f);
+		Assert.True(player.transform.Find("Body").GetComponent<Animation>().isPlaying);
+
+		float ground = player.transform.position.y;
+		Press(keys.dropItemFlyOnOf);
+		Assert.True(player.GetComponent<CharacterInputController>().flying);
+		Press(keys.jumpFlyUp, 50);
+		Assert.True(player.transform.position.y > ground + 5f);
+		EngineHost.Step(20);
+		Assert.True(player.transform.position.y > ground + 5f);
+		Press(keys.dropItemFlyOnOf);
+		EngineHost.Step(200);
+		Assert.Equal(ground, player.transform.position.y, 1);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// Half a point short of level 1, the point that a dug block gives levels the player up: the
+	// level's animation plays and the level is saved.
+	[Fact]
+	public void TheExperienceOfADugBlockLevelsThePlayerUp()
+	{
+		Prefs.SetFloat("exp", 149.5f);
+		LoadGame();
+		Aim(new Vector3(90.5f, 21f, 237.5f), new Vector3(91.5f, 20.9f, 237.5f));
+		Input.SetKey(new SettingsSave().destroyAttack, true);
+		for (int i = 0; i < 600 && Level.instance.level == 0; i++) EngineHost.Step();
+		Input.SetKey(new SettingsSave().destroyAttack, false);
+
+		Assert.Equal(1, Level.instance.level);
+		Assert.True(Level.instance.GetComponent<Animation>().isPlaying);
+		Level.instance.Save();
+		Assert.Equal(1, Prefs.GetInt("level"));
+		Assert.Empty(EngineHost.errors);
+	}
+}
