@@ -714,3 +714,24 @@ public class MobJobsTests : GameTest
 		NoErrors();
 	}
 }
+
+// The creatures of the host's "Game" scene: a night enemy's bite.
+public class HostMobJobsTests : HostGameTest
+{
+	// A cannibal that sees the player (its head's sight trigger takes him: physics is plain, so
+	// the test sends it) runs to him and bites with the damage of its prefab.
+	[Fact]
+	public void ACannibalThatSeesThePlayerBitesHim()
+	{
+		LoadGame();
+		player.transform.position = new Vector3(90.5f, 21f, 237.5f);
+		GameObject cannibal = Object.Instantiate(Object.FindObjectOfType<EnemyGenerator>().enemy[0], new Vector3(93.5f, 21f, 237.5f), Quaternion.identity);
+		EngineHost.Step();
+		cannibal.transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
+		Stats stats = player.GetComponent<Stats>();
+		float hp = stats.HP;
+		for (int i = 0; i < 500 && stats.HP == hp; i++) EngineHost.Step();
+		Assert.Equal(hp - cannibal.GetComponent<EnemyAI>().damage, stats.HP, 1);
+		Assert.Empty(EngineHost.errors);
+	}
+}

@@ -757,3 +757,51 @@ public class WorldJobsFishingTests : WorldJobsTest
 		Assert.Empty(EngineHost.errors);
 	}
 }
+
+// The sea of the host's "Game" scene: the rod's cast, a boat launched from the inventory, the
+// floating chest.
+public class HostWorldJobsTests : HostGameTest
+{
+	// The rod charged with the attack key and let go throws its float ahead; the charge wears it.
+	[Fact]
+	public void TheRodCastsItsFloat()
+	{
+		LoadGame("0#Fishing Rod#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(80.5f, 21.5f, 237.5f));
+		Press(new SettingsSave().destroyAttack, 30);
+		EngineHost.Step();
+		Assert.True(builder.rod.nahodene);
+		Assert.NotNull(builder.rod.plavak.GetComponent<Plavak>());
+		Assert.True(builder.rod.plavak.GetComponent<Rigidbody>().velocity.x < 0f);
+		Assert.True(Items(inv)[0].hp < 100f);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A canoe used on the water within reach is launched there and saved with the boats.
+	[Fact]
+	public void ACanoeIsLaunchedOnTheWaterAndSaved()
+	{
+		LoadGame("0#Canoe#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(82.5f, 20.9f, 237.5f));
+		Press(new SettingsSave().createUseAutoAim);
+		BaseCanoe canoe = Object.FindObjectOfType<BaseCanoe>();
+		Assert.Equal(20.8f, canoe.transform.position.y);
+		Assert.Equal("-", Slot(inv, 0));
+		Assert.StartsWith("1#", BoatGenerator.instance.GetBoats());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The floating chest of a new game drifts far out at sea with its loot and is saved as
+	// x#z#yaw#items.
+	[Fact]
+	public void TheFloatingChestDriftsAtSeaAndIsSaved()
+	{
+		LoadGame();
+		FloatingChest chest = Object.FindObjectOfType<FloatingChest>();
+		Assert.True(Vector3.Distance(chest.transform.position, player.transform.position) > 500f);
+		string[] data = chest.GetData().Split('#');
+		Assert.Equal(((int)chest.transform.position.x).ToString(), data[0].Split('.')[0]);
+		Assert.NotEmpty(data[3]);
+		Assert.Empty(EngineHost.errors);
+	}
+}
