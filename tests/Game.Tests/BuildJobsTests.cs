@@ -419,4 +419,21 @@ public class HostBuildJobsTests : HostGameTest
 		Assert.Equal(1, Object.FindObjectOfType<Statistika>().destroying);
 		Assert.Empty(EngineHost.errors);
 	}
+
+	// The bow drawn with the attack key and let go spends an arrow, which leaves the arm with the
+	// speed of the draw and falls under gravity (the flight itself is the physics engine's).
+	[Fact]
+	public void ABowShotSpendsAnArrowThatFlies()
+	{
+		LoadGame("0#Wooden Bow#1#50,1#Stone Arrow#20#0");
+		Aim(new Vector3(90.5f, 21f, 237.5f), new Vector3(95.5f, 22.5f, 237.5f));
+		Press(new SettingsSave().destroyAttack, 20);
+		Assert.Equal("Stone Arrowx19", Slot(inv, 1));
+		ArrowPlayerAttack arrow = Object.FindObjectOfType<ArrowPlayerAttack>();
+		Assert.Null(arrow.transform.parent);
+		Assert.True(arrow.GetComponent<Rigidbody>().velocity.x > 5f);
+		Assert.True(arrow.GetComponent<Rigidbody>().useGravity);
+		Assert.Equal(1, Object.FindObjectOfType<Statistika>().arrowsSpend);
+		Assert.Empty(EngineHost.errors);
+	}
 }
