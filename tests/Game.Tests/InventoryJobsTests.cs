@@ -501,6 +501,27 @@ public class HostInventoryJobsTests : HostGameTest
 		EngineHost.Step();
 	}
 
+	// The furnace opened with the use key smelts the ore dragged into it with the fuel (the
+	// recipe Furnace.cs gives for these ids); once the fuel has burnt the product is taken out.
+	[Fact]
+	public void TheFurnaceSmeltsTheOreWithItsFuel()
+	{
+		LoadGame("1#Light Green Sand Block#5#0,2#Golden Sword#1#200");
+		Vector3i at = new Vector3i(92, 21, 237);
+		MapBuilder.SetBlockAndRebuild(map, at, new DataBlock(B("Furnace")));
+		Aim(new Vector3(90.5f, 21f, 237.5f), (Vector3)at + Vector3.one / 2f);
+		Press(new SettingsSave().createUseAutoAim);
+		Assert.Equal(2, inv.GetCraftingType());
+
+		Drag(new Vector2(558, 63), new Vector2(845, 860));
+		Drag(new Vector2(672, 63), new Vector2(904, 639));
+		Assert.Equal("Light Orange Sand Blockx1", Slot(inv, 63));
+		EngineHost.Step(250);
+		Drag(new Vector2(1194, 747), new Vector2(787, 63));
+		Assert.Equal(("Light Green Sand Blockx4", "-", "Light Orange Sand Blockx1"), (Slot(inv, 1), Slot(inv, 62), Slot(inv, 3)));
+		Assert.Empty(EngineHost.errors);
+	}
+
 	// The trader's panel opens with its goods (slots 74 to 81) and closes again.
 	[Fact]
 	public void TheTradePanelOpensWithItsGoods()
