@@ -159,13 +159,15 @@ public abstract class HostGameTest : GameTest
 		BlockSet set = UnityEngine.Object.Instantiate(Blocks.Prefab);
 		set.name = "BlockSet";
 		UnityEngine.Object.DontDestroyOnLoad(set);
+		// The main menu's "Map" object, with its light maps.
+		GameObject mapObject = new GameObject("Map", typeof(SunLightmap), typeof(GlowLightmap));
 		map = Map.Create();
 		for (int x = 75; x <= 100; x++)
 			for (int z = 230; z <= 245; z++)
 				for (int y = 16; y <= 20; y++)
 					map.SetBlock(new Vector3i(x, y, z), new DataBlock(set.FindBlock(x < 85 ? "Water" : "Sand Block")));
 		map.gameObject.AddComponent<RuntimeBuilder>().enabled = false;
-		UnityEngine.Object.DontDestroyOnLoad(map);
+		UnityEngine.Object.DontDestroyOnLoad(mapObject);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
 		for (int i = 0; i < 200 && (GameObject.Find("Player") == null || GameInitializer.generatingMap); i++) EngineHost.Step();
 		EngineHost.Step(5);
