@@ -21,7 +21,7 @@ public static partial class Scenes
 		return smallCube;
 	}
 
-	// A creature (20 hit points): motors (off until its AI runs them), the head "Hlava" (a night
+	// A creature (20 hit points): its body, motors (off until its AI runs them), the head "Hlava" (a night
 	// enemy's "hlava", with its sight triggers) with its looking script, the animated model, the AI
 	// with its drops and the shared dropped item.
 	static GameObject Mob(string name, string tag, Type ai, Type head = null, params string[] drops)
@@ -31,6 +31,7 @@ public static partial class Scenes
 		Add<CharacterCollider>(go, c => { c.height = 1f; c.radius = 0.4f; });
 		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
 		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
+		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
 		bool enemy = ai.Name.StartsWith("Enemy") || ai.Name.StartsWith("Aztec");
 		GameObject hlava = Limb(enemy ? "hlava" : "Hlava", go.transform);

@@ -168,7 +168,14 @@ public abstract class HostGameTest : GameTest
 					map.SetBlock(new Vector3i(x, y, z), new DataBlock(set.FindBlock(x < 85 ? "Water" : "Sand Block")));
 		map.gameObject.AddComponent<RuntimeBuilder>().enabled = false;
 		UnityEngine.Object.DontDestroyOnLoad(mapObject);
+		Reload();
+	}
+
+	// The scene loaded again over the kept map (as Continue does), frames until the player stands.
+	protected void Reload()
+	{
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
+		EngineHost.Step();
 		for (int i = 0; i < 200 && (GameObject.Find("Player") == null || GameInitializer.generatingMap); i++) EngineHost.Step();
 		EngineHost.Step(5);
 		player = GameObject.Find("Player");

@@ -305,41 +305,11 @@ public class WorldJobsWeatherTests : WorldJobsTest
 // Boats: BoatGenerator launches and restores them; the player boards when the boat's trigger takes
 // the player's collider, paddles with the sail keys and gets off when the trigger lets go;
 // damage and wear take HP, a wreck puts everyone off.
-public class WorldJobsBoatTests : WorldJobsTest
+public class WorldJobsBoatTests : HostGameTest
 {
-	// A boat prefab as the scene has it: tagged "boat", its body, the items and pet places.
-	static GameObject BoatPrefab<T>(string name) where T : BaseBoat
-	{
-		GameObject go = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider));
-		go.tag = "boat";
-		go.layer = 29;
-		T boat = go.AddComponent<T>();
-		boat.items = Child(go, "items");
-		boat.otherAIDrivers = Child(go, "drivers");
-		boat.pets = new[] { Child(go, "pet") };
-		if (boat is BaseMotorBoat motor)
-		{
-			motor.fanAnimation = Child(go, "fan", typeof(Animation)).GetComponent<Animation>();
-			Scenes.Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
-			Scenes.Set(motor, "motor", Child(go, "motor").transform);
-			motor.boatTriggers = new[] { Child(go, "bow", typeof(BoatTrigger)).GetComponent<BoatTrigger>(), Child(go, "stern", typeof(BoatTrigger)).GetComponent<BoatTrigger>() };
-			foreach (BoatTrigger t in motor.boatTriggers) t.baseMotorBoat = motor;
-		}
-		return EngineHost.MakePrefab(go);
-	}
+	void LoadBoats() => LoadGame();
 
-	// The boat generator's prefabs (raft, canoe, motor boat) and the manager of the colliders that
-	// the riders take on board.
-	void Boats()
-	{
-		Object.FindObjectOfType<BoatGenerator>().boat = new[] { BoatPrefab<BaseWoodenRaft>("Wooden Raft"), BoatPrefab<BaseCanoe>("Canoe"), BoatPrefab<BaseMotorBoat>("Motorboat") };
-		BoatColliderManager manager = new GameObject("BoatColliderManager").AddComponent<BoatColliderManager>();
-		Scenes.Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
-		Scenes.Set(manager, "boatsParent", new GameObject("boats").transform);
-		Scenes.Set(manager, "garbageParent", new GameObject("garbage").transform);
-	}
-
-	void LoadBoats() => LoadGame(Boats, typeof(BoatGenerator));
+	static void Save() => GameState.instance.Save(GameManager.slot, string.Empty);
 
 	T Launch<T>(int id, Vector3 pos, float angle) where T : BaseBoat
 	{
@@ -384,7 +354,7 @@ public class WorldJobsBoatTests : WorldJobsTest
 		canoe.transform.position = new Vector3(120f, 20.8f, 104f);
 		float yaw = canoe.transform.eulerAngles.y, hp = canoe.HP;
 		Save();
-		Reload(Boats, typeof(BoatGenerator));
+		Reload();
 		BaseCanoe loaded = Object.FindObjectOfType<BaseCanoe>();
 		Assert.Equal((new Vector3(120f, 20.8f, 104f), yaw, hp), (loaded.transform.position, loaded.transform.eulerAngles.y, loaded.HP));
 		Assert.Empty(EngineHost.errors);
@@ -424,7 +394,7 @@ public class WorldJobsBoatTests : WorldJobsTest
 	[Fact]
 	public void AWreckedCanoePutsEveryAnimalOff()
 	{
-		LoadGame(() => { Boats(); Object.FindObjectOfType<MobGenerator>().mob = new[] { ChickenPrefab(), ChickenPrefab() }; }, typeof(BoatGenerator), typeof(MobGenerator));
+		LoadGame();
 		BaseCanoe canoe = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 0f);
 		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
 		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
