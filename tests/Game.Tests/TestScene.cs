@@ -154,6 +154,21 @@ public abstract class HostGameTest : GameTest
 	protected void LoadGame(string items = "")
 	{
 		Prefs.SetString((GameManager.survival ? "InventorySlot" : "InventoryCreativeSlot") + GameManager.slot, items);
+		Load();
+	}
+
+	// A new session of the same slot (the game's GameInitializer lets the map go with the scene,
+	// the loader makes it anew): the prefs are read back from storage and the island loads again.
+	protected void Reload()
+	{
+		EngineHost.Reset();
+		Inventory.instances.Clear();
+		Scenes.Register();
+		Load();
+	}
+
+	void Load()
+	{
 		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
 		MapBuilder.textureOfWater = MapBuilder.CreateWaterTexture();
 		BlockSet set = UnityEngine.Object.Instantiate(Blocks.Prefab);
@@ -168,14 +183,7 @@ public abstract class HostGameTest : GameTest
 					map.SetBlock(new Vector3i(x, y, z), new DataBlock(set.FindBlock(x < 85 ? "Water" : "Sand Block")));
 		map.gameObject.AddComponent<RuntimeBuilder>().enabled = false;
 		UnityEngine.Object.DontDestroyOnLoad(mapObject);
-		Reload();
-	}
-
-	// The scene loaded again over the kept map (as Continue does), frames until the player stands.
-	protected void Reload()
-	{
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Game");
-		EngineHost.Step();
 		for (int i = 0; i < 200 && (GameObject.Find("Player") == null || GameInitializer.generatingMap); i++) EngineHost.Step();
 		EngineHost.Step(5);
 		player = GameObject.Find("Player");

@@ -202,8 +202,24 @@ public abstract class WorldJobsTest : GameTest
 
 // Day and night: the sky's clock runs, DayNight follows it each game minute and switches the night
 // spawns on; the day and the time go into the slot and come back.
-public class WorldJobsDayNightTests : WorldJobsTest
+public class WorldJobsDayNightTests : HostGameTest
 {
+	TenkokuModule sky;
+
+	public WorldJobsDayNightTests() => GameManager.slot = "1";
+
+	new void LoadGame(string items = "")
+	{
+		base.LoadGame(items);
+		sky = Object.FindObjectOfType<TenkokuModule>();
+	}
+
+	static void StepUntil(Func<bool> done, int max = 5000)
+	{
+		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
 	[Fact]
 	public void TheClockRunsIntoANewDayThatIsSavedAndLoaded()
 	{
@@ -215,7 +231,7 @@ public class WorldJobsDayNightTests : WorldJobsTest
 		EngineHost.Step(150); // 60 game seconds a real second, 50 frames a second
 		Assert.Equal(3, DayNight.instance.GetDays());
 		Assert.Equal(1f, DayNight.Cas);
-		Save();
+		GameState.instance.Save(GameManager.slot, string.Empty);
 
 		Reload();
 		Assert.Equal(3, DayNight.instance.GetDays());
