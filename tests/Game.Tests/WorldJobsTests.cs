@@ -602,52 +602,33 @@ public class WorldJobsPetTests : WorldJobsTest
 // Fishing: the attack key charges the rod (Builder) and casts the float (Rod); the float lands on
 // water and waits (Plavak); a fish that swims into it bites, the use key pulls it in and the
 // caught fish drops as an item that goes into the inventory.
-public class WorldJobsFishingTests : WorldJobsTest
+public class WorldJobsFishingTests : HostGameTest
 {
 	readonly SettingsSave keys = new SettingsSave();
 
-	// Land up to x 105, then water at height 20; the fishing float and a fish to catch.
-	void Fishing()
-	{
-		Rod rod = player.GetComponent<Builder>().rod;
-		GameObject plavak = new GameObject("Plavak", typeof(Rigidbody), typeof(BoxCollider));
-		Child(plavak, "model", typeof(Animation));
-		plavak.AddComponent<Plavak>();
-		rod._plavak = EngineHost.MakePrefab(plavak);
-		GameObject fish = new GameObject("Clownfish", typeof(BoxCollider));
-		fish.tag = "fish";
-		FishAI ai = fish.AddComponent<FishAI>();
-		ai.HP = 10f;
-		ai.speed = 0f; // it stays at the float: the stand-in has no sea floor to turn it
-		ai.item = new[] { set.FindBlock("Clownfish") };
-		ai._smallCube = inv._smallCube;
-		Object.FindObjectOfType<FishGenerator>().fish = new[] { EngineHost.MakePrefab(fish) };
-		player.GetComponent<Builder>().enabled = true;
-	}
-
+	// The player on the shore facing the sea (west of x 85) with the rod.
 	void LoadFishing()
 	{
-		Prefs.SetString("InventorySlot1", "0#Fishing Rod#1#100");
-		LoadGame(Fishing);
-		Floor();
-		for (int x = 106; x < 140; x++)
-			for (int z = 80; z < 140; z++)
-			{
-				Map.instance.SetBlock(new Vector3i(x, 20, z), new DataBlock(set.FindBlock("Water")));
-				Map.instance.SetBlock(new Vector3i(x, 15, z), new DataBlock(set.FindBlock("Concrete")));
-			}
-		player.transform.position = new Vector3(104.5f, 21f, 100.5f);
-		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		LoadGame("0#Fishing Rod#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(80.5f, 22.6f, 237.5f));
 		EngineHost.Step();
 	}
 
-	// Charges the rod with the attack key and lets go: the float is thrown.
+	static void StepUntil(Func<bool> done, int max = 5000)
+	{
+		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	string Slot(int i) => Items(inv)[i].block ? Items(inv)[i].block.name : null;
+
+	// Charges the rod with the attack key and lets go: the float is thrown (by the rod's next Update).
 	Plavak Cast()
 	{
 		Input.SetKey(keys.destroyAttack, true);
 		EngineHost.Step(20);
 		Input.SetKey(keys.destroyAttack, false);
-		EngineHost.Step();
+		EngineHost.Step(2);
 		return player.GetComponent<Builder>().rod.plavak.GetComponent<Plavak>();
 	}
 
@@ -667,15 +648,15 @@ public class WorldJobsFishingTests : WorldJobsTest
 
 		Plavak plavak = Cast();
 		Assert.True(rod.nahodene);
-		Assert.True(rod.plavak.GetComponent<Rigidbody>().velocity.x > 0f);
+		Assert.True(rod.plavak.GetComponent<Rigidbody>().velocity.x < 0f);
 
 		// The float flies (the physics' part) and comes down on the water.
-		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(80.5f, 20.6f, 237.5f);
 		EngineHost.Step();
 		Assert.False(plavak.hod);
 		Assert.Equal(20.85f, plavak.transform.position.y, 3);
 
-		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		GameObject fish = Fish(new Vector3(80f, 20.3f, 237.5f));
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
 		Assert.True(plavak.rybaNaHacku);
 
@@ -687,9 +668,9 @@ public class WorldJobsFishingTests : WorldJobsTest
 		EngineHost.Step();
 
 		SmallCubeCollision caught = Object.FindObjectOfType<SmallCubeCollision>();
-		Assert.Equal("Clownfish", caught.name);
+		Assert.Equal("Raw Sailfish", caught.name);
 		StepUntil(() => { caught.SendMessage("OnTriggerStay", player.GetComponent<Collider>()); return caught == null; }, 50);
-		Assert.Contains("Clownfish", new[] { Slot(1), Slot(2), Slot(3) });
+		Assert.Contains("Raw Sailfish", new[] { Slot(1), Slot(2), Slot(3) });
 		Assert.False(rod.nahodene);
 		Assert.Empty(EngineHost.errors);
 	}
@@ -702,15 +683,15 @@ public class WorldJobsFishingTests : WorldJobsTest
 		LoadFishing();
 		Rod rod = player.GetComponent<Builder>().rod;
 		Plavak plavak = Cast();
-		plavak.transform.position = new Vector3(100.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(90.5f, 20.6f, 237.5f);
 		EngineHost.Step();
 		Assert.True(plavak == null);
 		Assert.False(rod.nahodene);
 
-		Map.instance.SetBlock(new Vector3i(100, 22, 95), new DataBlock(set.FindBlock("Concrete")));
+		map.SetBlock(new Vector3i(88, 22, 240), new DataBlock(B("Cobblestone")));
 		plavak = Cast();
 		Assert.True(rod.nahodene);
-		plavak.transform.position = new Vector3(100.5f, 22.5f, 95.5f);
+		plavak.transform.position = new Vector3(88.5f, 22.5f, 240.5f);
 		EngineHost.Step();
 		Assert.True(plavak == null);
 		Assert.False(rod.nahodene);
@@ -725,9 +706,9 @@ public class WorldJobsFishingTests : WorldJobsTest
 		LoadFishing();
 		Rod rod = player.GetComponent<Builder>().rod;
 		Plavak plavak = Cast();
-		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(80.5f, 20.6f, 237.5f);
 		EngineHost.Step();
-		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		GameObject fish = Fish(new Vector3(80f, 20.3f, 237.5f));
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
 		EngineHost.Step(499);
 		Assert.True(plavak.rybaNaHacku);
