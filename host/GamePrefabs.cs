@@ -21,7 +21,7 @@ public static partial class Scenes
 		return smallCube;
 	}
 
-	// A creature (20 hit points): motors (off until its AI runs them), the head "Hlava" (a night
+	// A creature (20 hit points): its body, motors (off until its AI runs them), the head "Hlava" (a night
 	// enemy's "hlava", with its sight triggers) with its looking script, the animated model, the AI
 	// with its drops and the shared dropped item.
 	static GameObject Mob(string name, string tag, Type ai, Type head = null, params string[] drops)
@@ -31,8 +31,9 @@ public static partial class Scenes
 		Add<CharacterCollider>(go, c => { c.height = 1f; c.radius = 0.4f; });
 		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
 		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
+		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
-		bool enemy = ai.Name.StartsWith("Enemy");
+		bool enemy = ai.Name.StartsWith("Enemy") || ai.Name.StartsWith("Aztec");
 		GameObject hlava = Limb(enemy ? "hlava" : "Hlava", go.transform);
 		if (enemy)
 		{
@@ -42,14 +43,40 @@ public static partial class Scenes
 		if (head != null) built.Add(hlava.AddComponent(head));
 		Component c = go.AddComponent(ai);
 		built.Add(c);
-		Wire(c, "objWithAnim", Limb("model", go.transform));
+		GameObject model = Limb("model", go.transform);
+		Wire(c, "objWithAnim", model);
+		// An archer's bow in its animated model, shooting arrows that hit with ArrowAttack.
+		if (c.GetType().GetField("luk") != null)
+		{
+			GameObject arrow = Prefab("Enemy Arrow");
+			arrow.AddComponent<Rigidbody>();
+			arrow.AddComponent<BoxCollider>();
+			Add<ArrowAttack>(arrow, a => a.mass = 1f);
+			Wire(c, "luk", Add<Shooting>(Obj("luk", model.transform), b => b.arrow = arrow).gameObject);
+		}
 		Wire(c, "_smallCube", SmallCube());
 		Wire(c, "movementMotor", walk);
 		Wire(c, "swimmingMotor", swim);
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
+		Wire(c, "leafCutter", LeafCutter());
+		// A bite takes 5 HP, a boss's (Mother, Boss, Kraken, Xavier) 15.
+		int damage = name.Contains("Mother") || name.Contains("Boss") || name == "Kraken" || name == "Xavier" ? 15 : 5;
+		Wire(c, "damage", damage);
+		Wire(c, "damage", (float)damage);
 		return go;
+	}
+
+	static GameObject leafCutter;
+
+	// What a builder enemy leaves where it fells a tree: it cuts the tree's leaves and drops them.
+	static GameObject LeafCutter()
+	{
+		if (leafCutter != null) return leafCutter;
+		leafCutter = Prefab("leafCutter");
+		Add<LeafCutter>(leafCutter, l => l._smallCube = SmallCube());
+		return leafCutter;
 	}
 
 	static void Wire(Component c, string field, object value)
@@ -60,7 +87,6 @@ public static partial class Scenes
 
 	static void Generators(GameObject scripts)
 	{
-		smallCube = null;
 		Add<NightEnemyManager>(scripts);
 		Add<RedEye>(Limb("RedEye", null), r => r.gameObject.AddComponent<GUITexture>());
 		Type mob = typeof(MobAIOld);
@@ -93,7 +119,8 @@ public static partial class Scenes
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
-			Mob("Trader", "trader0", typeof(TraderAI)),
+			Mob("Trader", "trader0", typeof(TraderAI)), Mob("Builder", "enemy1", typeof(EnemyBuilderAI), typeof(Otacanie2)),
+			Mob("Shooter", "enemy2", typeof(EnemyShooterAI), typeof(Otacanie20)),
 		});
 		Add<EnemyGenerator>(scripts, g => g.enemy = new[]
 		{
@@ -106,23 +133,51 @@ public static partial class Scenes
 		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
 		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
-		Add<VillagerOGenerator>(scripts);
-		Add<Trader16Generator>(scripts, g =>
+		GameObject builder16 = Mob("Builder", "builder16", typeof(EnemyBuilderAI16), typeof(Otacanie216)), shooter16 = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16), typeof(Otacanie2016));
+		Add<VillagerOGenerator>(scripts, g => { g.basic = Mob("Villager", "villagerO", typeof(VillagerOAI), typeof(OtacanieO)); g.builder = builder16; g.shooter = shooter16; });
+		Add<Trader16Generator>(scripts, g => { g.trader = Mob("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });
+		Add<Trader18Generator>(scripts, g =>
 		{
-			g.trader = Mob("Trader", "trader1", typeof(TraderAI16));
-			g.builder = Mob("Builder", "builder16", typeof(EnemyBuilderAI16));
-			g.shooter = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16));
+			g.trader = Mob("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Mob("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
+			g.builder = builder16; g.shooter = shooter16;
 		});
-		Add<Trader18Generator>(scripts);
-		Add<AztecGenerator>(scripts);
-		Add<ZachodarGen>(scripts);
+		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Mob("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
+		Add<AztecGenerator>(scripts, g => g.villager = new[] { Mob("Aztec Builder", "aztecBuilder", typeof(AztecBuilderAI), typeof(Otacanie2Aztec)), aztec,
+			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec, aztecTrader, aztecTrader });
+		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Mob("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });
+		BoatColliders();
 		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });
 	}
 
+	// A boat on layer 29: its body, the places of the items, the other drivers and the pet; the
+	// motor boat's fan, motor and its triggers at bow and stern.
 	static GameObject Boat(string name, Type kind)
 	{
-		GameObject go = Prefab(name, typeof(Boat), kind);
+		GameObject go = Prefab(name);
 		go.tag = "boat";
+		go.layer = 29;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<BoxCollider>();
+		BaseBoat boat = (BaseBoat)go.AddComponent(kind);
+		built.Add(boat);
+		boat.items = Obj("items", go.transform);
+		boat.otherAIDrivers = Obj("drivers", go.transform);
+		boat.pets = new[] { Obj("pet", go.transform) };
+		if (boat is BaseMotorBoat motor)
+		{
+			motor.fanAnimation = Limb("fan", go.transform).GetComponent<Animation>();
+			Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
+			motor.boatTriggers = Array.ConvertAll(new[] { "bow", "stern" }, n => Add<BoatTrigger>(Obj(n, go.transform), t => t.baseMotorBoat = motor));
+		}
 		return go;
+	}
+
+	// Takes the riders' colliders on board: a collider prefab for each kind of boat.
+	static void BoatColliders()
+	{
+		BoatColliderManager manager = Add<BoatColliderManager>(Obj("BoatColliderManager"));
+		Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
+		Set(manager, "boatsParent", Obj("boats").transform);
+		Set(manager, "garbageParent", Obj("garbage").transform);
 	}
 }

@@ -1,5 +1,6 @@
 // "Game": the island that the menu's loader carried over (Map, BlockSet), the player, the HUD and
 // menus that the code finds, the game's managers and the prefabs that its generators instantiate.
+using System;
 using UnityEngine;
 using UnityStandardAssets.CinematicEffects;
 using Object = UnityEngine.Object;
@@ -9,8 +10,18 @@ public static partial class Scenes
 	static void Game()
 	{
 		Common(false);
+		smallCube = null;
+		// The trade panel: its title, the prices (a label each) and the arrows to the goods.
 		GameObject trader = Obj("Trader");
-		Add<Trader>(trader);
+		Add<Trader>(trader, t =>
+		{
+			t.text = Obj("text", trader.transform);
+			t.text.AddComponent<GUIText>();
+			t._count = Prefab("count");
+			t._count.AddComponent<GUIText>();
+			t._arrow = Prefab("arrow");
+			t._smallCube = SmallCube();
+		});
 
 		// HUD and menus looked up by name.
 		Obj("CameraUI").AddComponent<Camera>().cullingMask = 32;
@@ -45,7 +56,9 @@ public static partial class Scenes
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
-		Level level = Add<Level>(scripts);
+		Add<AutoAimController>(scripts);
+		Add<PetAI>(scripts);
+		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);
@@ -54,6 +67,13 @@ public static partial class Scenes
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);
+		// The chest that drifts on the sea toward the island; opened, it drops its loot.
+		GameObject chest = Obj("FloatingChest");
+		chest.AddComponent<Rigidbody>();
+		chest.AddComponent<ConstantForce>();
+		chest.AddComponent<Animation>().clip = new AnimationClip { name = "open", length = 0.5f };
+		chest.AddComponent<Ceto.Buoyancy>();
+		Add<FloatingChest>(chest, f => f._smallCube = SmallCube());
 	}
 
 	// A player: "Main Camera GP" sits on the pivot whose x angle is the look up and down.
@@ -72,14 +92,21 @@ public static partial class Scenes
 		{
 			a.nohaL = Limb("nohaL", a.transform); a.nohaP = Limb("nohaP", a.transform);
 			a.rukaL = Limb("rukaL", a.transform); a.rukaP = Limb("rukaP", a.transform);
+			a.trup = Limb("trup", a.transform);
 		});
 		Add<CharacterCollider>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
+		player.AddComponent<CapsuleCollider>();
+		player.AddComponent<Rigidbody>();
 		Add<CharacterMotor>(player);
 		Add<CharacterMotorSwimming>(player, m => m.enabled = false);
 		Add<CharacterMotorFlying>(player, m => { m.enabled = false; m.player = player; });
-		Add<CharacterInputController>(player, c => c.ccameragp = cam);
+		Add<CharacterInputController>(player, c =>
+		{
+			c.ccameragp = cam;
+			c.fly = Label("fly").gameObject.AddComponent<Animation>();
+		});
 		Add<Stats>(player);
-		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false));
+		Rod rod = Add<Rod>(Obj("Rod", player.transform, null, false), r => r._plavak = Float());
 		GameObject lantern = Obj("lantern", player.transform, null, false);
 		lantern.AddComponent<MeshRenderer>();
 		Obj("flame", lantern.transform).AddComponent<ParticleSystem>();
@@ -101,6 +128,21 @@ public static partial class Scenes
 			Obj("expGP", i._craftingInventory.transform).AddComponent<GUITexture>();
 			Label("level", i._craftingInventory.transform);
 			i.craftingScreen = Add<CraftingScreen>(Obj("CraftingScreen", player.transform));
+			i._page = Prefab("page");
+			i._page.AddComponent<GUIText>();
+			i._furnace = Prefab("furnace");
+			Add<Bar>(Obj("fuel", i._furnace.transform));
+			Obj("fire", i._furnace.transform);
+			i.furnaceSmoke = Prefab("furnaceSmoke");
+			i.furnaceSmoke.tag = "furnaceSmoke";
+			i.furnaceSmoke.AddComponent<ParticleEmitter>();
+			i.bow = Tool("bow", pivot); i.hatchet = Tool("hatchet", pivot); i.pickaxe = Tool("pickaxe", pivot); i.sword = Tool("sword", pivot);
+			// The creative clock and weather buttons, shown with the inventory; the rain button's
+			// child 0 shows while rain is off.
+			i.btnRain = ScreenButton("btnRain", 0.9f, 0.9f); i.btnFog = ScreenButton("btnFog", 0.9f, 0.8f);
+			Obj("rainOff", i.btnRain.transform);
+			i.btnHourMinus = ScreenButton("btnHourMinus", 0.85f, 0.7f); i.btnHourPlus = ScreenButton("btnHourPlus", 0.95f, 0.7f);
+			i.btnMinutesMinus = ScreenButton("btnMinutesMinus", 0.85f, 0.6f); i.btnMinutesPlus = ScreenButton("btnMinutesPlus", 0.95f, 0.6f);
 		});
 		Add<Builder>(player, b =>
 		{
@@ -112,6 +154,16 @@ public static partial class Scenes
 			b.cursor.AddComponent<MeshRenderer>();
 			b.chest = Prefab("chest", typeof(Chest));
 			b.chest.tag = "chest";
+			b._smallCube = SmallCube();
+			b.puklina = Obj("puklina", null, null, false);
+			b.puklina.AddComponent<MeshRenderer>();
+			b.sparkss = Sparks("sparkss", b.puklina.transform);
+			b.sparkss2 = Sparks("sparkss2", b.puklina.transform);
+			b.lampas = Obj("lampas", pivot, null, false);
+			b.armLeft = b.transform.Find("Body/rukaL").gameObject;
+			b.armRight = b.transform.Find("Body/rukaP").gameObject;
+			b.powerBar = Add<Bar>(Obj("powerBar", null, null, false)).gameObject;
+			b.Arrow = Array.ConvertAll(new[] { "Diamond", "Silver", "Iron", "Gold", "Titanium", "Bone", "Stone", "Explosive" }, Arrow);
 		});
 		Add<CameraController>(player, c => c.cam = cam.transform);
 		Add<MouseLook>(player, m => m.pivot = pivot);
@@ -119,6 +171,63 @@ public static partial class Scenes
 		Add<AntiHack>(player, a => a.player = player.GetComponent<Stats>());
 
 		return player;
+	}
+
+	// The dust of a dug block: its material's texture takes a 2x2 patch of the block's icon.
+	static GameObject Sparks(string name, Transform puklina)
+	{
+		GameObject go = Obj(name, puklina);
+		go.AddComponent<ParticleRenderer>().material.mainTexture = new Texture2D(2, 2) { name = name };
+		return go;
+	}
+
+	// An arrow as the bow holds it (Inventory.FindArrow gives the kind): the body that flies, its
+	// model, tail and the trail that goes out under water (children 0-2), the explosive arrow's blast.
+	static GameObject Arrow(string kind)
+	{
+		GameObject go = Prefab(kind + " Arrow");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<ConstantForce>();
+		go.AddComponent<BoxCollider>();
+		foreach (string part in new[] { "model", "tail", "trail" }) Obj(part, go.transform);
+		Add<ArrowPlayerAttack>(go, a =>
+		{
+			a._smallCube = SmallCube();
+			a.explosiveArrowObject = Obj("explosion", go.transform);
+			a.explosiveArrow = Add<ExplosiveArrow>(a.explosiveArrowObject, e => { e.water = Blocks.Find("Water"); e.myCollider = e.gameObject.AddComponent<BoxCollider>(); });
+			a.explosiveArrowObject.AddComponent<ParticleSystem>();
+		});
+		return go;
+	}
+
+	// The rod's float: thrown by its Rigidbody, its model (child 0) bobs.
+	static GameObject Float()
+	{
+		GameObject go = Prefab("plavak");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<BoxCollider>();
+		Limb("model", go.transform);
+		Add<Plavak>(go);
+		return go;
+	}
+
+	// A tool model in the hand, shown while it is held.
+	static GameObject Tool(string name, Transform hand)
+	{
+		GameObject go = Obj(name, hand, null, false);
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	// A button of the legacy GUI: its texture covers 4 % of the screen's width and height about
+	// (x, y), fractions of the screen; hidden until the code shows it.
+	static GameObject ScreenButton(string name, float x, float y)
+	{
+		GameObject go = Obj(name, null, null, false);
+		go.AddComponent<GUITexture>();
+		go.transform.position = new Vector3(x, y, 1f);
+		go.transform.localScale = new Vector3(0.04f, 0.04f, 1f);
+		return go;
 	}
 
 	internal static Texture2D[] Textures(int n)
@@ -157,13 +266,15 @@ public static partial class Scenes
 		return t;
 	}
 
-	// An inventory icon: the picture, its count (child 0) and its wear bar (child 1).
+	// An inventory icon: the picture, its count (child 0) and its wear bar (child 1: back and front).
 	static GameObject ItemIcon()
 	{
 		GameObject item = Prefab("item");
 		item.AddComponent<GUITexture>();
+		item.AddComponent<Animation>();
 		Label("count", item.transform);
-		Add<Bar>(Obj("bar", item.transform, null, false));
+		Bar bar = Add<Bar>(Obj("bar", item.transform, null, false));
+		Obj("back", bar.transform); Obj("front", bar.transform);
 		return item;
 	}
 }

@@ -202,8 +202,24 @@ public abstract class WorldJobsTest : GameTest
 
 // Day and night: the sky's clock runs, DayNight follows it each game minute and switches the night
 // spawns on; the day and the time go into the slot and come back.
-public class WorldJobsDayNightTests : WorldJobsTest
+public class WorldJobsDayNightTests : HostGameTest
 {
+	TenkokuModule sky;
+
+	public WorldJobsDayNightTests() => GameManager.slot = "1";
+
+	new void LoadGame(string items = "")
+	{
+		base.LoadGame(items);
+		sky = Object.FindObjectOfType<TenkokuModule>();
+	}
+
+	static void StepUntil(Func<bool> done, int max = 5000)
+	{
+		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
 	[Fact]
 	public void TheClockRunsIntoANewDayThatIsSavedAndLoaded()
 	{
@@ -215,7 +231,7 @@ public class WorldJobsDayNightTests : WorldJobsTest
 		EngineHost.Step(150); // 60 game seconds a real second, 50 frames a second
 		Assert.Equal(3, DayNight.instance.GetDays());
 		Assert.Equal(1f, DayNight.Cas);
-		Save();
+		GameState.instance.Save(GameManager.slot, string.Empty);
 
 		Reload();
 		Assert.Equal(3, DayNight.instance.GetDays());
@@ -305,41 +321,11 @@ public class WorldJobsWeatherTests : WorldJobsTest
 // Boats: BoatGenerator launches and restores them; the player boards when the boat's trigger takes
 // the player's collider, paddles with the sail keys and gets off when the trigger lets go;
 // damage and wear take HP, a wreck puts everyone off.
-public class WorldJobsBoatTests : WorldJobsTest
+public class WorldJobsBoatTests : HostGameTest
 {
-	// A boat prefab as the scene has it: tagged "boat", its body, the items and pet places.
-	static GameObject BoatPrefab<T>(string name) where T : BaseBoat
-	{
-		GameObject go = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider));
-		go.tag = "boat";
-		go.layer = 29;
-		T boat = go.AddComponent<T>();
-		boat.items = Child(go, "items");
-		boat.otherAIDrivers = Child(go, "drivers");
-		boat.pets = new[] { Child(go, "pet") };
-		if (boat is BaseMotorBoat motor)
-		{
-			motor.fanAnimation = Child(go, "fan", typeof(Animation)).GetComponent<Animation>();
-			Scenes.Set(motor, "motorBoatSplash", new[] { new ParticleEmitter(), new ParticleEmitter(), new ParticleEmitter() });
-			Scenes.Set(motor, "motor", Child(go, "motor").transform);
-			motor.boatTriggers = new[] { Child(go, "bow", typeof(BoatTrigger)).GetComponent<BoatTrigger>(), Child(go, "stern", typeof(BoatTrigger)).GetComponent<BoatTrigger>() };
-			foreach (BoatTrigger t in motor.boatTriggers) t.baseMotorBoat = motor;
-		}
-		return EngineHost.MakePrefab(go);
-	}
+	void LoadBoats() => LoadGame();
 
-	// The boat generator's prefabs (raft, canoe, motor boat) and the manager of the colliders that
-	// the riders take on board.
-	void Boats()
-	{
-		Object.FindObjectOfType<BoatGenerator>().boat = new[] { BoatPrefab<BaseWoodenRaft>("Wooden Raft"), BoatPrefab<BaseCanoe>("Canoe"), BoatPrefab<BaseMotorBoat>("Motorboat") };
-		BoatColliderManager manager = new GameObject("BoatColliderManager").AddComponent<BoatColliderManager>();
-		Scenes.Set(manager, "boatFakeColliders", new[] { Prefab("raftCollider"), Prefab("canoeCollider"), Prefab("motorCollider") });
-		Scenes.Set(manager, "boatsParent", new GameObject("boats").transform);
-		Scenes.Set(manager, "garbageParent", new GameObject("garbage").transform);
-	}
-
-	void LoadBoats() => LoadGame(Boats, typeof(BoatGenerator));
+	static void Save() => GameState.instance.Save(GameManager.slot, string.Empty);
 
 	T Launch<T>(int id, Vector3 pos, float angle) where T : BaseBoat
 	{
@@ -384,7 +370,7 @@ public class WorldJobsBoatTests : WorldJobsTest
 		canoe.transform.position = new Vector3(120f, 20.8f, 104f);
 		float yaw = canoe.transform.eulerAngles.y, hp = canoe.HP;
 		Save();
-		Reload(Boats, typeof(BoatGenerator));
+		Reload();
 		BaseCanoe loaded = Object.FindObjectOfType<BaseCanoe>();
 		Assert.Equal((new Vector3(120f, 20.8f, 104f), yaw, hp), (loaded.transform.position, loaded.transform.eulerAngles.y, loaded.HP));
 		Assert.Empty(EngineHost.errors);
@@ -424,7 +410,7 @@ public class WorldJobsBoatTests : WorldJobsTest
 	[Fact]
 	public void AWreckedCanoePutsEveryAnimalOff()
 	{
-		LoadGame(() => { Boats(); Object.FindObjectOfType<MobGenerator>().mob = new[] { ChickenPrefab(), ChickenPrefab() }; }, typeof(BoatGenerator), typeof(MobGenerator));
+		LoadGame();
 		BaseCanoe canoe = Launch<BaseCanoe>(1, new Vector3(110.5f, 20.8f, 100.5f), 0f);
 		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
 		MobGenerator.instance.Spawn(1, true, canoe.transform.position, false);
@@ -616,52 +602,33 @@ public class WorldJobsPetTests : WorldJobsTest
 // Fishing: the attack key charges the rod (Builder) and casts the float (Rod); the float lands on
 // water and waits (Plavak); a fish that swims into it bites, the use key pulls it in and the
 // caught fish drops as an item that goes into the inventory.
-public class WorldJobsFishingTests : WorldJobsTest
+public class WorldJobsFishingTests : HostGameTest
 {
 	readonly SettingsSave keys = new SettingsSave();
 
-	// Land up to x 105, then water at height 20; the fishing float and a fish to catch.
-	void Fishing()
-	{
-		Rod rod = player.GetComponent<Builder>().rod;
-		GameObject plavak = new GameObject("Plavak", typeof(Rigidbody), typeof(BoxCollider));
-		Child(plavak, "model", typeof(Animation));
-		plavak.AddComponent<Plavak>();
-		rod._plavak = EngineHost.MakePrefab(plavak);
-		GameObject fish = new GameObject("Clownfish", typeof(BoxCollider));
-		fish.tag = "fish";
-		FishAI ai = fish.AddComponent<FishAI>();
-		ai.HP = 10f;
-		ai.speed = 0f; // it stays at the float: the stand-in has no sea floor to turn it
-		ai.item = new[] { set.FindBlock("Clownfish") };
-		ai._smallCube = inv._smallCube;
-		Object.FindObjectOfType<FishGenerator>().fish = new[] { EngineHost.MakePrefab(fish) };
-		player.GetComponent<Builder>().enabled = true;
-	}
-
+	// The player on the shore facing the sea (west of x 85) with the rod.
 	void LoadFishing()
 	{
-		Prefs.SetString("InventorySlot1", "0#Fishing Rod#1#100");
-		LoadGame(Fishing);
-		Floor();
-		for (int x = 106; x < 140; x++)
-			for (int z = 80; z < 140; z++)
-			{
-				Map.instance.SetBlock(new Vector3i(x, 20, z), new DataBlock(set.FindBlock("Water")));
-				Map.instance.SetBlock(new Vector3i(x, 15, z), new DataBlock(set.FindBlock("Concrete")));
-			}
-		player.transform.position = new Vector3(104.5f, 21f, 100.5f);
-		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		LoadGame("0#Fishing Rod#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(80.5f, 22.6f, 237.5f));
 		EngineHost.Step();
 	}
 
-	// Charges the rod with the attack key and lets go: the float is thrown.
+	static void StepUntil(Func<bool> done, int max = 5000)
+	{
+		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	string Slot(int i) => Items(inv)[i].block ? Items(inv)[i].block.name : null;
+
+	// Charges the rod with the attack key and lets go: the float is thrown (by the rod's next Update).
 	Plavak Cast()
 	{
 		Input.SetKey(keys.destroyAttack, true);
 		EngineHost.Step(20);
 		Input.SetKey(keys.destroyAttack, false);
-		EngineHost.Step();
+		EngineHost.Step(2);
 		return player.GetComponent<Builder>().rod.plavak.GetComponent<Plavak>();
 	}
 
@@ -681,15 +648,15 @@ public class WorldJobsFishingTests : WorldJobsTest
 
 		Plavak plavak = Cast();
 		Assert.True(rod.nahodene);
-		Assert.True(rod.plavak.GetComponent<Rigidbody>().velocity.x > 0f);
+		Assert.True(rod.plavak.GetComponent<Rigidbody>().velocity.x < 0f);
 
 		// The float flies (the physics' part) and comes down on the water.
-		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(80.5f, 20.6f, 237.5f);
 		EngineHost.Step();
 		Assert.False(plavak.hod);
 		Assert.Equal(20.85f, plavak.transform.position.y, 3);
 
-		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		GameObject fish = Fish(new Vector3(80f, 20.3f, 237.5f));
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
 		Assert.True(plavak.rybaNaHacku);
 
@@ -701,9 +668,9 @@ public class WorldJobsFishingTests : WorldJobsTest
 		EngineHost.Step();
 
 		SmallCubeCollision caught = Object.FindObjectOfType<SmallCubeCollision>();
-		Assert.Equal("Clownfish", caught.name);
+		Assert.Equal("Raw Sailfish", caught.name);
 		StepUntil(() => { caught.SendMessage("OnTriggerStay", player.GetComponent<Collider>()); return caught == null; }, 50);
-		Assert.Contains("Clownfish", new[] { Slot(1), Slot(2), Slot(3) });
+		Assert.Contains("Raw Sailfish", new[] { Slot(1), Slot(2), Slot(3) });
 		Assert.False(rod.nahodene);
 		Assert.Empty(EngineHost.errors);
 	}
@@ -716,15 +683,15 @@ public class WorldJobsFishingTests : WorldJobsTest
 		LoadFishing();
 		Rod rod = player.GetComponent<Builder>().rod;
 		Plavak plavak = Cast();
-		plavak.transform.position = new Vector3(100.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(90.5f, 20.6f, 237.5f);
 		EngineHost.Step();
 		Assert.True(plavak == null);
 		Assert.False(rod.nahodene);
 
-		Map.instance.SetBlock(new Vector3i(100, 22, 95), new DataBlock(set.FindBlock("Concrete")));
+		map.SetBlock(new Vector3i(88, 22, 240), new DataBlock(B("Cobblestone")));
 		plavak = Cast();
 		Assert.True(rod.nahodene);
-		plavak.transform.position = new Vector3(100.5f, 22.5f, 95.5f);
+		plavak.transform.position = new Vector3(88.5f, 22.5f, 240.5f);
 		EngineHost.Step();
 		Assert.True(plavak == null);
 		Assert.False(rod.nahodene);
@@ -739,9 +706,9 @@ public class WorldJobsFishingTests : WorldJobsTest
 		LoadFishing();
 		Rod rod = player.GetComponent<Builder>().rod;
 		Plavak plavak = Cast();
-		plavak.transform.position = new Vector3(110.5f, 20.6f, 100.5f);
+		plavak.transform.position = new Vector3(80.5f, 20.6f, 237.5f);
 		EngineHost.Step();
-		GameObject fish = Fish(new Vector3(111f, 20.3f, 100.5f));
+		GameObject fish = Fish(new Vector3(80f, 20.3f, 237.5f));
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
 		EngineHost.Step(499);
 		Assert.True(plavak.rybaNaHacku);
@@ -754,6 +721,54 @@ public class WorldJobsFishingTests : WorldJobsTest
 		EngineHost.Step();
 		Assert.False(rod.nahodene);
 		Assert.True(fish != null);
+		Assert.Empty(EngineHost.errors);
+	}
+}
+
+// The sea of the host's "Game" scene: the rod's cast, a boat launched from the inventory, the
+// floating chest.
+public class HostWorldJobsTests : HostGameTest
+{
+	// The rod charged with the attack key and let go throws its float ahead; the charge wears it.
+	[Fact]
+	public void TheRodCastsItsFloat()
+	{
+		LoadGame("0#Fishing Rod#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(80.5f, 21.5f, 237.5f));
+		Press(new SettingsSave().destroyAttack, 30);
+		EngineHost.Step();
+		Assert.True(builder.rod.nahodene);
+		Assert.NotNull(builder.rod.plavak.GetComponent<Plavak>());
+		Assert.True(builder.rod.plavak.GetComponent<Rigidbody>().velocity.x < 0f);
+		Assert.True(Items(inv)[0].hp < 100f);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A canoe used on the water within reach is launched there and saved with the boats.
+	[Fact]
+	public void ACanoeIsLaunchedOnTheWaterAndSaved()
+	{
+		LoadGame("0#Canoe#1#100");
+		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(82.5f, 20.9f, 237.5f));
+		Press(new SettingsSave().createUseAutoAim);
+		BaseCanoe canoe = Object.FindObjectOfType<BaseCanoe>();
+		Assert.Equal(20.8f, canoe.transform.position.y);
+		Assert.Equal("-", Slot(inv, 0));
+		Assert.StartsWith("1#", BoatGenerator.instance.GetBoats());
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The floating chest of a new game drifts far out at sea with its loot and is saved as
+	// x#z#yaw#items.
+	[Fact]
+	public void TheFloatingChestDriftsAtSeaAndIsSaved()
+	{
+		LoadGame();
+		FloatingChest chest = Object.FindObjectOfType<FloatingChest>();
+		Assert.True(Vector3.Distance(chest.transform.position, player.transform.position) > 500f);
+		string[] data = chest.GetData().Split('#');
+		Assert.Equal(((int)chest.transform.position.x).ToString(), data[0].Split('.')[0]);
+		Assert.NotEmpty(data[3]);
 		Assert.Empty(EngineHost.errors);
 	}
 }
