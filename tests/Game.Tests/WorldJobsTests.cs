@@ -636,7 +636,10 @@ public class WorldJobsFishingTests : HostGameTest
 	{
 		Object.FindObjectOfType<FishGenerator>().Spawn(0, 0, pos);
 		EngineHost.Step();
-		return Object.FindObjectOfType<FishAI>().gameObject;
+		// The one just spawned, not one of the generator's own.
+		FishAI[] fish = Object.FindObjectsOfType<FishAI>();
+		System.Array.Sort(fish, (a, b) => (a.transform.position - pos).sqrMagnitude.CompareTo((b.transform.position - pos).sqrMagnitude));
+		return fish[0].gameObject;
 	}
 
 	[Fact]
@@ -710,6 +713,8 @@ public class WorldJobsFishingTests : HostGameTest
 		EngineHost.Step();
 		GameObject fish = Fish(new Vector3(80f, 20.3f, 237.5f));
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
+		// The fish stays where it bit: the test island has no sea bed to stop its dive (physics is plain).
+		fish.GetComponent<FishAI>().enabled = false;
 		EngineHost.Step(499);
 		Assert.True(plavak.rybaNaHacku);
 		EngineHost.Step(260);
