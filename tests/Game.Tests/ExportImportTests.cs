@@ -17,15 +17,6 @@ public class ExportImportTests : GameTest
 		Click("btn_language_confirm");
 	}
 
-	// Also the file browser's rows, which are named after their paths.
-	static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name) ?? Array.Find(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == name);
-		Assert.True(go != null, name);
-		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
 	// A key a character, as the host's "type" step.
 	static void Type(string name, string text)
 	{
@@ -40,14 +31,6 @@ public class ExportImportTests : GameTest
 		Click(row);
 		foreach (string part in dir.Split('/', StringSplitOptions.RemoveEmptyEntries))
 			Click(row += part + "/");
-	}
-
-	static GameObject Play()
-	{
-		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
-			EngineHost.Step();
-		EngineHost.Step(10);
-		return GameObject.Find("Player");
 	}
 
 	void OpenSlot(int slot, string button)

@@ -33,24 +33,6 @@ public class HostTests : GameTest
 		}
 	}
 
-	static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, name);
-		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
-	// Frames until the game scene has built its map and placed the player.
-	static GameObject Play()
-	{
-		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
-			EngineHost.Step();
-		Assert.False(GameInitializer.generatingMap);
-		EngineHost.Step(10);
-		return GameObject.Find("Player");
-	}
-
 	[Fact]
 	public void NewSurvivalGameIsSavedAndContinuedAfterARestartWithItsBlocksAndPlace()
 	{

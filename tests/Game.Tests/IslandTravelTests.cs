@@ -19,24 +19,6 @@ public class IslandTravelTests : GameTest
 		Press(KeyCode.Escape); // skips the intro
 	}
 
-	static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, name);
-		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
-	// Frames until the game scene has built its map and placed the player.
-	static GameObject Play()
-	{
-		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
-			EngineHost.Step();
-		Assert.False(GameInitializer.generatingMap);
-		EngineHost.Step(10);
-		return GameObject.Find("Player");
-	}
-
 	// The player steps into the strip at (x, z) and the travel question comes up.
 	static void ToEdge(GameObject player, float x, float z)
 	{

@@ -16,14 +16,6 @@ public class MainMenuJobsTests : GameTest
 		EngineHost.Step(2);
 	}
 
-	static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, name);
-		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
 	static bool Active(string name) => GameObject.Find(name) != null;
 
 	static string Label(string name) => GameObject.Find(name).GetComponentInChildren<Text>().text;

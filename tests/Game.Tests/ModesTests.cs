@@ -19,23 +19,6 @@ public class ModesTests : GameTest
 		Click("btn_language_confirm");
 	}
 
-	static void Click(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		Assert.True(go != null, name);
-		EngineHost.Click(go);
-		EngineHost.Step();
-	}
-
-	// Frames until the game scene has its map and has placed the players.
-	static void Play()
-	{
-		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
-			EngineHost.Step();
-		Assert.False(GameInitializer.generatingMap);
-		EngineHost.Step(10);
-	}
-
 	// A new creative island saved into slot 1 from the pause menu, back in the main menu. The
 	// single-player game keeps only "Player".
 	static void SaveCreativeSlot()

@@ -1,6 +1,9 @@
 using System;
 using System.Reflection;
+using UnityEngine.SceneManagement;
+using Xunit;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 // Scene pieces that several tests build as the game's scenes hold them.
 public abstract partial class GameTest
@@ -111,6 +114,26 @@ public abstract partial class GameTest
 
 	// An achievement set on the local Steam.
 	protected static bool Achieved(string name) => Steamworks.SteamUserStats.GetAchievement(name, out bool done) && done;
+
+	// A pointer click on the active object name (or on the object named name whole, as the file
+	// browser's rows, named after their paths), then a frame.
+	protected static void Click(string name)
+	{
+		GameObject go = GameObject.Find(name) ?? Array.Find(Object.FindObjectsOfType<GameObject>(), g => g.name == name);
+		Assert.True(go != null, name);
+		EngineHost.Click(go);
+		EngineHost.Step();
+	}
+
+	// Frames until the game scene has built its map and placed the player.
+	protected static GameObject Play()
+	{
+		for (int i = 0; i < 3000 && (SceneManager.GetActiveScene().name != "Game" || GameInitializer.generatingMap); i++)
+			EngineHost.Step();
+		Assert.False(GameInitializer.generatingMap);
+		EngineHost.Step(10);
+		return GameObject.Find("Player");
+	}
 
 	// A key held for frames, then let go.
 	protected static void Press(KeyCode key, int frames = 1)
