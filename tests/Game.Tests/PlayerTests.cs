@@ -1,86 +1,27 @@
-using Tenkoku.Core;
 using UnityEngine;
 using Xunit;
 
-// The player's stats, hints and level, through the game's own save path (GameState.Save) and rules.
-public class PlayerTests : GameTest
+// The player of the host's "Game" scene: the stats, hints and level through the game's own save
+// path (GameState.Save) and rules, walking with its body's steps, flying in creative, the level-up.
+public class HostPlayerTests : HostGameTest
 {
-	public PlayerTests()
-	{
-		GameManager.survival = true;
-		GameManager.slot = "7";
-		GameManager.islandPos = new Vector2i(3, 4);
-		GameInitializer.generatingMap = false;
-	}
-
-	// The player object as the game scene has it: collider, motors, inventory (with its panel
-	// prefabs) and stats.
-	static GameObject MakePlayer()
-	{
-		Map.Create();
-		GameObject player = new GameObject("Player");
-		player.tag = "Player";
-		// On land the walking motor runs and the swimming one is off.
-		Body(player, 1.8f);
-		Inventory inventory = player.AddComponent<Inventory>();
-		inventory._craftingInventory = CraftingPrefab();
-		Fill(inventory);
-		player.AddComponent<Stats>();
-		return player;
-	}
-
-	// A survival island with everything that GameState.Save asks for.
-	static GameState MakeGame()
-	{
-		GameState gameState = null;
-		EngineHost.Build(() =>
-		{
-			GameObject player = MakePlayer();
-			MakeCamera(player);
-			GameObject world = new GameObject("world");
-			world.AddComponent<TenkokuModule>();
-			TenkokuWeatherControl weather = world.AddComponent<TenkokuWeatherControl>();
-			weather.weathers = new[] { new WeatherStructure { weatherName = "NormalWeather" } };
-			world.AddComponent<HintManager>();
-			Fill(world.AddComponent<Options1>());
-			Fill(world.AddComponent<DayNight>());
-			world.AddComponent<Level>();
-			world.AddComponent<Statistika>();
-			world.AddComponent<Zalievac>();
-			foreach (System.Type t in generators)
-				new GameObject(t.Name).AddComponent(t);
-			AddMapa(new GameObject("mapa"));
-			player.GetComponent<Inventory>().craftingScreen = new GameObject("crafting").AddComponent<CraftingScreen>();
-			gameState = new GameObject("GameState").AddComponent<GameState>();
-			gameState.menu = new GameObject("menu");
-			gameState.menu2 = new GameObject("menu2");
-			gameState.pleasewait = new GameObject("pleasewait");
-			gameState.trader = new GameObject("trader");
-			gameState.trader.AddComponent<Trader>();
-		});
-		EngineHost.Step();
-		return gameState;
-	}
-
+	// The stats go with GameState.Save and come back in a new session. The head stays under water
+	// (the sea west of the shore), so the air is not refilled.
 	[Fact]
 	public void GameStateSavesTheStatsAndANewStatsLoadsThem()
 	{
-		GameState gameState = MakeGame();
-		Stats stats = Object.FindObjectOfType<Stats>();
+		LoadGame();
+		Stats stats = player.GetComponent<Stats>();
 		stats.HP = 37.5f;
 		stats.meal = 40;
 		stats.water = 55;
 		stats.oxy = 90;
+		player.transform.position = new Vector3(80.5f, 17f, 237.5f);
 
-		gameState.Save(GameManager.slot, string.Empty);
+		Object.FindObjectOfType<GameState>().Save(GameManager.slot, string.Empty);
+		Reload();
 
-		// A new session: the prefs are read back from storage. The head stays under water, so the
-		// air is not refilled.
-		EngineHost.Reset();
-		Inventory.instances.Clear();
-		EngineHost.Build(() => MakePlayer().GetComponent<CharacterMotorSwimming>().IAmUnderWater = true);
-		EngineHost.Step();
-		Stats loaded = Object.FindObjectOfType<Stats>();
+		Stats loaded = player.GetComponent<Stats>();
 		Assert.Equal(37.5f, loaded.GetHP());
 		Assert.Equal(40, loaded.GetMeal());
 		Assert.Equal(55, loaded.GetWater());
@@ -90,67 +31,31 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void AHintShowsOnceAndStaysShownAfterASaveAndALoad()
 	{
-		GameState gameState = MakeGame();
+		LoadGame();
 		Assert.True(HintManager.instance.ShowHint(12));
 		Assert.False(HintManager.instance.ShowHint(12));
 
-		gameState.Save(GameManager.slot, string.Empty);
-		EngineHost.Reset();
-		EngineHost.Build(() => Fill(new GameObject("hints").AddComponent<HintManager>().gameObject.AddComponent<Options1>()));
+		Object.FindObjectOfType<GameState>().Save(GameManager.slot, string.Empty);
+		Reload();
 
 		Assert.True(HintManager.instance.GetHint(12));
 		Assert.False(HintManager.instance.ShowHint(12));
 		Assert.True(HintManager.instance.ShowHint(13));
 	}
 
-	static void MakeSound()
-	{
-		GameObject sound = new GameObject("sound");
-		sound.AddComponent<Sound>()._clipNames = new string[260];
-		sound.GetComponent<Sound>()._audio = EngineHost.MakePrefab(new GameObject("sound_as")).AddComponent<AudioSource>();
-	}
-
-	static Options1 MakeOptions()
-	{
-		Options1 options = Fill(new GameObject("Options").AddComponent<Options1>());
-		options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
-		return options;
-	}
-
-	// Eating is the use key with food in hand and no block in reach (Builder).
+	// Eating is the use key with food in hand and no block in reach (Builder): the player looks at the sky.
 	[Fact]
 	public void EatingAndDrinkingStopAtTheCapAndDamageTakesHP()
 	{
-		CrossBlock mango = new CrossBlock { name = "Mango", canBeDamaged = false, jedlo = true, jedlo_int = 30 };
-		CrossBlock mushroom = new CrossBlock { name = "Red Mushroom", canBeDamaged = false, jedlo = true, jedlo_int = 5 };
-		CrossBlock juice = new CrossBlock { name = "Limeberry Juice", canBeDamaged = false, voda = true, voda_int = 25 };
-		GameObject player = null;
-		EngineHost.Build(() =>
-		{
-			MakeOptions();
-			MakeSound();
-			MakeBlockSet(mango, mushroom, juice);
-			player = MakePlayer();
-			MakeCamera(player);
-			Builder builder = player.AddComponent<Builder>();
-			builder.water = new FluidBlock();
-			GameObject rod = new GameObject("rod");
-			builder.rod = rod.AddComponent<Rod>();
-			player.GetComponent<Inventory>().rod = rod;
-			Fill(builder);
-			player.AddComponent<CameraController>();
-			player.AddComponent<Dalekohlad>();
-			new GameObject("level").AddComponent<Level>();
-		});
-		EngineHost.Step();
-		Builder eater = player.GetComponent<Builder>();
+		LoadGame();
+		Aim(new Vector3(90.5f, 21f, 237.5f), new Vector3(90.5f, 40f, 238.5f));
 		Stats stats = player.GetComponent<Stats>();
 		stats.meal = 90;
 		stats.water = 90;
 
-		foreach (Block food in new Block[] { mushroom, mango, juice })
+		foreach (string food in new[] { "Red Mushroom", "Mango", "Limeberry Juice" })
 		{
-			eater.SetSelectedBlock(food);
+			builder.SetSelectedBlock(B(food));
 			Press(KeyCode.Mouse0);
 		}
 
@@ -164,9 +69,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void StarvingTakesHPAndTheAirRunsOutUnderWater()
 	{
-		GameObject player = null;
-		EngineHost.Build(() => player = MakePlayer());
-		EngineHost.Step();
+		LoadGame();
 		Stats stats = player.GetComponent<Stats>();
 		stats.meal = 0;
 		player.GetComponent<CharacterMotorSwimming>().IAmUnderWater = true;
@@ -180,24 +83,16 @@ public class PlayerTests : GameTest
 		Assert.Equal(100, stats.GetOxy());
 	}
 
-	// The land motor on a stone floor (top at y 21): a fall of 9 m lands with (9 - 4) * 8 HP lost,
+	// The land motor on the sand shore (top at y 21): a fall of 9 m lands with (9 - 4) * 8 HP lost,
 	// then a jump rises over a block's height and comes back down to the floor.
 	[Fact]
 	public void AFallHurtsAndAJumpLandsBackOnTheFloor()
 	{
-		CubeBlock stone = new CubeBlock { name = "Stone", createCollider = true };
-		GameObject player = null;
-		EngineHost.Build(() =>
-		{
-			MakeBlockSet(stone);
-			player = MakePlayer();
-			player.transform.position = new Vector3(10.5f, 30f, 10.5f);
-		});
-		for (int x = 8; x < 14; x++)
-			for (int z = 8; z < 14; z++)
-				Map.instance.SetBlock(new Vector3i(x, 20, z), stone);
+		LoadGame();
+		player.transform.position = new Vector3(90.5f, 30f, 237.5f);
+		// The test's frames outrun the wall clock, which the anti-cheat would punish as a speed hack.
+		player.GetComponent<AntiHack>().enabled = false;
 		CharacterMotor motor = player.GetComponent<CharacterMotor>();
-		EngineHost.Step();
 		// Fed below half, so no HP comes back meanwhile.
 		player.GetComponent<Stats>().meal = 40;
 
@@ -206,45 +101,36 @@ public class PlayerTests : GameTest
 		Assert.Equal(21f, player.transform.position.y, 1);
 		Assert.Equal(Stats.maxHP - 40, player.GetComponent<Stats>().GetHP());
 
-		// The key is held: the jump input is given once, the hold for the whole jump.
-		motor.inputJump = motor.holdingInputJump = true;
+		// The jump key is held for the whole jump.
+		KeyCode jump = new SettingsSave().jumpFlyUp;
+		Input.SetKey(jump, true);
 		float top = 0;
 		for (int i = 0; i < 100; i++)
 		{
 			EngineHost.Step();
-			motor.inputJump = false;
 			top = Mathf.Max(top, player.transform.position.y);
 		}
+		Input.SetKey(jump, false);
+		EngineHost.Step();
 		Assert.InRange(top, 22.1f, 23f);
 		Assert.Equal(21f, player.transform.position.y, 1);
 		Assert.Equal(Stats.maxHP - 40, player.GetComponent<Stats>().GetHP());
 	}
 
-	// The water motor in a pool up to y 20 (surface 20.7): with emersion the swimmer comes up and
-	// floats with the head out; without it the swimmer sinks.
+	// The water motor in the sea (water up to y 20, surface 20.7): with emersion (no key held) the
+	// swimmer comes up and floats with the head out; without it (the down key held) the swimmer sinks.
 	[Fact]
 	public void ASwimmerFloatsUpAndSinksWithoutEmersion()
 	{
-		FluidBlock water = new FluidBlock { name = "Water" };
-		GameObject player = null;
-		EngineHost.Build(() =>
-		{
-			MakeBlockSet(water);
-			player = MakePlayer();
-			player.transform.position = new Vector3(10.5f, 15f, 10.5f);
-		});
-		for (int y = 10; y <= 20; y++)
-			Map.instance.SetBlock(new Vector3i(10, y, 10), water);
+		LoadGame();
+		player.transform.position = new Vector3(80.5f, 17f, 237.5f);
 		CharacterMotorSwimming swimming = player.GetComponent<CharacterMotorSwimming>();
-		player.GetComponent<CharacterMotor>().enabled = false;
-		swimming.enabled = true;
-		swimming.inputEmersion = true;
 
 		EngineHost.Step(300);
 		Assert.True(swimming.IsInWater());
 		Assert.InRange(player.transform.position.y, 19.6f, 20.7f);
 
-		swimming.inputEmersion = false;
+		Input.SetKey(new SettingsSave().jumpFlyDown, true);
 		EngineHost.Step(100);
 		Assert.True(player.transform.position.y < 18f);
 	}
@@ -252,28 +138,15 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void LevelExpCarriesOverALevelUp()
 	{
-		Level level = null;
-		EngineHost.Build(() =>
-		{
-			MakePlayer();
-			level = new GameObject("level").AddComponent<Level>();
-			level.gameObject.AddComponent<Animation>();
-			MakeSound();
-		});
-		EngineHost.Step();
+		LoadGame();
 
-		level.AddExp(140);
-		level.AddExp(25);
+		Level.instance.AddExp(140);
+		Level.instance.AddExp(25);
 
-		Assert.Equal(1, level.level);
-		Assert.Equal(15f, level.exp, 3);
+		Assert.Equal(1, Level.instance.level);
+		Assert.Equal(15f, Level.instance.exp, 3);
 	}
-}
 
-// The player of the host's "Game" scene: walking with its body's steps, flying in creative, the
-// level-up.
-public class HostPlayerTests : HostGameTest
-{
 	// Walking forward moves the player and plays the body's steps; in creative, the fly key lifts
 	// him on the up key while the walking motor keeps still, and puts him down again.
 	[Fact]
