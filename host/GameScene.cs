@@ -119,6 +119,7 @@ public static partial class Scenes
 			i.petTex = Textures(18);
 			i.trader = trader;
 			i.rod = rod.gameObject;
+			i._smallCube = SmallCube();
 			i._item = ItemIcon();
 			i._selectedItemName = Label("selectedItemName").gameObject;
 			EngineHost.MakePrefab(i._selectedItemName);
