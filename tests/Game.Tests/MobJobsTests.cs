@@ -222,33 +222,6 @@ public class MobJobsTests : GameTest
 		return arrow;
 	}
 
-	[Fact]
-	public void ThePlayersArrowTakesAPigsHPAndItsKillIsCountedDropsMeatAndBringsANewPig()
-	{
-		AnimalWorld();
-		GameObject pig = GameObject.FindGameObjectsWithTag("mob").First(g => g.name == "pig");
-		MobAIOld ai = pig.GetComponent<MobAIOld>();
-
-		GameObject arrow = Shoot(pig);
-		// A stone arrow (6) at a full draw (times 1) takes 6 of the pig's 10 HP and is used up.
-		Assert.Equal(4f, ai.HP);
-		Assert.Equal(2, ai.typ); // a hit pig runs off
-		EngineHost.Step();
-		Assert.True(arrow == null);
-
-		Shoot(pig);
-		Assert.True(ai.kaput);
-		Assert.Equal(1, stat.pigKills);
-		Assert.True(Achieved("ACH_KILL_ONE_ANIMAL"));
-		// It drops meat at once (the last item, bone, is an explosion's), and a second later
-		// another pig comes and the body goes.
-		Assert.Equal(new[] { "Meat" }, Drops());
-		EngineHost.Step(60);
-		Assert.True(pig == null);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("mob").Count(g => g.name == "pig" && !g.GetComponent<MobAIOld>().kaput));
-		NoErrors();
-	}
-
 	// ---- The queens: SpiderMotherGenerator and SpiderMotherAI, ScorpionMotherGenerator and ScorpionMotherAI ----
 
 	// The queen's island, her generator with her prefab, and its save string.
@@ -631,26 +604,6 @@ public class MobJobsTests : GameTest
 
 	// ---- Faults in the rules ----
 
-	// The kill is counted by the mob's name: a crab as a crab, the giant crab as a queen, whichever
-	// way it is hit.
-	[Fact]
-	public void TheGiantCrabKilledByAnArrowCountsAsAQueenNotAsACrab()
-	{
-		AnimalWorld();
-		mobs.Spawn(11, true, new Vector3(100.5f, 22, 90.5f), false);
-		mobs.Spawn(12, true, new Vector3(110.5f, 22, 90.5f), false);
-		foreach (string name in new[] { "Crab", "BigCrab" })
-		{
-			GameObject crab = GameObject.Find(name);
-			Shoot(crab);
-			Shoot(crab);
-			Assert.True(crab.GetComponent<MobAIOld>().kaput);
-		}
-		Assert.Equal(1, stat.crabKills);
-		Assert.Equal(1, stat.scorpionMotherKills);
-		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(30));
-	}
-
 	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
 	[Fact]
 	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
@@ -673,18 +626,6 @@ public class MobJobsTests : GameTest
 		EngineHost.Step(60);
 		Assert.Equal(3, Birds().Count);
 		NoErrors();
-	}
-
-	// In split screen the arrow's damage is doubled in mode 1 and cut to 0.8 in tower defence.
-	[Fact]
-	public void InSplitScreenTheArrowsDamageFollowsTheMode()
-	{
-		AnimalWorld();
-		MobAIOld[] pigs = GameObject.FindGameObjectsWithTag("mob").Where(g => g.name == "pig").Select(g => g.GetComponent<MobAIOld>()).ToArray();
-		Shoot(pigs[0].gameObject, 1);
-		Assert.Equal(10f - 12f, pigs[0].HP);
-		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
-		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
 	}
 
 	// The Aztec chief (an archer named "Boss"), once the village is angry, throws the shaman's
@@ -715,9 +656,138 @@ public class MobJobsTests : GameTest
 	}
 }
 
-// The creatures of the host's "Game" scene: a night enemy's bite.
+// The animals, sea creatures and bosses of the host's "Game" scene as its generators join them: the
+// island's spawn, the save string that GameState writes and the next start reads, a hit that takes
+// HP, the kill counted by Statistika (and Steam's achievements) and the drop; the night spawn, the
+// night enemy's bite and the player's arrow.
 public class HostMobJobsTests : HostGameTest
 {
+	Statistika stat;
+
+	// GameManager.islandPos of an island id in the sector table.
+	static void Island(int id)
+	{
+		for (int x = 0; x < GameManager.sector.GetLength(0); x++)
+			for (int y = 0; y < GameManager.sector.GetLength(1); y++)
+				if (GameManager.sector[x, y] == id) { GameManager.islandPos = new Vector2i(x, y); return; }
+	}
+
+	// The slot on island id (a new session of it once loaded, with a generator's save string under
+	// key), its creatures standing idle as while a map loads, and 20 gold arrows (damage 6).
+	void Start(int island, string key = null, string save = null)
+	{
+		Island(island);
+		if (key != null)
+		{
+			Prefs.SetString(key + GameManager.slot, save);
+			PlayerPrefs.Save();
+		}
+		if (player == null) LoadGame();
+		else Reload();
+		GameInitializer.generatingMap = true;
+		stat = Object.FindObjectOfType<Statistika>();
+		inv.AddItemToInventory("0#Gold Arrow#20#0");
+	}
+
+	// A creature's HP (and its bar's full HP) as the test sets it.
+	static T Hp<T>(GameObject go, float hp) where T : Component
+	{
+		T ai = go.GetComponent<T>();
+		Scenes.Set(ai, "HP", hp);
+		if (ai.GetType().GetField("maxHP") != null) Scenes.Set(ai, "maxHP", hp);
+		return ai;
+	}
+
+	static string[] Drops() => Object.FindObjectsOfType<SmallCubeCollision>().Select(c => c.block.name).ToArray();
+
+	void NoErrors() => Assert.True(EngineHost.errors.Count == 0, string.Join("\n", EngineHost.errors));
+
+	// The player's arrow as Builder lets it go from the bow after a full draw (0.5 s): off the arm,
+	// its damage the arrow's in the inventory times the draw; mode: the split-screen mode the arrow
+	// is let go in (-1 none).
+	GameObject Shoot(GameObject target, int mode = -1)
+	{
+		Assert.Equal(4, inv.FindArrow(false));
+		Scenes.Set(builder, "casTahaj2", 0.5f);
+		GameObject arrow = Object.Instantiate(builder.Arrow[3], player.transform.position + Vector3.up, Quaternion.identity);
+		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
+		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
+		GameManager.mpl = mode >= 0;
+		GameManager.mpmode = mode;
+		EngineHost.Step();
+		GameManager.mpl = false;
+		// Its trigger touching the creature's collider, as the physics engine reports it.
+		arrow.SendMessage("OnTriggerStay", target.GetComponent<Collider>());
+		return arrow;
+	}
+
+	// ---- MobGenerator with MobAIOld, MonkeyAI, GorillaAI and BunnyAI ----
+
+	MobGenerator mobs => Object.FindObjectOfType<MobGenerator>();
+
+	static GameObject[] Pigs() => GameObject.FindGameObjectsWithTag("mob").Where(g => g.name == "pig").ToArray();
+
+	[Fact]
+	public void ThePlayersArrowTakesAPigsHPAndItsKillIsCountedDropsMeatAndBringsANewPig()
+	{
+		Start(11);
+		GameObject pig = Pigs()[0];
+		MobAIOld ai = Hp<MobAIOld>(pig, 10);
+
+		GameObject arrow = Shoot(pig);
+		// A gold arrow (6) at a full draw (times 1) takes 6 of the pig's 10 HP and is used up.
+		Assert.Equal(4f, ai.HP);
+		Assert.Equal(2, ai.typ); // a hit pig runs off
+		EngineHost.Step();
+		Assert.True(arrow == null);
+
+		Shoot(pig);
+		Assert.True(ai.kaput);
+		Assert.Equal(1, stat.pigKills);
+		Assert.True(Achieved("ACH_KILL_ONE_ANIMAL"));
+		// It drops its pork at once, and a second later another pig comes and the body fades (half a second).
+		Assert.Equal(new[] { "Raw Pork" }, Drops());
+		EngineHost.Step(80);
+		Assert.True(pig == null);
+		Assert.Equal(2, Pigs().Count(g => !g.GetComponent<MobAIOld>().kaput));
+		NoErrors();
+	}
+
+	// ---- Faults in the rules ----
+
+	// The kill is counted by the mob's name: a crab as a crab, the giant crab as a queen, whichever
+	// way it is hit.
+	[Fact]
+	public void TheGiantCrabKilledByAnArrowCountsAsAQueenNotAsACrab()
+	{
+		Start(11);
+		mobs.Spawn(9, true, new Vector3(100.5f, 22, 90.5f), false);
+		mobs.Spawn(12, true, new Vector3(110.5f, 22, 90.5f), false);
+		foreach (string name in new[] { "Crab", "BigCrab" })
+		{
+			GameObject crab = GameObject.Find(name);
+			Hp<MobAIOld>(crab, 10);
+			Shoot(crab);
+			Shoot(crab);
+			Assert.True(crab.GetComponent<MobAIOld>().kaput);
+		}
+		Assert.Equal(1, stat.crabKills);
+		Assert.Equal(1, stat.scorpionMotherKills);
+		Assert.True(inv.craftingScreen.IsPageUnlocked(30));
+	}
+
+	// In split screen the arrow's damage is doubled in mode 1 and cut to 0.8 in tower defence.
+	[Fact]
+	public void InSplitScreenTheArrowsDamageFollowsTheMode()
+	{
+		Start(11);
+		MobAIOld[] pigs = Pigs().Select(g => Hp<MobAIOld>(g, 10)).ToArray();
+		Shoot(pigs[0].gameObject, 1);
+		Assert.Equal(10f - 12f, pigs[0].HP);
+		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
+		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
 	// A cannibal that sees the player (its head's sight trigger takes him: physics is plain, so
 	// the test sends it) runs to him and bites with the damage of its prefab.
 	[Fact]
