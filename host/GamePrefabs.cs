@@ -130,6 +130,9 @@ public static partial class Scenes
 			Mob("Cannibal 2", "enemy", typeof(EnemyAI), typeof(Otacanie1)), Mob("Cannibal Boss", "cannibalBoss", typeof(EnemyNightBossAI), typeof(OtacanieNightBoss)),
 			Mob("Cannibal 3", "enemy", typeof(EnemyAI), typeof(Otacanie1)),
 		});
+		// The night enemies' state for the manager and the sleep check (the boss has none).
+		foreach (GameObject e in scripts.GetComponent<EnemyGenerator>().enemy)
+			if (e.name != "Cannibal Boss") Add<EnemyNight>(e);
 		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
 		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));

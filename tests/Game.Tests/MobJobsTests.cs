@@ -495,55 +495,6 @@ public class MobJobsTests : GameTest
 		NoErrors();
 	}
 
-	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
-
-	[Fact]
-	public void ANightEnemyThatSeesThePlayerCallsThoseNearItAndTheyKeepThePlayerAwake()
-	{
-		Island(10);
-		EnemyGenerator gen = null;
-		World(() =>
-		{
-			player.AddComponent<CapsuleCollider>();
-			new GameObject("NightEnemyManager").AddComponent<NightEnemyManager>();
-			new GameObject("RedEye", typeof(GUITexture), typeof(Animation)).AddComponent<RedEye>();
-			gen = new GameObject("EnemyGenerator").AddComponent<EnemyGenerator>();
-			// The turtle: its AI and EnemyNight on the body, its sight (trigger) on the head "hlava".
-			GameObject turtle = Creature<EnemyAI>("Zelva", "enemy", 100, typeof(EnemyNight));
-			Child(turtle, "hlava", typeof(BoxCollider), typeof(MeshCollider), typeof(Otacanie1));
-			gen.enemy = new[] { turtle };
-		}, () => Ground(80, 80, 160, 160));
-		GameObject[] turtles = new GameObject[3];
-		Vector3[] at = { new Vector3(100.5f, 21, 100.5f), new Vector3(106.5f, 21, 106.5f), new Vector3(140.5f, 21, 100.5f) };
-		for (int i = 0; i < 3; i++)
-		{
-			gen.Spawn(0, at[i], false);
-			turtles[i] = Object.FindObjectsOfType<EnemyAI>().First(e => e.transform.position == at[i]).gameObject;
-		}
-		GameInitializer.generatingMap = false;
-		EngineHost.Step();
-		Assert.Equal(3, NightEnemyManager.goGroup.Count);
-
-		// The player walks into the first one's sight: the manager has it look, it chases, and in
-		// a few seconds the one within 13 joins it; the far one sleeps on.
-		turtles[0].transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-		EngineHost.Step(250);
-		bool[] follow = turtles.Select(t => t.GetComponent<EnemyNight>().FollowMe()).ToArray();
-		Assert.Equal(new[] { true, true, false }, follow);
-		Assert.Equal(2, turtles[0].GetComponent<EnemyAI>().typ);
-
-		// Nobody sleeps while hunted.
-		GameState.instance.Sleep(60f);
-		Assert.False(GameState.sleep);
-
-		// A dead one leaves the manager's round.
-		turtles[1].GetComponent<IDamegable>().Hit(1000, 1);
-		EngineHost.Step(10);
-		Assert.Equal(2, NightEnemyManager.goGroup.Count);
-		Assert.False(turtles[1] != null && turtles[1].GetComponent<EnemyNight>().FollowMe());
-		NoErrors();
-	}
-
 	// ---- AztecGenerator with AztecBuilderAI, AztecAI and AztecShooterAI ----
 
 	AztecGenerator aztecs;
@@ -786,6 +737,50 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(10f - 12f, pigs[0].HP);
 		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
 		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
+	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
+
+	[Fact]
+	public void ANightEnemyThatSeesThePlayerCallsThoseNearItAndTheyKeepThePlayerAwake()
+	{
+		Start(0); // no night waves here
+		for (int x = 80; x < 160; x++)
+			for (int z = 80; z < 160; z++)
+				map.SetBlock(new Vector3i(x, 20, z), new DataBlock(B("Concrete")));
+		player.transform.position = new Vector3(150, 21, 150);
+		DayNight.Cas = 0f; // midnight: the night enemies stay (by day they walk off and die)
+		EnemyGenerator gen = Object.FindObjectOfType<EnemyGenerator>();
+		// Three cannibals: their AI and EnemyNight on the body, their sight (trigger) on the head "hlava".
+		GameObject[] cannibals = new GameObject[3];
+		Vector3[] at = { new Vector3(100.5f, 21, 100.5f), new Vector3(106.5f, 21, 106.5f), new Vector3(140.5f, 21, 100.5f) };
+		for (int i = 0; i < 3; i++)
+		{
+			gen.Spawn(0, at[i], false);
+			cannibals[i] = Object.FindObjectsOfType<EnemyAI>().First(e => e.transform.position == at[i]).gameObject;
+		}
+		GameInitializer.generatingMap = false;
+		EngineHost.Step();
+		Assert.Equal(3, NightEnemyManager.goGroup.Count);
+
+		// The player walks into the first one's sight: the manager has it look, it chases, and in
+		// a few seconds the one within 13 joins it; the far one sleeps on.
+		cannibals[0].transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
+		EngineHost.Step(250);
+		bool[] follow = cannibals.Select(t => t.GetComponent<EnemyNight>().FollowMe()).ToArray();
+		Assert.Equal(new[] { true, true, false }, follow);
+		Assert.Equal(2, cannibals[0].GetComponent<EnemyAI>().typ);
+
+		// Nobody sleeps while hunted.
+		GameState.instance.Sleep(60f);
+		Assert.False(GameState.sleep);
+
+		// A dead one leaves the manager's round when its body has faded (half a second).
+		cannibals[1].GetComponent<IDamegable>().Hit(1000, 1);
+		EngineHost.Step(40);
+		Assert.Equal(2, NightEnemyManager.goGroup.Count);
+		Assert.False(cannibals[1] != null && cannibals[1].GetComponent<EnemyNight>().FollowMe());
+		NoErrors();
 	}
 
 	// A cannibal that sees the player (its head's sight trigger takes him: physics is plain, so
