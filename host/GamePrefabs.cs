@@ -111,10 +111,13 @@ public static partial class Scenes
 		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = jelly; });
 		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
-		GameObject eagle = Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather");
-		Add<CharacterMotorFlying>(eagle);
-		eagle.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", eagle.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
-		Add<EagleGenerator>(scripts, g => g.mob = new[] { eagle });
+		GameObject[] birds = { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather"), Mob("Parrot", "eagle", typeof(EagleAI), null, "Parrot Feather") };
+		foreach (GameObject bird in birds)
+		{
+			Add<CharacterMotorFlying>(bird);
+			bird.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", bird.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
+		}
+		Add<EagleGenerator>(scripts, g => g.mob = birds);
 		Add<VillagerGenerator>(scripts, g => g.villager = new[]
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),

@@ -555,29 +555,6 @@ public class MobJobsTests : GameTest
 
 	// ---- Faults in the rules ----
 
-	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
-	[Fact]
-	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
-	{
-		Island(20);
-		EagleWorld();
-		Assert.Equal(8, Birds().Count);
-		Shoot(GameObject.Find("Parrot"));
-		Shoot(GameObject.Find("Parrot"));
-		EngineHost.Step(60);
-		Assert.Equal(8, Birds().Count);
-
-		EngineHost.Reset();
-		Island(7);
-		EagleWorld();
-		GameObject eagle = Object.FindObjectOfType<EagleAI>().gameObject;
-		eagle.transform.position = new Vector3(100, 1.5f, 100);
-		Shoot(eagle);
-		Shoot(eagle);
-		EngineHost.Step(60);
-		Assert.Equal(3, Birds().Count);
-		NoErrors();
-	}
 
 	// The Aztec chief (an archer named "Boss"), once the village is angry, throws the shaman's
 	// orb (ShootingBoss) at a player within 20.
@@ -737,6 +714,33 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(10f - 12f, pigs[0].HP);
 		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
 		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
+	// ---- EagleGenerator and EagleAI ----
+
+	static List<string> Birds() => Object.FindObjectsOfType<EagleAI>().Where(e => !e.kaput)
+		.Select(e => e.name + "@" + e.transform.position).OrderBy(b => b).ToList();
+
+	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
+	[Fact]
+	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
+	{
+		Start(20);
+		Assert.Equal(8, Birds().Count);
+		GameObject parrot = Hp<EagleAI>(Object.FindObjectOfType<EagleAI>().gameObject, 12).gameObject;
+		Shoot(parrot);
+		Shoot(parrot);
+		EngineHost.Step(60);
+		Assert.Equal(8, Birds().Count);
+
+		Start(7);
+		GameObject eagle = Hp<EagleAI>(Object.FindObjectOfType<EagleAI>().gameObject, 12).gameObject;
+		eagle.transform.position = new Vector3(100, 1.5f, 100);
+		Shoot(eagle);
+		Shoot(eagle);
+		EngineHost.Step(60);
+		Assert.Equal(3, Birds().Count);
+		NoErrors();
 	}
 
 	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
