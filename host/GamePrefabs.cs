@@ -58,6 +58,7 @@ public static partial class Scenes
 		Wire(c, "movementMotor", walk);
 		Wire(c, "swimmingMotor", swim);
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
+		if (drops.Length > 0) Wire(c, "item", Blocks.Find(drops[0]));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
 		Wire(c, "leafCutter", LeafCutter());
@@ -99,7 +100,7 @@ public static partial class Scenes
 			Mob("Parrot", "mob", mob, typeof(Otacanie), "Parrot Feather"), Mob("Crab", "mob", mob, typeof(Otacanie), "Raw Crab"),
 			Mob("Gorilla", "gorilla", typeof(GorillaAI), null, "Raw Gorilla Meat"), Mob("Komodo Dragon", "mob", mob, typeof(Otacanie), "Raw Lizard Meat"),
 			Mob("BigCrab", "mob", mob, typeof(Otacanie), "Raw Crab"), Mob("Bunny", "bunny", typeof(BunnyAI), typeof(Otacanie), "Rabbit"),
-			Mob("Kraken", "kraken", typeof(KrakenAI)),
+			Mob("Kraken", "kraken", typeof(KrakenAI), null, "Squid Tentacle"),
 		});
 		GameObject[] fish = new GameObject[11];
 		for (int i = 0; i < fish.Length; i++)

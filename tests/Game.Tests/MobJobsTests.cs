@@ -278,41 +278,6 @@ public class MobJobsTests : GameTest
 		NoErrors();
 	}
 
-	// ---- The kraken: MobGenerator's id 14 on its island, KrakenAI ----
-
-	void KrakenWorld() => World(() =>
-	{
-		mobs = new GameObject("MobGenerator").AddComponent<MobGenerator>();
-		mobs.mob = new GameObject[15];
-		mobs.mob[14] = Creature<KrakenAI>("Kraken", "kraken", 12);
-	});
-
-	[Fact]
-	public void TheKrakenRisesOnItsIslandAndItsKillIsCountedAndEmptiesTheIsland()
-	{
-		Island(48);
-		KrakenWorld();
-		GameObject kraken = GameObject.FindWithTag("kraken");
-		Assert.Equal(new Vector3(159.5f, 15, 160.5f), kraken.transform.position);
-
-		Shoot(kraken);
-		Assert.Equal(6f, kraken.GetComponent<KrakenAI>().HP);
-		Shoot(kraken);
-		Assert.True(kraken.GetComponent<KrakenAI>().kaput);
-		Assert.Equal(1, stat.krakenKill);
-		Assert.True(Achieved("ACH_KILL_A_KRAKEN"));
-		Assert.False(Achieved("ACH_KILL_KRAKEN_HAND")); // killed with the bow
-		// Its drop comes up when it has sunk, and the body goes a second later.
-		EngineHost.Step(330);
-		Assert.Equal(new[] { "Meat" }, Drops());
-		EngineHost.Step(55);
-		Assert.True(kraken == null);
-
-		Reload("MobsSlot", mobs.GetMobs(), KrakenWorld);
-		Assert.Null(GameObject.FindWithTag("kraken"));
-		NoErrors();
-	}
-
 	// ---- XavierGenerator and XavierAI ----
 
 	XavierGenerator xaviers;
@@ -714,6 +679,34 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(10f - 12f, pigs[0].HP);
 		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
 		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
+	// ---- The kraken: MobGenerator's id 14 on its island, KrakenAI ----
+
+	[Fact]
+	public void TheKrakenRisesOnItsIslandAndItsKillIsCountedAndEmptiesTheIsland()
+	{
+		Start(48);
+		GameObject kraken = GameObject.FindWithTag("kraken");
+		Assert.Equal(new Vector3(159.5f, 15, 160.5f), kraken.transform.position);
+		Hp<KrakenAI>(kraken, 12);
+
+		Shoot(kraken);
+		Assert.Equal(6f, kraken.GetComponent<KrakenAI>().HP);
+		Shoot(kraken);
+		Assert.True(kraken.GetComponent<KrakenAI>().kaput);
+		Assert.Equal(1, stat.krakenKill);
+		Assert.True(Achieved("ACH_KILL_A_KRAKEN"));
+		Assert.False(Achieved("ACH_KILL_KRAKEN_HAND")); // killed with the bow
+		// Its drop comes up when it has sunk, and the body goes a second later.
+		EngineHost.Step(330);
+		Assert.Equal(new[] { "Squid Tentacle" }, Drops());
+		EngineHost.Step(55);
+		Assert.True(kraken == null);
+
+		Start(48, "MobsSlot", mobs.GetMobs());
+		Assert.Null(GameObject.FindWithTag("kraken"));
+		NoErrors();
 	}
 
 	// ---- EagleGenerator and EagleAI ----
