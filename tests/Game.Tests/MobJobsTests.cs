@@ -6,7 +6,10 @@ using Xunit;
 
 // The animals, sea creatures and bosses as their generators join them: the island's spawn, the save
 // string that GameState writes and the next start reads, a hit that takes HP, the kill counted by
-// Statistika (and Steam's achievements) and the drop; the night spawn and the player's arrow.
+// Statistika (and Steam's achievements) and the drop. These stay on their own scene: they compare
+// where the creatures stand across a reload (HostGameTest.Reload plays frames in which they walk
+// and fall) or need ground, sea or a boss that the host's island does not have when its
+// generators spawn.
 public class MobJobsTests : GameTest
 {
 	GameObject player;
