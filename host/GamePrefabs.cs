@@ -58,6 +58,7 @@ public static partial class Scenes
 		Wire(c, "movementMotor", walk);
 		Wire(c, "swimmingMotor", swim);
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
+		if (drops.Length > 0) Wire(c, "item", Blocks.Find(drops[0]));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
 		Wire(c, "leafCutter", LeafCutter());
@@ -99,7 +100,7 @@ public static partial class Scenes
 			Mob("Parrot", "mob", mob, typeof(Otacanie), "Parrot Feather"), Mob("Crab", "mob", mob, typeof(Otacanie), "Raw Crab"),
 			Mob("Gorilla", "gorilla", typeof(GorillaAI), null, "Raw Gorilla Meat"), Mob("Komodo Dragon", "mob", mob, typeof(Otacanie), "Raw Lizard Meat"),
 			Mob("BigCrab", "mob", mob, typeof(Otacanie), "Raw Crab"), Mob("Bunny", "bunny", typeof(BunnyAI), typeof(Otacanie), "Rabbit"),
-			Mob("Kraken", "kraken", typeof(KrakenAI)),
+			Mob("Kraken", "kraken", typeof(KrakenAI), null, "Squid Tentacle"),
 		});
 		GameObject[] fish = new GameObject[11];
 		for (int i = 0; i < fish.Length; i++)
@@ -111,10 +112,13 @@ public static partial class Scenes
 		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = jelly; });
 		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
-		GameObject eagle = Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather");
-		Add<CharacterMotorFlying>(eagle);
-		eagle.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", eagle.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
-		Add<EagleGenerator>(scripts, g => g.mob = new[] { eagle });
+		GameObject[] birds = { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather"), Mob("Parrot", "eagle", typeof(EagleAI), null, "Parrot Feather") };
+		foreach (GameObject bird in birds)
+		{
+			Add<CharacterMotorFlying>(bird);
+			bird.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", bird.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
+		}
+		Add<EagleGenerator>(scripts, g => g.mob = birds);
 		Add<VillagerGenerator>(scripts, g => g.villager = new[]
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
@@ -130,6 +134,9 @@ public static partial class Scenes
 			Mob("Cannibal 2", "enemy", typeof(EnemyAI), typeof(Otacanie1)), Mob("Cannibal Boss", "cannibalBoss", typeof(EnemyNightBossAI), typeof(OtacanieNightBoss)),
 			Mob("Cannibal 3", "enemy", typeof(EnemyAI), typeof(Otacanie1)),
 		});
+		// The night enemies' state for the manager and the sleep check (the boss has none).
+		foreach (GameObject e in scripts.GetComponent<EnemyGenerator>().enemy)
+			if (e.name != "Cannibal Boss") Add<EnemyNight>(e);
 		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
 		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));

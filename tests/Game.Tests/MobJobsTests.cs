@@ -6,7 +6,10 @@ using Xunit;
 
 // The animals, sea creatures and bosses as their generators join them: the island's spawn, the save
 // string that GameState writes and the next start reads, a hit that takes HP, the kill counted by
-// Statistika (and Steam's achievements) and the drop; the night spawn and the player's arrow.
+// Statistika (and Steam's achievements) and the drop. These stay on their own scene: they compare
+// where the creatures stand across a reload (HostGameTest.Reload plays frames in which they walk
+// and fall) or need ground, sea or a boss that the host's island does not have when its
+// generators spawn.
 public class MobJobsTests : GameTest
 {
 	GameObject player;
@@ -222,33 +225,6 @@ public class MobJobsTests : GameTest
 		return arrow;
 	}
 
-	[Fact]
-	public void ThePlayersArrowTakesAPigsHPAndItsKillIsCountedDropsMeatAndBringsANewPig()
-	{
-		AnimalWorld();
-		GameObject pig = GameObject.FindGameObjectsWithTag("mob").First(g => g.name == "pig");
-		MobAIOld ai = pig.GetComponent<MobAIOld>();
-
-		GameObject arrow = Shoot(pig);
-		// A stone arrow (6) at a full draw (times 1) takes 6 of the pig's 10 HP and is used up.
-		Assert.Equal(4f, ai.HP);
-		Assert.Equal(2, ai.typ); // a hit pig runs off
-		EngineHost.Step();
-		Assert.True(arrow == null);
-
-		Shoot(pig);
-		Assert.True(ai.kaput);
-		Assert.Equal(1, stat.pigKills);
-		Assert.True(Achieved("ACH_KILL_ONE_ANIMAL"));
-		// It drops meat at once (the last item, bone, is an explosion's), and a second later
-		// another pig comes and the body goes.
-		Assert.Equal(new[] { "Meat" }, Drops());
-		EngineHost.Step(60);
-		Assert.True(pig == null);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("mob").Count(g => g.name == "pig" && !g.GetComponent<MobAIOld>().kaput));
-		NoErrors();
-	}
-
 	// ---- The queens: SpiderMotherGenerator and SpiderMotherAI, ScorpionMotherGenerator and ScorpionMotherAI ----
 
 	// The queen's island, her generator with her prefab, and its save string.
@@ -302,41 +278,6 @@ public class MobJobsTests : GameTest
 		// With her dead the island is saved without her, and she does not come back.
 		Reload(key + "Slot", save(), () => Queen(tag));
 		Assert.Null(GameObject.FindWithTag(tag));
-		NoErrors();
-	}
-
-	// ---- The kraken: MobGenerator's id 14 on its island, KrakenAI ----
-
-	void KrakenWorld() => World(() =>
-	{
-		mobs = new GameObject("MobGenerator").AddComponent<MobGenerator>();
-		mobs.mob = new GameObject[15];
-		mobs.mob[14] = Creature<KrakenAI>("Kraken", "kraken", 12);
-	});
-
-	[Fact]
-	public void TheKrakenRisesOnItsIslandAndItsKillIsCountedAndEmptiesTheIsland()
-	{
-		Island(48);
-		KrakenWorld();
-		GameObject kraken = GameObject.FindWithTag("kraken");
-		Assert.Equal(new Vector3(159.5f, 15, 160.5f), kraken.transform.position);
-
-		Shoot(kraken);
-		Assert.Equal(6f, kraken.GetComponent<KrakenAI>().HP);
-		Shoot(kraken);
-		Assert.True(kraken.GetComponent<KrakenAI>().kaput);
-		Assert.Equal(1, stat.krakenKill);
-		Assert.True(Achieved("ACH_KILL_A_KRAKEN"));
-		Assert.False(Achieved("ACH_KILL_KRAKEN_HAND")); // killed with the bow
-		// Its drop comes up when it has sunk, and the body goes a second later.
-		EngineHost.Step(330);
-		Assert.Equal(new[] { "Meat" }, Drops());
-		EngineHost.Step(55);
-		Assert.True(kraken == null);
-
-		Reload("MobsSlot", mobs.GetMobs(), KrakenWorld);
-		Assert.Null(GameObject.FindWithTag("kraken"));
 		NoErrors();
 	}
 
@@ -522,55 +463,6 @@ public class MobJobsTests : GameTest
 		NoErrors();
 	}
 
-	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
-
-	[Fact]
-	public void ANightEnemyThatSeesThePlayerCallsThoseNearItAndTheyKeepThePlayerAwake()
-	{
-		Island(10);
-		EnemyGenerator gen = null;
-		World(() =>
-		{
-			player.AddComponent<CapsuleCollider>();
-			new GameObject("NightEnemyManager").AddComponent<NightEnemyManager>();
-			new GameObject("RedEye", typeof(GUITexture), typeof(Animation)).AddComponent<RedEye>();
-			gen = new GameObject("EnemyGenerator").AddComponent<EnemyGenerator>();
-			// The turtle: its AI and EnemyNight on the body, its sight (trigger) on the head "hlava".
-			GameObject turtle = Creature<EnemyAI>("Zelva", "enemy", 100, typeof(EnemyNight));
-			Child(turtle, "hlava", typeof(BoxCollider), typeof(MeshCollider), typeof(Otacanie1));
-			gen.enemy = new[] { turtle };
-		}, () => Ground(80, 80, 160, 160));
-		GameObject[] turtles = new GameObject[3];
-		Vector3[] at = { new Vector3(100.5f, 21, 100.5f), new Vector3(106.5f, 21, 106.5f), new Vector3(140.5f, 21, 100.5f) };
-		for (int i = 0; i < 3; i++)
-		{
-			gen.Spawn(0, at[i], false);
-			turtles[i] = Object.FindObjectsOfType<EnemyAI>().First(e => e.transform.position == at[i]).gameObject;
-		}
-		GameInitializer.generatingMap = false;
-		EngineHost.Step();
-		Assert.Equal(3, NightEnemyManager.goGroup.Count);
-
-		// The player walks into the first one's sight: the manager has it look, it chases, and in
-		// a few seconds the one within 13 joins it; the far one sleeps on.
-		turtles[0].transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-		EngineHost.Step(250);
-		bool[] follow = turtles.Select(t => t.GetComponent<EnemyNight>().FollowMe()).ToArray();
-		Assert.Equal(new[] { true, true, false }, follow);
-		Assert.Equal(2, turtles[0].GetComponent<EnemyAI>().typ);
-
-		// Nobody sleeps while hunted.
-		GameState.instance.Sleep(60f);
-		Assert.False(GameState.sleep);
-
-		// A dead one leaves the manager's round.
-		turtles[1].GetComponent<IDamegable>().Hit(1000, 1);
-		EngineHost.Step(10);
-		Assert.Equal(2, NightEnemyManager.goGroup.Count);
-		Assert.False(turtles[1] != null && turtles[1].GetComponent<EnemyNight>().FollowMe());
-		NoErrors();
-	}
-
 	// ---- AztecGenerator with AztecBuilderAI, AztecAI and AztecShooterAI ----
 
 	AztecGenerator aztecs;
@@ -631,61 +523,6 @@ public class MobJobsTests : GameTest
 
 	// ---- Faults in the rules ----
 
-	// The kill is counted by the mob's name: a crab as a crab, the giant crab as a queen, whichever
-	// way it is hit.
-	[Fact]
-	public void TheGiantCrabKilledByAnArrowCountsAsAQueenNotAsACrab()
-	{
-		AnimalWorld();
-		mobs.Spawn(11, true, new Vector3(100.5f, 22, 90.5f), false);
-		mobs.Spawn(12, true, new Vector3(110.5f, 22, 90.5f), false);
-		foreach (string name in new[] { "Crab", "BigCrab" })
-		{
-			GameObject crab = GameObject.Find(name);
-			Shoot(crab);
-			Shoot(crab);
-			Assert.True(crab.GetComponent<MobAIOld>().kaput);
-		}
-		Assert.Equal(1, stat.crabKills);
-		Assert.Equal(1, stat.scorpionMotherKills);
-		Assert.True(player.GetComponent<Inventory>().craftingScreen.IsPageUnlocked(30));
-	}
-
-	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
-	[Fact]
-	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
-	{
-		Island(20);
-		EagleWorld();
-		Assert.Equal(8, Birds().Count);
-		Shoot(GameObject.Find("Parrot"));
-		Shoot(GameObject.Find("Parrot"));
-		EngineHost.Step(60);
-		Assert.Equal(8, Birds().Count);
-
-		EngineHost.Reset();
-		Island(7);
-		EagleWorld();
-		GameObject eagle = Object.FindObjectOfType<EagleAI>().gameObject;
-		eagle.transform.position = new Vector3(100, 1.5f, 100);
-		Shoot(eagle);
-		Shoot(eagle);
-		EngineHost.Step(60);
-		Assert.Equal(3, Birds().Count);
-		NoErrors();
-	}
-
-	// In split screen the arrow's damage is doubled in mode 1 and cut to 0.8 in tower defence.
-	[Fact]
-	public void InSplitScreenTheArrowsDamageFollowsTheMode()
-	{
-		AnimalWorld();
-		MobAIOld[] pigs = GameObject.FindGameObjectsWithTag("mob").Where(g => g.name == "pig").Select(g => g.GetComponent<MobAIOld>()).ToArray();
-		Shoot(pigs[0].gameObject, 1);
-		Assert.Equal(10f - 12f, pigs[0].HP);
-		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
-		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
-	}
 
 	// The Aztec chief (an archer named "Boss"), once the village is angry, throws the shaman's
 	// orb (ShootingBoss) at a player within 20.
@@ -715,9 +552,237 @@ public class MobJobsTests : GameTest
 	}
 }
 
-// The creatures of the host's "Game" scene: a night enemy's bite.
+// The animals, sea creatures and bosses of the host's "Game" scene as its generators join them: the
+// island's spawn, the save string that GameState writes and the next start reads, a hit that takes
+// HP, the kill counted by Statistika (and Steam's achievements) and the drop; the night spawn, the
+// night enemy's bite and the player's arrow.
 public class HostMobJobsTests : HostGameTest
 {
+	Statistika stat;
+
+	// GameManager.islandPos of an island id in the sector table.
+	static void Island(int id)
+	{
+		for (int x = 0; x < GameManager.sector.GetLength(0); x++)
+			for (int y = 0; y < GameManager.sector.GetLength(1); y++)
+				if (GameManager.sector[x, y] == id) { GameManager.islandPos = new Vector2i(x, y); return; }
+	}
+
+	// The slot on island id (a new session of it once loaded, with a generator's save string under
+	// key), its creatures standing idle as while a map loads, and 20 gold arrows (damage 6).
+	void Start(int island, string key = null, string save = null)
+	{
+		Island(island);
+		if (key != null)
+		{
+			Prefs.SetString(key + GameManager.slot, save);
+			PlayerPrefs.Save();
+		}
+		if (player == null) LoadGame();
+		else Reload();
+		GameInitializer.generatingMap = true;
+		stat = Object.FindObjectOfType<Statistika>();
+		inv.AddItemToInventory("0#Gold Arrow#20#0");
+	}
+
+	// A creature's HP (and its bar's full HP) as the test sets it.
+	static T Hp<T>(GameObject go, float hp) where T : Component
+	{
+		T ai = go.GetComponent<T>();
+		Scenes.Set(ai, "HP", hp);
+		if (ai.GetType().GetField("maxHP") != null) Scenes.Set(ai, "maxHP", hp);
+		return ai;
+	}
+
+	static string[] Drops() => Object.FindObjectsOfType<SmallCubeCollision>().Select(c => c.block.name).ToArray();
+
+	void NoErrors() => Assert.True(EngineHost.errors.Count == 0, string.Join("\n", EngineHost.errors));
+
+	// The player's arrow as Builder lets it go from the bow after a full draw (0.5 s): off the arm,
+	// its damage the arrow's in the inventory times the draw; mode: the split-screen mode the arrow
+	// is let go in (-1 none).
+	GameObject Shoot(GameObject target, int mode = -1)
+	{
+		Assert.Equal(4, inv.FindArrow(false));
+		Scenes.Set(builder, "casTahaj2", 0.5f);
+		GameObject arrow = Object.Instantiate(builder.Arrow[3], player.transform.position + Vector3.up, Quaternion.identity);
+		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
+		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
+		GameManager.mpl = mode >= 0;
+		GameManager.mpmode = mode;
+		EngineHost.Step();
+		GameManager.mpl = false;
+		// Its trigger touching the creature's collider, as the physics engine reports it.
+		arrow.SendMessage("OnTriggerStay", target.GetComponent<Collider>());
+		return arrow;
+	}
+
+	// ---- MobGenerator with MobAIOld, MonkeyAI, GorillaAI and BunnyAI ----
+
+	MobGenerator mobs => Object.FindObjectOfType<MobGenerator>();
+
+	static GameObject[] Pigs() => GameObject.FindGameObjectsWithTag("mob").Where(g => g.name == "pig").ToArray();
+
+	[Fact]
+	public void ThePlayersArrowTakesAPigsHPAndItsKillIsCountedDropsMeatAndBringsANewPig()
+	{
+		Start(11);
+		GameObject pig = Pigs()[0];
+		MobAIOld ai = Hp<MobAIOld>(pig, 10);
+
+		GameObject arrow = Shoot(pig);
+		// A gold arrow (6) at a full draw (times 1) takes 6 of the pig's 10 HP and is used up.
+		Assert.Equal(4f, ai.HP);
+		Assert.Equal(2, ai.typ); // a hit pig runs off
+		EngineHost.Step();
+		Assert.True(arrow == null);
+
+		Shoot(pig);
+		Assert.True(ai.kaput);
+		Assert.Equal(1, stat.pigKills);
+		Assert.True(Achieved("ACH_KILL_ONE_ANIMAL"));
+		// It drops its pork at once, and a second later another pig comes and the body fades (half a second).
+		Assert.Equal(new[] { "Raw Pork" }, Drops());
+		EngineHost.Step(80);
+		Assert.True(pig == null);
+		Assert.Equal(2, Pigs().Count(g => !g.GetComponent<MobAIOld>().kaput));
+		NoErrors();
+	}
+
+	// ---- Faults in the rules ----
+
+	// The kill is counted by the mob's name: a crab as a crab, the giant crab as a queen, whichever
+	// way it is hit.
+	[Fact]
+	public void TheGiantCrabKilledByAnArrowCountsAsAQueenNotAsACrab()
+	{
+		Start(11);
+		mobs.Spawn(9, true, new Vector3(100.5f, 22, 90.5f), false);
+		mobs.Spawn(12, true, new Vector3(110.5f, 22, 90.5f), false);
+		foreach (string name in new[] { "Crab", "BigCrab" })
+		{
+			GameObject crab = GameObject.Find(name);
+			Hp<MobAIOld>(crab, 10);
+			Shoot(crab);
+			Shoot(crab);
+			Assert.True(crab.GetComponent<MobAIOld>().kaput);
+		}
+		Assert.Equal(1, stat.crabKills);
+		Assert.Equal(1, stat.scorpionMotherKills);
+		Assert.True(inv.craftingScreen.IsPageUnlocked(30));
+	}
+
+	// In split screen the arrow's damage is doubled in mode 1 and cut to 0.8 in tower defence.
+	[Fact]
+	public void InSplitScreenTheArrowsDamageFollowsTheMode()
+	{
+		Start(11);
+		MobAIOld[] pigs = Pigs().Select(g => Hp<MobAIOld>(g, 10)).ToArray();
+		Shoot(pigs[0].gameObject, 1);
+		Assert.Equal(10f - 12f, pigs[0].HP);
+		Shoot(pigs[1].gameObject, MultiplayerModes.tower_defence);
+		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
+	}
+
+	// ---- The kraken: MobGenerator's id 14 on its island, KrakenAI ----
+
+	[Fact]
+	public void TheKrakenRisesOnItsIslandAndItsKillIsCountedAndEmptiesTheIsland()
+	{
+		Start(48);
+		GameObject kraken = GameObject.FindWithTag("kraken");
+		Assert.Equal(new Vector3(159.5f, 15, 160.5f), kraken.transform.position);
+		Hp<KrakenAI>(kraken, 12);
+
+		Shoot(kraken);
+		Assert.Equal(6f, kraken.GetComponent<KrakenAI>().HP);
+		Shoot(kraken);
+		Assert.True(kraken.GetComponent<KrakenAI>().kaput);
+		Assert.Equal(1, stat.krakenKill);
+		Assert.True(Achieved("ACH_KILL_A_KRAKEN"));
+		Assert.False(Achieved("ACH_KILL_KRAKEN_HAND")); // killed with the bow
+		// Its drop comes up when it has sunk, and the body goes a second later.
+		EngineHost.Step(330);
+		Assert.Equal(new[] { "Squid Tentacle" }, Drops());
+		EngineHost.Step(55);
+		Assert.True(kraken == null);
+
+		Start(48, "MobsSlot", mobs.GetMobs());
+		Assert.Null(GameObject.FindWithTag("kraken"));
+		NoErrors();
+	}
+
+	// ---- EagleGenerator and EagleAI ----
+
+	static List<string> Birds() => Object.FindObjectsOfType<EagleAI>().Where(e => !e.kaput)
+		.Select(e => e.name + "@" + e.transform.position).OrderBy(b => b).ToList();
+
+	// A dead bird is replaced once: a parrot at once, an eagle that falls dead by the ground too.
+	[Fact]
+	public void AKilledBirdIsReplacedOnceEvenWhenItDiesByTheGround()
+	{
+		Start(20);
+		Assert.Equal(8, Birds().Count);
+		GameObject parrot = Hp<EagleAI>(Object.FindObjectOfType<EagleAI>().gameObject, 12).gameObject;
+		Shoot(parrot);
+		Shoot(parrot);
+		EngineHost.Step(60);
+		Assert.Equal(8, Birds().Count);
+
+		Start(7);
+		GameObject eagle = Hp<EagleAI>(Object.FindObjectOfType<EagleAI>().gameObject, 12).gameObject;
+		eagle.transform.position = new Vector3(100, 1.5f, 100);
+		Shoot(eagle);
+		Shoot(eagle);
+		EngineHost.Step(60);
+		Assert.Equal(3, Birds().Count);
+		NoErrors();
+	}
+
+	// ---- The night: NightEnemyManager over the night enemies' heads, EnemyNight ----
+
+	[Fact]
+	public void ANightEnemyThatSeesThePlayerCallsThoseNearItAndTheyKeepThePlayerAwake()
+	{
+		Start(0); // no night waves here
+		for (int x = 80; x < 160; x++)
+			for (int z = 80; z < 160; z++)
+				map.SetBlock(new Vector3i(x, 20, z), new DataBlock(B("Concrete")));
+		player.transform.position = new Vector3(150, 21, 150);
+		DayNight.Cas = 0f; // midnight: the night enemies stay (by day they walk off and die)
+		EnemyGenerator gen = Object.FindObjectOfType<EnemyGenerator>();
+		// Three cannibals: their AI and EnemyNight on the body, their sight (trigger) on the head "hlava".
+		GameObject[] cannibals = new GameObject[3];
+		Vector3[] at = { new Vector3(100.5f, 21, 100.5f), new Vector3(106.5f, 21, 106.5f), new Vector3(140.5f, 21, 100.5f) };
+		for (int i = 0; i < 3; i++)
+		{
+			gen.Spawn(0, at[i], false);
+			cannibals[i] = Object.FindObjectsOfType<EnemyAI>().First(e => e.transform.position == at[i]).gameObject;
+		}
+		GameInitializer.generatingMap = false;
+		EngineHost.Step();
+		Assert.Equal(3, NightEnemyManager.goGroup.Count);
+
+		// The player walks into the first one's sight: the manager has it look, it chases, and in
+		// a few seconds the one within 13 joins it; the far one sleeps on.
+		cannibals[0].transform.Find("hlava").SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
+		EngineHost.Step(250);
+		bool[] follow = cannibals.Select(t => t.GetComponent<EnemyNight>().FollowMe()).ToArray();
+		Assert.Equal(new[] { true, true, false }, follow);
+		Assert.Equal(2, cannibals[0].GetComponent<EnemyAI>().typ);
+
+		// Nobody sleeps while hunted.
+		GameState.instance.Sleep(60f);
+		Assert.False(GameState.sleep);
+
+		// A dead one leaves the manager's round when its body has faded (half a second).
+		cannibals[1].GetComponent<IDamegable>().Hit(1000, 1);
+		EngineHost.Step(40);
+		Assert.Equal(2, NightEnemyManager.goGroup.Count);
+		Assert.False(cannibals[1] != null && cannibals[1].GetComponent<EnemyNight>().FollowMe());
+		NoErrors();
+	}
+
 	// A cannibal that sees the player (its head's sight trigger takes him: physics is plain, so
 	// the test sends it) runs to him and bites with the damage of its prefab.
 	[Fact]
