@@ -122,6 +122,7 @@ public static partial class Scenes
 			i._item = ItemIcon();
 			i._selectedItemName = Label("selectedItemName").gameObject;
 			EngineHost.MakePrefab(i._selectedItemName);
+			i.petOn = Label("petOn").gameObject.AddComponent<Animation>();
 			i._craftingInventory = Prefab("CraftingInventory");
 			i._craftingInventory.SetActive(false);
 			Obj("w_pet", i._craftingInventory.transform).AddComponent<GUITexture>();

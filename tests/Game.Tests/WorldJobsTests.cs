@@ -1,196 +1,13 @@
 using System;
-using System.Reflection;
 using Tenkoku.Core;
 using UnityEngine;
-using UnityStandardAssets.CinematicEffects;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The world jobs (pets, boats, fishing, day and night, weather) in the "Game" scene as the game
-// joins them: the player, the sky, the generators and GameState that saves them all.
-public abstract class WorldJobsTest : GameTest
+// The world jobs (pets, boats, fishing, day and night, weather) on the host's "Game" scene.
+public abstract class WorldJobsTest : HostGameTest
 {
-	protected GameObject player;
-	protected TenkokuModule sky;
-	protected TenkokuWeatherControl weather;
-	protected Inventory inv;
-	protected BlockSet set;
-
-	protected WorldJobsTest()
-	{
-		GameManager.survival = true;
-		GameManager.slot = "1";
-		GameManager.islandPos = new Vector2i(3, 4); // island 0: no wild animals or night waves of its own
-		GameInitializer.generatingMap = false;
-		Cursor.visible = false;
-		Inventory.petUpgrade = -1;
-		Sound.sound_on = false;
-		SmallCubeCollision.idgroup = new System.Collections.Generic.List<int>();
-	}
-
-	public override void Dispose()
-	{
-		foreach (Exception e in EngineHost.errors) Console.WriteLine("ERR " + e);
-		Cursor.visible = true;
-		base.Dispose();
-	}
-
-	// The block catalogue (Resources/BlockSet.txt: id;class;name;field=value...), blank art.
-	static BlockSet Blocks()
-	{
-		BlockSet set = new GameObject("BlockSet").AddComponent<BlockSet>();
-		foreach (string line in Resources.Load<TextAsset>("BlockSet").text.Split('\n'))
-		{
-			if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
-			string[] parts = line.TrimEnd('\r').Split(';');
-			Type type = typeof(Block).Assembly.GetType(parts[1]);
-			Block block = (Block)Activator.CreateInstance(type);
-			block.name = parts[2];
-			block.icon = new Texture2D(2, 2);
-			for (int i = 3; i < parts.Length; i++)
-			{
-				string[] kv = parts[i].Split('=');
-				FieldInfo f = type.GetField(kv[0]);
-				if (f.FieldType == typeof(bool)) f.SetValue(block, kv[1] == "1");
-				else if (f.FieldType != typeof(Block)) f.SetValue(block, Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-			}
-			set.AddBlock(block);
-		}
-		return set;
-	}
-
-	protected static WeatherStructure Weather(string name, float rain) => new WeatherStructure
-	{
-		weatherName = name, startPeriod = 60, endPeriod = 61, rainAmountAvg = new Vector2(rain, rain), startFogAvg = new Vector2(100f, 100f)
-	};
-
-	// Registers and loads the "Game" scene; the generators of live run, extra adds what a test
-	// needs before the scene wakes.
-	protected void LoadGame(Action extra = null, params Type[] live)
-	{
-		Inventory.instances.Clear();
-		EngineHost.RegisterScene("Game", () =>
-		{
-			Map.Create();
-			set = Blocks();
-			GameObject world = new GameObject("world");
-			sky = world.AddComponent<TenkokuModule>();
-			weather = world.AddComponent<TenkokuWeatherControl>();
-			weather.weathers = new[] { Weather("NormalWeather", 0f), Weather("RainWeather", 0.8f) };
-			Options1 options = world.AddComponent<Options1>();
-			options.daffaultSettings = new SettingsSave { graphicPresets = new SettingsSave.GraphicPreset[2] };
-			options.actualSettings = new SettingsSave { graphicPresets = new SettingsSave.GraphicPreset[1] };
-			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
-			options.tenkokuModule = sky;
-			options.projectGrid = world.AddComponent<Ceto.ProjectedGrid>();
-			options.waveSpectrum = world.AddComponent<Ceto.WaveSpectrum>();
-			world.AddComponent<Ceto.Ocean>();
-			world.AddComponent<TextData>();
-			world.AddComponent<HintManager>();
-			world.AddComponent(typeof(Inventory).Assembly.GetType("SteamStatsAndAchievements"));
-			world.AddComponent<Statistika>().level = world.AddComponent<Level>();
-			world.AddComponent<Zalievac>().water = set.FindBlock("Water");
-			world.AddComponent<PetAI>();
-			new GameObject("fxCloudSphere");
-			Sound sound = world.AddComponent<Sound>();
-			sound._audio = Prefab("AudioSource", typeof(AudioSource)).GetComponent<AudioSource>();
-			sound._clipNames = new string[300];
-			for (int i = 0; i < 300; i++) sound._clipNames[i] = "sfx" + i;
-			AddMapa(world);
-			foreach (Type t in generators) ((MonoBehaviour)new GameObject(t.Name).AddComponent(t)).enabled = Array.IndexOf(live, t) >= 0;
-			Trader trader = Fill(new GameObject("trader").AddComponent<Trader>());
-			DayNight dayNight = world.AddComponent<DayNight>();
-			dayNight.trader = trader.gameObject;
-			foreach (string n in new[] { "dayT", "hourT", "minT" })
-				Scenes.Set(dayNight, n, new GameObject(n, typeof(GUIText)).AddComponent<UpdateText>());
-			Fill(new GameObject("GameState").AddComponent<GameState>()).trader = trader.gameObject;
-			MakePlayer(trader);
-			extra?.Invoke();
-		});
-		Application.LoadLevel("Game");
-		EngineHost.Step();
-	}
-
-	// The player on the island: collider and motors, stats, input, limbs, the inventory with its
-	// panels, the builder (off unless a test turns it on) with the rod, the camera on its pivot.
-	void MakePlayer(Trader trader)
-	{
-		player = new GameObject("Player", typeof(Rigidbody), typeof(CapsuleCollider));
-		player.tag = "Player";
-		player.transform.position = new Vector3(100.5f, 21f, 100.5f);
-		Body(player, 1.8f);
-		player.AddComponent<Stats>();
-		GameObject cam = MakeCamera(player, typeof(Bloom));
-		cam.tag = "MainCamera";
-		Builder builder = player.AddComponent<Builder>();
-		builder.enabled = false;
-		builder.hlava = cam.transform.parent.gameObject;
-		builder.lampas = Child(player, "lampas");
-		builder.lampas.SetActive(false);
-		builder.powerBar = Child(player, "powerBar", typeof(Bar));
-		builder.rod = Child(player, "Rod").AddComponent<Rod>();
-		builder.water = set.FindBlock("Water");
-		player.AddComponent<Dalekohlad>();
-		player.AddComponent<CameraController>();
-		Child(player, "telo");
-		Fill(player.AddComponent<CharacterInputController>()).ccameragp = cam;
-		Limbs(Child(player, "limbs").AddComponent<CamAnimation>());
-		inv = player.AddComponent<Inventory>();
-		inv._item = ItemPrefab();
-		inv._craftingInventory = CraftingPrefab();
-		inv._selectedItemName = Prefab("selectedItemName", typeof(GUIText), typeof(UpdateText));
-		inv.rod = builder.rod.gameObject;
-		inv.petTex = new Texture2D[18];
-		inv.backpackTextures = new Texture2D[3];
-		inv.petOn = new GameObject("petOn", typeof(GUIText), typeof(UpdateText)).AddComponent<Animation>();
-		inv.trader = trader.gameObject;
-		builder._smallCube = inv._smallCube = Prefab("smallCube", typeof(MeshRenderer), typeof(SmallCubeCollision));
-		inv._smallCube.GetComponent<SmallCubeCollision>().rend = inv._smallCube.GetComponent<MeshRenderer>();
-		inv._smallCube.GetComponent<MeshRenderer>().sharedMaterial = new Material();
-		Fill(inv);
-		Fill(builder);
-		foreach (GameObject tool in new[] { inv.hatchet, inv.pickaxe, inv.sword })
-			tool.AddComponent<MeshRenderer>();
-	}
-
-	// A new session of the same slot: the prefs are read back from storage and the scene loads again.
-	protected void Reload(Action extra = null, params Type[] live) { EngineHost.Reset(); LoadGame(extra, live); }
-
-	// A floor of concrete at height 20 around the player, to stand and walk on.
-	protected void Floor()
-	{
-		for (int x = 80; x < 140; x++)
-			for (int z = 80; z < 140; z++)
-				Map.instance.SetBlock(new Vector3i(x, 20, z), new DataBlock(set.FindBlock("Concrete")));
-	}
-
-	// The name of the block in an inventory slot, or null.
-	protected string Slot(int i)
-	{
-		Item item = Items(inv)[i];
-		return item.block ? item.block.name : null;
-	}
-
-	// The chicken as the scene's prefab has it: body with motors, head (Hlava), the AI's turning
-	// part (Otacanie) and the animated model.
-	protected GameObject ChickenPrefab()
-	{
-		GameObject go = new GameObject("Chicken", typeof(Rigidbody), typeof(CapsuleCollider));
-		go.tag = "mob";
-		Body(go, 0.8f);
-		go.AddComponent<CheckDistance>();
-		Child(go, "Hlava");
-		Child(go, "head", typeof(Otacanie));
-		MobAIOld ai = go.AddComponent<MobAIOld>();
-		ai.HP = 10f;
-		ai.objWithAnim = Child(go, "model", typeof(Animation));
-		ai.sfx = ai.sfxHit = new[] { 0 };
-		ai.item = new[] { set.FindBlock("Egg"), set.FindBlock("Egg") };
-		ai._smallCube = inv._smallCube;
-		ai.soundSourceParent = go;
-		return EngineHost.MakePrefab(go);
-	}
-
 	protected static void StepUntil(Func<bool> done, int max = 5000)
 	{
 		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
@@ -202,7 +19,7 @@ public abstract class WorldJobsTest : GameTest
 
 // Day and night: the sky's clock runs, DayNight follows it each game minute and switches the night
 // spawns on; the day and the time go into the slot and come back.
-public class WorldJobsDayNightTests : HostGameTest
+public class WorldJobsDayNightTests : WorldJobsTest
 {
 	TenkokuModule sky;
 
@@ -212,12 +29,6 @@ public class WorldJobsDayNightTests : HostGameTest
 	{
 		base.LoadGame(items);
 		sky = Object.FindObjectOfType<TenkokuModule>();
-	}
-
-	static void StepUntil(Func<bool> done, int max = 5000)
-	{
-		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
-		Assert.True(done());
 	}
 
 	[Fact]
@@ -231,7 +42,7 @@ public class WorldJobsDayNightTests : HostGameTest
 		EngineHost.Step(150); // 60 game seconds a real second, 50 frames a second
 		Assert.Equal(3, DayNight.instance.GetDays());
 		Assert.Equal(1f, DayNight.Cas);
-		GameState.instance.Save(GameManager.slot, string.Empty);
+		Save();
 
 		Reload();
 		Assert.Equal(3, DayNight.instance.GetDays());
@@ -277,29 +88,33 @@ public class WorldJobsDayNightTests : HostGameTest
 // from the last; the weather's name goes into the slot and comes back.
 public class WorldJobsWeatherTests : WorldJobsTest
 {
+	static TenkokuModule Sky => Object.FindObjectOfType<TenkokuModule>();
+	static TenkokuWeatherControl Weather => TenkokuWeatherControl.instance;
+
 	[Fact]
 	public void RainStartsWhenTheWeatherRunsOutIsSavedAndStops()
 	{
 		LoadGame();
 		Assert.False(WeatherStructure.isRaining);
-		Assert.Equal(0f, sky.weather_RainAmt);
+		Assert.Equal(0f, Sky.weather_RainAmt);
 
-		weather.rainChance = 1f;
-		StepUntil(() => sky.weather_RainAmt > 0f);
+		Weather.rainChance = 1f;
+		StepUntil(() => Sky.weather_RainAmt > 0f);
 		Assert.True(WeatherStructure.isRaining);
 		Save();
-		Assert.Equal("RainWeather", Prefs.GetString("WeatherSurvivalSlot1"));
+		Assert.Equal("RainWeather", Prefs.GetString("WeatherSurvivalSlot6"));
 
 		Reload();
 		EngineHost.Step();
 		Assert.True(WeatherStructure.isRaining);
-		Assert.Equal(0.8f, sky.weather_RainAmt);
-		Assert.Equal(0.8f, DayNight.rainIntesity);
+		// The scene's rain draws its amount from 0.5 to 1; a loaded rain has it at once.
+		Assert.InRange(Sky.weather_RainAmt, 0.5f, 1f);
+		Assert.Equal(Sky.weather_RainAmt, DayNight.rainIntesity);
 
-		weather.rainChance = 0f;
+		Weather.rainChance = 0f;
 		StepUntil(() => !WeatherStructure.isRaining);
-		Assert.Equal(0f, sky.weather_RainAmt);
-		Assert.Equal("NormalWeather", weather.GetTenkokuWeather());
+		Assert.Equal(0f, Sky.weather_RainAmt);
+		Assert.Equal("NormalWeather", Weather.GetTenkokuWeather());
 		Assert.Empty(EngineHost.errors);
 	}
 
@@ -307,25 +122,29 @@ public class WorldJobsWeatherTests : WorldJobsTest
 	[Fact]
 	public void RainFadesOutOverTheNextWeathersPeriod()
 	{
-		Prefs.SetString("WeatherSurvivalSlot1", "RainWeather");
-		LoadGame(() => weather.weathers[0].startPeriod = weather.weathers[0].endPeriod = 600);
-		weather.rainChance = 0f;
-		StepUntil(() => sky.weather_RainAmt < 0.8f);
-		StepUntil(() => sky.weather_RainAmt <= 0.4f);
-		Assert.Equal(0.4f, sky.weather_RainAmt, 2);
+		Prefs.SetString("WeatherSurvivalSlot6", "RainWeather");
+		// A rain of 0.8 and a fair weather of 600 s, set on the scene's weathers as it loads.
+		SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			Weather.weathers[1].rainAmountAvg = new Vector2(0.8f, 0.8f);
+			Weather.weathers[0].startPeriod = Weather.weathers[0].endPeriod = 600;
+		};
+		LoadGame();
+		Weather.rainChance = 0f;
+		StepUntil(() => Sky.weather_RainAmt < 0.8f);
+		StepUntil(() => Sky.weather_RainAmt <= 0.4f);
+		Assert.Equal(0.4f, Sky.weather_RainAmt, 2);
 		Assert.True(WeatherStructure.isRaining);
-		StepUntil(() => sky.weather_RainAmt == 0f);
+		StepUntil(() => Sky.weather_RainAmt == 0f);
 	}
 }
 
 // Boats: BoatGenerator launches and restores them; the player boards when the boat's trigger takes
 // the player's collider, paddles with the sail keys and gets off when the trigger lets go;
 // damage and wear take HP, a wreck puts everyone off.
-public class WorldJobsBoatTests : HostGameTest
+public class WorldJobsBoatTests : WorldJobsTest
 {
 	void LoadBoats() => LoadGame();
-
-	static void Save() => GameState.instance.Save(GameManager.slot, string.Empty);
 
 	T Launch<T>(int id, Vector3 pos, float angle) where T : BaseBoat
 	{
@@ -495,30 +314,28 @@ public class WorldJobsBoatTests : HostGameTest
 // it and lengthens its time; MobGenerator saves it with the slot and brings it back tamed.
 public class WorldJobsPetTests : WorldJobsTest
 {
-	MobAIOld Chicken => Object.FindObjectOfType<MobAIOld>();
+	static MobAIOld Pet => Inventory.opica.GetComponent<MobAIOld>();
 
-	void Pets() => Object.FindObjectOfType<MobGenerator>().mob = new[] { ChickenPrefab(), ChickenPrefab() };
-
-	void LoadPets(bool reload = false)
+	// The player on the sand, the sea west of him.
+	void LoadPets()
 	{
-		if (reload) Reload(Pets, typeof(MobGenerator));
-		else LoadGame(Pets, typeof(MobGenerator));
-		Floor();
+		LoadGame();
+		player.transform.position = new Vector3(86.5f, 21f, 237.5f);
 	}
 
-	// Food dropped on the animal (as Builder drops it), which its trigger takes.
+	// Food dropped on the animal (as Builder drops it), which its trigger takes on the item's
+	// turn among the dropped items (SmallCubeCollision.SomNaRade).
 	void Feed(string food, GameObject animal)
 	{
-		GameObject item = Object.Instantiate(inv._smallCube, animal.transform.position, Quaternion.identity);
-		item.GetComponent<SmallCubeCollision>().block = set.FindBlock(food);
+		GameObject item = Object.Instantiate(builder._smallCube, animal.transform.position, Quaternion.identity);
+		item.GetComponent<SmallCubeCollision>().block = B(food);
 		EngineHost.Step();
-		item.SendMessage("OnTriggerStay", animal.GetComponent<CapsuleCollider>());
-		EngineHost.Step();
+		StepUntil(() => { if (item) item.SendMessage("OnTriggerStay", animal.GetComponent<CapsuleCollider>()); return item == null; }, 50);
 	}
 
 	float Distance(GameObject a) => Vector3.Distance(a.transform.position, player.transform.position);
 
-	// A wild chicken that MobGenerator spawns at pos.
+	// A wild animal of id 1 (the one that bread tames) that MobGenerator spawns at pos.
 	static GameObject Wild(Vector3 pos)
 	{
 		MobGenerator.instance.Spawn(1, true, pos, false);
@@ -531,28 +348,29 @@ public class WorldJobsPetTests : WorldJobsTest
 	public void BreadTamesAChickenThatFollowsIsHealedAndComesBackWithTheSave()
 	{
 		LoadPets();
-		GameObject chicken = Wild(new Vector3(115.5f, 21f, 100.5f));
+		GameObject chicken = Wild(new Vector3(100.5f, 21f, 237.5f));
 
 		Feed("Bread", chicken);
 		Assert.Same(chicken, Inventory.opica);
-		Assert.Equal(("mojaOpica", 1, true, "Pet Chicken"), (chicken.tag, Inventory.petId, Chicken.follow, Slot(48)));
+		Assert.Equal(("mojaOpica", 1, true, "Pet Chickenx1"), (chicken.tag, Inventory.petId, Pet.follow, Slot(inv, 48)));
 		Assert.Equal(1250f, Inventory.opicaTime, 0);
 
 		float far = Distance(chicken);
 		EngineHost.Step(150);
 		Assert.True(Distance(chicken) < far - 3f);
 
-		Chicken.Hit(5f, 1);
-		Assert.Equal(5f, Chicken.HP);
+		// The scene's animals have 20 HP; bread heals a quarter of it.
+		Pet.Hit(10f, 1);
+		Assert.Equal(10f, Pet.HP);
 		float time = Inventory.opicaTime;
 		Feed("Bread", chicken);
-		Assert.Equal(7f, Chicken.HP);
+		Assert.Equal(15f, Pet.HP);
 		Assert.Equal(time + 1250f, Inventory.opicaTime, 0);
 
 		Save();
-		LoadPets(true);
+		Reload();
 		EngineHost.Step();
-		Assert.Equal(("mojaOpica", 1, true, 7f), (Inventory.opica.tag, Inventory.petId, Chicken.follow, Chicken.HP));
+		Assert.Equal(("mojaOpica", 1, true, 15f), (Inventory.opica.tag, Inventory.petId, Pet.follow, Pet.HP));
 		Assert.Empty(EngineHost.errors);
 	}
 
@@ -561,16 +379,16 @@ public class WorldJobsPetTests : WorldJobsTest
 	public void APetWithAFractionOfHPComesBackWithTheSave()
 	{
 		LoadPets();
-		GameObject chicken = Wild(new Vector3(104.5f, 21f, 100.5f));
+		GameObject chicken = Wild(new Vector3(90.5f, 21f, 237.5f));
 		Feed("Bread", chicken);
 		Object.FindObjectOfType<PetAI>().Hit(Inventory.petId, chicken, 2.5f, 1);
-		Assert.Equal(7.5f, Chicken.HP);
+		Assert.Equal(17.5f, Pet.HP);
 
 		Save();
-		LoadPets(true);
+		Reload();
 		EngineHost.Step();
 		Assert.Equal("mojaOpica", Inventory.opica.tag);
-		Assert.Equal(7.5f, Chicken.HP);
+		Assert.Equal(17.5f, Pet.HP);
 		Assert.Empty(EngineHost.errors);
 	}
 
@@ -580,8 +398,8 @@ public class WorldJobsPetTests : WorldJobsTest
 	public void OnePetAtATimeAndItGoesWildWhenItsTimeRunsOut()
 	{
 		LoadPets();
-		GameObject first = Wild(new Vector3(104.5f, 21f, 100.5f));
-		GameObject second = Wild(new Vector3(96.5f, 21f, 100.5f));
+		GameObject first = Wild(new Vector3(86.5f, 21f, 241.5f));
+		GameObject second = Wild(new Vector3(86.5f, 21f, 233.5f));
 		Feed("Bread", first);
 		Feed("Bread", second);
 		Assert.Equal("mob", second.tag);
@@ -589,12 +407,12 @@ public class WorldJobsPetTests : WorldJobsTest
 
 		Inventory.opicaTime = 0.5f;
 		EngineHost.Step(30);
-		Assert.Equal(("mob", false, null), (first.tag, first.GetComponent<MobAIOld>().follow, Slot(48)));
+		Assert.Equal(("mob", false, "-"), (first.tag, first.GetComponent<MobAIOld>().follow, Slot(inv, 48)));
 		Assert.Null(Inventory.opica);
 
 		Feed("Bread", second);
 		Assert.Same(second, Inventory.opica);
-		Assert.Equal("Pet Chicken", Slot(48));
+		Assert.Equal("Pet Chickenx1", Slot(inv, 48));
 		Assert.Empty(EngineHost.errors);
 	}
 }
@@ -602,7 +420,7 @@ public class WorldJobsPetTests : WorldJobsTest
 // Fishing: the attack key charges the rod (Builder) and casts the float (Rod); the float lands on
 // water and waits (Plavak); a fish that swims into it bites, the use key pulls it in and the
 // caught fish drops as an item that goes into the inventory.
-public class WorldJobsFishingTests : HostGameTest
+public class WorldJobsFishingTests : WorldJobsTest
 {
 	readonly SettingsSave keys = new SettingsSave();
 
@@ -612,12 +430,6 @@ public class WorldJobsFishingTests : HostGameTest
 		LoadGame("0#Fishing Rod#1#100");
 		Aim(new Vector3(86.5f, 21f, 237.5f), new Vector3(80.5f, 22.6f, 237.5f));
 		EngineHost.Step();
-	}
-
-	static void StepUntil(Func<bool> done, int max = 5000)
-	{
-		for (int i = 0; i < max && !done(); i++) EngineHost.Step();
-		Assert.True(done());
 	}
 
 	string Slot(int i) => Items(inv)[i].block ? Items(inv)[i].block.name : null;
