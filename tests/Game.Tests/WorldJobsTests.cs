@@ -527,6 +527,9 @@ public class WorldJobsFishingTests : WorldJobsTest
 		plavak.SendMessage("OnTriggerEnter", fish.GetComponent<Collider>());
 		// The fish stays where it bit: the test island has no sea bed to stop its dive (physics is plain).
 		fish.GetComponent<FishAI>().enabled = false;
+		// The frames run faster than the clock, which AntiHack takes for a speed hack (30 HP each
+		// time): the bite's 15 s would kill the player when the clock's second is past 10.
+		player.GetComponent<AntiHack>().enabled = false;
 		EngineHost.Step(499);
 		Assert.True(plavak.rybaNaHacku);
 		EngineHost.Step(260);
