@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Scene pieces shared by the skin editor, ranking, achievement, tower-defence and split-screen tests.
+// Scene pieces shared by the skin editor, ranking, achievement and tower-defence tests.
 static class Meta
 {
 	public static Texture2D Solid(int size, Color c)
@@ -696,96 +696,5 @@ public class MetaTowerDefenceTests : GameTest
 		Assert.Equal(50, Prefs.GetInt("TDWave70"));
 		Assert.Equal("You win!", Text(gen.transform.GetChild(0).gameObject));
 		Assert.True(TDStatistics.prechod);
-	}
-}
-
-// Split screen (GameManager.mpl): the game scene holds "Player" and the two players "Player1" and
-// "Player2"; a deathmatch (mode 1) keeps the two, places them on their map's spawns, and a player
-// killed by the other comes back on a spawn point of his side.
-public class MetaSplitScreenTests : GameTest
-{
-	static GameObject MakePlayer(string name)
-	{
-		GameObject player = new GameObject(name);
-		player.tag = "Player";
-		Body(player, 1.8f);
-		player.GetComponent<CharacterMotorSwimming>().enabled = true;
-		Inventory inventory = player.AddComponent<Inventory>();
-		inventory._craftingInventory = CraftingPrefab();
-		Fill(inventory);
-		Builder builder = player.AddComponent<Builder>();
-		builder.water = new FluidBlock();
-		builder.rod = Make<Rod>("rod", player.transform);
-		inventory.rod = builder.rod.gameObject;
-		Fill(builder);
-		builder.lampas.SetActive(false);
-		inventory._selectedItemName.AddComponent<UpdateText>();
-		player.AddComponent<Stats>();
-		player.AddComponent<CameraController>();
-		player.AddComponent<Dalekohlad>();
-		return player;
-	}
-
-	static (float, float) XZ(GameObject go) => (go.transform.position.x, go.transform.position.z);
-
-	// The game scene: the three player objects, each half's map, the map and GameInitializer.
-	static void BuildGame()
-	{
-		EngineHost.Build(() =>
-		{
-			Options1 options = Fill(Make<Options1>("Options"));
-			options.daffaultSettings.graphicPresets = new SettingsSave.GraphicPreset[2];
-			options.actualSettings.graphicPresets = new SettingsSave.GraphicPreset[1];
-			options.postProcessingProfile = new UnityEngine.PostProcessing.PostProcessingProfile();
-			Meta.Sounds();
-			new GameObject("BlockSet").AddComponent<BlockSet>();
-			Make<Map>("Map").gameObject.AddComponent<RuntimeBuilder>().enabled = false;
-			foreach (string n in new[] { "Player", "Player1", "Player2" }) MakePlayer(n);
-			foreach (Mapa map in new Mapa[] { Make<Mapa1>("Mapa1"), Make<Mapa2>("Mapa2") })
-			{
-				map.mapa = Make<GUITexture>("mapa", map.transform);
-				map.hrac = Make<GUITexture>("hrac", map.transform);
-			}
-			new GameObject("GameInitializer").AddComponent<GameInitializer>().camGPPlayer = Scenes.Obj("camGP");
-		});
-		// A loaded map two chunks wide.
-		Map.instance.grid.GetChunkInstance(new ChunkPosition(1, 0, 0));
-		EngineHost.Step(5);
-	}
-
-	[Fact]
-	public void ADeathmatchKeepsBothPlayersOnTheirSpawnsAndAKilledPlayerComesBack()
-	{
-		// As MenuManager leaves a deathmatch on map 5 (island 64).
-		GameManager.mpl = true;
-		GameManager.mpmode = 1;
-		GameManager.survival = true;
-		DeathMatch.mapId = 5;
-		GameManager.slot = "11" + (DeathMatch.mapId - 1);
-		GameManager.islandPos = new Vector2i(11, DeathMatch.mapId - 1);
-		Stats.playerTVPos.Add(new Vector3i(100, 20, 100));
-		BuildGame();
-		GameObject p1 = GameObject.Find("Player1"), p2 = GameObject.Find("Player2");
-		Assert.Null(GameObject.Find("Player"));
-		// Placed half a block into the spawn's cell, then falling (the map here is empty).
-		Assert.Equal((142.5f, 168.5f), XZ(p1));
-		Assert.Equal((193.5f, 168.5f), XZ(p2));
-		Assert.InRange(p1.transform.position.y, 50f, 52.5f);
-		Assert.False(GameInitializer.generatingMap);
-		Assert.Same(p1.GetComponent<Stats>(), Stats.instance);
-		// Each player has his own inventory panels.
-		Assert.NotSame(Get(p1.GetComponent<Inventory>(), "localInventory"), Get(p2.GetComponent<Inventory>(), "localInventory"));
-
-		// Player 1 hits player 2 (Builder's attack on a "Player"), then kills him.
-		Stats victim = p2.GetComponent<Stats>();
-		victim.HPMinus(30f, p1.transform.position);
-		Assert.Equal(70f, victim.GetHP());
-		victim.HPMinus(80f, p1.transform.position);
-		Assert.True(p2.GetComponent<Inventory>().dead);
-		EngineHost.Step(160);
-		Assert.False(p2.GetComponent<Inventory>().dead);
-		Assert.Equal(Stats.maxHP, victim.GetHP());
-		Assert.Equal((100.5f, 100.5f), XZ(p2));
-		Assert.Empty(EngineHost.errors);
 	}
 }

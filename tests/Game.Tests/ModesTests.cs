@@ -6,9 +6,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The split-screen modes from the main menu's mode screen on the host's scenes: a deathmatch and a tag
-// game on a creative slot's map, and tower defence on island 70 with its default data, whose result
-// the main menu shows.
+// The split-screen modes from the main menu's mode screen on the host's scenes: a deathmatch (a
+// killed player comes back on a spawn of his side) and a tag game on a creative slot's map, and
+// tower defence on island 70 with its default data, whose result the main menu shows.
 public class ModesTests : GameTest
 {
 	public ModesTests()
@@ -72,6 +72,24 @@ public class ModesTests : GameTest
 		foreach (GameObject p in new[] { p1, p2 })
 			Assert.InRange(p.transform.position.y, Map.instance.GetMaxY((int)p.transform.position.x, (int)p.transform.position.z) - 1, 80f);
 		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<MobAIOld>());
+		// Each player has his own inventory panels.
+		Assert.NotSame(Get(p1.GetComponent<Inventory>(), "localInventory"), Get(p2.GetComponent<Inventory>(), "localInventory"));
+
+		// Player 1 hits player 2 (Builder's attack on a "Player"), then kills him; he comes back on a
+		// spawn point of his side (as the loader lists a map's "Spawn Player 2" blocks). The frames
+		// run faster than the clock, which AntiHack would take for a speed hack.
+		Stats.playerTVPos.Add(new Vector3i(100, 20, 100));
+		p2.GetComponent<AntiHack>().enabled = false;
+		Stats victim = p2.GetComponent<Stats>();
+		float hp = victim.GetHP();
+		victim.HPMinus(30f, p1.transform.position);
+		Assert.Equal(hp - 30f, victim.GetHP());
+		victim.HPMinus(80f, p1.transform.position);
+		Assert.True(p2.GetComponent<Inventory>().dead);
+		EngineHost.Step(160);
+		Assert.False(p2.GetComponent<Inventory>().dead);
+		Assert.Equal(Stats.maxHP, victim.GetHP());
+		Assert.Equal((100.5f, 100.5f), (p2.transform.position.x, p2.transform.position.z));
 		Assert.Empty(EngineHost.errors);
 	}
 
