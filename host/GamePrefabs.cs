@@ -23,7 +23,8 @@ public static partial class Scenes
 
 	// A creature (20 hit points): its body, motors (off until its AI runs them), the head "Hlava"
 	// (a night enemy's or Aztec's "hlava", with its sight triggers) with its looking script, the
-	// distance check that a pet turns on, the animated model, the AI with its drops, damage and the shared dropped item.
+	// distance check that a pet turns on, the animated model, the AI with its drops, damage and the
+	// shared dropped item.
 	static GameObject Mob(string name, string tag, Type ai, Type head = null, params string[] drops)
 	{
 		GameObject go = Prefab(name);
