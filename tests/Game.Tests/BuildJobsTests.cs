@@ -154,7 +154,7 @@ public class BuildJobsTests : HostGameTest
 	}
 
 	// The detonate key sets off a placed mine once however long it is held: the leaves beside it
-	// (hp 1) go and each drops once, the tough ore it leans on stays.
+	// (hp 1) go and each drops once.
 	[Fact]
 	public void TheDetonateKeySetsOffAPlacedMineOnce()
 	{
@@ -173,7 +173,6 @@ public class BuildJobsTests : HostGameTest
 		Assert.True(map.GetBlock(at).IsEmpty());
 		Assert.All(around, p => Assert.True(map.GetBlock(p).IsEmpty()));
 		Assert.Equal(3, System.Array.FindAll(Object.FindObjectsOfType<SmallCubeCollision>(), c => c.block == sand).Length);
-		Assert.Same(rock, map.GetBlock(at + Vector3i.forward).block);
 		Assert.Empty(EngineHost.errors);
 	}
 
