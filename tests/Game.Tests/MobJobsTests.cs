@@ -209,12 +209,16 @@ public class MobJobsTests : GameTest
 	// mode: the split-screen mode the arrow is let go in (-1 none).
 	GameObject Shoot(GameObject target, int mode = -1)
 	{
-		Inventory inv = player.GetComponent<Inventory>();
-		Builder builder = player.GetComponent<Builder>();
-		Assert.Equal(7, inv.FindArrow(false));
+		Assert.Equal(7, player.GetComponent<Inventory>().FindArrow(false));
+		return LetGo(player.GetComponent<Builder>(), arrowPrefab, target, mode);
+	}
+
+	// The arrow prefab let go by the builder's player; mode: the split-screen mode (-1 none).
+	internal static GameObject LetGo(Builder builder, GameObject arrowPrefab, GameObject target, int mode)
+	{
 		Scenes.Set(builder, "casTahaj2", 0.5f);
-		GameObject arrow = Object.Instantiate(arrowPrefab, player.transform.position + Vector3.up, Quaternion.identity);
-		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
+		GameObject arrow = Object.Instantiate(arrowPrefab, builder.transform.position + Vector3.up, Quaternion.identity);
+		arrow.GetComponent<ArrowPlayerAttack>().inv = builder.GetComponent<Inventory>();
 		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
 		GameManager.mpl = mode >= 0;
 		GameManager.mpmode = mode;
@@ -604,17 +608,7 @@ public class HostMobJobsTests : HostGameTest
 	GameObject Shoot(GameObject target, int mode = -1)
 	{
 		Assert.Equal(4, inv.FindArrow(false));
-		Scenes.Set(builder, "casTahaj2", 0.5f);
-		GameObject arrow = Object.Instantiate(builder.Arrow[3], player.transform.position + Vector3.up, Quaternion.identity);
-		arrow.GetComponent<ArrowPlayerAttack>().inv = inv;
-		arrow.GetComponent<ArrowPlayerAttack>().build = builder;
-		GameManager.mpl = mode >= 0;
-		GameManager.mpmode = mode;
-		EngineHost.Step();
-		GameManager.mpl = false;
-		// Its trigger touching the creature's collider, as the physics engine reports it.
-		arrow.SendMessage("OnTriggerStay", target.GetComponent<Collider>());
-		return arrow;
+		return MobJobsTests.LetGo(builder, builder.Arrow[3], target, mode);
 	}
 
 	// ---- MobGenerator with MobAIOld, MonkeyAI, GorillaAI and BunnyAI ----
