@@ -62,6 +62,8 @@ public static partial class Scenes
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);
+		// The objects of the map's GameObject blocks outside single-player survival, where the loader places them from the same prefabs.
+		Add<GameobjectsGenerator>(scripts, g => g.Objecty = Blocks.Musle);
 		Add<Zalievac>(scripts, z => z.water = Blocks.Find("Water"));
 		Add<musicGame>(scripts, m => m.clip = Blanks<AudioClip>(22));
 		Add<VypinacGUI>(scripts);

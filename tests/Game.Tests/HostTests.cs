@@ -105,4 +105,35 @@ public class HostTests : GameTest
 		Assert.Equal(saved, player.transform.position);
 		Assert.Empty(EngineHost.errors);
 	}
+
+	// A creative slot's GameObject blocks have their objects again when it is loaded: a Bonfire
+	// and an Oak Door beside a stone wall, built on a flat island and saved; loaded, the use key
+	// on the door opens it.
+	[Fact]
+	public void ALoadedCreativeSlotHasItsBonfireAndDoorObjectsAndTheDoorOpens()
+	{
+		Click("btn_creative");
+		Click("btn_new_flat");
+		Play();
+		int y = Map.instance.GetMaxY(165, 160) + 1;
+		(string name, Vector3i at)[] blocks = { ("Stone Block", new Vector3i(165, y, 161)), ("Stone Block", new Vector3i(165, y + 1, 161)),
+			("Oak Door", new Vector3i(165, y, 160)), ("Door Up", new Vector3i(165, y + 1, 160)), ("Bonfire", new Vector3i(160, y, 165)) };
+		foreach ((string name, Vector3i at) b in blocks)
+			Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, b.at, new DataBlock(BlockSet.instance.FindBlock(b.name), BlockDirection.LEFT)));
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		Click("btn_creative");
+		Click("btn_creative_slot1");
+		GameObject player = Play();
+		Assert.NotNull(GameObject.Find("Bonfire#160#" + y + "#165"));
+		Open door = GameObject.Find("Oak Door#165#" + y + "#160").GetComponent<Open>();
+		player.transform.position = new Vector3(163.5f, y, 160.5f);
+		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		player.transform.Find("Pivot").localEulerAngles = new Vector3(30f, 0f, 0f);
+		Press(new SettingsSave().createUseAutoAim);
+		Assert.True(door.IsOpen);
+		Assert.Empty(EngineHost.errors);
+	}
 }
