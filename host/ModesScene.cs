@@ -8,7 +8,8 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
 	// The mode screen, opened from the main menu; the result of the last tower-defence game and the
-	// islands' records stay on the menu, where TDStatistics finds them as it wakes.
+	// islands' records stay on the menu, where TDStatistics finds them as it wakes with the main
+	// menu's panel (after the language screen, so TextData has loaded the texts).
 	static void Modes(Transform canvas, GameObject main, LerpMainMenuCameraPosition lerp)
 	{
 		GameObject modes = Obj("ModesMenu", canvas, null, false);
@@ -33,7 +34,7 @@ public static partial class Scenes
 		// The result box: its third child shows the text.
 		GameObject result = Prefab("TDResult");
 		for (int i = 0; i < 3; i++) Obj("line" + i, result.transform).AddComponent<GUIText>();
-		Add<TDStatistics>(Obj("TDStatistics", canvas), t => t.GOText = result);
+		Add<TDStatistics>(Obj("TDStatistics", main.transform), t => t.GOText = result);
 	}
 
 	// "Player1" and "Player2" built as "Player" (Inventory keeps the players of the mode) with their

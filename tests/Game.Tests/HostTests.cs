@@ -6,7 +6,8 @@ using Xunit;
 
 // The jobs run from the main menu on the host's scenes: a new survival game on the default island,
 // saved with the pause menu and brought back with Continue after a restart, and a new creative game
-// on a generated island, saved into a free creative slot and loaded from it after a restart.
+// on a generated island, saved into a free creative slot and loaded from it after a restart, with
+// the objects of its blocks; a tower-defence record shown by the main menu of the next start.
 public class HostTests : GameTest
 {
 	public HostTests() => Start();
@@ -134,6 +135,17 @@ public class HostTests : GameTest
 		player.transform.Find("Pivot").localEulerAngles = new Vector3(30f, 0f, 0f);
 		Press(new SettingsSave().createUseAutoAim);
 		Assert.True(door.IsOpen);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The main menu of a start with a tower-defence record in the prefs (as a game's end leaves
+	// it) shows the record.
+	[Fact]
+	public void ATowerDefenceRecordShowsOnTheMainMenuAfterARestart()
+	{
+		Prefs.SetInt("TDWave70", 5);
+		new Restart(dataPath);
+		Assert.Equal(GetName.GetText("recordText") + 5, GameObject.Find("record70").GetComponent<GUIText>().text);
 		Assert.Empty(EngineHost.errors);
 	}
 }
