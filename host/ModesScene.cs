@@ -14,15 +14,17 @@ public static partial class Scenes
 	{
 		GameObject modes = Obj("ModesMenu", canvas, null, false);
 		Button("btn_modes", main.transform, Show(main, false), Show(modes, true), lerp.SetCreativeGamePosition);
-		OnClickLoadMultiplayer options = Add<OnClickLoadMultiplayer>(modes);
-		Obj("tgl_animals", modes.transform).AddComponent<Toggle>().onValueChanged.AddListener(options.SetAnimals);
-		Obj("tgl_enemies", modes.transform).AddComponent<Toggle>().onValueChanged.AddListener(options.SetEnemies);
+		// A creative slot's buttons carry their OnClickLoadMultiplayer, which turns them off while the
+		// slot holds no save; the toggles set the modes' options through one of them.
+		OnClickLoadMultiplayer options = null;
 		for (int slot = 1; slot <= 4; slot++)
 		{
 			int s = slot;
-			Button("btn_deathmatch_slot" + s, modes.transform, Add<OnClickLoadMultiplayer>(Obj("Deathmatch" + s, modes.transform), l => { l.mode = 1; l.saveSlot = s; }).OnClick);
-			Button("btn_tag_slot" + s, modes.transform, Add<OnClickLoadMultiplayer>(Obj("Tag" + s, modes.transform), l => { l.mode = MultiplayerModes.TAG; l.saveSlot = s; }).OnClick);
+			options = SlotButton("btn_deathmatch_slot" + s, modes.transform, l => { l.mode = 1; l.saveSlot = s; });
+			SlotButton("btn_tag_slot" + s, modes.transform, l => { l.mode = MultiplayerModes.TAG; l.saveSlot = s; });
 		}
+		Obj("tgl_animals", modes.transform).AddComponent<Toggle>().onValueChanged.AddListener(options.SetAnimals);
+		Obj("tgl_enemies", modes.transform).AddComponent<Toggle>().onValueChanged.AddListener(options.SetEnemies);
 		Transform records = Obj("TowerDefenceRecords", canvas).transform;
 		for (int id = 70; id <= 74; id++)
 		{
@@ -35,6 +37,14 @@ public static partial class Scenes
 		GameObject result = Prefab("TDResult");
 		for (int i = 0; i < 3; i++) Obj("line" + i, result.transform).AddComponent<GUIText>();
 		Add<TDStatistics>(Obj("TDStatistics", main.transform), t => t.GOText = result);
+	}
+
+	static OnClickLoadMultiplayer SlotButton(string name, Transform parent, System.Action<OnClickLoadMultiplayer> set)
+	{
+		Button b = Button(name, parent);
+		OnClickLoadMultiplayer load = Add(b.gameObject, set);
+		b.onClick.AddListener(load.OnClick);
+		return load;
 	}
 
 	// "Player1" and "Player2" built as "Player" (Inventory keeps the players of the mode) with their

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Multiplayer
 {
@@ -14,6 +15,14 @@ public class OnClickLoadMultiplayer : MonoBehaviour {
 	public int island = 70;
 	public int skinGP = 0;
 	public int skinTV = 1;
+
+	void OnEnable()
+	{
+		// As the creative menu's slot buttons: a deathmatch or tag button is off while its creative
+		// slot holds no save.
+		if (mode != MultiplayerModes.tower_defence)
+			GetComponent<Button>().interactable = Prefs.GetString("SaveCreativeDateSlot" + saveSlot, string.Empty) != string.Empty;
+	}
 
 	public void OnClick()
 	{

@@ -36,13 +36,14 @@ public class ModesTests : GameTest
 		Click("btn_modes");
 	}
 
-	// Creative slot 1 holding island 70's map, as a save leaves its batches.
+	// Creative slot 1 holding island 70's map, as a save leaves its batches and date.
 	static void CreativeSlot()
 	{
 		for (int k = 0; k <= 26; k++)
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, GameManager.playerID + "_CL_C_1_" + k + ".sf"),
 				Convert.FromBase64String(Resources.Load<TextAsset>("Save/DefaultIsland70_" + k).text));
 		Prefs.SetInt("SaveCreativeIdSlot1", 26);
+		Prefs.SetString("SaveCreativeDateSlot1", "saved");
 		Click("btn_modes");
 	}
 
@@ -101,6 +102,19 @@ public class ModesTests : GameTest
 		Play();
 		Players();
 		Assert.Equal((MultiplayerModes.TAG, false, "1"), (GameManager.mpmode, GameManager.survival, GameManager.slot));
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The deathmatch and tag buttons of a creative slot with no save are off, as the creative
+	// menu's: their clicks start no load.
+	[Fact]
+	public void AnEmptySlotsModeButtonsDoNothing()
+	{
+		Click("btn_modes");
+		Click("btn_deathmatch_slot2");
+		Click("btn_tag_slot2");
+		EngineHost.Step(5);
+		Assert.False(GameManager.mpl);
 		Assert.Empty(EngineHost.errors);
 	}
 
