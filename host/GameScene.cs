@@ -151,6 +151,7 @@ public static partial class Scenes
 			b.water = Blocks.Find("Water");
 			b.hlava = pivot.gameObject;
 			b.rod = rod;
+			b.trader = trader;
 			b.puklinaTex = Textures(Builder.pukTex);
 			b.cursor = Prefab("cursor");
 			b.cursor.AddComponent<MeshRenderer>();

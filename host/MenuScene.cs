@@ -39,7 +39,8 @@ public static partial class Scenes
 		Add<Sound>(Obj("Sound"), s =>
 		{
 			s._audio = Prefab("AudioSource", typeof(AudioSource)).GetComponent<AudioSource>();
-			s._clipNames = new string[252];
+			// Up to clip 273, the highest that the game plays (the creatures' attack sound).
+			s._clipNames = new string[274];
 			for (int i = 0; i < s._clipNames.Length; i++) s._clipNames[i] = "sfx" + i;
 		});
 		if (camera) Obj("Main Camera", null, "MainCamera").AddComponent<Camera>();

@@ -49,7 +49,7 @@ public class FloatingChest : MonoBehaviour, IDamegable {
 		}
 		
 		StartCoroutine( UpdateForce() );
-		// Disabling here stops Update until something re-enables the component; Update then drops
+		// Disabling here stops Update until OpenChest re-enables the component; Update then drops
 		// the loot once.
 		enabled = false;
 	}
@@ -91,6 +91,8 @@ public class FloatingChest : MonoBehaviour, IDamegable {
 		if(!kaput){
 			kaput = true;
 			GetComponent<Animation>().Play();
+			// Enabled again, as the "open" clip does, so that Update drops the loot.
+			enabled = true;
 		}
 	}
 

@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// Export and import of a creative save slot through the file browser. A ".map" file holds the
-/// slot's prefs entries (without the slot number) and its chunk files; importing writes them under
-/// the chosen slot. The slot button that chose the slot is released afterwards.
+/// slot's prefs entries (without the slot number) and its chunk files; importing reads the whole
+/// file, then writes them under the chosen slot. The slot button that chose the slot is released
+/// afterwards, and on a cancel.
 /// </summary>
 public class ImportExportMap : MonoBehaviour
 {
@@ -43,7 +45,10 @@ public class ImportExportMap : MonoBehaviour
 	void ExportMap(string path)
 	{
 		if (path == string.Empty)
+		{
+			onClickExportImportMapSlot.UnForceSelect();
 			return;
+		}
 		try
 		{
 			using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
@@ -74,20 +79,37 @@ public class ImportExportMap : MonoBehaviour
 	void ImportMap(string path)
 	{
 		if (path == string.Empty)
+		{
+			onClickExportImportMapSlot.UnForceSelect();
 			return;
+		}
 		try
 		{
+			// The whole file is read before the slot is written, so a file that is no map leaves it as it was.
+			int[] ints = new int[intKeys.Length];
+			float[] floats = new float[floatKeys.Length];
+			string[] strings = new string[stringKeys.Length];
+			List<byte[]> chunks = new List<byte[]>();
 			using (BinaryReader reader = new BinaryReader(File.OpenRead(path)))
 			{
-				foreach (string key in intKeys)
-					Prefs.SetInt(key + slot, reader.ReadInt32());
-				foreach (string key in floatKeys)
-					Prefs.SetFloat(key + slot, reader.ReadSingle());
-				foreach (string key in stringKeys)
-					Prefs.SetString(key + slot, reader.ReadString());
-				for (int id = 0; id <= Prefs.GetInt("SaveCreativeIdSlot" + slot); id++)
-					File.WriteAllBytes(ChunkFile(slot, id), reader.ReadBytes(reader.ReadInt32()));
+				for (int i = 0; i < ints.Length; i++)
+					ints[i] = reader.ReadInt32();
+				for (int i = 0; i < floats.Length; i++)
+					floats[i] = reader.ReadSingle();
+				for (int i = 0; i < strings.Length; i++)
+					strings[i] = reader.ReadString();
+				// ints[0], the id key, holds the last chunk file's number.
+				for (int id = 0; id <= ints[0]; id++)
+					chunks.Add(reader.ReadBytes(reader.ReadInt32()));
 			}
+			for (int i = 0; i < ints.Length; i++)
+				Prefs.SetInt(intKeys[i] + slot, ints[i]);
+			for (int i = 0; i < floats.Length; i++)
+				Prefs.SetFloat(floatKeys[i] + slot, floats[i]);
+			for (int i = 0; i < strings.Length; i++)
+				Prefs.SetString(stringKeys[i] + slot, strings[i]);
+			for (int id = 0; id < chunks.Count; id++)
+				File.WriteAllBytes(ChunkFile(slot, id), chunks[id]);
 			SaveWiiU.Save();
 			importSucessfull.SetActive(true);
 		}

@@ -269,7 +269,7 @@ namespace UnityEngine
 		internal static int SceneIndex(string name) => name == null ? -1 : sceneOrder.IndexOf(name);
 
 		// Destroys every object (scene and prefabs, without their callbacks) and clears Time, Input,
-		// the registered scenes and PlayerPrefs' cache.
+		// the registered scenes, Physics' ray hit and PlayerPrefs' cache.
 		public static void Reset()
 		{
 			foreach (GameObject go in objects)
@@ -286,6 +286,7 @@ namespace UnityEngine
 			SceneManager.ClearHandlers();
 			Time.Reset();
 			Input.Clear();
+			Physics.rayHit = null;
 			PlayerPrefs.Reload();
 		}
 	}

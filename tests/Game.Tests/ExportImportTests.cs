@@ -86,6 +86,7 @@ public class ExportImportTests : GameTest
 		Assert.Null(GameObject.Find("FileBrowser"));
 		Assert.Empty(Directory.GetFiles(dataPath, "*.map"));
 		Assert.Null(GameObject.Find("exportSucessfull"));
+		Assert.False(GameObject.Find("btn_map_slot1").GetComponent<OnClickExportImportMapSlot>().forcedSelect);
 
 		Click("btn_map_slot2");
 		Click("btn_map_import");
@@ -94,18 +95,35 @@ public class ExportImportTests : GameTest
 		Assert.Equal("", Prefs.GetString("SaveCreativeDateSlot2", ""));
 		Assert.Null(GameObject.Find("importSucessfull"));
 		Assert.Null(GameObject.Find("importFailed"));
+		Assert.False(GameObject.Find("btn_map_slot2").GetComponent<OnClickExportImportMapSlot>().forcedSelect);
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// A text file imported into a saved slot fails and leaves the slot as it was: it loads.
 	[Fact]
 	public void FileThatIsNoMapIsNotImported()
 	{
+		Click("btn_creative");
+		Click("btn_new_creative");
+		Play();
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		int id = Prefs.GetInt("SaveCreativeIdSlot1");
+
 		File.WriteAllText(Path.Combine(dataPath, "broken.map"), "no map");
-		OpenSlot(2, "btn_map_import");
+		OpenSlot(1, "btn_map_import");
 		Browse(dataPath);
 		Click(Path.Combine(dataPath, "broken.map"));
 		Click("btn_file_open_yes");
 		Assert.NotNull(GameObject.Find("importFailed"));
 		Assert.Null(GameObject.Find("importSucessfull"));
+		Assert.Equal(id, Prefs.GetInt("SaveCreativeIdSlot1"));
+		Click("importFailed/btn_ok");
+		Click("btn_export_import_back");
+		Click("btn_creative_slot1");
+		Play();
+		Assert.Empty(EngineHost.errors);
 	}
 }

@@ -18,6 +18,14 @@ public class InventoryJobsTests : HostGameTest
 		Press(new SettingsSave().createUseAutoAim);
 	}
 
+	// The use key on a creature at the crosshair: the ray from the head hits its collider.
+	void UseOn(GameObject target)
+	{
+		Physics.rayHit = ray => new RaycastHit { collider = target.GetComponent<Collider>(), distance = 2f };
+		Open(null);
+		Physics.rayHit = null;
+	}
+
 	// The pointer (the destroy/attack key) down or up at a point of the 854x480 layout, for a frame.
 	void Pointer((int x, int y) p, bool down)
 	{
@@ -199,13 +207,12 @@ public class InventoryJobsTests : HostGameTest
 	[Fact]
 	public void BuyingFromATraderTakesThePriceInPearlsAndGivesTheChangeBack()
 	{
-		// Today's saved stock of the first trader: offer 4 of Trader.vzory, 12 eggs for 3 pearls.
+		// Day 1's saved stock of the first trader: offer 4 of Trader.vzory, 12 eggs for 3 pearls.
 		Prefs.SetString("Trader0", "4,-1,-1,-1,-1,-1,-1,-1");
+		Prefs.SetInt("TraderDay0", 1);
 		LoadGame("0#Pearl#2#0,1#Sand Block#5#0,2#Pearl#3#0");
-		Trader trader = inv.trader.GetComponent<Trader>();
-		trader.Vylosuj();
-		trader.ID = 0;
-		inv.OpenCrafting(4);
+		GameObject trader = Object.Instantiate(Object.FindObjectOfType<VillagerGenerator>().villager[4], (Vector3)at + new Vector3(0.5f, 0f, 0.5f), Quaternion.identity);
+		UseOn(trader);
 		Assert.True(inv.trader.activeSelf);
 		Assert.Equal("Eggx12", Slot(74));
 		// Only pearls pay, and the offer stays locked until they cover the price.
@@ -221,7 +228,7 @@ public class InventoryJobsTests : HostGameTest
 		Assert.Equal(("Pearlx2", "-"), (Slot(2), Slot(82)));
 		Assert.Equal(1, Statistika.instance.itemsBought);
 		// What was bought is not offered again that day.
-		inv.OpenCrafting(4);
+		UseOn(trader);
 		Assert.Equal("-", Slot(74));
 		Assert.Empty(EngineHost.errors);
 	}

@@ -793,4 +793,20 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(hp - cannibal.GetComponent<EnemyAI>().damage, stats.HP, 1);
 		Assert.Empty(EngineHost.errors);
 	}
+
+	// A Night Shooter chases from the start, and every 7 to 10 s it growls one of its five angry
+	// sounds, the last of them clip 259: 20000 frames (400 s) hold about 45 growls.
+	[Fact]
+	public void AChasingNightShooterGrowlsItsAngrySoundsUpToClip259()
+	{
+		LoadGame();
+		DayNight.Cas = 0f; // midnight: the night enemies stay
+		GameObject shooter = Object.Instantiate(Object.FindObjectOfType<EnemyGenerator>().enemy[2], new Vector3(95.5f, 21f, 237.5f), Quaternion.identity);
+		System.Func<bool> growled = () => Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.clip.name == "sfx259");
+		for (int i = 0; i < 20000 && EngineHost.errors.Count == 0 && !growled(); i++)
+			EngineHost.Step();
+		NoErrors();
+		Assert.Equal(2, Get(shooter.GetComponent<EnemyShooterNightAI>(), "typ"));
+		Assert.True(growled());
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tenkoku.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -547,7 +548,7 @@ public class WorldJobsFishingTests : WorldJobsTest
 
 // The sea of the host's "Game" scene: the rod's cast, a boat launched from the inventory, the
 // floating chest.
-public class HostWorldJobsTests : HostGameTest
+public class HostWorldJobsTests : WorldJobsTest
 {
 	// The rod charged with the attack key and let go throws its float ahead; the charge wears it.
 	[Fact]
@@ -589,6 +590,22 @@ public class HostWorldJobsTests : HostGameTest
 		string[] data = chest.GetData().Split('#');
 		Assert.Equal(((int)chest.transform.position.x).ToString(), data[0].Split('.')[0]);
 		Assert.NotEmpty(data[3]);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// The saved chest, drifted to the shore and hit open, drops its loot an item at a time and is
+	// gone, and with it from the save.
+	[Fact]
+	public void AFloatingChestHitOpenDropsItsLootAndLeavesTheSave()
+	{
+		Prefs.SetString("FloatingChestSlot" + GameManager.slot, "80#237#0#Iron Bar,3,0;Chest,1,0");
+		LoadGame();
+		FloatingChest chest = Object.FindObjectOfType<FloatingChest>();
+		chest.Hit(200, 0);
+		StepUntil(() => chest == null);
+		Assert.Equal(new[] { "Chestx1", "Iron Barx3" }, Array.ConvertAll(Object.FindObjectsOfType<SmallCubeCollision>(), c => c.block.name + "x" + c.count).OrderBy(d => d));
+		Save();
+		Assert.Equal("", Prefs.GetString("FloatingChestSlot" + GameManager.slot));
 		Assert.Empty(EngineHost.errors);
 	}
 }
