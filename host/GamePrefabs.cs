@@ -21,7 +21,8 @@ public static partial class Scenes
 		return smallCube;
 	}
 
-	// A creature (20 hit points): its body, motors (off until its AI runs them), the head "Hlava"
+	// A creature (20 hit points): its body, motors (off until its AI runs them; a builder's AI turns
+	// to the land motor only out of the water, so a builder's starts on), the head "Hlava"
 	// (a night enemy's or Aztec's "hlava", with its sight triggers) with its looking script, the
 	// distance check that a pet turns on, the animated model, the AI with its drops, damage and the
 	// shared dropped item.
@@ -30,7 +31,7 @@ public static partial class Scenes
 		GameObject go = Prefab(name);
 		go.tag = tag;
 		Add<CharacterCollider>(go, c => { c.height = 1f; c.radius = 0.4f; });
-		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = false);
+		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = ai == typeof(EnemyBuilderAI) || ai == typeof(EnemyBuilderAI16));
 		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
@@ -74,11 +75,12 @@ public static partial class Scenes
 	static GameObject leafCutter;
 
 	// What a builder enemy leaves where it fells a tree: it cuts the tree's leaves and drops them.
+	// The cutter sits on a child: it moves and at the end destroys its parent.
 	static GameObject LeafCutter()
 	{
 		if (leafCutter != null) return leafCutter;
 		leafCutter = Prefab("leafCutter");
-		Add<LeafCutter>(leafCutter, l => l._smallCube = SmallCube());
+		Add<LeafCutter>(Obj("cutter", leafCutter.transform), l => l._smallCube = SmallCube());
 		return leafCutter;
 	}
 

@@ -23,6 +23,10 @@ public static partial class Scenes
 		Scene("SkinEditorPS4", SkinEditor);
 		Scene("Ranking", Ranking);
 		Scene("FileBrowserScene", FileBrowserScene);
+		// The Resources folder's prefab that new islands grow their palms from (MenuManager.GenerateTrees).
+		PalmaTree palm = EngineHost.MakePrefab(new GameObject("Coconut Tree")).AddComponent<PalmaTree>();
+		(palm.wood, palm.leaf) = (Blocks.Find("Coconut Wood"), Blocks.Find("Coconut Leaf"));
+		Resources.prefabs["Trees/Coconut Tree"] = palm.gameObject;
 	}
 
 	static void Scene(string name, Action build)

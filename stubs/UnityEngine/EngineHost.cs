@@ -278,7 +278,7 @@ namespace UnityEngine
 				go.destroyed = true;
 			}
 			objects.Clear(); behaviours.Clear(); starts.Clear(); coroutines.Clear();
-			destroyQueue.Clear(); sceneOps.Clear(); scenes.Clear(); sceneOrder.Clear(); loadedScenes.Clear();
+			destroyQueue.Clear(); sceneOps.Clear(); scenes.Clear(); sceneOrder.Clear(); loadedScenes.Clear(); Resources.prefabs.Clear();
 			Object.assets = new System.Runtime.CompilerServices.ConditionalWeakTable<Object, object>();
 			activeScene = loadingScene = null;
 			deferDepth = 0; inFrame = inEndOfFrame = runningSceneOps = false; fixedTimeDebt = 0;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load from the "Resources" folder beside the build output.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -8,12 +9,16 @@ namespace UnityEngine
 	public static partial class Resources
 	{
 		static readonly string[] textExtensions = { ".txt", ".bytes", ".json", ".csv" };
+		// The prefabs of the Resources folder, by path; the host fills it (not Unity API).
+		public static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		// Text and PNG files load for real; a missing data file gives null as in Unity, missing art a blank placeholder.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			if (prefabs.TryGetValue(path, out GameObject prefab))
+				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
 			string name = Path.GetFileName(path);
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			string[] files = Directory.Exists(dir)

@@ -58,17 +58,6 @@ public class BuildJobsTests : HostGameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
-	// Holds the attack key until the block at pos is gone (at most frames); gives the frames taken.
-	int Dig(Vector3i pos, int frames = 600)
-	{
-		Input.SetKey(attack, true);
-		int n = 0;
-		while (!map.GetBlock(pos).IsEmpty() && n < frames) { EngineHost.Step(); n++; }
-		Input.SetKey(attack, false);
-		EngineHost.Step();
-		return n;
-	}
-
 	[Fact]
 	public void DiggingCracksTheBlockThenBreaksItAndItsPickupGoesIntoTheInventory()
 	{

@@ -82,6 +82,53 @@ public class HostTests : GameTest
 		return ids;
 	}
 
+	// The lowest Coconut Wood of the first palm found (x, then z), the trunk's foot.
+	static Vector3i Palm()
+	{
+		Block wood = BlockSet.instance.FindBlock("Coconut Wood");
+		for (int x = 0; x < Map.size; x++)
+			for (int z = 0; z < Map.size; z++)
+				for (int y = 20; y < 25; y++)
+					if (Map.instance.GetBlock(x, y, z).block == wood) return new Vector3i(x, y, z);
+		Assert.Fail("no palm");
+		return default;
+	}
+
+	// The player, beside the palm's foot (on the south, the ground there made level with it), digs
+	// its trunk's second block with the attack key (the bare hand).
+	static void DigPalm(GameObject player)
+	{
+		Vector3i foot = Palm(), wood = foot + Vector3i.up, beside = foot - new Vector3i(0, 0, 1);
+		Map.instance.SetBlock(beside - Vector3i.up, new DataBlock(BlockSet.instance.FindBlock("Sand Block")));
+		Map.instance.SetBlock(beside, default(DataBlock));
+		Map.instance.SetBlock(beside + Vector3i.up, default(DataBlock));
+		Aim(player, (Vector3)beside + new Vector3(0.5f, 0f, 0.5f), (Vector3)wood + Vector3.one * 0.5f);
+		Assert.Equal("Coconut Wood", Map.instance.GetBlock(wood).block.name);
+		Assert.InRange(Dig(wood), 1, 599);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// A new survival game's island (island 11's default data) has its palms, whose wood is dug.
+	[Fact]
+	public void ANewSurvivalGamesIslandHasPalmsWhoseWoodIsDug()
+	{
+		Click("btn_survival");
+		Click("btn_new_survival");
+		Press(KeyCode.Escape); // skips the intro
+		DigPalm(Play());
+	}
+
+	// A new creative island with water grows palms on its shore (at random: the seed is set), whose
+	// wood is dug.
+	[Fact]
+	public void ANewCreativeIslandWithWaterHasPalmsWhoseWoodIsDug()
+	{
+		Click("btn_creative");
+		UnityEngine.Random.InitState(1);
+		Click("btn_new_creative");
+		DigPalm(Play());
+	}
+
 	[Fact]
 	public void NewCreativeGameIsSavedIntoTheFirstFreeSlotAndLoadedFromItAfterARestart()
 	{

@@ -777,6 +777,35 @@ public class HostMobJobsTests : HostGameTest
 		NoErrors();
 	}
 
+	// ---- VillagerGenerator's builder and LeafCutter ----
+
+	// The palm's blocks on the map, by name.
+	List<Vector3i> Palm(string block) => Enumerable.Range(80, 25).SelectMany(x => Enumerable.Range(225, 25).SelectMany(z =>
+		Enumerable.Range(21, 25).Select(y => new Vector3i(x, y, z)))).Where(p => map.GetBlock(p).block == B(block)).ToList();
+
+	// A builder of a village at war (loaded from a save made during the attack, which the player's
+	// arrow in a villager, a trigger, starts) chases the player and digs the palm's trunk in its way:
+	// the wood brings the leaf cutter, which takes the palm's leaves, then its trunk from the cut up,
+	// a block a tick. The player stands on a pillar, as a builder higher than him digs down instead.
+	[Fact]
+	public void AChasingBuilderFellsThePalmInItsWay()
+	{
+		Start(0, "VillagerSlot", "ibaAngry@5#89.5#21#231.5@2");
+		for (int y = 21; y < 26; y++) map.SetBlock(new Vector3i(89, y, 237), new DataBlock(B("Stone Block")));
+		player.transform.position = new Vector3(89.5f, 26f, 237.5f);
+		Resources.Load<VoxelTree>("Trees/Coconut Tree").Generate(map, new Vector3i(89, 21, 234));
+		Assert.Equal(10, Palm("Coconut Wood").Count);
+		GameInitializer.generatingMap = false;
+		for (int i = 0; i < 500 && !Object.FindObjectOfType<LeafCutter>(); i++) EngineHost.Step();
+		Vector3i cut = Object.FindObjectOfType<LeafCutter>().pos;
+		// The builder's part is done; it is taken off before it reaches the player.
+		Object.Destroy(GameObject.FindWithTag("enemy1"));
+		for (int i = 0; i < 2000 && Object.FindObjectOfType<LeafCutter>(); i++) EngineHost.Step();
+		Assert.Empty(Palm("Coconut Leaf"));
+		Assert.Equal(Enumerable.Range(21, cut.y - 21).Select(y => new Vector3i(89, y, 234)), Palm("Coconut Wood"));
+		NoErrors();
+	}
+
 	// A cannibal that sees the player (its head's sight trigger takes him: physics is plain, so
 	// the test sends it) runs to him and bites with the damage of its prefab.
 	[Fact]

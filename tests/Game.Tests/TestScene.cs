@@ -135,6 +135,28 @@ public abstract partial class GameTest
 		return GameObject.Find("Player");
 	}
 
+	// Puts the player's feet at feet, turned toward target, the head (MouseLook's pivot) pitched to it.
+	protected static void Aim(GameObject player, Vector3 feet, Vector3 target)
+	{
+		GameObject hlava = player.GetComponent<Builder>().hlava;
+		player.transform.position = feet;
+		Vector3 d = target - hlava.transform.position;
+		player.transform.rotation = Quaternion.LookRotation(new Vector3(d.x, 0f, d.z));
+		hlava.transform.localEulerAngles = new Vector3((float)Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg, 0f, 0f);
+	}
+
+	// Holds the attack key until the block at pos is gone (at most frames); gives the frames taken.
+	protected static int Dig(Vector3i pos, int frames = 600)
+	{
+		KeyCode attack = new SettingsSave().destroyAttack;
+		Input.SetKey(attack, true);
+		int n = 0;
+		while (!Map.instance.GetBlock(pos).IsEmpty() && n < frames) { EngineHost.Step(); n++; }
+		Input.SetKey(attack, false);
+		EngineHost.Step();
+		return n;
+	}
+
 	// A key held for frames, then let go.
 	protected static void Press(KeyCode key, int frames = 1)
 	{
@@ -215,12 +237,5 @@ public abstract class HostGameTest : GameTest
 		Cursor.visible = false;
 	}
 
-	// Puts the player's feet at feet, turned toward target, the head (MouseLook's pivot) pitched to it.
-	protected void Aim(Vector3 feet, Vector3 target)
-	{
-		player.transform.position = feet;
-		Vector3 d = target - builder.hlava.transform.position;
-		player.transform.rotation = Quaternion.LookRotation(new Vector3(d.x, 0f, d.z));
-		builder.hlava.transform.localEulerAngles = new Vector3((float)Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg, 0f, 0f);
-	}
+	protected void Aim(Vector3 feet, Vector3 target) => Aim(player, feet, target);
 }
