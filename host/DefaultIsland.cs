@@ -1,9 +1,13 @@
 // --make-default-island DIR [ID]: writes the default data of island ID (11, the one a new survival
 // game imports, by default): Save/DefaultIsland<ID>_0..MapIdCount[ID], base64 of MapSaver's batches,
 // made by the game's own IslandGenerator in the main menu and saved by MapSaver as GameState.Save does.
+// An island whose data does not ship has it made so on the loader's first ask (Load).
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -34,9 +38,8 @@ public static class DefaultIsland
 		SceneManager.LoadScene("Main Menu");
 		EngineHost.Step(2);
 		IslandGenerator island = UnityEngine.Object.FindObjectOfType<IslandGenerator>();
-		(island.radius, island.hillHeight, island.seaFloor, island.offset, island.voda) = shapes[id];
-		IslandGenerator.wantWater = island.voda;
-		island.Generate();
+		if (shapes.TryGetValue(id, out var shape)) Batches(island, shape);
+		else if (!Plain(island, id)) return 1;
 		Console.WriteLine("Height at the survival start: " + Map.instance.GetMaxY(89, 237));
 		Directory.CreateDirectory(dir);
 		MapSaver.id = -1;
@@ -48,5 +51,64 @@ public static class DefaultIsland
 		}
 		Console.WriteLine("Wrote " + (MapSaver.id + 1) + " batches to " + dir);
 		return 0;
+	}
+
+	// The islands with no shape above: the plain dome of islands 9..16 (dry where the sea alone saves
+	// in more batches), with the lowest hills that save in the MapIdCount[id] + 1 batches.
+	static bool Plain(IslandGenerator island, int id)
+	{
+		int batches = ((int[])typeof(MenuManager).GetField("MapIdCount", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[id] + 1;
+		foreach (bool water in new[] { true, false })
+		{
+			int low = 0, high = 100;
+			while (low < high)
+			{
+				int hill = (low + high) / 2;
+				if (Batches(island, (170f, hill, 10, Vector2.zero, water)) < batches) low = hill + 1;
+				else high = hill;
+			}
+			if (Batches(island, (170f, low, 10, Vector2.zero, water)) == batches) return true;
+		}
+		Console.Error.WriteLine("No plain island saves in " + batches + " batches");
+		return false;
+	}
+
+	// The island generated on a new map, and the number of batches that MapSaver saves it in.
+	static int Batches(IslandGenerator island, (float, int, int, Vector2, bool) shape)
+	{
+		if (Map.instance) UnityEngine.Object.DestroyImmediate(Map.instance.gameObject);
+		(island.radius, island.hillHeight, island.seaFloor, island.offset, island.voda) = shape;
+		IslandGenerator.wantWater = island.voda;
+		island.Generate();
+		MapSaver.id = -1;
+		while (MapSaver.Export(out _)) { }
+		return MapSaver.id + 1;
+	}
+
+	// Resources' madeData: the default data of an island that does not ship, made on the loader's
+	// first ask (batch 0) by --make-default-island in a process of its own (its own data folder), into
+	// DefaultIslands under the run's Application.persistentDataPath.
+	public static byte[] Load(string path)
+	{
+		Match m = Regex.Match(path, @"^Save/DefaultIsland(\d+)_(\d+)$");
+		if (!m.Success) return null;
+		string dir = Path.Combine(Application.persistentDataPath, "DefaultIslands"), file = Path.Combine(dir, Path.GetFileName(path) + ".txt");
+		if (m.Groups[2].Value == "0" && !File.Exists(file))
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			string scratch = Directory.CreateTempSubdirectory("island").FullName;
+			var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+			foreach (string arg in new[] { typeof(DefaultIsland).Assembly.Location, "--make-default-island", dir, m.Groups[1].Value })
+				start.ArgumentList.Add(arg);
+			start.Environment["UNITY_PERSISTENT_DATA_PATH"] = start.Environment["UNITY_DATA_PATH"] = scratch;
+			using (Process make = Process.Start(start))
+			{
+				string output = make.StandardOutput.ReadToEnd();
+				make.WaitForExit();
+				Console.WriteLine(output.TrimEnd().Split('\n')[^1] + " (island " + m.Groups[1].Value + ", " + clock.ElapsedMilliseconds + " ms)");
+			}
+			Directory.Delete(scratch, true);
+		}
+		return File.Exists(file) ? File.ReadAllBytes(file) : null;
 	}
 }

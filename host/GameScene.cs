@@ -28,6 +28,8 @@ public static partial class Scenes
 		GameObject pleasewait = Obj("pleasewait", null, null, false);
 		Obj("statsObjs"); Obj("puklina2"); Obj("fxCloudSphere");
 		Obj("Border").AddComponent<SectorLoader>();
+		// The villagers' hut, that they walk home to at night (Otacanie3 places it on island 8).
+		Obj("Domorodci Chyza");
 		GameObject menu = Obj("PauseMenu", null, null, false), menu2 = Obj("TravelQuestion", null, null, false);
 		SwitchMenu pages = Add<SwitchMenu>(menu);
 		Add<SetTexQuestion>(Label("Text", Obj("Panel", menu2.transform).transform).gameObject);
@@ -88,6 +90,8 @@ public static partial class Scenes
 		cam.AddComponent<Bloom>();
 		Add<CamMotionBlur>(cam);
 		Obj("telo", player.transform); Obj("Rain", player.transform);
+		// The trigger that tells when a guard sees the player (Builder asks it on the guarded islands).
+		Add<StrazcaTrigger>(Obj("StrazcaTrigger", player.transform));
 		Add<CamAnimation>(Limb("Body", player.transform), a =>
 		{
 			a.nohaL = Limb("nohaL", a.transform); a.nohaP = Limb("nohaP", a.transform);

@@ -23,6 +23,7 @@ public static partial class Scenes
 		Scene("SkinEditorPS4", SkinEditor);
 		Scene("Ranking", Ranking);
 		Scene("FileBrowserScene", FileBrowserScene);
+		Resources.madeData = DefaultIsland.Load;
 	}
 
 	static void Scene(string name, Action build)

@@ -9,6 +9,9 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".bytes", ".json", ".csv" };
 
+		// Data that the host makes for a text path with no file (an island's default data), or null.
+		public static Func<string, byte[]> madeData;
+
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		// Text and PNG files load for real; a missing data file gives null as in Unity, missing art a blank placeholder.
@@ -24,7 +27,8 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				string file = files.FirstOrDefault(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
-				if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+				byte[] data = file != null ? File.ReadAllBytes(file) : madeData?.Invoke(path);
+				if (data != null) return new TextAsset(data) { name = name };
 			}
 			if (type == typeof(TextAsset) || type == typeof(Object) || type.IsAbstract) return null;
 			if (type.IsAssignableFrom(typeof(Texture2D)))

@@ -48,6 +48,23 @@ public class IslandTravelTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// Island 8 ships no default data: the host makes it on the loader's first ask.
+	[Fact]
+	public void CrossingOnFromIsland9LoadsIsland8ThatDoesNotShip()
+	{
+		GameObject player = Play();
+		ToEdge(player, 100.5f, 317.5f);
+		Click("btn_yes");
+		player = Play();
+		ToEdge(player, 2.5f, 100.5f);
+		Click("btn_yes");
+		player = Play();
+		Assert.Equal(8, GameManager.GetIslandID());
+		Assert.Equal((313.5f, 100.5f), (player.transform.position.x, player.transform.position.z));
+		Assert.True(Map.instance.GetMaxY(160, 160) > 20);
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Fact]
 	public void AnsweringNoKeepsThePlayerAndAsksAgainOnlyAfterLeavingTheStrip()
 	{
