@@ -27,6 +27,7 @@ public static partial class Scenes
 		PalmaTree palm = EngineHost.MakePrefab(new GameObject("Coconut Tree")).AddComponent<PalmaTree>();
 		(palm.wood, palm.leaf) = (Blocks.Find("Coconut Wood"), Blocks.Find("Coconut Leaf"));
 		Resources.prefabs["Trees/Coconut Tree"] = palm.gameObject;
+		Resources.madeData = DefaultIsland.Load;
 	}
 
 	static void Scene(string name, Action build)
