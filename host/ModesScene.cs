@@ -55,8 +55,10 @@ public static partial class Scenes
 		Add<TowerDefenceGenerator>(generator, g =>
 		{
 			g.ohlasovac = ohlasovac;
+			// The bosses are enemies 7, 11, 13, 14 and 15 (Spawn gives them the path's Sledovac); the
+			// Spider Mother (7) is the last wave of each island, her death the win.
 			g.enemies = new[] { spider, Mob("Small Scorpion", "scorpion", typeof(ScorpionAI), typeof(OtacanieScorpion), "Scorpion Meat"),
-				Mob("Cannibal", "enemy", typeof(EnemyAI), typeof(Otacanie1)) };
+				Mob("Cannibal", "enemy", typeof(EnemyAI), typeof(Otacanie1)), null, null, null, null, Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)) };
 		});
 		// Each island's paths run from its spawn points (as TowerDefenceGenerator has them) to the
 		// tower in the middle of the island.

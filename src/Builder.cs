@@ -100,9 +100,10 @@ public class Builder : MonoBehaviour {
 
         hlavaTimer = 0;
         puknutie = 0;
-        // Only the object named "Player" becomes the static instance; a second player object still
-        // runs this component but is never reachable through Builder.instance.
-        if (name == "Player") {
+        // The local player (Player, or Player1 in split screen) becomes the static instance; the
+        // second player object still runs this component but is never reachable through
+        // Builder.instance.
+        if (name == (GameManager.mpl ? "Player1" : "Player")) {
             instance = this;
         }
         steam = FindObjectOfType<SteamStatsAndAchievements>();

@@ -153,6 +153,9 @@ public class GameInitializer : MonoBehaviour
 												 0);
 
 			player2.SetActive(true);
+			// Where each was placed is his respawn point when the map lists none of his side.
+			player.GetComponent<Stats>().lastPos = player.transform.position;
+			player2.GetComponent<Stats>().lastPos = player2.transform.position;
 		} else {
 
 			// The crossing position is used only once: the flag is cleared, so a later load falls

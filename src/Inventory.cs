@@ -169,10 +169,10 @@ public partial class Inventory : MonoBehaviour
 
     void Awake()
     {
-        // Only the object named "Player" becomes the static instance that the opica setter and
-        // other static users rely on. instances.Add throws if two objects share a name, so each
-        // player object needs a unique name.
-        if (name == "Player")
+        // The local player (Player, or Player1 in split screen) becomes the static instance that the
+        // opica setter and other static users rely on. instances.Add throws if two objects share a
+        // name, so each player object needs a unique name.
+        if (name == (GameManager.mpl ? "Player1" : "Player"))
             instance = this;
         instances.Add(name, this);
         counter = true;

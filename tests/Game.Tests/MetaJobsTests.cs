@@ -593,11 +593,6 @@ public class MetaTowerDefenceTests : GameTest
 	// The enemies of column c over all the table's waves.
 	static int Total(int c) => TextData.waveIsland70.Skip(1).SkipLast(1).Sum(l => l.Split('#').Skip(c + 1).Select(int.Parse).FirstOrDefault());
 
-	void RunToLastWave()
-	{
-		for (int i = 0; i < 1000 && !(bool)Get(gen, "posledny"); i++) EngineHost.Step(10);
-	}
-
 	static TDStatistics BuildMenu()
 	{
 		TDStatistics stats = null;
@@ -616,7 +611,7 @@ public class MetaTowerDefenceTests : GameTest
 	static string ResultText() => GameObject.Find("TDResult(Clone)").transform.GetChild(2).GetComponent<GUIText>().text;
 
 	[Fact]
-	public void WavesSpawnAndTheWinIsRecordedAndShownInTheMenu()
+	public void WavesSpawnAtTheTablesPaceAlongThePaths()
 	{
 		BuildGame();
 		EngineHost.Step(195); // the first countdown: 20 s
@@ -631,25 +626,10 @@ public class MetaTowerDefenceTests : GameTest
 		// The next wave is announced in the last 5 s of its 50 s countdown.
 		EngineHost.Step(420);
 		Assert.Contains("Wave 2", UnityEngine.Object.FindObjectsOfType<GUIText>().Select(g => g.text));
-		RunToLastWave();
+		// The third wave spawns whole; the boss's wave comes after the next countdown.
+		for (int i = 0; i < 1000 && gen.list[2].Count > 0; i++) EngineHost.Step(10);
 		Assert.Equal("Wave : 3", Text(gen.transform.GetChild(0).gameObject));
 		Assert.Equal((Total(0), Total(1), Total(2)), (Spawned("Boar"), Spawned("Cannibal"), Spawned("Spider")));
-
-		// Two kills, counted for both players; the last boss falls and the check finds the island clear.
-		foreach (Stats s in UnityEngine.Object.FindObjectsOfType<Stats>()) { s.UpdateKills(1); s.UpdateKills(1); }
-		gen.CallCheck();
-		EngineHost.Step(12);
-		Assert.Equal(50, Prefs.GetInt("TDWave70"));
-		Assert.StartsWith("0#2#3#2#", Prefs.GetString("TowerDefence70"));
-		Assert.EndsWith("#50#Record:", Prefs.GetString("TowerDefence70"));
-		Assert.Empty(EngineHost.errors);
-
-		EngineHost.Reset();
-		TDStatistics menu = BuildMenu();
-		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  2\nSkin 4 :  2\nTotal time :  \d\d:\d\d\.\d\nHighest wave :  50\n\nRecord:$", ResultText());
-		Assert.True(TDStatistics.jeRecord);
-		Assert.Equal(GetName.GetText("recordText") + 50, Text(GameObject.Find("record70")));
-		Assert.False(TDStatistics.prechod);
 		Assert.Empty(EngineHost.errors);
 	}
 
@@ -672,29 +652,5 @@ public class MetaTowerDefenceTests : GameTest
 		Assert.False(TDStatistics.jeRecord);
 		Assert.Equal(GetName.GetText("recordText") + 5, Text(GameObject.Find("record70")));
 		Assert.Equal("", Text(GameObject.Find("record71")));
-	}
-
-	[Fact]
-	public void TheWinWaitsForTheLastWaveAndTheBosses()
-	{
-		BuildGame();
-		EngineHost.Step(150);
-		gen.CallCheck();
-		EngineHost.Step(12);
-		Assert.False(Prefs.HasKey("TDWave70"));
-
-		RunToLastWave();
-		GameObject boss = Scenes.Obj("Trader");
-		boss.tag = "trader0";
-		gen.CallCheck();
-		EngineHost.Step(12);
-		Assert.False(Prefs.HasKey("TDWave70"));
-
-		UnityEngine.Object.Destroy(boss);
-		gen.CallCheck();
-		EngineHost.Step(12);
-		Assert.Equal(50, Prefs.GetInt("TDWave70"));
-		Assert.Equal("You win!", Text(gen.transform.GetChild(0).gameObject));
-		Assert.True(TDStatistics.prechod);
 	}
 }

@@ -75,11 +75,11 @@ public class ModesTests : GameTest
 		// Each player has his own inventory panels.
 		Assert.NotSame(Get(p1.GetComponent<Inventory>(), "localInventory"), Get(p2.GetComponent<Inventory>(), "localInventory"));
 
-		// Player 1 hits player 2 (Builder's attack on a "Player"), then kills him; he comes back on a
-		// spawn point of his side (as the loader lists a map's "Spawn Player 2" blocks). The frames
-		// run faster than the clock, which AntiHack would take for a speed hack.
-		Stats.playerTVPos.Add(new Vector3i(100, 20, 100));
+		// Player 1 hits player 2 (Builder's attack on a "Player", its raycast's hit stood in for), then
+		// kills him; with no "Spawn Player 2" block on the map he comes back where he started, and
+		// walks. The frames run faster than the clock, which AntiHack would take for a speed hack.
 		p2.GetComponent<AntiHack>().enabled = false;
+		Vector3 start = p2.transform.position;
 		Stats victim = p2.GetComponent<Stats>();
 		float hp = victim.GetHP();
 		victim.HPMinus(30f, p1.transform.position);
@@ -89,7 +89,9 @@ public class ModesTests : GameTest
 		EngineHost.Step(160);
 		Assert.False(p2.GetComponent<Inventory>().dead);
 		Assert.Equal(Stats.maxHP, victim.GetHP());
-		Assert.Equal((100.5f, 100.5f), (p2.transform.position.x, p2.transform.position.z));
+		Assert.Equal((start.x, start.z), (p2.transform.position.x, p2.transform.position.z));
+		Press(KeyCode.W, 20);
+		Assert.NotEqual(start, p2.transform.position);
 		Assert.Empty(EngineHost.errors);
 	}
 
@@ -141,6 +143,52 @@ public class ModesTests : GameTest
 		string result = GameObject.Find("TDResult(Clone)").transform.GetChild(2).GetComponent<GUIText>().text;
 		Assert.Matches(@"^Tower defence 1\n\nSkin 1 :  0\nSkin 2 :  0\nTotal time :  \d\d:\d\d\.\d\nHighest wave :  2\n\nRecord:$", result);
 		Assert.Equal(GetName.GetText("recordText") + 2, GameObject.Find("record70").GetComponent<GUIText>().text);
+		Assert.Empty(EngineHost.errors);
+	}
+
+	// Tower defence on island 70 played to the win: the players' hits (Builder's attack, its
+	// raycast's hit stood in for) kill the enemies as they come, each kill counted for both players;
+	// the pause menu's resume plays on; the last wave's boss, the Spider Mother, falls to a hit, and
+	// the island is won with the record, which the main menu shows.
+	[Fact]
+	public void TowerDefenceIsWonWhenTheLastWavesBossFalls()
+	{
+		EngineHost.frameTime = 0.1f;
+		Click("btn_modes");
+		Click("btn_tower_defence70");
+		Play();
+		(GameObject p1, GameObject p2) = Players();
+		p1.GetComponent<AntiHack>().enabled = p2.GetComponent<AntiHack>().enabled = false;
+		Press(KeyCode.Escape);
+		Assert.True(GameState.IsPause);
+		Click("btn_resume");
+		Assert.False(GameState.IsPause);
+
+		int kills = 0;
+		bool boss = false;
+		for (int i = 0; i < 5000 && !Prefs.HasKey("TDWave70"); i++)
+		{
+			EngineHost.Step();
+			foreach (MojaCesta m in UnityEngine.Object.FindObjectsOfType<MojaCesta>())
+			{
+				IDamegable enemy = m.GetComponent<IDamegable>();
+				if (enemy.Kaput) continue;
+				enemy.Hit(14f, p1.transform.position, 1, 1500f);
+				if (enemy.Kaput) { kills++; boss |= m.tag == "SpiderMother"; }
+			}
+		}
+		// 2 + 2, 3 + 2 + 1 and 4 + 3 + 2 of the table's waves, then the boss.
+		Assert.True(boss);
+		Assert.Equal(20, kills);
+		Assert.Equal((20, 20), (p1.GetComponent<Stats>().GetKills(true), p2.GetComponent<Stats>().GetKills(false)));
+		Assert.Equal(50, Prefs.GetInt("TDWave70"));
+		Assert.Matches(@"^0#20#1#20#[\d.]+#50#Record:$", Prefs.GetString("TowerDefence70"));
+
+		Press(KeyCode.Escape);
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		Assert.Contains("Highest wave :  50\n", GameObject.Find("TDResult(Clone)").transform.GetChild(2).GetComponent<GUIText>().text);
+		Assert.Equal(GetName.GetText("recordText") + 50, GameObject.Find("record70").GetComponent<GUIText>().text);
 		Assert.Empty(EngineHost.errors);
 	}
 }
