@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The split-screen modes from the main menu's mode screen on the host's scenes: a deathmatch (a
-// killed player comes back on a spawn of his side) and a tag game on a creative slot's map, and
-// tower defence on island 70 with its default data, whose result the main menu shows.
+// killed player comes back and walks) and a tag game on a creative slot's map, and tower defence on
+// island 70 with its default data, lost or won, whose result the main menu shows.
 public class ModesTests : GameTest
 {
 	public ModesTests()
@@ -106,14 +106,23 @@ public class ModesTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
-	[Fact]
-	public void TowerDefenceWavesComeAlongThePathsUntilTheTowerFallsAndTheMenuShowsTheResult()
+	// Tower defence on island 70 from the mode screen, a frame every 0.1 s: faster than the clock,
+	// which AntiHack would take for a speed hack (its HP taken, a player dies and the end waits).
+	static (GameObject, GameObject) TowerDefence70()
 	{
 		EngineHost.frameTime = 0.1f;
 		Click("btn_modes");
 		Click("btn_tower_defence70");
 		Play();
 		(GameObject p1, GameObject p2) = Players();
+		p1.GetComponent<AntiHack>().enabled = p2.GetComponent<AntiHack>().enabled = false;
+		return (p1, p2);
+	}
+
+	[Fact]
+	public void TowerDefenceWavesComeAlongThePathsUntilTheTowerFallsAndTheMenuShowsTheResult()
+	{
+		(GameObject p1, GameObject p2) = TowerDefence70();
 		Assert.Equal((2, 70), (GameManager.mpmode, GameManager.GetIslandID()));
 		Assert.Equal((160.5f, 176.5f), (p1.transform.position.x, p1.transform.position.z));
 		Assert.Equal((176.5f, 160.5f), (p2.transform.position.x, p2.transform.position.z));
@@ -153,12 +162,7 @@ public class ModesTests : GameTest
 	[Fact]
 	public void TowerDefenceIsWonWhenTheLastWavesBossFalls()
 	{
-		EngineHost.frameTime = 0.1f;
-		Click("btn_modes");
-		Click("btn_tower_defence70");
-		Play();
-		(GameObject p1, GameObject p2) = Players();
-		p1.GetComponent<AntiHack>().enabled = p2.GetComponent<AntiHack>().enabled = false;
+		(GameObject p1, GameObject p2) = TowerDefence70();
 		Press(KeyCode.Escape);
 		Assert.True(GameState.IsPause);
 		Click("btn_resume");
