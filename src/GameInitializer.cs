@@ -153,8 +153,7 @@ public class GameInitializer : MonoBehaviour
 												 0);
 
 			player2.SetActive(true);
-			// Where each was placed is his respawn point when the map lists none of his side.
-			player.GetComponent<Stats>().lastPos = player.transform.position;
+			// Where the second player was placed is his respawn point when the map lists none of his side.
 			player2.GetComponent<Stats>().lastPos = player2.transform.position;
 		} else {
 
@@ -190,10 +189,10 @@ public class GameInitializer : MonoBehaviour
 
 				Debug.Log("Pozicia: " + player.transform.position);
 			}
-			// lastPos is set to the spawn point so that Stats starts from where the player was
-			// placed.
-			player.GetComponent<Stats>().lastPos = player.transform.position;
 		}
+		// lastPos is set to the spawn point so that Stats starts from where the player was
+		// placed.
+		player.GetComponent<Stats>().lastPos = player.transform.position;
 		player.SetActive(true);
 
 		// Enable RuntimeBuilder if the scene is empty.
