@@ -71,8 +71,9 @@ public static partial class Scenes
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);
-		// The chest that drifts on the sea toward the island; opened, it drops its loot.
-		GameObject chest = Obj("FloatingChest");
+		// The chest that drifts on the sea toward the island; opened (the use key, a hit), it drops its loot.
+		GameObject chest = Obj("FloatingChest", null, "mobpart");
+		chest.AddComponent<BoxCollider>();
 		chest.AddComponent<Rigidbody>();
 		chest.AddComponent<ConstantForce>();
 		chest.AddComponent<Animation>().clip = new AnimationClip { name = "open", length = 0.5f };

@@ -593,15 +593,18 @@ public class HostWorldJobsTests : WorldJobsTest
 		Assert.Empty(EngineHost.errors);
 	}
 
-	// The saved chest, drifted to the shore and hit open, drops its loot an item at a time and is
-	// gone, and with it from the save.
+	// The saved chest, drifted to the shore and opened with the use key (the ray hits its
+	// collider), drops its loot an item at a time and is gone, and with it from the save.
 	[Fact]
-	public void AFloatingChestHitOpenDropsItsLootAndLeavesTheSave()
+	public void AFloatingChestOpenedWithTheUseKeyDropsItsLootAndLeavesTheSave()
 	{
 		Prefs.SetString("FloatingChestSlot" + GameManager.slot, "80#237#0#Iron Bar,3,0;Chest,1,0");
 		LoadGame();
 		FloatingChest chest = Object.FindObjectOfType<FloatingChest>();
-		chest.Hit(200, 0);
+		Physics.rayHit = ray => new RaycastHit { collider = chest.GetComponent<Collider>(), distance = 2f };
+		Press(new SettingsSave().createUseAutoAim);
+		Physics.rayHit = null;
+		Assert.True(inv.craftingScreen.IsPageUnlocked(3));
 		StepUntil(() => chest == null);
 		Assert.Equal(new[] { "Chestx1", "Iron Barx3" }, Array.ConvertAll(Object.FindObjectsOfType<SmallCubeCollision>(), c => c.block.name + "x" + c.count).OrderBy(d => d));
 		Save();
