@@ -156,7 +156,7 @@ public class HostTests : GameTest
 
 	// A creative slot's GameObject blocks have their objects again when it is loaded: a Bonfire
 	// and an Oak Door beside a stone wall, built on a flat island and saved; loaded, the use key
-	// on the door opens it.
+	// on the door opens it, and on its upper half closes and opens it.
 	[Fact]
 	public void ALoadedCreativeSlotHasItsBonfireAndDoorObjectsAndTheDoorOpens()
 	{
@@ -182,6 +182,14 @@ public class HostTests : GameTest
 		player.transform.Find("Pivot").localEulerAngles = new Vector3(30f, 0f, 0f);
 		Press(new SettingsSave().createUseAutoAim);
 		Assert.True(door.IsOpen);
+		// The upper half, at eye height, closes it and opens it again, once each swing is done.
+		player.transform.Find("Pivot").localEulerAngles = Vector3.zero;
+		foreach (bool open in new[] { false, true })
+		{
+			EngineHost.Step(30);
+			Press(new SettingsSave().createUseAutoAim);
+			Assert.Equal(open, door.IsOpen);
+		}
 		Assert.Empty(EngineHost.errors);
 	}
 
