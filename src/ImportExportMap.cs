@@ -100,7 +100,13 @@ public class ImportExportMap : MonoBehaviour
 					strings[i] = reader.ReadString();
 				// ints[0], the id key, holds the last chunk file's number.
 				for (int id = 0; id <= ints[0]; id++)
-					chunks.Add(reader.ReadBytes(reader.ReadInt32()));
+				{
+					int length = reader.ReadInt32();
+					chunks.Add(reader.ReadBytes(length));
+					// ReadBytes returns short, without throwing, where the file ends inside a chunk.
+					if (chunks[id].Length < length)
+						throw new EndOfStreamException();
+				}
 			}
 			for (int i = 0; i < ints.Length; i++)
 				Prefs.SetInt(intKeys[i] + slot, ints[i]);

@@ -99,9 +99,10 @@ public class ExportImportTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
-	// A text file imported into a saved slot fails and leaves the slot as it was: it loads.
+	// A text file, and the slot's own map cut inside its last chunk, imported into the saved slot
+	// fail and leave it as it was: it loads.
 	[Fact]
-	public void FileThatIsNoMapIsNotImported()
+	public void FileThatIsNoMapOrIsCutIsNotImported()
 	{
 		Click("btn_creative");
 		Click("btn_new_creative");
@@ -113,14 +114,24 @@ public class ExportImportTests : GameTest
 		int id = Prefs.GetInt("SaveCreativeIdSlot1");
 
 		File.WriteAllText(Path.Combine(dataPath, "broken.map"), "no map");
-		OpenSlot(1, "btn_map_import");
+		OpenSlot(1, "btn_map_export");
 		Browse(dataPath);
-		Click(Path.Combine(dataPath, "broken.map"));
-		Click("btn_file_open_yes");
-		Assert.NotNull(GameObject.Find("importFailed"));
-		Assert.Null(GameObject.Find("importSucessfull"));
+		Type("inp_file_name", "island");
+		Click("btn_file_save");
+		Click("exportSucessfull/btn_ok");
+		byte[] map = File.ReadAllBytes(Path.Combine(dataPath, "island.map"));
+		File.WriteAllBytes(Path.Combine(dataPath, "cut.map"), map[..^10]);
+		foreach (string file in new[] { "broken.map", "cut.map" })
+		{
+			Click("btn_map_slot1");
+			Click("btn_map_import");
+			Click(Path.Combine(dataPath, file));
+			Click("btn_file_open_yes");
+			Assert.NotNull(GameObject.Find("importFailed"));
+			Assert.Null(GameObject.Find("importSucessfull"));
+			Click("importFailed/btn_ok");
+		}
 		Assert.Equal(id, Prefs.GetInt("SaveCreativeIdSlot1"));
-		Click("importFailed/btn_ok");
 		Click("btn_export_import_back");
 		Click("btn_creative_slot1");
 		Play();
