@@ -8,7 +8,8 @@ using Xunit;
 
 // The split-screen modes from the main menu's mode screen on the host's scenes: a deathmatch (a
 // killed player comes back and walks) and a tag game on a creative slot's map, and tower defence on
-// island 70 with its default data, lost or won, whose result the main menu shows.
+// island 70 with its default data, lost or won, whose result the main menu shows; each tower-defence
+// island's start.
 public class ModesTests : GameTest
 {
 	public ModesTests()
@@ -131,6 +132,28 @@ public class ModesTests : GameTest
 		(GameObject p1, GameObject p2) = Players();
 		p1.GetComponent<AntiHack>().enabled = p2.GetComponent<AntiHack>().enabled = false;
 		return (p1, p2);
+	}
+
+	// Each tower-defence island's default data has ground under the players' starts
+	// (GameInitializer): both stand at their start's height at full HP.
+	[Fact]
+	public void EachTowerDefenceIslandStartsBothPlayersOnTheGroundAtFullHP()
+	{
+		float[] startY = { 27f, 12f, 13f, 8f, 16f };
+		for (int i = 0; i < startY.Length; i++)
+		{
+			Click("btn_modes");
+			Click("btn_tower_defence" + (70 + i));
+			Play();
+			EngineHost.Step(20);
+			(GameObject p1, GameObject p2) = Players();
+			foreach (GameObject p in new[] { p1, p2 })
+				Assert.Equal((startY[i], 100f), (p.transform.position.y, p.GetComponent<Stats>().HP));
+			Press(KeyCode.Escape);
+			Click("btn_main_menu");
+			EngineHost.Step(2);
+		}
+		Assert.Empty(EngineHost.errors);
 	}
 
 	[Fact]
