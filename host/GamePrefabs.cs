@@ -21,8 +21,8 @@ public static partial class Scenes
 		return smallCube;
 	}
 
-	// A creature (20 hit points): its body, motors (off until its AI runs them; a builder's AI turns
-	// to the land motor only out of the water, so a builder's starts on), the head "Hlava"
+	// A creature (20 hit points): its body, motors (off until its AI runs them; a builder's or an
+	// archer's AI turns to the land motor only out of the water, so theirs starts on), the head "Hlava"
 	// (a night enemy's or Aztec's "hlava", with its sight triggers) with its looking script, the
 	// distance check that a pet turns on, the animated model, the AI with its drops, damage and the
 	// shared dropped item.
@@ -31,8 +31,8 @@ public static partial class Scenes
 		GameObject go = Prefab(name);
 		go.tag = tag;
 		Add<CharacterCollider>(go, c => { c.height = 1f; c.radius = 0.4f; });
-		CharacterMotor walk = Add<CharacterMotor>(go, m => m.enabled = ai == typeof(EnemyBuilderAI) || ai == typeof(EnemyBuilderAI16));
-		CharacterMotorSwimming swim = Add<CharacterMotorSwimming>(go, m => m.enabled = false);
+		Add<CharacterMotor>(go, m => m.enabled = ai.Name.Contains("Shooter") || ai == typeof(EnemyBuilderAI) || ai == typeof(EnemyBuilderAI16));
+		Add<CharacterMotorSwimming>(go, m => m.enabled = false);
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<CapsuleCollider>();
 		bool enemy = ai.Name.StartsWith("Enemy") || ai.Name.StartsWith("Aztec");
@@ -44,31 +44,56 @@ public static partial class Scenes
 		}
 		if (head != null) built.Add(hlava.AddComponent(head));
 		Add<CheckDistance>(go);
-		Component c = go.AddComponent(ai);
+		Arm(go.AddComponent(ai), Limb("model", go.transform), drops);
+		return go;
+	}
+
+	// A creature's AI wired: its animated model, the shared dropped item, motors, drops, hit points
+	// and damage.
+	static Component Arm(Component c, GameObject model, params string[] drops)
+	{
 		built.Add(c);
-		GameObject model = Limb("model", go.transform);
 		Wire(c, "objWithAnim", model);
-		// An archer's bow in its animated model, shooting arrows that hit with ArrowAttack.
-		if (c.GetType().GetField("luk") != null)
+		// An archer's bow in its animated model (one for a trader and its shooter), shooting arrows
+		// that hit with ArrowAttack.
+		if (c.GetType().GetField("luk") != null && !model.transform.Find("luk"))
 		{
 			GameObject arrow = Prefab("Enemy Arrow");
 			arrow.AddComponent<Rigidbody>();
 			arrow.AddComponent<BoxCollider>();
 			Add<ArrowAttack>(arrow, a => a.mass = 1f);
-			Wire(c, "luk", Add<Shooting>(Obj("luk", model.transform), b => b.arrow = arrow).gameObject);
+			Add<Shooting>(Obj("luk", model.transform), b => b.arrow = arrow);
 		}
+		Wire(c, "luk", model.transform.Find("luk")?.gameObject);
 		Wire(c, "_smallCube", SmallCube());
-		Wire(c, "movementMotor", walk);
-		Wire(c, "swimmingMotor", swim);
+		Wire(c, "movementMotor", c.GetComponent<CharacterMotor>());
+		Wire(c, "swimmingMotor", c.GetComponent<CharacterMotorSwimming>());
 		Wire(c, "item", Array.ConvertAll(drops, Blocks.Find));
 		if (drops.Length > 0) Wire(c, "item", Blocks.Find(drops[0]));
 		Wire(c, "HP", 20f);
 		Wire(c, "maxHP", 20f);
 		Wire(c, "leafCutter", LeafCutter());
 		// A bite takes 5 HP, a boss's (Mother, Boss, Kraken, Xavier) 15.
-		int damage = name.Contains("Mother") || name.Contains("Boss") || name == "Kraken" || name == "Xavier" ? 15 : 5;
+		int damage = c.name.Contains("Mother") || c.name.Contains("Boss") || c.name == "Kraken" || c.name == "Xavier" ? 15 : 5;
 		Wire(c, "damage", damage);
 		Wire(c, "damage", (float)damage);
+		return c;
+	}
+
+	// A trader: its AI and head, and what a hit or a village attack turns on (TraderAI.Hit, Awake),
+	// off: the shooter (TraderAI's EnemyShooterAI, the others' EnemyShooterAI16) wired as the
+	// Shooter's, walking as it does, its head script, and the bow, hidden.
+	static GameObject Trader(string name, string tag, Type ai, Type head)
+	{
+		GameObject go = Mob(name, tag, ai, head), hlava = go.transform.Find("Hlava").gameObject;
+		Wire(go.GetComponent(ai), "hlava", hlava);
+		bool old = ai == typeof(TraderAI);
+		((Behaviour)Arm(go.AddComponent(old ? typeof(EnemyShooterAI) : typeof(EnemyShooterAI16)), go.transform.Find("model").gameObject)).enabled = false;
+		Behaviour angry = (Behaviour)hlava.AddComponent(old ? typeof(Otacanie20) : typeof(Otacanie2016));
+		built.Add(angry);
+		angry.enabled = false;
+		go.GetComponent<CharacterMotor>().enabled = true;
+		go.transform.Find("model/luk").gameObject.SetActive(false);
 		return go;
 	}
 
@@ -127,7 +152,7 @@ public static partial class Scenes
 		{
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
 			Mob("Villager", "villager", typeof(VillagerAI)), Mob("Villager", "villager", typeof(VillagerAI)),
-			Mob("Trader", "trader0", typeof(TraderAI)), Mob("Builder", "enemy1", typeof(EnemyBuilderAI), typeof(Otacanie2)),
+			Trader("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)), Mob("Builder", "enemy1", typeof(EnemyBuilderAI), typeof(Otacanie2)),
 			Mob("Shooter", "enemy2", typeof(EnemyShooterAI), typeof(Otacanie20)),
 		});
 		Add<EnemyGenerator>(scripts, g => g.enemy = new[]
@@ -146,16 +171,16 @@ public static partial class Scenes
 		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
 		GameObject builder16 = Mob("Builder", "builder16", typeof(EnemyBuilderAI16), typeof(Otacanie216)), shooter16 = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16), typeof(Otacanie2016));
 		Add<VillagerOGenerator>(scripts, g => { g.basic = Mob("Villager", "villagerO", typeof(VillagerOAI), typeof(OtacanieO)); g.builder = builder16; g.shooter = shooter16; });
-		Add<Trader16Generator>(scripts, g => { g.trader = Mob("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });
+		Add<Trader16Generator>(scripts, g => { g.trader = Trader("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });
 		Add<Trader18Generator>(scripts, g =>
 		{
-			g.trader = Mob("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Mob("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
+			g.trader = Trader("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Trader("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
 			g.builder = builder16; g.shooter = shooter16;
 		});
 		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Mob("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
 		Add<AztecGenerator>(scripts, g => g.villager = new[] { Mob("Aztec Builder", "aztecBuilder", typeof(AztecBuilderAI), typeof(Otacanie2Aztec)), aztec,
 			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec, aztecTrader, aztecTrader });
-		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Mob("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });
+		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Trader("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });
 		BoatColliders();
 		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });
 	}

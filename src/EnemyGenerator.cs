@@ -203,6 +203,7 @@ public class EnemyGenerator : MonoBehaviour {
             listSpawn.Enqueue (1);
           }
         }
+        enabled = nacitajList = true;
       } else {
         // In the first three waves only a fixed number of id 0 is queued, and none when countmax
         // is 0.

@@ -838,4 +838,55 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(2, Get(shooter.GetComponent<EnemyShooterNightAI>(), "typ"));
 		Assert.True(growled());
 	}
+
+	// A Night Shooter of the night's save, following the player, walks to him on land and stops in
+	// bow range (12 blocks; nearer than 8 it backs off).
+	[Fact]
+	public void AFollowingNightShooterWalksToThePlayerAndStopsInBowRange()
+	{
+		Prefs.SetString("TimeSurvivalSlot" + GameManager.slot, "0#0");
+		Start(0, "EnemiesSlot", "2#110.5#21#237.5#1");
+		for (int x = 85; x < 140; x++)
+			for (int z = 200; z < 280; z++)
+				map.SetBlock(new Vector3i(x, 20, z), new DataBlock(B("Concrete")));
+		player.transform.position = new Vector3(90.5f, 21f, 237.5f);
+		player.GetComponent<AntiHack>().enabled = false;
+		DayNight.Cas = 0f; // midnight: the night enemies stay
+		GameObject shooter = GameObject.FindWithTag("enemyNightShooter");
+		GameInitializer.generatingMap = false;
+		EngineHost.Step(400);
+		Vector3 stop = shooter.transform.position;
+		EngineHost.Step(100);
+		NoErrors();
+		Assert.Equal(stop, shooter.transform.position);
+		Assert.InRange(Vector3.Distance(stop, player.transform.position), 8f, 12f);
+	}
+
+	// The village's trader, hit twice by the player (his blows rest on a raycast, stood in for), turns
+	// archer and starts the village attack; the save made then continues with him armed.
+	[Fact]
+	public void ATraderHitTwiceTurnsArcherAndStartsTheAttackAndItsSaveContinues()
+	{
+		Start(8);
+		GameObject trader = GameObject.FindWithTag("trader0");
+		trader.transform.position = new Vector3(91.5f, 21f, 237.5f);
+		GameInitializer.generatingMap = false;
+		Physics.rayHit = ray => new RaycastHit { collider = trader.GetComponent<Collider>(), distance = 2f };
+		Press(new SettingsSave().destroyAttack);
+		EngineHost.Step(20);
+		Assert.False(VillagerAI.Utok); // the first blow shows a hint
+		Press(new SettingsSave().destroyAttack);
+		Physics.rayHit = null;
+		Assert.True(VillagerAI.Utok);
+		Assert.True(trader.GetComponent<EnemyShooterAI>().enabled && trader.GetComponent<TraderAI>().luk.activeSelf);
+		for (int i = 0; i < 100 && !GameObject.FindWithTag("enemy2"); i++) EngineHost.Step();
+		Assert.NotNull(GameObject.FindWithTag("enemy2"));
+
+		Start(8, "VillagerSlot", Object.FindObjectOfType<VillagerGenerator>().GetEnemies());
+		GameInitializer.generatingMap = false;
+		EngineHost.Step(5);
+		Assert.True(VillagerAI.Utok);
+		Assert.All(GameObject.FindGameObjectsWithTag("trader0"), t => Assert.True(t.GetComponent<EnemyShooterAI>().enabled && !t.GetComponent<TraderAI>().enabled));
+		NoErrors();
+	}
 }

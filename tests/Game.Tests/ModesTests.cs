@@ -96,6 +96,22 @@ public class ModesTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// A deathmatch with enemies on, on deathmatch map 6 at 23:00 (its slot's saved time): the night
+	// brings the split-screen wave of cannibals.
+	[Fact]
+	public void ADeathmatchWithEnemiesOnBringsThemAtNight()
+	{
+		Prefs.SetString("TimeSurvivalSlot115", "0#23");
+		CreativeSlot();
+		Click("tgl_enemies");
+		Click("btn_deathmatch_slot1");
+		Play();
+		Assert.True(DeathMatch.enemies);
+		for (int i = 0; i < 300 && GameObject.FindGameObjectsWithTag("enemy").Length == 0; i++) EngineHost.Step();
+		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("enemy"));
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Fact]
 	public void ATagGameStartsOnACreativeSlotsMap()
 	{
