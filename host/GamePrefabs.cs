@@ -72,6 +72,14 @@ public static partial class Scenes
 		return go;
 	}
 
+	// An attack part: a child of parent (of none for a prefab) with its collider, a trigger unless it hits by collision.
+	static T Attack<T>(Transform parent, bool trigger = true) where T : Component
+	{
+		GameObject go = Obj(typeof(T).Name, parent);
+		go.AddComponent<BoxCollider>().isTrigger = trigger;
+		return Add<T>(go);
+	}
+
 	static GameObject leafCutter;
 
 	// What a builder enemy leaves where it fells a tree: it cuts the tree's leaves and drops them.
@@ -99,13 +107,16 @@ public static partial class Scenes
 		{
 			Mob("chicken_new", "mob", mob, typeof(Otacanie), "Raw Chicken"), Mob("Boar", "mob", mob, typeof(Otacanie), "Raw Pork"),
 			Mob("Baby Boar", "mob", mob, typeof(Otacanie), "Raw Pork"), Mob("Small Spider", "mob", mob, typeof(Otacanie), "String"),
-			Mob("pig", "mob", mob, typeof(Otacanie), "Raw Pork"), Mob("Monkey", "monkey", typeof(MonkeyAI), null, "Banana"),
+			Mob("pig", "mob", mob, typeof(Otacanie), "Raw Pork"), Mob("Monkey", "monkey", typeof(MonkeyAI), typeof(OtacanieMonkey), "Banana"),
 			Mob("Turtle", "mob", mob, typeof(Otacanie), "Raw Turtle Meat"), Mob("Small Scorpion", "scorpion", typeof(ScorpionAI), null, "Scorpion Meat"),
 			Mob("Parrot", "mob", mob, typeof(Otacanie), "Parrot Feather"), Mob("Crab", "mob", mob, typeof(Otacanie), "Raw Crab"),
-			Mob("Gorilla", "gorilla", typeof(GorillaAI), null, "Raw Gorilla Meat"), Mob("Komodo Dragon", "mob", mob, typeof(Otacanie), "Raw Lizard Meat"),
-			Mob("BigCrab", "mob", mob, typeof(Otacanie), "Raw Crab"), Mob("Bunny", "bunny", typeof(BunnyAI), typeof(Otacanie), "Rabbit"),
+			Mob("Gorilla", "gorilla", typeof(GorillaAI), typeof(OtacanieGorilla), "Raw Gorilla Meat"), Mob("Komodo Dragon", "mob", mob, typeof(Otacanie), "Raw Lizard Meat"),
+			Mob("BigCrab", "mob", mob, typeof(Otacanie), "Raw Crab"), Mob("Bunny", "bunny", typeof(BunnyAI), typeof(OtacanieBunny), "Rabbit"),
 			Mob("Kraken", "kraken", typeof(KrakenAI), null, "Squid Tentacle"),
 		});
+		// The kraken's tentacle in its animated model, hitting what it collides with as hard as the kraken bites.
+		GameObject kraken = scripts.GetComponent<MobGenerator>().mob[14];
+		Attack<KrakenAttack>(kraken.transform.Find("model"), false).damage = kraken.GetComponent<KrakenAI>().damage;
 		GameObject[] fish = new GameObject[11];
 		for (int i = 0; i < fish.Length; i++)
 			fish[i] = i == 3 || i == 4 ? Mob("Squid", "squid", typeof(SquidAI), null, "Squid Tentacle")
@@ -116,10 +127,12 @@ public static partial class Scenes
 		Add<FishGenerator>(scripts, g => { g.fish = fish; g.jellyFish = jelly; });
 		Add<SharkGenerator>(scripts, g => g.mob = new[] { Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"),
 			Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin"), Mob("Shark", "shark", typeof(SharkAI), null, "Shark Fin") });
+		foreach (GameObject shark in scripts.GetComponent<SharkGenerator>().mob) Attack<SharkAttack>(shark.transform);
 		GameObject[] birds = { Mob("Eagle", "eagle", typeof(EagleAI), null, "Eagle Feather"), Mob("Parrot", "eagle", typeof(EagleAI), null, "Parrot Feather") };
 		foreach (GameObject bird in birds)
 		{
 			Add<CharacterMotorFlying>(bird);
+			Attack<EagleAttack>(bird.transform);
 			bird.GetComponent<EagleAI>().objWithMat = new[] { Obj("body", bird.transform).AddComponent<SkinnedMeshRenderer>().gameObject };
 		}
 		Add<EagleGenerator>(scripts, g => g.mob = birds);
@@ -141,9 +154,11 @@ public static partial class Scenes
 		// The night enemies' state for the manager and the sleep check (the boss has none).
 		foreach (GameObject e in scripts.GetComponent<EnemyGenerator>().enemy)
 			if (e.name != "Cannibal Boss") Add<EnemyNight>(e);
-		Add<SpiderMotherGenerator>(scripts, g => g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI)));
-		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI)));
-		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI)));
+		// The camp's zone on island 49: its guards wait till the player walks into it or the boss is hit.
+		scripts.GetComponent<EnemyGenerator>().attackCube = EngineHost.MakePrefab(Attack<AttackCube>(null).gameObject);
+		Add<SpiderMotherGenerator>(scripts, g => Attack<MotherAttack>((g.pavuk = Mob("Spider Mother", "SpiderMother", typeof(SpiderMotherAI), typeof(OtacanieMother))).transform));
+		Add<ScorpionMotherGenerator>(scripts, g => g.scorpion = Mob("Scorpion Mother", "ScorpionMother", typeof(ScorpionMotherAI), typeof(OtacanieScorpMother)));
+		Add<XavierGenerator>(scripts, g => g.enemy = Mob("Xavier", "xavier", typeof(XavierAI), typeof(OtacanieXavier)));
 		GameObject builder16 = Mob("Builder", "builder16", typeof(EnemyBuilderAI16), typeof(Otacanie216)), shooter16 = Mob("Shooter", "shooter16", typeof(EnemyShooterAI16), typeof(Otacanie2016));
 		Add<VillagerOGenerator>(scripts, g => { g.basic = Mob("Villager", "villagerO", typeof(VillagerOAI), typeof(OtacanieO)); g.builder = builder16; g.shooter = shooter16; });
 		Add<Trader16Generator>(scripts, g => { g.trader = Mob("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });

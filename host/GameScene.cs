@@ -71,6 +71,10 @@ public static partial class Scenes
 		Add<VypinacGUI>(scripts);
 		built.Add(scripts.AddComponent(game.GetType("SteamStatsAndAchievements")));
 		Generators(scripts);
+		// The Aztec builders' roads, by their typRoad, from their spawns (AztecGenerator.Spawn): islands 44, 47, 45.
+		AztecRoads("Aztec", new Vector3(50.5f, 30f, 50f), new Vector3(52f, 30f, 46.5f), new Vector3(154f, 23f, 60.5f), new Vector3(66f, 23f, 160f), new Vector3(186f, 23f, 147f), new Vector3(117f, 23f, 66f));
+		AztecRoads("DownAztec", new Vector3(38.5f, 31f, 159.5f), new Vector3(96.5f, 31f, 134.5f), new Vector3(78f, 49f, 90f), new Vector3(50f, 25f, 50f), new Vector3(36f, 25f, 26f));
+		AztecRoads("SmallAztec", new Vector3(121.5f, 22f, 154.5f), new Vector3(150f, 22f, 158f), new Vector3(97f, 36f, 197f), new Vector3(205f, 25f, 240f));
 		// The chest that drifts on the sea toward the island; opened, it drops its loot.
 		GameObject chest = Obj("FloatingChest");
 		chest.AddComponent<Rigidbody>();
@@ -237,6 +241,18 @@ public static partial class Scenes
 		go.transform.position = new Vector3(x, y, 1f);
 		go.transform.localScale = new Vector3(0.04f, 0.04f, 1f);
 		return go;
+	}
+
+	// An Aztec builder's day road, 8 blocks on from his spawn, and his night road back to it, where he sleeps.
+	static void AztecRoads(string village, params Vector3[] spawns)
+	{
+		Transform roads = Obj(village + "Roads").transform;
+		for (int i = 0; i < spawns.Length; i++)
+		{
+			Vector3 s = spawns[i], end = s + new Vector3(8f, 0f, 0f);
+			Path(village + (i + 1), roads, s, end);
+			Path(village + "Night" + (i + 1), roads, end, s);
+		}
 	}
 
 	internal static Texture2D[] Textures(int n)

@@ -86,9 +86,15 @@ public static partial class Scenes
 		for (int i = 0; i < spawns.Length; i++)
 		{
 			Vector2 s = spawns[i];
-			iTweenPath p = Obj("Cesta" + island + i, paths).AddComponent<iTweenPath>();
-			p.pathName = p.name;
-			p.nodes.AddRange(new[] { new Vector3(s.x, 0f, s.y), new Vector3((s.x + 168f) / 2f, 0f, (s.y + 168f) / 2f), new Vector3(168f, 0f, 168f) });
+			Path("Cesta" + island + i, paths, new Vector3(s.x, 0f, s.y), new Vector3((s.x + 168f) / 2f, 0f, (s.y + 168f) / 2f), new Vector3(168f, 0f, 168f));
 		}
+	}
+
+	// A path that iTweenPath.GetPath finds by its name.
+	static void Path(string name, Transform parent, params Vector3[] nodes)
+	{
+		iTweenPath p = Obj(name, parent).AddComponent<iTweenPath>();
+		p.pathName = name;
+		p.nodes.AddRange(nodes);
 	}
 }

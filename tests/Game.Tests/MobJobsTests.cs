@@ -706,6 +706,61 @@ public class HostMobJobsTests : HostGameTest
 		NoErrors();
 	}
 
+	// ---- The bosses' heads: OtacanieScorpMother, OtacanieMother with her MotherAttack, OtacanieXavier ----
+
+	// Each boss, brought by its island's save 6 blocks east of the player, has its head turn its body
+	// to him: Xavier turns where he stands, the Scorpion Mother comes and bites him, the Spider Mother
+	// comes to him and bites by her attack part's trigger (physics is plain: the test sends it).
+	[Fact]
+	public void TheQueensAndXavierTurnToThePlayerAndTheQueensBiteHim()
+	{
+		foreach ((int island, string key, string tag) in new[] { (28, "ScorpionsSlot", "ScorpionMother"), (6, "SpidersSlot", "SpiderMother"), (43, "XavierSlot", "xavier") })
+		{
+			Start(island, key, "95.5#21#237.5");
+			player.transform.position = new Vector3(89.5f, 21f, 237.5f);
+			player.GetComponent<AntiHack>().enabled = false;
+			Transform boss = GameObject.FindWithTag(tag).transform;
+			Stats stats = player.GetComponent<Stats>();
+			float hp = stats.HP;
+			GameInitializer.generatingMap = false;
+			Vector2 to() => new Vector2(player.transform.position.x - boss.position.x, player.transform.position.z - boss.position.z);
+			System.Func<bool> done = tag == "xavier" ? () => Vector2.Angle(new Vector2(boss.forward.x, boss.forward.z), to()) < 20f
+				: tag == "SpiderMother" ? () => to().magnitude < 2f : () => stats.HP != hp;
+			for (int i = 0; i < 250 && !done(); i++) EngineHost.Step();
+			Assert.True(done(), tag + " " + to().magnitude);
+			if (tag == "SpiderMother") boss.GetComponentInChildren<MotherAttack>().SendMessage("OnTriggerEnter", player.GetComponent<CapsuleCollider>());
+			if (tag != "xavier") Assert.Equal(hp - (tag == "SpiderMother" ? 60f : boss.GetComponent<ScorpionMotherAI>().damage), stats.HP);
+			Prefs.DeleteKey(key + GameManager.slot); // the slot's save holds this boss on this island only
+		}
+		NoErrors();
+	}
+
+	// ---- AztecGenerator's builders on their roads (Otacanie2Aztec) ----
+
+	// On each Aztec island (44, the small village 45, 47) the builders spawn at their places and walk
+	// the roads that their heads look up by their typRoad (on ground laid under them: the host's island
+	// has none there).
+	[Fact]
+	public void OnEachAztecIslandTheBuildersWalkTheirRoads()
+	{
+		foreach (int island in new[] { 44, 45, 47 })
+		{
+			Start(island);
+			AztecBuilderAI[] builders = Object.FindObjectsOfType<AztecBuilderAI>();
+			Vector3[] at = builders.Select(b => b.transform.position).ToArray();
+			foreach (Vector3 p in at)
+				for (int x = (int)p.x - 1; x < p.x + 10; x++)
+					for (int z = (int)p.z - 1; z <= p.z + 1; z++)
+						map.SetBlock(new Vector3i(x, (int)p.y - 2, z), new DataBlock(B("Concrete")));
+			GameInitializer.generatingMap = false;
+			EngineHost.Step(200);
+			Assert.Equal(island == 44 ? 6 : 4, builders.Length);
+			for (int i = 0; i < builders.Length; i++)
+				Assert.True(builders[i].transform.position.x > at[i].x + 4f, island + ": " + at[i] + " " + builders[i].transform.position);
+		}
+		NoErrors();
+	}
+
 	// ---- EagleGenerator and EagleAI ----
 
 	static List<string> Birds() => Object.FindObjectsOfType<EagleAI>().Where(e => !e.kaput)
