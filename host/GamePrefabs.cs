@@ -81,15 +81,15 @@ public static partial class Scenes
 	}
 
 	// A trader: its AI and head, and what a hit or a village attack turns on (TraderAI.Hit, Awake),
-	// off: the shooter (TraderAI's EnemyShooterAI, the others' EnemyShooterAI16) wired as the
-	// Shooter's, walking as it does, its head script, and the bow, hidden.
+	// off: the shooter (TraderAI's EnemyShooterAI, the Aztec trader's AztecShooterAI, the others'
+	// EnemyShooterAI16) wired as the Shooter's, walking as it does, its head script, and the bow, hidden.
 	static GameObject Trader(string name, string tag, Type ai, Type head)
 	{
-		GameObject go = Mob(name, tag, ai, head), hlava = go.transform.Find("Hlava").gameObject;
+		bool old = ai == typeof(TraderAI), aztec = ai == typeof(AztecWomanTraderAI);
+		GameObject go = Mob(name, tag, ai, head), hlava = go.transform.Find(aztec ? "hlava" : "Hlava").gameObject;
 		Wire(go.GetComponent(ai), "hlava", hlava);
-		bool old = ai == typeof(TraderAI);
-		((Behaviour)Arm(go.AddComponent(old ? typeof(EnemyShooterAI) : typeof(EnemyShooterAI16)), go.transform.Find("model").gameObject)).enabled = false;
-		Behaviour angry = (Behaviour)hlava.AddComponent(old ? typeof(Otacanie20) : typeof(Otacanie2016));
+		((Behaviour)Arm(go.AddComponent(old ? typeof(EnemyShooterAI) : aztec ? typeof(AztecShooterAI) : typeof(EnemyShooterAI16)), go.transform.Find("model").gameObject)).enabled = false;
+		Behaviour angry = (Behaviour)hlava.AddComponent(old ? typeof(Otacanie20) : aztec ? typeof(Otacanie20Aztec) : typeof(Otacanie2016));
 		built.Add(angry);
 		angry.enabled = false;
 		go.GetComponent<CharacterMotor>().enabled = true;
@@ -192,7 +192,7 @@ public static partial class Scenes
 			g.trader = Trader("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Trader("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
 			g.builder = builder16; g.shooter = shooter16;
 		});
-		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Mob("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
+		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Trader("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
 		Add<AztecGenerator>(scripts, g => g.villager = new[] { Mob("Aztec Builder", "aztecBuilder", typeof(AztecBuilderAI), typeof(Otacanie2Aztec)), aztec,
 			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec, aztecTrader, aztecTrader });
 		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Trader("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });

@@ -58,6 +58,8 @@ public static partial class Scenes
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
 		Add<HintManager>(scripts);
+		// The Aztec village's gate (islands 44, 47), that the villagers close when they turn hostile.
+		Add<AztecGate>(scripts);
 		Add<AutoAimController>(scripts);
 		Add<PetAI>(scripts);
 		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });

@@ -944,4 +944,26 @@ public class HostMobJobsTests : HostGameTest
 		Assert.All(GameObject.FindGameObjectsWithTag("trader0"), t => Assert.True(t.GetComponent<EnemyShooterAI>().enabled && !t.GetComponent<TraderAI>().enabled));
 		NoErrors();
 	}
+
+	// On island 44 the Aztec trader, hit twice, turns archer and the village closes its gate with
+	// concrete (AztecGate), at its ends at once and column by column inward.
+	[Fact]
+	public void AnAztecTraderHitTwiceTurnsArcherAndTheVillageClosesItsGate()
+	{
+		Start(44);
+		GameObject trader = GameObject.FindWithTag("aztecTrader");
+		trader.transform.position = new Vector3(91.5f, 21f, 237.5f);
+		GameInitializer.generatingMap = false;
+		Physics.rayHit = ray => new RaycastHit { collider = trader.GetComponent<Collider>(), distance = 2f };
+		Press(new SettingsSave().destroyAttack);
+		EngineHost.Step(20);
+		Assert.False(AztecAI.Utok); // the first blow shows a hint
+		Press(new SettingsSave().destroyAttack);
+		Physics.rayHit = null;
+		Assert.True(AztecAI.Utok);
+		Assert.True(trader.GetComponent<AztecShooterAI>().enabled && trader.GetComponent<AztecWomanTraderAI>().luk.activeSelf);
+		EngineHost.Step(200);
+		Assert.All(new[] { 49, 55, 58, 67 }, z => Assert.Equal(B("Concrete"), map.GetBlock(new Vector3i(51, 25, z)).block));
+		NoErrors();
+	}
 }
