@@ -54,15 +54,15 @@ public static partial class Scenes
 	{
 		built.Add(c);
 		Wire(c, "objWithAnim", model);
-		// An archer's bow in its animated model (one for a trader and its shooter), shooting arrows
-		// that hit with ArrowAttack.
+		// An archer's bow in its animated model (one for a trader and its shooter), held a block above
+		// its feet, shooting arrows that hit with ArrowAttack.
 		if (c.GetType().GetField("luk") != null && !model.transform.Find("luk"))
 		{
 			GameObject arrow = Prefab("Enemy Arrow");
 			arrow.AddComponent<Rigidbody>();
 			arrow.AddComponent<BoxCollider>();
 			Add<ArrowAttack>(arrow, a => a.mass = 1f);
-			Add<Shooting>(Obj("luk", model.transform), b => b.arrow = arrow);
+			Add<Shooting>(Obj("luk", model.transform), b => { b.arrow = arrow; b.transform.localPosition = Vector3.up; });
 		}
 		Wire(c, "luk", model.transform.Find("luk")?.gameObject);
 		Wire(c, "_smallCube", SmallCube());
@@ -82,8 +82,9 @@ public static partial class Scenes
 
 	// A trader: its AI and head, and what a hit or a village attack turns on (TraderAI.Hit, Awake),
 	// off: the shooter (TraderAI's EnemyShooterAI, the Aztec trader's AztecShooterAI, the others'
-	// EnemyShooterAI16) wired as the Shooter's, walking as it does, its head script, and the bow, hidden.
-	static GameObject Trader(string name, string tag, Type ai, Type head)
+	// EnemyShooterAI16) wired as the Shooter's, walking as it does, its head script, and the bow, hidden;
+	// a shaman's bow also throws the orb (orb: ShootingShaman, ShootingAztecShaman or ShootingBoss).
+	static GameObject Trader(string name, string tag, Type ai, Type head, Type orb = null)
 	{
 		bool old = ai == typeof(TraderAI), aztec = ai == typeof(AztecWomanTraderAI);
 		GameObject go = Mob(name, tag, ai, head), hlava = go.transform.Find(aztec ? "hlava" : "Hlava").gameObject;
@@ -93,8 +94,34 @@ public static partial class Scenes
 		built.Add(angry);
 		angry.enabled = false;
 		go.GetComponent<CharacterMotor>().enabled = true;
-		go.transform.Find("model/luk").gameObject.SetActive(false);
+		GameObject luk = go.transform.Find("model/luk").gameObject;
+		luk.SetActive(false);
+		if (orb != null)
+		{
+			Component bow = luk.AddComponent(orb);
+			built.Add(bow);
+			Wire(bow, "gula", Gula());
+		}
 		return go;
+	}
+
+	static GameObject gula;
+
+	// A shaman's orb, held then let go by its Rigidbody, its glow going out when old; GulaAttack (a
+	// trigger) bursts it on a block or the player into the blast (child 0: OhnivaGula, its collider
+	// on at the blast, its sparks and the fire shrinking back).
+	static GameObject Gula()
+	{
+		if (gula != null) return gula;
+		gula = EngineHost.MakePrefab(Attack<GulaAttack>(null).gameObject);
+		gula.AddComponent<Rigidbody>();
+		gula.AddComponent<ParticleEmitter>();
+		OhnivaGula blast = Attack<OhnivaGula>(gula.transform);
+		blast.water = Blocks.Find("Water");
+		blast.GetComponent<BoxCollider>().enabled = false;
+		blast.gameObject.AddComponent<ParticleSystem>();
+		Obj("fire", blast.transform);
+		return gula;
 	}
 
 	// An attack part: a child of parent (of none for a prefab) with its collider, a trigger unless it hits by collision.
@@ -189,12 +216,14 @@ public static partial class Scenes
 		Add<Trader16Generator>(scripts, g => { g.trader = Trader("Trader", "trader1", typeof(TraderAI16), typeof(OtacanieTrader16)); g.builder = builder16; g.shooter = shooter16; });
 		Add<Trader18Generator>(scripts, g =>
 		{
-			g.trader = Trader("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Trader("Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18));
+			g.trader = Trader("Trader", "trader2", typeof(TraderAI18), typeof(OtacanieTrader18)); g.shaman = Trader("Villager Shaman", "trader3", typeof(TraderAI18), typeof(OtacanieTrader18), typeof(ShootingShaman));
 			g.builder = builder16; g.shooter = shooter16;
 		});
 		GameObject aztec = Mob("Aztec", "aztecVillager", typeof(AztecAI), typeof(Otacanie3Aztec)), aztecTrader = Trader("Aztec Trader", "aztecTrader", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec));
 		Add<AztecGenerator>(scripts, g => g.villager = new[] { Mob("Aztec Builder", "aztecBuilder", typeof(AztecBuilderAI), typeof(Otacanie2Aztec)), aztec,
-			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec, aztecTrader, aztecTrader });
+			Mob("Aztec Archer", "aztecArcher", typeof(AztecShooterAI), typeof(Otacanie20Aztec)), aztec, aztecTrader, aztec,
+			Trader("Aztec Shaman", "aztecShaman", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec), typeof(ShootingAztecShaman)),
+			Trader("Aztec Boss", "aztecShaman", typeof(AztecWomanTraderAI), typeof(OtacanieTraderAztec), typeof(ShootingBoss)) });
 		Add<ZachodarGen>(scripts, g => { g.villager = Mob("Villager", "villager", typeof(VillagerAI), typeof(Otacanie3)); g.sledovac = g.villager; g.trader = Trader("Trader", "trader0", typeof(TraderAI), typeof(OtacanieTrader)); });
 		BoatColliders();
 		Add<BoatGenerator>(scripts, g => g.boat = new[] { Boat("Wooden Raft", typeof(BaseWoodenRaft)), Boat("Canoe", typeof(BaseCanoe)), Boat("Motorboat", typeof(BaseMotorBoat)) });

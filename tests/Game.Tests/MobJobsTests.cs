@@ -964,6 +964,31 @@ public class HostMobJobsTests : HostGameTest
 		Assert.True(trader.GetComponent<AztecShooterAI>().enabled && trader.GetComponent<AztecWomanTraderAI>().luk.activeSelf);
 		EngineHost.Step(200);
 		Assert.All(new[] { 49, 55, 58, 67 }, z => Assert.Equal(B("Concrete"), map.GetBlock(new Vector3i(51, 25, z)).block));
+		// The save keeps the trader (4), the shaman (6) and the boss (7).
+		string[] ids = Object.FindObjectOfType<AztecGenerator>().GetEnemies().Split('@')[0].Split(',').Select(r => r.Split('#')[0]).ToArray();
+		Assert.All(new[] { "4", "6", "7" }, id => Assert.Contains(id, ids));
+		NoErrors();
+	}
+
+	// On island 44 the Aztec shaman, hit twice, turns hostile and throws its orb (ShootingAztecShaman's
+	// gula) at the player.
+	[Fact]
+	public void AHostileAztecShamanThrowsItsOrbAtThePlayer()
+	{
+		Start(44);
+		GameObject shaman = GameObject.Find("Aztec Shaman");
+		shaman.transform.position = player.transform.position + new Vector3(10f, 0f, 0f);
+		GameInitializer.generatingMap = false;
+		Physics.rayHit = ray => new RaycastHit { collider = shaman.GetComponent<Collider>(), distance = 2f };
+		Press(new SettingsSave().destroyAttack);
+		EngineHost.Step(20);
+		Press(new SettingsSave().destroyAttack);
+		Physics.rayHit = null;
+		EngineHost.Step(120);
+		GulaAttack orb = Object.FindObjectOfType<GulaAttack>();
+		Assert.Null(orb.transform.parent);
+		Assert.Equal(5f, orb.GetComponent<Rigidbody>().velocity.magnitude, 3);
+		Assert.True(Vector3.Dot(orb.GetComponent<Rigidbody>().velocity, player.transform.position - orb.transform.position) > 0f);
 		NoErrors();
 	}
 }
