@@ -917,6 +917,20 @@ public class HostMobJobsTests : HostGameTest
 		Assert.InRange(Vector3.Distance(stop, player.transform.position), 8f, 12f);
 	}
 
+	// Two blows of the player's attack key on a trader (they rest on a raycast: its hit is stood in
+	// for): the first shows a hint, the second turns the village hostile.
+	void HitTwice(GameObject trader, System.Func<bool> hostile)
+	{
+		GameInitializer.generatingMap = false;
+		Physics.rayHit = ray => new RaycastHit { collider = trader.GetComponent<Collider>(), distance = 2f };
+		Press(new SettingsSave().destroyAttack);
+		EngineHost.Step(20);
+		Assert.False(hostile());
+		Press(new SettingsSave().destroyAttack);
+		Physics.rayHit = null;
+		Assert.True(hostile());
+	}
+
 	// The village's trader, hit twice by the player (his blows rest on a raycast, stood in for), turns
 	// archer and starts the village attack; the save made then continues with him armed.
 	[Fact]
@@ -925,14 +939,7 @@ public class HostMobJobsTests : HostGameTest
 		Start(8);
 		GameObject trader = GameObject.FindWithTag("trader0");
 		trader.transform.position = new Vector3(91.5f, 21f, 237.5f);
-		GameInitializer.generatingMap = false;
-		Physics.rayHit = ray => new RaycastHit { collider = trader.GetComponent<Collider>(), distance = 2f };
-		Press(new SettingsSave().destroyAttack);
-		EngineHost.Step(20);
-		Assert.False(VillagerAI.Utok); // the first blow shows a hint
-		Press(new SettingsSave().destroyAttack);
-		Physics.rayHit = null;
-		Assert.True(VillagerAI.Utok);
+		HitTwice(trader, () => VillagerAI.Utok);
 		Assert.True(trader.GetComponent<EnemyShooterAI>().enabled && trader.GetComponent<TraderAI>().luk.activeSelf);
 		for (int i = 0; i < 100 && !GameObject.FindWithTag("enemy2"); i++) EngineHost.Step();
 		Assert.NotNull(GameObject.FindWithTag("enemy2"));
@@ -953,14 +960,7 @@ public class HostMobJobsTests : HostGameTest
 		Start(44);
 		GameObject trader = GameObject.FindWithTag("aztecTrader");
 		trader.transform.position = new Vector3(91.5f, 21f, 237.5f);
-		GameInitializer.generatingMap = false;
-		Physics.rayHit = ray => new RaycastHit { collider = trader.GetComponent<Collider>(), distance = 2f };
-		Press(new SettingsSave().destroyAttack);
-		EngineHost.Step(20);
-		Assert.False(AztecAI.Utok); // the first blow shows a hint
-		Press(new SettingsSave().destroyAttack);
-		Physics.rayHit = null;
-		Assert.True(AztecAI.Utok);
+		HitTwice(trader, () => AztecAI.Utok);
 		Assert.True(trader.GetComponent<AztecShooterAI>().enabled && trader.GetComponent<AztecWomanTraderAI>().luk.activeSelf);
 		EngineHost.Step(200);
 		Assert.All(new[] { 49, 55, 58, 67 }, z => Assert.Equal(B("Concrete"), map.GetBlock(new Vector3i(51, 25, z)).block));
@@ -978,12 +978,7 @@ public class HostMobJobsTests : HostGameTest
 		Start(44);
 		GameObject shaman = GameObject.Find("Aztec Shaman");
 		shaman.transform.position = player.transform.position + new Vector3(10f, 0f, 0f);
-		GameInitializer.generatingMap = false;
-		Physics.rayHit = ray => new RaycastHit { collider = shaman.GetComponent<Collider>(), distance = 2f };
-		Press(new SettingsSave().destroyAttack);
-		EngineHost.Step(20);
-		Press(new SettingsSave().destroyAttack);
-		Physics.rayHit = null;
+		HitTwice(shaman, () => AztecAI.Utok);
 		EngineHost.Step(120);
 		GulaAttack orb = Object.FindObjectOfType<GulaAttack>();
 		Assert.Null(orb.transform.parent);
