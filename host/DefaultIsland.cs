@@ -20,11 +20,12 @@ public static class DefaultIsland
 		// 60 batches, and the survival start (89, 21, 237) stands on the shore at height 20.
 		{ 11, (114f, 76, 10, new Vector2(10f, 50f), true) },
 		// Tower defence: dry islands (the sea alone would fill a second layer of chunks) with the top
-		// block one below both players' starts (GameInitializer); 73 a basin in high ground.
+		// block one below both players' starts (GameInitializer); 73 a basin in high ground, with
+		// ground in every column.
 		{ 70, (85f, 19, 14, new Vector2(20f, 0f), false) },
 		{ 71, (325f, 3, 11, new Vector2(40f, 10f), false) },
 		{ 72, (135f, 1, 15, new Vector2(30f, 10f), false) },
-		{ 73, (150f, -24, 33, new Vector2(40f, 10f), false) },
+		{ 73, (150f, -21, 32, new Vector2(0f, 50f), false) },
 		{ 74, (220f, 2, 15, new Vector2(10f, 10f), false) },
 		// The islands next to the start (up, left, right, down): plain domes, 56, 63, 56 and 46 batches.
 		{ 9, (170f, 42, 10, Vector2.zero, true) },

@@ -56,13 +56,15 @@ public static partial class Scenes
 		GameObject settings = Settings(menu.transform);
 		Button("btn_options", menu.transform, Show(settings, true));
 		Add<GameInitializer>(scripts, g => g.camGPPlayer = pivot.gameObject);
+		// The level loads (Level.Start) before DayNight.Start rolls the trader's first stock by it.
+		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<DayNight>(scripts, d => { d.trader = trader; d.dayT = Label("day"); d.hourT = Label("hour"); d.minT = Label("minute"); });
-		Add<HintManager>(scripts);
+		// The hint labels of the (gamepad) screen and of the TV screen in split-screen, hidden until a hint shows.
+		Add<HintManager>(scripts, h => { foreach (UpdateText l in new[] { h.hint = Label("hint"), h.hintTV = Label("hintTV") }) l.gameObject.SetActive(false); });
 		// The Aztec village's gate (islands 44, 47), that the villagers close when they turn hostile.
 		Add<AztecGate>(scripts);
 		Add<AutoAimController>(scripts);
 		Add<PetAI>(scripts);
-		Level level = Add<Level>(scripts, l => l.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "levelUp", length = 1f });
 		Add<Statistika>(scripts, s => s.level = level);
 		Add<Mapa>(scripts);
 		Add<GeneratePngMap>(scripts);

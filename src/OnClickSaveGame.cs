@@ -21,7 +21,8 @@ public class OnClickSaveGame : MonoBehaviour {
 			GameManager.slot = slot.ToString();
 		}
 		// Survival keeps one save, slot "1" (Continue loads it, "PosXSurvivalSlot1"), whichever
-		// island the game is on.
-		GameState.instance.Save(GameManager.survival ? "1" : GameManager.slot, string.Empty);
+		// island the game is on; a split-screen game (a deathmatch or tower defence runs as survival)
+		// saves into its own slot.
+		GameState.instance.Save(GameManager.survival && !GameManager.mpl ? "1" : GameManager.slot, string.Empty);
 	}
 }

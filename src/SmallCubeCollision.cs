@@ -49,9 +49,9 @@ public class SmallCubeCollision : MonoBehaviour
 	{
 		mozesMove = false;
 		ChunkPosition chunkPos = WorldPosition.ToChunkPosition(Vector3i.V3ToV3i(base.transform.position));
-		// The chunk grid is Map.sizeChunks wide and 4 chunks high. An item spawned outside it has
-		// no chunk to parent to and is destroyed.
-		if (chunkPos.x < 0 || chunkPos.x >= Map.sizeChunks || chunkPos.y < 0 || chunkPos.y >= 4 || chunkPos.z < 0 || chunkPos.z >= Map.sizeChunks)
+		// The chunk grid is Map.sizeChunks wide and ChunkGrid.HEIGHT (8) chunks high. An item spawned
+		// outside it has no chunk to parent to and is destroyed.
+		if (chunkPos.x < 0 || chunkPos.x >= Map.sizeChunks || chunkPos.y < 0 || chunkPos.y >= ChunkGrid.HEIGHT || chunkPos.z < 0 || chunkPos.z >= Map.sizeChunks)
 		{
 			print("! ryba zdochla mimo ostrova");
 			Object.Destroy(base.gameObject);

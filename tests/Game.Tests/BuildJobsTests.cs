@@ -28,13 +28,13 @@ public class BuildJobsTests : HostGameTest
 	}
 
 	// The host's game scene with the inventory loaded from the slot's save; the player stands on
-	// a block (feet at 10.5, 30, 10.5, looking along +z) where the tests build.
-	void Build(string items)
+	// a block (feet at 10.5, 30 or y, 10.5, looking along +z) where the tests build.
+	void Build(string items, int y = 30)
 	{
 		LoadGame(items);
 		statistika = Object.FindObjectOfType<Statistika>();
-		map.SetBlock(new Vector3i(10, 29, 10), new DataBlock(stone));
-		Aim(new Vector3(10.5f, 30f, 10.5f), new Vector3(10.5f, 31.6f, 13f));
+		map.SetBlock(new Vector3i(10, y - 1, 10), new DataBlock(stone));
+		Aim(new Vector3(10.5f, y, 10.5f), new Vector3(10.5f, y + 1.6f, 13f));
 		EngineHost.Step();
 	}
 
@@ -58,11 +58,12 @@ public class BuildJobsTests : HostGameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// Above height 64, as on island 11's hilltop: the chunk grid is 8 chunks high.
 	[Fact]
 	public void DiggingCracksTheBlockThenBreaksItAndItsPickupGoesIntoTheInventory()
 	{
-		Build("0#Iron Pickaxe#1#100");
-		Vector3i wall = new Vector3i(10, 31, 12);
+		Build("0#Iron Pickaxe#1#100", 70);
+		Vector3i wall = new Vector3i(10, 71, 12);
 		map.SetBlock(wall, new DataBlock(stone));
 
 		// Letting go half way keeps the crack in the block's data.
@@ -203,7 +204,11 @@ public class BuildJobsTests : HostGameTest
 		Assert.True(map.GetBlock(wall).IsEmpty());
 		Assert.Equal(1, statistika.destroying);
 		Assert.Null(Object.FindObjectOfType<SmallCubeCollision>());
-		Assert.True(HintManager.instance.GetHint(6));
+		// The hint's text shows in the scene's hint label, which hides after showTime.
+		GameObject hint = GameObject.Find("hint");
+		Assert.Equal(TextData.hintTexts[6].Trim(), hint.GetComponent<GUIText>().text);
+		EngineHost.Step((int)(HintManager.instance.showTime / EngineHost.frameTime) + 1);
+		Assert.False(hint.activeSelf);
 		Assert.Empty(EngineHost.errors);
 	}
 

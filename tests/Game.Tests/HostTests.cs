@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,8 +44,13 @@ public class HostTests : GameTest
 		GameObject player = Play();
 		Assert.Equal((89f, 237f), (player.transform.position.x, player.transform.position.z));
 		Assert.Equal("Sand Block", Map.instance.GetBlock(new Vector3i(89, 20, 237)).block.name);
+		List<TrItem> goods = GameState.instance.trader.GetComponent<Trader>().vzory;
 
 		(Vector3i stone, Vector3 saved, ushort[] map) = BuildAndSave(player, 92, 240);
+		// The traders' first stock, rolled for the level-0 player: goods of level 1 at most.
+		for (int i = 0; i < Trader.priceName.Length; i++)
+			foreach (string k in Prefs.GetString("Trader" + i).Split(','))
+				if (k != "-1") Assert.InRange(goods[int.Parse(k)].level, 0, 1);
 		new Restart(dataPath);
 		Click("btn_survival");
 		Click("btn_continue");

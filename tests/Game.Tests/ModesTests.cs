@@ -113,6 +113,38 @@ public class ModesTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// A deathmatch runs as survival on slot "115": its pause menu's save goes there, and the survival
+	// game saved before (slot "1") is what Continue loads, on its island where it was.
+	[Fact]
+	public void ADeathmatchSavesIntoItsOwnSlotAndContinueLoadsTheSurvivalGame()
+	{
+		Click("btn_survival");
+		Click("btn_new_survival");
+		Press(KeyCode.Escape); // skips the intro
+		GameObject player = Play();
+		Press(KeyCode.W, 20);
+		EngineHost.Step(50);
+		Vector3 saved = player.transform.position;
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		CreativeSlot();
+		Click("btn_deathmatch_slot1");
+		Play();
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+		Assert.Equal((11, 5), (Prefs.GetInt("IslandSlotx115"), Prefs.GetInt("IslandSloty115")));
+
+		Click("btn_survival");
+		Click("btn_continue");
+		player = Play();
+		Assert.Equal((11, saved), (GameManager.GetIslandID(), player.transform.position));
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Fact]
 	public void ATagGameStartsOnACreativeSlotsMap()
 	{
@@ -151,7 +183,7 @@ public class ModesTests : GameTest
 	}
 
 	// Each tower-defence island's default data has ground under the players' starts
-	// (GameInitializer): both stand at their start's height at full HP.
+	// (GameInitializer): both stand at their start's height at full HP; no column is empty.
 	[Fact]
 	public void EachTowerDefenceIslandStartsBothPlayersOnTheGroundAtFullHP()
 	{
@@ -165,6 +197,8 @@ public class ModesTests : GameTest
 			(GameObject p1, GameObject p2) = Players();
 			foreach (GameObject p in new[] { p1, p2 })
 				Assert.Equal((startY[i], 100f), (p.transform.position.y, p.GetComponent<Stats>().HP));
+			Assert.DoesNotContain(Enumerable.Range(0, Map.size * Map.size), c =>
+				Enumerable.Range(0, ChunkGrid.HEIGHT * Chunk.SIZE).All(y => Map.instance.GetBlock(c / Map.size, y, c % Map.size).IsEmpty()));
 			Press(KeyCode.Escape);
 			Click("btn_main_menu");
 			EngineHost.Step(2);
