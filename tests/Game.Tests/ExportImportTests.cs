@@ -49,10 +49,7 @@ public class ExportImportTests : GameTest
 		Play();
 		Vector3i stone = new Vector3i(165, Map.instance.GetMaxY(165, 160) + 1, 160);
 		Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, stone, new DataBlock(BlockSet.instance.FindBlock("Stone Block"))));
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 
 		OpenSlot(1, "btn_map_export");
 		Browse(dataPath);
@@ -107,10 +104,7 @@ public class ExportImportTests : GameTest
 		Click("btn_creative");
 		Click("btn_new_creative");
 		Play();
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 		int id = Prefs.GetInt("SaveCreativeIdSlot1");
 
 		File.WriteAllText(Path.Combine(dataPath, "broken.map"), "no map");

@@ -38,10 +38,7 @@ public class HostTests : GameTest
 	[Fact]
 	public void NewSurvivalGameIsSavedAndContinuedAfterARestartWithItsBlocksAndPlace()
 	{
-		Click("btn_survival");
-		Click("btn_new_survival");
-		Press(KeyCode.Escape); // skips the intro
-		GameObject player = Play();
+		GameObject player = NewSurvivalGame();
 		Assert.Equal((89f, 237f), (player.transform.position.x, player.transform.position.z));
 		Assert.Equal("Sand Block", Map.instance.GetBlock(new Vector3i(89, 20, 237)).block.name);
 		List<TrItem> goods = GameState.instance.trader.GetComponent<Trader>().vzory;
@@ -119,10 +116,7 @@ public class HostTests : GameTest
 	[Fact]
 	public void ANewSurvivalGamesIslandHasPalmsWhoseWoodIsDug()
 	{
-		Click("btn_survival");
-		Click("btn_new_survival");
-		Press(KeyCode.Escape); // skips the intro
-		DigPalm(Play());
+		DigPalm(NewSurvivalGame());
 	}
 
 	// A new creative island with water grows palms on its shore (at random: the seed is set), whose
@@ -174,10 +168,7 @@ public class HostTests : GameTest
 			("Oak Door", new Vector3i(165, y, 160)), ("Door Up", new Vector3i(165, y + 1, 160)), ("Bonfire", new Vector3i(160, y, 165)) };
 		foreach ((string name, Vector3i at) b in blocks)
 			Assert.True(MapBuilder.SetBlockAndRebuild(Map.instance, b.at, new DataBlock(BlockSet.instance.FindBlock(b.name), BlockDirection.LEFT)));
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 		Click("btn_creative");
 		Click("btn_creative_slot1");
 		GameObject player = Play();

@@ -30,10 +30,7 @@ public class ModesTests : GameTest
 		Assert.Null(GameObject.Find("Player1"));
 		Assert.Null(GameObject.Find("Player2"));
 		Assert.Equal("Player", Stats.instance.name);
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 		Click("btn_modes");
 	}
 
@@ -118,24 +115,15 @@ public class ModesTests : GameTest
 	[Fact]
 	public void ADeathmatchSavesIntoItsOwnSlotAndContinueLoadsTheSurvivalGame()
 	{
-		Click("btn_survival");
-		Click("btn_new_survival");
-		Press(KeyCode.Escape); // skips the intro
-		GameObject player = Play();
+		GameObject player = NewSurvivalGame();
 		Press(KeyCode.W, 20);
 		EngineHost.Step(50);
 		Vector3 saved = player.transform.position;
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 		CreativeSlot();
 		Click("btn_deathmatch_slot1");
 		Play();
-		Press(KeyCode.Escape);
-		Click("btn_save");
-		Click("btn_main_menu");
-		EngineHost.Step(2);
+		SaveToMainMenu();
 		Assert.Equal((11, 5), (Prefs.GetInt("IslandSlotx115"), Prefs.GetInt("IslandSloty115")));
 
 		Click("btn_survival");

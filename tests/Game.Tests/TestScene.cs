@@ -125,6 +125,24 @@ public abstract partial class GameTest
 		EngineHost.Step();
 	}
 
+	// A new survival game from the main menu, its intro skipped, played until the player stands.
+	protected static GameObject NewSurvivalGame()
+	{
+		Click("btn_survival");
+		Click("btn_new_survival");
+		Press(KeyCode.Escape); // skips the intro
+		return Play();
+	}
+
+	// The pause menu's save, then back to the main menu.
+	protected static void SaveToMainMenu()
+	{
+		Press(KeyCode.Escape);
+		Click("btn_save");
+		Click("btn_main_menu");
+		EngineHost.Step(2);
+	}
+
 	// Frames until the game scene has built its map and placed the player.
 	protected static GameObject Play()
 	{
