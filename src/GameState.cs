@@ -537,10 +537,10 @@ public class GameState : MonoBehaviour
 				Prefs.SetInt("IslandSlotx" + text2 + text, num);
 				Prefs.SetInt("IslandSloty" + text2 + text, num2);
 			}
-			else
+			else if (!GameManager.mpl)
 			{
-				// Score and day count are written only on a normal save. The leaderboard upload
-				// below reads them back.
+				// Score and day count are written only on a normal save, not in split-screen. The
+				// leaderboard upload below reads them back.
 				Prefs.SetInt("Score", UnityEngine.Object.FindObjectOfType<Level>().GetScore());
 				Prefs.SetInt("Param", UnityEngine.Object.FindObjectOfType<DayNight>().GetDays());
 			}

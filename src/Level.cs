@@ -59,8 +59,12 @@ public class Level : MonoBehaviour
     }
     public void Save()
     {
-        Prefs.SetInt("level", level);
-        Prefs.SetFloat("exp", exp);
+        // Split-screen never loads the level, so it leaves the survival game's keys alone.
+        if (!GameManager.mpl)
+        {
+            Prefs.SetInt("level", level);
+            Prefs.SetFloat("exp", exp);
+        }
     }
     float getExpOnCurLevel()
     {

@@ -111,7 +111,8 @@ public class ModesTests : GameTest
 	}
 
 	// A deathmatch runs as survival on slot "115": its pause menu's save goes there, and the survival
-	// game saved before (slot "1") is what Continue loads, on its island where it was.
+	// game saved before (slot "1") is what Continue loads, on its island where it was, at its level,
+	// exp and score.
 	[Fact]
 	public void ADeathmatchSavesIntoItsOwnSlotAndContinueLoadsTheSurvivalGame()
 	{
@@ -119,7 +120,10 @@ public class ModesTests : GameTest
 		Press(KeyCode.W, 20);
 		EngineHost.Step(50);
 		Vector3 saved = player.transform.position;
+		Level.instance.level = 2;
+		Level.instance.exp = 50;
 		SaveToMainMenu();
+		(int, int) score = (Prefs.GetInt("Score"), Prefs.GetInt("Param"));
 		CreativeSlot();
 		Click("btn_deathmatch_slot1");
 		Play();
@@ -130,6 +134,7 @@ public class ModesTests : GameTest
 		Click("btn_continue");
 		player = Play();
 		Assert.Equal((11, saved), (GameManager.GetIslandID(), player.transform.position));
+		Assert.Equal((2, 50f, score), (Level.instance.level, Level.instance.exp, (Prefs.GetInt("Score"), Prefs.GetInt("Param"))));
 		Assert.Empty(EngineHost.errors);
 	}
 
