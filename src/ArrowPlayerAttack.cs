@@ -105,7 +105,10 @@ public class ArrowPlayerAttack : MonoBehaviour
                         // Block 315 stops all handling. The arrow neither explodes nor is
                         // destroyed and keeps flying.
                         if(block.block.blockID == 315)
+                        {
+                            ray = new Ray(transform.position-forward*scale*0.875f, forward*scale);
                             return;
+                        }
 
                         if(block.block.blockID == 215)
                         {
@@ -197,7 +200,10 @@ public class ArrowPlayerAttack : MonoBehaviour
                     DataBlock block = Map.instance.GetBlock(pos);
                     // A plain arrow passes through fluids and block 315 without being destroyed.
                     if(block.block.blockID == 315 || block.block is FluidBlock)
+                    {
+                        ray = new Ray(transform.position-forward*scale*0.875f, forward*scale);
                         return;
+                    }
 
                     if(block.block.blockID == 215)
                     {
