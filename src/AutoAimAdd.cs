@@ -18,7 +18,7 @@ public class AutoAimAdd : MonoBehaviour
             this.gameObject.AddComponent<VelkaHlava>();
             return;
         }
-        if (transform.parent.tag == "hlava")
+        if (transform.parent != null && transform.parent.tag == "hlava")
         {
             transform.parent.gameObject.AddComponent<VelkaHlava>();
         }
