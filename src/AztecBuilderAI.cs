@@ -74,12 +74,7 @@ public class AztecBuilderAI : MonoBehaviour, IDamegable, IBotable {
 
 		pet = FindObjectOfType<PetAI>();
 
-		// Spawned outside the map square it dies at once. Player code 0 keeps this death from
-		// angering the village or counting as a kill.
-		if(transform.position.x > Map.size || transform.position.x < 0f
-			|| transform.position.z > Map.size || transform.position.z < 0f) {
-			Hit(EnemyGenerator.deadHP, 0);
-		}
+		objAnim = objWithAnim.GetComponent<Animation>();
 
 		hint_manager = HintManager.instance;
 
@@ -95,6 +90,13 @@ public class AztecBuilderAI : MonoBehaviour, IDamegable, IBotable {
 		aztGate = AztecGate.instance;
 		statist = Statistika.instance;
 		inv = Inventory.instance;
+
+		// Spawned outside the map square it dies at once. Player code 0 keeps this death from
+		// angering the village or counting as a kill.
+		if(transform.position.x > Map.size || transform.position.x < 0f
+			|| transform.position.z > Map.size || transform.position.z < 0f) {
+			Hit(EnemyGenerator.deadHP, 0);
+		}
 	}
 
 
@@ -671,7 +673,9 @@ public class AztecBuilderAI : MonoBehaviour, IDamegable, IBotable {
 		if(typ == 0 && pasca) {
 
 			if(Time.frameCount % 30 == 0) {
+				Vector3 trapPos = pascaPos;
 				Hit(1f, -1);
+				pascaPos = trapPos;
 
 				if(Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f) {
 					pasca = false;
