@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class AztecGenerator : MonoBehaviour
 {
@@ -130,9 +131,9 @@ public class AztecGenerator : MonoBehaviour
 				{
 					string[] loadStr2 = loadStr[i].Split(new char[]{'#'});
 					int typ = int.Parse(loadStr2[0]);
-		            float x = float.Parse(loadStr2[1]);
-		            float y = float.Parse(loadStr2[2]);
-		            float z = float.Parse(loadStr2[3]);
+		            float x = float.Parse(loadStr2[1], CultureInfo.InvariantCulture);
+		            float y = float.Parse(loadStr2[2], CultureInfo.InvariantCulture);
+		            float z = float.Parse(loadStr2[3], CultureInfo.InvariantCulture);
 		            // A record with more than four fields is restored through the route overload,
 		            // which always reads AztecBuilderAI and the "hlava" child, so only builder
 		            // records (type 0) may carry route data.
@@ -140,7 +141,7 @@ public class AztecGenerator : MonoBehaviour
 		            {
 			            int typRoad = int.Parse(loadStr2[4]);
 			            bool nght = bool.Parse(loadStr2[5]);
-			            float perc = float.Parse(loadStr2[6]);
+			            float perc = float.Parse(loadStr2[6], CultureInfo.InvariantCulture);
 			            bool smer = bool.Parse(loadStr2[7]);
 			            bool spanok = bool.Parse(loadStr2[8]);
 						Spawn(typ, new Vector3(x,y,z), typRoad, nght, perc, smer, spanok);
@@ -416,7 +417,7 @@ public class AztecGenerator : MonoBehaviour
     			AztecBuilderAI zk = theGos[i].GetComponent<AztecBuilderAI>();
 				if(returnStr.Length > 0)
 					returnStr += ",";
-    			returnStr += zk.id+"#"+theGos[i].transform.position.x+"#"+theGos[i].transform.position.y+"#"+theGos[i].transform.position.z;
+    			returnStr += zk.id+"#"+Inv(theGos[i].transform.position.x)+"#"+Inv(theGos[i].transform.position.y)+"#"+Inv(theGos[i].transform.position.z);
     			// The builder record carries four more '#' fields than the others: typRoad, then
     			// whatever Otacanie2Aztec.GetInfo() appends, which must begin with '#' and supply
     			// night, percent, direction and sleep in the order Update parses them back.
@@ -429,7 +430,7 @@ public class AztecGenerator : MonoBehaviour
     		{
     			if(returnStr.Length > 0)
 					returnStr += ",";
-    			returnStr += theGos2[i].GetComponent<AztecAI>().id+"#"+theGos2[i].transform.position.x+"#"+theGos2[i].transform.position.y+"#"+theGos2[i].transform.position.z;
+    			returnStr += theGos2[i].GetComponent<AztecAI>().id+"#"+Inv(theGos2[i].transform.position.x)+"#"+Inv(theGos2[i].transform.position.y)+"#"+Inv(theGos2[i].transform.position.z);
     		}
     	}
     	for(int i=0; i<theGos3.Length;i++)
@@ -438,14 +439,14 @@ public class AztecGenerator : MonoBehaviour
     		{
     			if(returnStr.Length > 0)
 					returnStr += ",";
-    			returnStr += theGos3[i].GetComponent<AztecShooterAI>().id+"#"+theGos3[i].transform.position.x+"#"+theGos3[i].transform.position.y+"#"+theGos3[i].transform.position.z;
+    			returnStr += theGos3[i].GetComponent<AztecShooterAI>().id+"#"+Inv(theGos3[i].transform.position.x)+"#"+Inv(theGos3[i].transform.position.y)+"#"+Inv(theGos3[i].transform.position.z);
     		}
     	}
     	if(theGos4 && !theGos4.GetComponent<AztecWomanTraderAI>().kaput)
     	{
     		if(returnStr.Length > 0)
 				returnStr += ",";
-   			returnStr += theGos4.GetComponent<AztecWomanTraderAI>().id+"#"+theGos4.transform.position.x+"#"+theGos4.transform.position.y+"#"+theGos4.transform.position.z;
+   			returnStr += theGos4.GetComponent<AztecWomanTraderAI>().id+"#"+Inv(theGos4.transform.position.x)+"#"+Inv(theGos4.transform.position.y)+"#"+Inv(theGos4.transform.position.z);
     	}
 		for(int i=0; i<theGos5.Length;i++)
     	{
@@ -453,7 +454,7 @@ public class AztecGenerator : MonoBehaviour
     		{
     			if(returnStr.Length > 0)
 					returnStr += ",";
-    			returnStr += theGos5[i].GetComponent<AztecWomanTraderAI>().id+"#"+theGos5[i].transform.position.x+"#"+theGos5[i].transform.position.y+"#"+theGos5[i].transform.position.z;
+    			returnStr += theGos5[i].GetComponent<AztecWomanTraderAI>().id+"#"+Inv(theGos5[i].transform.position.x)+"#"+Inv(theGos5[i].transform.position.y)+"#"+Inv(theGos5[i].transform.position.z);
     		}
     	}
     	if(returnStr == string.Empty)
@@ -463,5 +464,10 @@ public class AztecGenerator : MonoBehaviour
 		else
 	    	returnStr += "@"+AztecAI.Utok;
 		return returnStr;
+	}
+	
+	private static string Inv(float v)
+	{
+		return v.ToString(CultureInfo.InvariantCulture);
 	}
 }

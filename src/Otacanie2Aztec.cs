@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Follows iTween paths by day and by night, sleeps at the end of the night path, and turns to the
@@ -252,6 +253,6 @@ public class Otacanie2Aztec : MonoBehaviour
     /// </summary>
     public string GetInfo()
     {
-        return "#" + nightRoad + "#" + percent + "#" + smer + "#" + spanok;
+        return "#" + nightRoad + "#" + percent.ToString(CultureInfo.InvariantCulture) + "#" + smer + "#" + spanok;
     }
 }
