@@ -231,8 +231,11 @@ public class AztecWomanTraderAI : MonoBehaviour, IDamegable
 
         if (player == -1)
         {
+            if (!pasca)
+            {
+                pascaPos = transform.position;
+            }
             pasca = true;
-            pascaPos = transform.position;
             // A huge mass keeps the trapped body from being pushed out.
             GetComponent<Rigidbody>().mass = 100000;
         }
