@@ -143,7 +143,7 @@ public class BaseBoat : Boat, IDamegable{
 						}
 					// other dont
 					} else {
-						damegable.Hit (boatDamage, transform.position, playerIsOnBoat?1:0, enemyDamage, 0);
+						damegable.Hit (enemyDamage, transform.position, playerIsOnBoat?1:0, enemyDamage, 0);
 					}
 				} else if (g.layer == 15) {
 					g.GetComponent<Stats> ().HPMinus (enemyDamage, transform.position);
