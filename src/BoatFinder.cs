@@ -54,6 +54,8 @@ public class BoatFinder : MonoBehaviour {
 
         List<BaseCanoe> boats2 = new List<BaseCanoe>(controlableCanoes);
         List<Otacanie2016> rotationScripts2 = new List<Otacanie2016>(rotationScripts);
+        boats2.RemoveAll(b => b == null);
+        rotationScripts2.RemoveAll(r => r == null);
         result.Clear();
         // Each pass is O(boats × cannons); it stops when either list runs out, so surplus canoes
         // or cannons stay unpaired.
