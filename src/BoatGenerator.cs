@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Restores the saved boats on load and writes them out as text. Boats are separated by ',' and
@@ -54,11 +55,11 @@ public class BoatGenerator : MonoBehaviour {
             for (int i = 0; i < boatsStr.Length; i++) {
                 string[] variablesStr = boatsStr[i].Split('#');
                 int id = int.Parse(variablesStr[0]);
-                float posx = float.Parse(variablesStr[1]);
-                float posy = float.Parse(variablesStr[2]);
-                float posz = float.Parse(variablesStr[3]);
-                float angle = float.Parse(variablesStr[4]);
-                float hp = float.Parse(variablesStr[5]);
+                float posx = float.Parse(variablesStr[1], CultureInfo.InvariantCulture);
+                float posy = float.Parse(variablesStr[2], CultureInfo.InvariantCulture);
+                float posz = float.Parse(variablesStr[3], CultureInfo.InvariantCulture);
+                float angle = float.Parse(variablesStr[4], CultureInfo.InvariantCulture);
+                float hp = float.Parse(variablesStr[5], CultureInfo.InvariantCulture);
                 // Six-field records carry no canoe flag and load as 0.
                 int ciganskeKanoe = variablesStr.Length == 7 ? int.Parse(variablesStr[6]) : 0;
                 Spawn(id, new Vector3(posx, posy, posz), angle, hp, ciganskeKanoe, false);
@@ -72,11 +73,11 @@ public class BoatGenerator : MonoBehaviour {
             for (int i = 0; i < variablesStr.Length; i++) {
                 string[] boatStr = variablesStr[i].Split('#');
                 int id = int.Parse(boatStr[0]);
-                float posx = float.Parse(boatStr[1]);
-                float posy = float.Parse(boatStr[2]);
-                float posz = float.Parse(boatStr[3]);
-                float angle = float.Parse(boatStr[4]);
-                float hp = float.Parse(boatStr[5]);
+                float posx = float.Parse(boatStr[1], CultureInfo.InvariantCulture);
+                float posy = float.Parse(boatStr[2], CultureInfo.InvariantCulture);
+                float posz = float.Parse(boatStr[3], CultureInfo.InvariantCulture);
+                float angle = float.Parse(boatStr[4], CultureInfo.InvariantCulture);
+                float hp = float.Parse(boatStr[5], CultureInfo.InvariantCulture);
                 int ciganskeKanoe = boatStr.Length == 7 ? int.Parse(boatStr[6]) : 0;
                 Spawn(id, new Vector3(posx, posy, posz), angle, hp, ciganskeKanoe, true);
             }
@@ -117,7 +118,7 @@ public class BoatGenerator : MonoBehaviour {
                     if (boatStr.Length > 0) {
                         boatStr += ",";
                     }
-                    boatStr += b.id + "#" + boats[i].transform.position.x + "#" + boats[i].transform.position.y + "#" + boats[i].transform.position.z + "#" + boats[i].transform.eulerAngles.y + "#" + b.HP;
+                    boatStr += b.id + "#" + boats[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + boats[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + boats[i].transform.position.z.ToString(CultureInfo.InvariantCulture) + "#" + boats[i].transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + "#" + b.HP.ToString(CultureInfo.InvariantCulture);
 
                     var script = boats[i].GetComponent<BaseCanoe>();
                     if (script) {
@@ -157,7 +158,7 @@ public class BoatGenerator : MonoBehaviour {
                     if (boatStr.Length > 0) {
                         boatStr += ",";
                     }
-                    boatStr += b.id + "#" + (position.x == 0 ? boats[i].transform.position.x.ToString() : position.x.ToString()) + "#" + (position.y == 0 ? boats[i].transform.position.y.ToString() : position.y.ToString()) + "#" + (position.z == 0 ? boats[i].transform.position.z.ToString() : position.z.ToString()) + "#" + (boats[i].transform.eulerAngles.y) + "#" + b.HP;
+                    boatStr += b.id + "#" + (position.x == 0 ? boats[i].transform.position.x.ToString(CultureInfo.InvariantCulture) : position.x.ToString(CultureInfo.InvariantCulture)) + "#" + (position.y == 0 ? boats[i].transform.position.y.ToString(CultureInfo.InvariantCulture) : position.y.ToString(CultureInfo.InvariantCulture)) + "#" + (position.z == 0 ? boats[i].transform.position.z.ToString(CultureInfo.InvariantCulture) : position.z.ToString(CultureInfo.InvariantCulture)) + "#" + boats[i].transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + "#" + b.HP.ToString(CultureInfo.InvariantCulture);
                     var motor = boats[i].GetComponent<BaseCanoe>();
                     if (motor) {
                         boatStr += "#" + (motor.ciganskeKanoe ? "1" : "0");
