@@ -325,7 +325,7 @@ public class CharacterInputController : MonoBehaviour
             stats.voVode = false;
         }
 
-        DataBlock blockk = map.GetBlock(Vector3i.V3ToV3i(ccameragp.transform.position));
+        DataBlock blockk = ccameragp ? map.GetBlock(Vector3i.V3ToV3i(ccameragp.transform.position)) : default(DataBlock);
         // Without a camera object the water surface falls back to 20.8.
         float vyska = ccameragp ? Ceto.Ocean.Instance.QueryWaves(ccameragp.transform.position.x, ccameragp.transform.position.z) : 20.8f;
         if (ccameragp && ccameragp.transform.position.y > vyska && !blockk.IsFluid() && !blockk.water)
