@@ -99,7 +99,7 @@ public static class CubeBuilder {
 	/// <summary>
 	/// Refreshes only the second UV set. It must add exactly one entry per face, in the same side
 	/// order and with the same visibility tests as Build, or the crack UVs fall out of step with
-	/// the faces already built. Unlike Build, it does not check canPuklina.
+	/// the faces already built. Like Build, it checks canPuklina.
 	/// </summary>
 	public static void BuildPuklina (MeshBuilder builder, DataBlock block, LocalPosition pos, int index, Chunk chunk) {
 
@@ -110,6 +110,7 @@ public static class CubeBuilder {
 		byte data = block.data;
 
 		int puknutie = 0;
+		if (((CubeBlock)block.block).canPuklina)
 		puknutie = Mathf.Min (Builder.pukTex - 1, (int)((hp - data / (15.0f / hp) ) / ( hp / Builder.pukTex) + 0.2f));
 
 		if (IsFrontVisible(pos, index, chunk, leaf, glass)) {
