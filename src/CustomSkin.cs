@@ -283,19 +283,20 @@ public class CustomSkin : MonoBehaviour {
 			{
 				return;
 			}
-			this.tex = (component.material.mainTexture as Texture2D);
+			Texture2D hitTex = (component.material.mainTexture as Texture2D);
 			Vector2 textureCoord = raycastHit.textureCoord;
 			// UV is in 0..1; multiply by the size to get pixel coordinates, e.g. u 0.5 on a 64
 			// wide texture gives x 32.
-			textureCoord.x *= this.tex.width;
-			textureCoord.y *= this.tex.height;
+			textureCoord.x *= hitTex.width;
+			textureCoord.y *= hitTex.height;
 			// A hit on the palette only picks a colour and never paints it.
 			if (raycastHit.collider.transform.name == "ColorPaleta")
 			{
-				this.color = this.tex.GetPixel((int)textureCoord.x, (int)textureCoord.y);
+				this.color = hitTex.GetPixel((int)textureCoord.x, (int)textureCoord.y);
 				this.color_mat.color = this.color;
 				return;
 			}
+			this.tex = hitTex;
 			if (!this.colorpickerMode)
 			{
 				if (this.zoomMode && this.toogleMode == 0) {
