@@ -108,20 +108,20 @@ public class EnemyBuilderAI16 : MonoBehaviour, IDamegable, IBotable
         movementMotor = GetComponent<CharacterMotor>();
         swimmingMotor = GetComponent<CharacterMotorSwimming>();
         pet = FindObjectOfType<PetAI>();
-        // Builders spawned outside the square map are killed at once with the generator's lethal
-        // damage. player 0 marks this as no player's kill.
-        if (transform.position.x > Map.size || transform.position.x < 0 || transform.position.z > Map.size || transform.position.z < 0)
-        {
-            // Hit runs inside Awake here, before island, hint_manager, objAnim, statistika and lvl
-            // are assigned below.
-            Hit(EnemyGenerator.deadHP, 0);
-        }
         island = GameManager.GetIslandID();
         hint_manager = FindObjectOfType<HintManager>();
         objAnim = objWithAnim.GetComponent<Animation>();
         statistika = Statistika.instance;
         lvl = Level.instance;
         inv = Inventory.instance;
+        // Builders spawned outside the square map are killed at once with the generator's lethal
+        // damage. player 0 marks this as no player's kill.
+        if (transform.position.x > Map.size || transform.position.x < 0 || transform.position.z > Map.size || transform.position.z < 0)
+        {
+            // Hit runs inside Awake here, after island, hint_manager, objAnim, statistika and lvl
+            // are assigned above.
+            Hit(EnemyGenerator.deadHP, 0);
+        }
     }
 
     void Update()
@@ -228,7 +228,7 @@ public class EnemyBuilderAI16 : MonoBehaviour, IDamegable, IBotable
                 // surfaces.
                 if (col && col.bounds.center.y + col.bounds.size.y / 2 < 20.7f)
                 {
-                    if (Physics.CheckBox(transform.position + Vector3.up * (21 - transform.position.y) / 2f, new Vector3(col.bounds.size.x, (21 - transform.position.y), col.bounds.size.z), transform.rotation, 1 << 29))
+                    if (Physics.CheckBox(transform.position + Vector3.up * (21 - transform.position.y) / 2f, new Vector3(col.bounds.size.x / 2f, (21 - transform.position.y) / 2f, col.bounds.size.z / 2f), transform.rotation, 1 << 29))
                     {
                         dir *= -1;
                         swimmingMotor.inputEmersion = true;
@@ -677,9 +677,11 @@ public class EnemyBuilderAI16 : MonoBehaviour, IDamegable, IBotable
         // trap value.
         if (typ == 0 && pasca && Time.frameCount % 30 == 0)
         {
-            // -1 marks trap damage. It re-enters the trap branch of Hit, so pascaPos moves to the
-            // current position on every tick.
+            // -1 marks trap damage. It re-enters the trap branch of Hit, so pascaPos is kept and
+            // restored around the tick.
+            Vector3 trapSpot = pascaPos;
             Hit(1, -1);
+            pascaPos = trapSpot;
             if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f)
             {
                 pasca = false;
