@@ -317,11 +317,11 @@ public class EnemyNightBossAI : MonoBehaviour, IDamegable, IBotable
         var charSize = movementMotor.character.radius;
         // Probe sits a quarter unit past the capsule radius in the facing direction. direction
         // flips it backwards.
-        Vector3 point1 = colliderForBoats.bounds.center + transform.localRotation * Vector3.forward * (float)direction * (charSize + 0.25f);
+        Vector3 point1 = colliderForBoats.bounds.center + transform.rotation * Vector3.forward * (float)direction * (charSize + 0.25f);
         point1 = new Vector3(point1.x, point1.y - colliderForBoats.bounds.extents.y + 0.5f, point1.z); 
         Vector3 size = new Vector3(charSize / 2f, 0.25f, 0.25f);
         return 
-            Physics.CheckBox(point1, size, transform.localRotation, 536870912) && // boat, not trigger
+            Physics.CheckBox(point1, size, transform.rotation, 536870912) && // boat, not trigger
             !Physics.CheckBox(point1 + transform.up * 1.5f, size, transform.rotation, 536870912, QueryTriggerInteraction.Ignore); // must not be on boat
     }
 
