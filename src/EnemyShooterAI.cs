@@ -327,7 +327,9 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
         if(typ == 0 && pasca && Time.frameCount % 30 == 0)
         {
             // Player id -1 marks trap damage, which also keeps the trapped state set.
+            Vector3 trapPos = pascaPos;
             this.Hit(1f, -1);
+            pascaPos = trapPos;
 			if(Vector3.SqrMagnitude( transform.position - pascaPos) > 1.5f)
 			{
 				pasca = false;
