@@ -794,10 +794,11 @@ public class EnemyShooterAI16 : MonoBehaviour, IDamegable, IBotable
 
         if (player == -1)
         {
+            if (!pasca)
+                pascaPos = transform.position;
             pasca = true;
             typ = 0;
 
-            pascaPos = transform.position;
             GetComponent<Rigidbody>().mass = 100000;
         }
 
