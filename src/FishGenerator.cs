@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -264,9 +265,9 @@ public class FishGenerator : MonoBehaviour
 				string[] strText2 = f[l].Split(new char[] { '#' });
 				int fishInt = int.Parse(strText2[0]);
 				int posInt = int.Parse(strText2[1]);
-				float f1 = float.Parse(strText2[2]);
-				float f2 = float.Parse(strText2[3]);
-				float f3 = float.Parse(strText2[4]);
+				float f1 = float.Parse(strText2[2], CultureInfo.InvariantCulture);
+				float f2 = float.Parse(strText2[3], CultureInfo.InvariantCulture);
+				float f3 = float.Parse(strText2[4], CultureInfo.InvariantCulture);
 				Spawn(fishInt, posInt, new Vector3(f1, f2, f3));
 			}
 
@@ -468,7 +469,7 @@ public class FishGenerator : MonoBehaviour
 					}
 
 					str += gameObject[i].GetComponent<FishAI>().id.ToString() + "#" + gameObject[i].GetComponent<FishAI>().pos + "#"
-						+ gameObject[i].transform.position.x.ToString() + "#" + gameObject[i].transform.position.y.ToString() + "#" + gameObject[i].transform.position.z.ToString();
+						+ gameObject[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + gameObject[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + gameObject[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -483,7 +484,7 @@ public class FishGenerator : MonoBehaviour
 				}
 
 				str += squidObject[i].GetComponent<SquidAI>().id.ToString() + "#" + squidObject[i].GetComponent<SquidAI>().pos + "#"
-					+ squidObject[i].transform.position.x.ToString() + "#" + squidObject[i].transform.position.y.ToString() + "#" + squidObject[i].transform.position.z.ToString();
+					+ squidObject[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + squidObject[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + squidObject[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -497,7 +498,7 @@ public class FishGenerator : MonoBehaviour
 				}
 
 				str += rayaObject[i].GetComponent<RayaAI>().id.ToString() + "#" + rayaObject[i].GetComponent<RayaAI>().pos + "#"
-					+ rayaObject[i].transform.position.x.ToString() + "#" + rayaObject[i].transform.position.y.ToString() + "#" + rayaObject[i].transform.position.z.ToString();
+					+ rayaObject[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + rayaObject[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + rayaObject[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		return str;
