@@ -59,10 +59,10 @@ public class FurnanceControl : MonoBehaviour
         // furnace's own cell.
         Vector3i voxelPosition = Vector3i.V3ToV3i(transform.position + voxelShift);
 
-        // Start applies the light of the sampled cell itself; the neighbour maximum from GetVoxel
-        // is only applied by later updates.
-        tempVoxelColor = (Color) LightComputerUtils.GetBlockLight(voxelPosition);
+        // Start applies the neighbour maximum from GetVoxel around the sampled cell, as later
+        // updates do.
         Color tmpVoxelColor = GetVoxel(voxelPosition);
+        tempVoxelColor = tmpVoxelColor;
 
         //set voxel
         frontSideMaterial.SetColor(voxelColorInShaderName, tempVoxelColor);
