@@ -266,7 +266,7 @@ public class GameobjectsGenerator : MonoBehaviour
                         else if (data.block.blockID == 509)
                             obj = 99;
                         else
-                            return;
+                            continue;
 
                         if (obj == 39)
                         {
