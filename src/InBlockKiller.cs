@@ -70,7 +70,7 @@ public class InBlockKiller : MonoBehaviour
 
 			DataBlock info = Map.instance.GetBlock(pos);
 
-			if (info.block && !info.IsEmpty() && !info.IsFluid() && (info.block is CrossBlock) == false && !ignoreBlocks.Contains(info.blockID))
+			if (info.block && !info.IsEmpty() && !info.IsFluid() && (info.block is CrossBlock) == false && !ignoreBlocks.Contains(info.blockID) && !positions.Contains(pos))
 			{
 				if (instakillOnBlock)
 				{
