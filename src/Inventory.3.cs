@@ -71,6 +71,12 @@ public partial class Inventory : MonoBehaviour
         // this, a drag could stay orphaned across the pause.
         if (GameInitializer.generatingMap || GameState.IsPause || !GameState.IsPlaying || this.dead) {
             if (this.movItem) {
+                if (this.movItem.transform.name.EndsWith ("(Clone)")) {
+                    UnityEngine.Object.DestroyImmediate (this.movItem);
+                    Item[] array0 = this.items;
+                    int num0 = this.tmpSelectedItem;
+                    array0 [num0].count = array0 [num0].count + 1;
+                }
                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                 this.movItem = null;
                 this.click = false;
@@ -1167,7 +1173,7 @@ public partial class Inventory : MonoBehaviour
                         this.StartCrafting ();
                     } else if (vector3.x >= this.ReturnScreenXEq (273) && vector3.x < this.ReturnScreenXEq (324) && vector3.y >= this.ReturnScreenYEq (263) && vector3.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0 && this.items [44].block && this.items [44].block.oblecenie) {
                         int num29 = 45 + 2 * (int)((vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
-                        if (this.tmpSelectedItem == num29 && this.items [44].block.oblecenie_typ != num29 - 40) {
+                        if (this.tmpSelectedItem == num29 && this.items [44].block.oblecenie_typ == num29 - 40) {
                             this.items [num29] = new Item (this.items [44].block, 1, this.items [44].hp);
                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                             this.VyberNovehoItemu (1);
