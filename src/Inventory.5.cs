@@ -538,10 +538,9 @@ public partial class Inventory : MonoBehaviour
 
     public int FindArrow(bool isArrow)
     {
-        for (int i = 0; i < column; i++)
+        for (int i = 0; i < column; i = isArrow ? column : i + 1)
         {
-            // With isArrow set, the loop checks only the selected slot, but the loop index is
-            // reset to it on every pass.
+            // With isArrow set, the loop checks only the selected slot and then ends.
             if (isArrow) i = selectedItem;
             if (items[i].block && items[i].block.sip)
             {
@@ -560,7 +559,7 @@ public partial class Inventory : MonoBehaviour
     }
     public int FindBow(bool isBow)
     {
-        for (int i = 0; i < column; i++)
+        for (int i = 0; i < column; i = isBow ? column : i + 1)
         {
             if (isBow) i = selectedItem;
             if (items[i].block)
