@@ -650,17 +650,17 @@ public partial class Inventory : MonoBehaviour
 					armorHead.SetActive(true);
 					SetTextureOnHeadArmor(armorHeadMatCutOff, armorHeadMatTransparent, items[ostatok].block.name);
 				}			
-				if (items[ostatok].block.name == "Diving Helmet")
+				if (ostatok == 49 && items[ostatok].block.name == "Diving Helmet")
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.1f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;
 				}
-				else if (items[ostatok].block.name == "Diving Mask")
+				else if (ostatok == 49 && items[ostatok].block.name == "Diving Mask")
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.2f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;
 				}
-				else
+				else if (ostatok == 49)
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.3f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;
