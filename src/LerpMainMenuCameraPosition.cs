@@ -193,6 +193,7 @@ public class LerpMainMenuCameraPosition : MonoBehaviour
         fromPositon = Camera.main.transform.position;
         fromRotation = Camera.main.transform.rotation;
 
+        flormTime = toTime;
         toPosition = rankingMenuPosition.position;
         toRotation = rankingMenuPosition.rotation;
         enableGameObject = null;
