@@ -180,9 +180,9 @@ public class MapLOD : MonoBehaviour
 			
 				// Chunks the camera can look along each axis before reaching the map edge, plus
 				// one. Example: x 160, forward.x 1 gives (320-160)/0.866/16 ≈ 11.5, so 12.
-				int x = camForward.x == int.MaxValue? 0 : (int)((camForward.x > 0 ? 320f - camPos.x : -camPos.x) /0.866f/(camForward.x * 16f)) + 1;
-				int y = camForward.y == int.MaxValue? 0 : (int)((camForward.y > 0 ? 105f - camPos.y : -camPos.y) /0.866f/(camForward.y * 16f)) + 1;
-				int z = camForward.z == int.MaxValue? 0 : (int)((camForward.z > 0 ? 320f - camPos.z : -camPos.z) /0.866f/(camForward.z * 16f)) + 1;
+				int x = camForward.x == 0 ? int.MaxValue : (int)Mathf.Min((camForward.x > 0 ? 320f - camPos.x : -camPos.x) /0.866f/(camForward.x * 16f), maxViewDistance) + 1;
+				int y = camForward.y == 0 ? int.MaxValue : (int)Mathf.Min((camForward.y > 0 ? 105f - camPos.y : -camPos.y) /0.866f/(camForward.y * 16f), maxViewDistance) + 1;
+				int z = camForward.z == 0 ? int.MaxValue : (int)Mathf.Min((camForward.z > 0 ? 320f - camPos.z : -camPos.z) /0.866f/(camForward.z * 16f), maxViewDistance) + 1;
 				// The tightest axis caps the view distance.
 				maxTerrainViewDistancetemp = Mathf.Min(x,y,z);
 				
