@@ -322,11 +322,15 @@ public static class MapLoader
     }
 
     /// <summary>
-    /// Consumes one Int16 id and one direction byte without building a block.
+    /// Consumes one Int16 id, one direction byte and, for ids 374 and 375, the extra data byte,
+    /// without building a block.
     /// </summary>
     private static void ReadFakeBlock0(BinaryReader reader) {
         short blockID = reader.ReadInt16();
         byte direction = reader.ReadByte();
+        if (blockID == 374 || blockID == 375) {
+            reader.ReadByte();
+        }
     }
 
     /// <summary>
