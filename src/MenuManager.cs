@@ -1027,11 +1027,9 @@ public class MenuManager : MonoBehaviour
 								}
 								else
 								{
-									// An unmapped GameObjectBlock id returns from the whole
-									// method, so the remaining columns of this 16x16 chunk get no
-									// sun ray, and the water texture pixels for this chunk are
-									// never written back.
-									return;
+									// An unmapped GameObjectBlock id places no object; the rest of
+									// the chunk is still processed.
+									prefabIndex = -1;
 								}
 								if (prefabIndex > -1)
 								{
