@@ -290,7 +290,7 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
             {
                 // Boat checks are skipped while the mob and its target share a root, so a pet
                 // riding with the player does not jump about the boat.
-                if (!transform.parent || otac.target[0].transform.root != transform.root)
+                if (!transform.parent || !otac.target[0] || otac.target[0].transform.root != transform.root)
                 {
                     if (isOnBoat)
                     {
@@ -684,7 +684,7 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
     {
         // Tried only once every 15 frames and not during a jump or the water-entry delay; a
         // swimmer whose target is on layer 27 never climbs on a boat.
-        if (!caneGoOnBoat || jump > 0f || autojumpwater > 0f || Time.frameCount % 15 != 0 || (swiming && otac.target[0].gameObject.layer == 27))
+        if (!caneGoOnBoat || jump > 0f || autojumpwater > 0f || Time.frameCount % 15 != 0 || (swiming && otac.target[0] && otac.target[0].gameObject.layer == 27))
             return false;
         // Only near the boat deck height: the mob's base must be under 21.5 and its top above 20.
         if (transform.position.y < 21.5f)
@@ -1278,6 +1278,15 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
 				PetAI.mozesFollow = true;
 				inv.UpgradePet(-1);
 			}
+
+            if (!GameManager.survival)
+            {
+                if (spawner)
+                {
+					Inventory.pocetAnimalsCretive++;
+					Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+				}
+            }
             #region SMRT ZA VYBUCH
 
             // A positive radius marks an explosion: the ragdoll gets an explosive force from the
