@@ -413,7 +413,9 @@ public class MonkeyAI : MonoBehaviour, IDamegable, IBotable
 		}
 		else if (pasca && Time.frameCount % 30 == 0)
 		{
+			Vector3 trapPos = pascaPos;
 			Hit(1, -1);
+			pascaPos = trapPos;
 			if ((transform.position - pascaPos).sqrMagnitude > 1.5f)
 			{
 				pasca = false;
@@ -939,6 +941,12 @@ public class MonkeyAI : MonoBehaviour, IDamegable, IBotable
 			{
 				Inventory.pocetAnimalsCretive++;
 				Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+			}
+
+			if (follow)
+			{
+				PetAI.mozesFollow = true;
+				FindObjectOfType<Inventory>().UpgradePet(-1);
 			}
 
 			if (radius > 0)
