@@ -60,8 +60,12 @@ public class OtacanieScorpMother : MonoBehaviour {
             if(parentAI.distance > 225f && parentAI.typ == 3) {
                 parentAI.typ = 2;
             }
-            // Damage is applied every frame while in range, with no cooldown.
-            if(parentAI.distance < 4f) {
+            // Damage is applied at most once per attack interval while in range.
+            if(attackTimer > 0f) {
+                attackTimer -= Time.deltaTime;
+            }
+            if(parentAI.distance < 4f && attackTimer <= 0f) {
+				attackTimer = 1f;
 				// With pet upgrade 1, the pet is told to attack this scorpion whenever it hurts
 				// the player.
 				if(Inventory.petUpgrade == 1) {
