@@ -25,7 +25,7 @@ public class OtacanieXavier : MonoBehaviour {
 		if(GameInitializer.generatingMap || GameState.IsPause || !GameState.IsPlaying)	return;
 		if (parentAI.kaput) return;
 		// Squared distance, so 2.25 below is a 1.5 unit radius.
-		distance = Vector3.SqrMagnitude(parentAI.player.transform.position - transform.position);
+		distance = parentAI.player ? Vector3.SqrMagnitude(parentAI.player.transform.position - transform.position) : Mathf.Infinity;
 		if (parentAI.typ != 2)
 			parentAI.typ = 0;
 		else if (parentAI.typ == 2) {
@@ -34,7 +34,7 @@ public class OtacanieXavier : MonoBehaviour {
 			else
 				parentAI.dohraca = false;
 		}
-		// LookAt is skipped when player is missing, but the distance above reads player unguarded.
+		// LookAt is skipped when player is missing, and the distance above then counts as infinite.
 		if (parentAI.player)
 			transform.LookAt(parentAI.player.transform.position + Vector3.up * 1.5f);
 		
