@@ -338,6 +338,11 @@ public class ScorpionAI : MonoBehaviour, IDamegable, IBotable {
         GetComponentInChildren<TowerDefenceAttack>().kaput = true;
       }
 
+      if (!GameManager.survival && spawner) {
+        Inventory.pocetAnimalsCretive++;
+        Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+      }
+
       if (materialAnimation) {
         materialAnimation.Play("HitMobMaterialAnimationBody");
       }
