@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -58,9 +59,9 @@ public class ScorpionMotherGenerator : MonoBehaviour
 				// Each entry is "x#y#z"; a malformed entry throws and stops the rest from
 				// spawning.
 				string[] parts = entries[i].Split('#');
-				float x = float.Parse(parts[0]);
-				float y = float.Parse(parts[1]);
-				float z = float.Parse(parts[2]);
+				float x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+				float y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+				float z = float.Parse(parts[2], CultureInfo.InvariantCulture);
 				Spawn(new Vector3(x, y, z));
 			}
 			loadSpidersStr = string.Empty;
@@ -114,7 +115,7 @@ public class ScorpionMotherGenerator : MonoBehaviour
 					text += ",";
 				}
 				string text2 = text;
-				text = string.Concat(text2, array[i].transform.position.x.ToString(), "#", array[i].transform.position.y.ToString(), "#", array[i].transform.position.z.ToString());
+				text = string.Concat(text2, array[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		if (text == string.Empty)
