@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -139,9 +140,9 @@ public class SharkGenerator : MonoBehaviour
 				// Each entry is "id#slot#x#y#z", matching GetSharks.
 				int id = int.Parse(array2[0]);
 				int ispos = int.Parse(array2[1]);
-				float x = float.Parse(array2[2]);
-				float y = float.Parse(array2[3]);
-				float z = float.Parse(array2[4]);
+				float x = float.Parse(array2[2], CultureInfo.InvariantCulture);
+				float y = float.Parse(array2[3], CultureInfo.InvariantCulture);
+				float z = float.Parse(array2[4], CultureInfo.InvariantCulture);
 				Spawn(id, ispos, new Vector3(x, y, z));
 				mojeCount[id]++;
 			}
@@ -288,7 +289,7 @@ public class SharkGenerator : MonoBehaviour
 					text += ",";
 				}
 				string text2 = text;
-				text = string.Concat(text2, array[i].GetComponent<SharkAI>().id, "#", array[i].GetComponent<SharkAI>().pos, "#", array[i].transform.position.x, "#", array[i].transform.position.y, "#", array[i].transform.position.z);
+				text = string.Concat(text2, array[i].GetComponent<SharkAI>().id, "#", array[i].GetComponent<SharkAI>().pos, "#", array[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		return text;
