@@ -62,8 +62,11 @@ public class ShootingAztecShaman : MonoBehaviour
 			// made.
 			if (cas2 > 20f)
 			{
-				mojaGula.GetComponent<ParticleEmitter>().emit = false;
-				UnityEngine.Object.Destroy(mojaGula, 5f);
+				if (mojaGula != null)
+				{
+					mojaGula.GetComponent<ParticleEmitter>().emit = false;
+					UnityEngine.Object.Destroy(mojaGula, 5f);
+				}
 				mojaGula = null;
 				mozem = true;
 				cas2 = 0f;
