@@ -121,7 +121,7 @@ public class SkinLoadMenuControl : MonoBehaviour {
 
 	void Update()
 	{
-		if (Input.GetKeyDown (KeyCode.X)) {
+		if (Input.GetKeyDown (KeyCode.X) && CheckSelected ()) {
 			Sound.Play (Sound.clip [ 30 ]);
 			int id = selectedX + selectedY * maxX;
 
