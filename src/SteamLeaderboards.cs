@@ -230,12 +230,16 @@ public class SteamLeaderboards : MonoBehaviour
     }
 
     /// <summary>
-    /// s_initialized is set even when the board was not found or the call failed. Later calls then
-    /// use whatever handle came back.
+    /// s_initialized is set only when the call succeeded and the board was found, so Update keeps
+    /// retrying the lookup otherwise.
     /// </summary>
     private void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool failure)
     {
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
+        if (failure || pCallback.m_bLeaderboardFound == 0)
+        {
+            return;
+        }
         SteamLeaderboards.s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
         SteamLeaderboards.s_initialized = true;
     }
@@ -259,8 +263,8 @@ public class SteamLeaderboards : MonoBehaviour
                 SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, i, out SteamLeaderboards.m_leaderboardEntries[i], null, 0);
             }
             SteamLeaderboards.ShowStrana();
-            SteamLeaderboards.DownloadMyScore();
         }
+        SteamLeaderboards.DownloadMyScore();
     }
 
     private static void OnLeaderboardDownloadFriendResult(LeaderboardScoresDownloaded_t pCallback, bool failure)
@@ -271,12 +275,11 @@ public class SteamLeaderboards : MonoBehaviour
             for (int i = 0; i < (int)pCallback.m_cEntryCount; i++)
             {
                 SteamUserStats.GetDownloadedLeaderboardEntry(pCallback.m_hSteamLeaderboardEntries, i, out SteamLeaderboards.m_friendLeaderboardEntries[i], null, 0);
-                // Buttons become usable only once there is at least one friend entry. With no
-                // friends they stay off and friendsDownloaded stays false.
-                SteamLeaderboards.steamLeaderboards.InteractableOn();
-                SteamLeaderboards.friendsDownloaded = true;
             }
         }
+        // Buttons become usable once the friends download has completed, even with no entries.
+        SteamLeaderboards.steamLeaderboards.InteractableOn();
+        SteamLeaderboards.friendsDownloaded = true;
     }
 
     private static void OnLeaderboardDownloadMyResult(LeaderboardScoresDownloaded_t pCallback, bool failure)
@@ -289,8 +292,7 @@ public class SteamLeaderboards : MonoBehaviour
         // player's own line below the 20 page rows.
         RankingTable.OutputContent(m_myLeaderboardEntries[0].m_nGlobalRank.ToString(), Steamworks.SteamFriends.GetFriendPersonaName(SteamLeaderboards.m_myLeaderboardEntries[0].m_steamIDUser).ToString(), (SteamLeaderboards.m_myLeaderboardEntries[0].m_nScore / 10000 / 1000).ToString(), (SteamLeaderboards.m_myLeaderboardEntries[0].m_nScore / 10000 % 1000f / 10f).ToString() + "%", (SteamLeaderboards.m_myLeaderboardEntries[0].m_nScore % 10000).ToString(), 20);
         SteamLeaderboards.globalDownloaded = true;
-        // The friends download starts only after this point, so it depends on the global download
-        // having succeeded.
+        // The friends download starts only after this point.
         SteamLeaderboards.DownloadFriendScore();
     }
 

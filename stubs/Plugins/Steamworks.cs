@@ -51,7 +51,7 @@ namespace Steamworks
 	public struct UserStatsReceived_t { public ulong m_nGameID; public EResult m_eResult; }
 	public struct UserStatsStored_t { public ulong m_nGameID; public EResult m_eResult; }
 	public struct UserAchievementStored_t { public ulong m_nGameID; public string m_rgchAchievementName; public uint m_nCurProgress, m_nMaxProgress; }
-	public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public bool m_bLeaderboardFound; }
+	public struct LeaderboardFindResult_t { public SteamLeaderboard_t m_hSteamLeaderboard; public byte m_bLeaderboardFound; }
 	public struct LeaderboardScoreUploaded_t { public bool m_bSuccess; public int m_nScore; public bool m_bScoreChanged; public int m_nGlobalRankNew; }
 	public struct LeaderboardScoresDownloaded_t { public SteamLeaderboard_t m_hSteamLeaderboard; public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries; public int m_cEntryCount; }
 	public struct LeaderboardEntry_t { public CSteamID m_steamIDUser; public int m_nGlobalRank; public int m_nScore; }
@@ -174,7 +174,7 @@ namespace Steamworks
 			LocalSteam s = S;
 			int i = s.boards.IndexOf(pchLeaderboardName);
 			if (i < 0) { s.boards.Add(pchLeaderboardName); i = s.boards.Count - 1; }
-			return s.Post(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t { m_SteamLeaderboard = (ulong)i + 1 }, m_bLeaderboardFound = true });
+			return s.Post(new LeaderboardFindResult_t { m_hSteamLeaderboard = new SteamLeaderboard_t { m_SteamLeaderboard = (ulong)i + 1 }, m_bLeaderboardFound = 1 });
 		}
 
 		/// <summary>Keeps the user's best score (the only method the game uses); an unknown board gives no call.</summary>
