@@ -193,6 +193,8 @@ internal class SteamStatsAndAchievements : MonoBehaviour
     /// </summary>
     private float m_level;
     private int m_days;
+    // True once the stat fields above have been filled from Statistika.
+    private bool m_bStatsLoaded;
 
     // Persisted Achievements
     class Achievement_t
@@ -323,7 +325,7 @@ internal class SteamStatsAndAchievements : MonoBehaviour
     {
         // Achievements are evaluated only in single-player survival. The SetStat and StoreStats
         // calls after this block run in every mode. Outside single-player survival they upload
-        // whatever the m_ fields last held, which is zero if this branch has never run.
+        // whatever the m_ fields last held, and are skipped if this branch has never filled them.
         if (GameManager.survival && !GameManager.mpl)
         {
             if (player == null)
@@ -377,6 +379,7 @@ internal class SteamStatsAndAchievements : MonoBehaviour
                 m_level = stat.level.level;
                 // The day count comes from the DayNight module, not from Statistika.
                 m_days = DayNight.tenkokuModule.currentDay;
+                m_bStatsLoaded = true;
 
                 // Armour is classified only when all three slots have a name. A slot whose name
                 // matches no family keeps the code it had before.
@@ -760,6 +763,10 @@ internal class SteamStatsAndAchievements : MonoBehaviour
 
         // The int or float overload chosen for each stat has to match that stat's type as defined
         // for the app on Steam.
+        if (!m_bStatsLoaded)
+        {
+            return;
+        }
         SteamUserStats.SetStat("STAT_ANIMALS", (int)m_animals);
         SteamUserStats.SetStat("STAT_CANIBALS", (int)m_canibals);
         SteamUserStats.SetStat("STAT_CRAFTITEMS", (int)m_craftItems);
