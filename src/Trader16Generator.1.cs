@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Spawns the island-16 trader, builders and shooters, either at fixed spots or from a saved slot
@@ -123,9 +124,9 @@ public class Trader16Generator : MonoBehaviour {
 			    string[] splitter = splitt[i].Split('#');
 
 			    int id = int.Parse(splitter[0]);
-			    float x = float.Parse(splitter[1]);
-			    float y = float.Parse(splitter[2]);
-			    float z = float.Parse(splitter[3]);
+			    float x = float.Parse(splitter[1], CultureInfo.InvariantCulture);
+			    float y = float.Parse(splitter[2], CultureInfo.InvariantCulture);
+			    float z = float.Parse(splitter[3], CultureInfo.InvariantCulture);
 
 				Spawn(id, new Vector3(x,y,z));
 
@@ -217,7 +218,7 @@ public class Trader16Generator : MonoBehaviour {
 		_shooters = GameObject.FindGameObjectsWithTag("shooter16");
 
 		// Entries flagged kaput are left out, so they do not come back on load.
-		if( _trader && !_trader.GetComponent<TraderAI16>().kaput) traderString = traderString + _trader.GetComponent<TraderAI16>().id + "#" + _trader.transform.position.x + "#" + _trader.transform.position.y + "#" + _trader.transform.position.z;
+		if( _trader && !_trader.GetComponent<TraderAI16>().kaput) traderString = traderString + _trader.GetComponent<TraderAI16>().id + "#" + _trader.transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + _trader.transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + _trader.transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 	    for(int i = 0; i < _builders.Length; i++ ){
 
@@ -225,7 +226,7 @@ public class Trader16Generator : MonoBehaviour {
 			{
 				// A comma goes in only between entries, so the string never starts with one.
 				if( traderString.Length > 0 ) traderString = traderString + ",";
-				traderString = traderString + _builders[i].GetComponent<EnemyBuilderAI16>().id + "#" + _builders[i].transform.position.x + "#" + _builders[i].transform.position.y + "#" + _builders[i].transform.position.z;
+				traderString = traderString + _builders[i].GetComponent<EnemyBuilderAI16>().id + "#" + _builders[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + _builders[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + _builders[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 		    }
 	    }
 	    for(int i = 0; i < _shooters.Length; i++ ){
@@ -233,7 +234,7 @@ public class Trader16Generator : MonoBehaviour {
 		    if( _shooters[i] && !_shooters[i].GetComponent<EnemyShooterAI16>().kaput)
 			{
 				if( traderString.Length > 0 ) traderString = traderString + ",";
-				traderString = traderString + _shooters[i].GetComponent<EnemyShooterAI16>().id + "#" + _shooters[i].transform.position.x + "#" + _shooters[i].transform.position.y + "#" + _shooters[i].transform.position.z;
+				traderString = traderString + _shooters[i].GetComponent<EnemyShooterAI16>().id + "#" + _shooters[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + _shooters[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + _shooters[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 		    }
 	    }
 
