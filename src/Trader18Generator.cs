@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Trader18Generator : MonoBehaviour {
 	public GameObject trader, builder,shooter,shaman;
@@ -184,15 +185,15 @@ public class Trader18Generator : MonoBehaviour {
 				TraderAI18.Utok = false;
 			}
 			// Every entry must have four '#' fields, or indexing or parsing throws. float.Parse
-			// uses the current culture, and so does the float formatting in GetTraders. Positions
-			// only round-trip when both run with the same number format.
+			// uses the invariant culture, and so does the float formatting in GetTraders. Positions
+			// round-trip under any system number format.
 			for(int i=0;i<traders.Length;i++)
 			{
 				string[] trad=traders[i].Split('#');
 				int ID = int.Parse(trad[0]);
-				float posX= float.Parse(trad[1]);
-				float posY = float.Parse(trad[2]);
-				float posZ = float.Parse(trad[3]);
+				float posX= float.Parse(trad[1], CultureInfo.InvariantCulture);
+				float posY = float.Parse(trad[2], CultureInfo.InvariantCulture);
+				float posZ = float.Parse(trad[3], CultureInfo.InvariantCulture);
 				Spawn(ID,new Vector3(posX,posY,posZ));
 			}
 			// Clearing the string makes a second run of this code find nothing to load.
@@ -370,7 +371,7 @@ public class Trader18Generator : MonoBehaviour {
 		GameObject[] shooters = null; 
 		shooters = GameObject.FindGameObjectsWithTag ("shooter16");
 		if (trader1 && !trader1.GetComponent<TraderAI18> ().kaput) {
-			sjson = sjson + trader1.GetComponent<TraderAI18> ().id + "#" + trader1.transform.position.x+"#"+trader1.transform.position.y+"#"+trader1.transform.position.z;
+			sjson = sjson + trader1.GetComponent<TraderAI18> ().id + "#" + trader1.transform.position.x.ToString(CultureInfo.InvariantCulture)+"#"+trader1.transform.position.y.ToString(CultureInfo.InvariantCulture)+"#"+trader1.transform.position.z.ToString(CultureInfo.InvariantCulture);
 		}
 		if (trader2 && !trader2.GetComponent<TraderAI18> ().kaput) {
 			
@@ -378,14 +379,14 @@ public class Trader18Generator : MonoBehaviour {
 			// or ends with one.
 			if(sjson.Length > 0){sjson+=",";}
 			
-			sjson=sjson + trader2.GetComponent<TraderAI18> ().id + "#" + trader2.transform.position.x+"#"+trader2.transform.position.y+"#"+trader2.transform.position.z;
+			sjson=sjson + trader2.GetComponent<TraderAI18> ().id + "#" + trader2.transform.position.x.ToString(CultureInfo.InvariantCulture)+"#"+trader2.transform.position.y.ToString(CultureInfo.InvariantCulture)+"#"+trader2.transform.position.z.ToString(CultureInfo.InvariantCulture);
 		}
 		
 		for (int i=0; i<builders.Length; i++) {
 			if (builders [i] && !builders [i].GetComponent<EnemyBuilderAI16> ().kaput) {
 				if(sjson.Length > 0){sjson+=",";}
 				
-				sjson=sjson+builders[i].GetComponent<EnemyBuilderAI16>().id+"#"+builders[i].transform.position.x+"#"+builders[i].transform.position.y+"#"+builders[i].transform.position.z;
+				sjson=sjson+builders[i].GetComponent<EnemyBuilderAI16>().id+"#"+builders[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#"+builders[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#"+builders[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		
@@ -393,7 +394,7 @@ public class Trader18Generator : MonoBehaviour {
 			if (shooters [i] && !shooters [i].GetComponent<EnemyShooterAI16> ().kaput) {
 				if(sjson.Length > 0){sjson+=",";}
 				
-				sjson=sjson + shooters[i].GetComponent<EnemyShooterAI16>().id +"#"+shooters[i].transform.position.x+"#"+shooters[i].transform.position.y+"#"+shooters[i].transform.position.z;
+				sjson=sjson + shooters[i].GetComponent<EnemyShooterAI16>().id +"#"+shooters[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#"+shooters[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#"+shooters[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		
