@@ -103,7 +103,9 @@ public class TraderAI : MonoBehaviour, IDamegable
 		// where it was caught.
 		if(pasca && Time.frameCount % 30 == 0)
         {
+			Vector3 caughtPos = pascaPos;
 			Hit(1, -1);
+			pascaPos = caughtPos;
 			if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f)
 				pasca = false;
         }
