@@ -46,7 +46,7 @@ public class UpdateText : MonoBehaviour
             textObj.transform.parent = transform;
             // Offset down-right, with z just behind the parent, so the copy shows as a drop
             // shadow.
-            textObj.transform.localPosition = new Vector3(0.015f, -0.015f, textObj.transform.parent.localPosition.z-0.025f);
+            textObj.transform.localPosition = new Vector3(0.015f, -0.015f, -0.025f);
             textObj.transform.localScale = Vector3.one;
             // The shadow takes the label's alpha so it fades along with the label.
             textObj.GetComponent<GUIText>().color = new Color(shadowColor.r, shadowColor.g, shadowColor.b, GetComponent<GUIText>().color.a);
