@@ -376,7 +376,9 @@ public class VillagerAI : MonoBehaviour, IDamegable, IBotable {
                 // credited as a kill nor rallies others; moving more than √1.5 units from the trap
                 // position frees it and makes it an attacker.
                 if (Time.frameCount % 30 == 0) {//kazdu pol sekundu
+                    Vector3 trapPos = pascaPos;
                     Hit(1f, -1);
+                    pascaPos = trapPos;
                     if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f) {
                         pasca = false;
                         typ = 2;
