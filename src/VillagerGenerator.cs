@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds spawn tables per villager prefab index and saves/restores live villagers and raiders as a
@@ -142,9 +143,9 @@ public class VillagerGenerator : MonoBehaviour {
 					}
 					string[] data2 = data[e].Split(',')[v].Split('#');
 					int id = int.Parse(data2[0]);
-					float x = float.Parse(data2[1]);
-					float y = float.Parse(data2[2]);
-					float z = float.Parse(data2[3]);
+					float x = float.Parse(data2[1], CultureInfo.InvariantCulture);
+					float y = float.Parse(data2[2], CultureInfo.InvariantCulture);
+					float z = float.Parse(data2[3], CultureInfo.InvariantCulture);
 			
 					if (naspat) {			
 						Spawn(id);
@@ -301,14 +302,14 @@ public class VillagerGenerator : MonoBehaviour {
         for (int i = 0; i < villager.Length; i++) {
             if (villager[i] && !villager[i].GetComponent<VillagerAI>().kaput) {
                 if (a.Length > 0) a += ",";
-                a += villager[i].GetComponent<VillagerAI>().id + "#" + villager[i].transform.position.x + "#" + villager[i].transform.position.y + "#" + villager[i].transform.position.z;
+                a += villager[i].GetComponent<VillagerAI>().id + "#" + villager[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + villager[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + villager[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
             }
         }
         
         for (int i = 0; i < traders.Length; i++) {
             if (traders[i] && !traders[i].GetComponent<TraderAI>().kaput) {
                 if (a.Length > 0) a += ",";
-                a += traders[i].GetComponent<TraderAI>().id + "#" + traders[i].transform.position.x + "#" + traders[i].transform.position.y + "#" + traders[i].transform.position.z;
+                a += traders[i].GetComponent<TraderAI>().id + "#" + traders[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + traders[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + traders[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
             }
         }
 		
@@ -339,14 +340,14 @@ public class VillagerGenerator : MonoBehaviour {
 				a += "@";
 				for (int i = 0; i < vojakM.Count; i++) {
 					if (i > 0) a += ",";
-					a += vojakM[i].GetComponent<EnemyBuilderAI>().id + "#" + vojakM[i].transform.position.x + "#" + vojakM[i].transform.position.y + "#" + vojakM[i].transform.position.z;
+					a += vojakM[i].GetComponent<EnemyBuilderAI>().id + "#" + vojakM[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + vojakM[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + vojakM[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 			if (vojakR.Count > 0) {
 				a += "@";
 				for (int i = 0; i < vojakR.Count; i++) {
 					if (i > 0) a += ",";
-					a += vojakR[i].GetComponent<EnemyShooterAI>().id + "#" + vojakR[i].transform.position.x + "#" + vojakR[i].transform.position.y + "#" + vojakR[i].transform.position.z;
+					a += vojakR[i].GetComponent<EnemyShooterAI>().id + "#" + vojakR[i].transform.position.x.ToString(CultureInfo.InvariantCulture) + "#" + vojakR[i].transform.position.y.ToString(CultureInfo.InvariantCulture) + "#" + vojakR[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 		}
