@@ -127,8 +127,8 @@ public class VillagerOAI : MonoBehaviour {
 		
 		//na otravu
 		if (player == -1) {
+			if (!pasca) pascaPos = transform.position;
 			pasca = true;
-			pascaPos = transform.position;
 			// Large mass keeps the trapped villager from being pushed out of the trap.
 			GetComponent<Rigidbody>().mass = 100000f;
 		}
