@@ -400,7 +400,7 @@ public class WoodBuilder {
 
 	/// <summary>
 	/// Preview overload with no direction. Only faces other than 4 and 5 emit anything, so
-	/// Build(WoodBlock) adds no top or bottom.
+	/// Build(WoodBlock) adds its top and bottom through the overloads that take a direction.
 	/// </summary>
 	public static void BuildFace(MeshBuilder builder, int index, Face faceLOD0, Face faceLOD1, LocalPosition pos, int puknutie) {
 		if (index < 4 || index > 5) {
@@ -477,8 +477,8 @@ public class WoodBuilder {
 		BuildFace(meshBuilder, 1, wood.sideLOD0, wood.sideLOD1, pos);
 		BuildFace(meshBuilder, 2, wood.sideLOD0, wood.sideLOD1, pos);
 		BuildFace(meshBuilder, 3, wood.sideLOD0, wood.sideLOD1, pos);
-		BuildFace (meshBuilder, 4, wood.topAndBottomLOD0, wood.topAndBottomLOD1, pos);
-		BuildFace (meshBuilder, 5, wood.topAndBottomLOD0, wood.topAndBottomLOD1, pos);
+		BuildFace (meshBuilder, 4, wood.topAndBottomLOD0, wood.topAndBottomLOD1, BlockDirection.FORWARD, pos);
+		BuildFace (meshBuilder, 5, wood.topAndBottomLOD0, wood.topAndBottomLOD1, BlockDirection.FORWARD, pos);
 		BuildFace(meshBuilder , 6, wood.cornerLOD0, wood.cornerLOD1, pos);
 		BuildFace(meshBuilder, 7, wood.cornerLOD0, wood.cornerLOD1, pos);
 		BuildFace(meshBuilder, 8, wood.cornerLOD0, wood.cornerLOD1, pos);
@@ -488,8 +488,8 @@ public class WoodBuilder {
 			BuildColliderFace (colliderBuilder, 1, wood.sideLOD0, pos);
 			BuildColliderFace (colliderBuilder, 2, wood.sideLOD0, pos);
 			BuildColliderFace (colliderBuilder, 3, wood.sideLOD0, pos);
-			BuildColliderFace (colliderBuilder, 4, wood.topAndBottomLOD0, pos);
-			BuildColliderFace (colliderBuilder, 5, wood.topAndBottomLOD0, pos);
+			BuildColliderFace (colliderBuilder, 4, wood.topAndBottomLOD0, BlockDirection.FORWARD, pos);
+			BuildColliderFace (colliderBuilder, 5, wood.topAndBottomLOD0, BlockDirection.FORWARD, pos);
 			BuildColliderFace (colliderBuilder, 6, wood.cornerLOD0, pos);
 			BuildColliderFace (colliderBuilder, 7, wood.cornerLOD0, pos);
 			BuildColliderFace (colliderBuilder, 8, wood.cornerLOD0, pos);
