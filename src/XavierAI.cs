@@ -6,6 +6,7 @@ public class XavierAI : MonoBehaviour,IDamegable
 	public float HP;
 	public int damage;
 	float cas;
+	bool itemDropped;
 	public bool kaput;
 	public Block[] item;
 	public GameObject _smallCube;
@@ -75,11 +76,12 @@ public class XavierAI : MonoBehaviour,IDamegable
 		 if(sfxDie != -1 && cas == 0) Sound.Play(Sound.clip[sfxDie],"xavierSound",1f);
 		 cas += Time.deltaTime;
 		
-		 // The 0.2 second window lets the drop and the push repeat on every frame within it.
+		 // The 0.2 second window lets the push repeat on every frame within it; the drop happens once.
 		 if(cas > 5f && cas < 5.2f) 
 		  {
-		    if(item.Length > 0) 
+		    if(item.Length > 0 && !itemDropped) 
 			{
+			itemDropped = true;
 			GameObject bloos = Instantiate (_smallCube, (Vector3) Vector3i.Floor(transform.position) + new Vector3 (0.25f * Random.Range(1,4), 0.25f, 0.25f * Random.Range(1,4)), new Quaternion (0, 0, 0, 0));
 			bloos.GetComponent<SmallCubeCollision>().block = item[0];
 				if(GameManager.survival && !GameManager.mpl && Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0) FindObjectOfType<Inventory>().PetZaBananom(Inventory.petId, bloos);
