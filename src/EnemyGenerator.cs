@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class EnemyGenerator : MonoBehaviour {
@@ -163,9 +164,9 @@ public class EnemyGenerator : MonoBehaviour {
             '#'
           });
           int id = int.Parse (s [0]);
-          float x = float.Parse (s [1]);
-          float y = float.Parse (s [2]);
-          float z = float.Parse (s [3]);
+          float x = float.Parse (s [1], CultureInfo.InvariantCulture);
+          float y = float.Parse (s [2], CultureInfo.InvariantCulture);
+          float z = float.Parse (s [3], CultureInfo.InvariantCulture);
           // A fifth field equal to 1 means the enemy should chase the player after loading. The
           // boss entry has only four fields, so it never chases.
           bool follow = (s.Length == 5 && int.Parse (s [4]) == 1);
@@ -447,9 +448,9 @@ public class EnemyGenerator : MonoBehaviour {
           '#'
         });
         int id = int.Parse (s [0]);
-        float x = float.Parse (s [1]);
-        float y = float.Parse (s [2]);
-        float z = float.Parse (s [3]);
+        float x = float.Parse (s [1], CultureInfo.InvariantCulture);
+        float y = float.Parse (s [2], CultureInfo.InvariantCulture);
+        float z = float.Parse (s [3], CultureInfo.InvariantCulture);
         bool follow = (s.Length == 5 && int.Parse (s [4]) == 1);
         // bossExist must be set before the rest of the night spawns, so that Spawn(int) places
         // them at the camp and not near the player.
@@ -566,9 +567,9 @@ public class EnemyGenerator : MonoBehaviour {
             data += ",";
           }
           if (enemies [i].GetComponent<EnemyAI> ().respawn) {
-            data += enemies [i].GetComponent<EnemyAI> ().id.ToString () + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.x.ToString () + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.y.ToString () + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.z.ToString () + "#" + enemies [i].transform.GetComponentInChildren<Otacanie1> ().followTyp;
+            data += enemies [i].GetComponent<EnemyAI> ().id.ToString () + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.x.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.y.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].GetComponent<EnemyAI> ().startPos.z.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].transform.GetComponentInChildren<Otacanie1> ().followTyp;
           } else {
-            data += enemies [i].GetComponent<EnemyAI> ().id.ToString () + "#" + enemies [i].transform.position.x.ToString () + "#" + enemies [i].transform.position.y.ToString () + "#" + enemies [i].transform.position.z.ToString () + "#" + enemies [i].transform.GetComponentInChildren<Otacanie1> ().followTyp;
+            data += enemies [i].GetComponent<EnemyAI> ().id.ToString () + "#" + enemies [i].transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].transform.position.z.ToString (CultureInfo.InvariantCulture) + "#" + enemies [i].transform.GetComponentInChildren<Otacanie1> ().followTyp;
           }
         }
       }
@@ -583,9 +584,9 @@ public class EnemyGenerator : MonoBehaviour {
             data += ",";
           }
           if (enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().respawn) {
-            data += enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().id.ToString () + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.x.ToString () + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.y.ToString () + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.z.ToString () + "#" + enemiesNb1 [i].transform.GetComponentInChildren<Otacanie2Night1> ().followTyp;
+            data += enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().id.ToString () + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().startPos.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].transform.GetComponentInChildren<Otacanie2Night1> ().followTyp;
           } else {
-            data += enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().id.ToString () + "#" + enemiesNb1 [i].transform.position.x.ToString () + "#" + enemiesNb1 [i].transform.position.y.ToString () + "#" + enemiesNb1 [i].transform.position.z.ToString () + "#" + enemiesNb1 [i].transform.GetComponentInChildren<Otacanie2Night1> ().followTyp;
+            data += enemiesNb1 [i].GetComponent<EnemyBuilderNight1AI> ().id.ToString () + "#" + enemiesNb1 [i].transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].transform.position.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb1 [i].transform.GetComponentInChildren<Otacanie2Night1> ().followTyp;
           }
         }
       }
@@ -600,9 +601,9 @@ public class EnemyGenerator : MonoBehaviour {
             data += ",";
           }
           if (enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().respawn) {
-            data += enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().id.ToString () + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.x.ToString () + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.y.ToString () + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.z.ToString () + "#" + enemiesNb2 [i].transform.GetComponentInChildren<Otacanie2Night2> ().followTyp;
+            data += enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().id.ToString () + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().startPos.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].transform.GetComponentInChildren<Otacanie2Night2> ().followTyp;
           } else {
-            data += enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().id.ToString () + "#" + enemiesNb2 [i].transform.position.x.ToString () + "#" + enemiesNb2 [i].transform.position.y.ToString () + "#" + enemiesNb2 [i].transform.position.z.ToString () + "#" + enemiesNb2 [i].transform.GetComponentInChildren<Otacanie2Night2> ().followTyp;
+            data += enemiesNb2 [i].GetComponent<EnemyBuilderNight2AI> ().id.ToString () + "#" + enemiesNb2 [i].transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].transform.position.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb2 [i].transform.GetComponentInChildren<Otacanie2Night2> ().followTyp;
           }
         }
       }
@@ -617,9 +618,9 @@ public class EnemyGenerator : MonoBehaviour {
             data += ",";
           }
           if (enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().respawn) {
-            data += enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().id.ToString () + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.x.ToString () + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.y.ToString () + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.z.ToString () + "#" + enemiesNb3 [i].transform.GetComponentInChildren<Otacanie2Night3> ().followTyp;
+            data += enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().id.ToString () + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().startPos.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].transform.GetComponentInChildren<Otacanie2Night3> ().followTyp;
           } else {
-            data += enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().id.ToString () + "#" + enemiesNb3 [i].transform.position.x.ToString () + "#" + enemiesNb3 [i].transform.position.y.ToString () + "#" + enemiesNb3 [i].transform.position.z.ToString () + "#" + enemiesNb3 [i].transform.GetComponentInChildren<Otacanie2Night3> ().followTyp;
+            data += enemiesNb3 [i].GetComponent<EnemyBuilderNight3AI> ().id.ToString () + "#" + enemiesNb3 [i].transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].transform.position.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNb3 [i].transform.GetComponentInChildren<Otacanie2Night3> ().followTyp;
           }
         }
       }
@@ -634,9 +635,9 @@ public class EnemyGenerator : MonoBehaviour {
             data += ",";
           }
           if (enemiesNs [i].GetComponent<EnemyShooterNightAI> ().respawn) {
-            data += enemiesNs [i].GetComponent<EnemyShooterNightAI> ().id.ToString () + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.x.ToString () + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.y.ToString () + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.z.ToString () + "#" + enemiesNs [i].transform.GetComponentInChildren<Otacanie20NightS> ().followTyp;
+            data += enemiesNs [i].GetComponent<EnemyShooterNightAI> ().id.ToString () + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].GetComponent<EnemyShooterNightAI> ().startPos.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].transform.GetComponentInChildren<Otacanie20NightS> ().followTyp;
           } else {
-            data += enemiesNs [i].GetComponent<EnemyShooterNightAI> ().id.ToString () + "#" + enemiesNs [i].transform.position.x.ToString () + "#" + enemiesNs [i].transform.position.y.ToString () + "#" + enemiesNs [i].transform.position.z.ToString () + "#" + enemiesNs [i].transform.GetComponentInChildren<Otacanie20NightS> ().followTyp;
+            data += enemiesNs [i].GetComponent<EnemyShooterNightAI> ().id.ToString () + "#" + enemiesNs [i].transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].transform.position.z.ToString (CultureInfo.InvariantCulture) + "#" + enemiesNs [i].transform.GetComponentInChildren<Otacanie20NightS> ().followTyp;
           }
         }
       }
@@ -647,7 +648,7 @@ public class EnemyGenerator : MonoBehaviour {
         if (data.Length > 0) {
           data += ",";
         }
-        data += enemyBoss.GetComponent<EnemyNightBossAI> ().id.ToString () + "#" + enemyBoss.transform.position.x.ToString () + "#" + enemyBoss.transform.position.y.ToString () + "#" + enemyBoss.transform.position.z.ToString ();
+        data += enemyBoss.GetComponent<EnemyNightBossAI> ().id.ToString () + "#" + enemyBoss.transform.position.x.ToString (CultureInfo.InvariantCulture) + "#" + enemyBoss.transform.position.y.ToString (CultureInfo.InvariantCulture) + "#" + enemyBoss.transform.position.z.ToString (CultureInfo.InvariantCulture);
       }
     }
 

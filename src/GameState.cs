@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Sony.NP;
 using UnityEngine;
 
@@ -639,7 +640,7 @@ public class GameState : MonoBehaviour
 			{
 				if ((bool)array[i].GetComponent<Chest>().items[j].block)
 				{
-					text = text + "," + j + "#" + array[i].GetComponent<Chest>().items[j].block.name + "#" + array[i].GetComponent<Chest>().items[j].count + "#" + array[i].GetComponent<Chest>().items[j].hp;
+					text = text + "," + j + "#" + array[i].GetComponent<Chest>().items[j].block.name + "#" + array[i].GetComponent<Chest>().items[j].count + "#" + array[i].GetComponent<Chest>().items[j].hp.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 			text = text + "," + array[i].GetComponent<Chest>().moja;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Ionic.Zlib;
 using DG.Tweening;
@@ -34,7 +35,7 @@ public partial class Inventory : MonoBehaviour
 		int col = int.Parse (itemlist [0]);
 		string name = itemlist [1];
 		int count = int.Parse (itemlist [2]);
-		float hp = float.Parse (itemlist [3]);
+		float hp = float.Parse (itemlist [3], CultureInfo.InvariantCulture);
 
 		// A zero count is rejected before the block lookup, so nothing is shown or unlocked.
 		if (count == 0) {
@@ -253,7 +254,7 @@ public partial class Inventory : MonoBehaviour
 			int w = int.Parse(item[0]);
 			string blok = item[1];
 			int c = int.Parse(item[2]);
-			float h = float.Parse(item[3]);
+			float h = float.Parse(item[3], CultureInfo.InvariantCulture);
 
 			chest.GetComponent<Chest>().items[w] = new Item(BlockSet.instance.FindBlock(blok), c, h);
 		}

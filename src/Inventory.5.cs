@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public partial class Inventory : MonoBehaviour
@@ -252,7 +253,7 @@ public partial class Inventory : MonoBehaviour
             if (items[j].block)
             {
                 if (st.Length > 0) st += ",";
-                st += j + "#" + items[j].block.name + "#" + items[j].count + "#" + items[j].hp;
+                st += j + "#" + items[j].block.name + "#" + items[j].count + "#" + items[j].hp.ToString(CultureInfo.InvariantCulture);
             }
         }
         // Creative output always ends with a comma, even when it is empty.
@@ -376,7 +377,7 @@ public partial class Inventory : MonoBehaviour
                                 // restored. Anything left over is dropped within 2 blocks of the
                                 // point 5 units ahead.
                                 int newCount = c;
-                                while (c > 0 && this.AddItemToInventoryTest("-1#" + items[i].block.name + "#" + c + "#0")) { c = this.AddItemToInventory("-2#" + items[i].block.name + "#" + c + "#" + items[i].hp); if (c > -1) newCount = c; };
+                                while (c > 0 && this.AddItemToInventoryTest("-1#" + items[i].block.name + "#" + c + "#0")) { c = this.AddItemToInventory("-2#" + items[i].block.name + "#" + c + "#" + items[i].hp.ToString(CultureInfo.InvariantCulture)); if (c > -1) newCount = c; };
                                 if (c == -1) c = newCount;
                                 if (c > 0)
                                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -24,17 +25,17 @@ public partial class Inventory : MonoBehaviour
 			mamPet = true;
 			steam.OnChangeSomething();
 			if (id == 1)
-				AddItemToInventory("48#Pet Chicken#1#" + opicaTime);
+				AddItemToInventory("48#Pet Chicken#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			else if (id == 2)
-				AddItemToInventory("48#Pet Boar#1#" + opicaTime);
+				AddItemToInventory("48#Pet Boar#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			else if (id == 4)	
-                AddItemToInventory("48#Pet Baby Boar#1#" + opicaTime);
+                AddItemToInventory("48#Pet Baby Boar#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			else if (id == 5)
-				AddItemToInventory("48#Monkey#1#" + opicaTime);
+				AddItemToInventory("48#Monkey#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			else if (id == 12)
-				AddItemToInventory("48#Pet Crab#1#" + opicaTime);
+				AddItemToInventory("48#Pet Crab#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			else if (id == 0)
-				AddItemToInventory("48#Pet Eagle#1#" + opicaTime);
+				AddItemToInventory("48#Pet Eagle#1#" + opicaTime.ToString(CultureInfo.InvariantCulture));
 			ShowItemInInventory(48, true);
             // Crafting page 4 is unlocked on the first tame only; later tames find it already
             // unlocked.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Spawns each level's animals from per-index tables: fpos and spos are two spawn centres per
@@ -499,9 +500,9 @@ public class MobGenerator : MonoBehaviour {
 			string[] mobStr = mobsSplit[m].Split('#');
 			int id = int.Parse(mobStr[0]);
 			bool pos = int.Parse(mobStr[1])==1;
-			float x = float.Parse(mobStr[2]);
-			float y = float.Parse(mobStr[3]);
-			float z =  float.Parse(mobStr[4]);
+			float x = float.Parse(mobStr[2], CultureInfo.InvariantCulture);
+			float y = float.Parse(mobStr[3], CultureInfo.InvariantCulture);
+			float z =  float.Parse(mobStr[4], CultureInfo.InvariantCulture);
 			Spawn(id, pos, new Vector3(x,y,z), false);
 			// An id in the save string that is outside the mob array throws here and stops the
 			// rest of the load.
@@ -532,9 +533,9 @@ public class MobGenerator : MonoBehaviour {
 			string[] mobStr = mobsSplit[m].Split('#');
 			int id = int.Parse(mobStr[0]);
 			bool spawner = int.Parse(mobStr[1])==1;
-			float x = float.Parse(mobStr[2]);
-			float y = float.Parse(mobStr[3]);
-			float z = float.Parse(mobStr[4]);
+			float x = float.Parse(mobStr[2], CultureInfo.InvariantCulture);
+			float y = float.Parse(mobStr[3], CultureInfo.InvariantCulture);
+			float z = float.Parse(mobStr[4], CultureInfo.InvariantCulture);
 			SpawnCreative(id, x,y,z, spawner);
 			mojeCount[id]++;
 		}
@@ -838,7 +839,7 @@ public class MobGenerator : MonoBehaviour {
 			GameObject gg = null;
 			gg = GameObject.FindGameObjectWithTag("kraken");
 			if(gg && !gg.GetComponent<KrakenAI>().kaput){
-				res = gg.GetComponent<KrakenAI>().id+"#0#"+gg.transform.position.x+"#"+gg.transform.position.y+"#"+gg.transform.position.z;
+				res = gg.GetComponent<KrakenAI>().id+"#0#"+gg.transform.position.x.ToString(CultureInfo.InvariantCulture)+"#"+gg.transform.position.y.ToString(CultureInfo.InvariantCulture)+"#"+gg.transform.position.z.ToString(CultureInfo.InvariantCulture);
 			}else{
 				return "vyhubeny";
 			}
@@ -865,7 +866,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+all[i].GetComponent<MobAIOld>().id+"#"+(all[i].GetComponent<MobAIOld>().pos?"1":"0")+"#" +all[i].transform.position.x+"#" + all[i].transform.position.y+"#" + all[i].transform.position.z;
+					res = tmp+all[i].GetComponent<MobAIOld>().id+"#"+(all[i].GetComponent<MobAIOld>().pos?"1":"0")+"#" +all[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + all[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + all[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 					
 				}
 			}
@@ -875,7 +876,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+monkeys[i].GetComponent<MonkeyAI>().id+"#"+(monkeys[i].GetComponent<MonkeyAI>().pos?"1":"0")+"#" +monkeys[i].transform.position.x+"#" + monkeys[i].transform.position.y+"#" + monkeys[i].transform.position.z;
+					res = tmp+monkeys[i].GetComponent<MonkeyAI>().id+"#"+(monkeys[i].GetComponent<MonkeyAI>().pos?"1":"0")+"#" +monkeys[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + monkeys[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + monkeys[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 					
 				}
 			}
@@ -885,7 +886,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+scorpions[i].GetComponent<ScorpionAI>().id+"#"+(scorpions[i].GetComponent<ScorpionAI>().pos?"1":"0")+"#" +scorpions[i].transform.position.x+"#" + scorpions[i].transform.position.y+"#" + scorpions[i].transform.position.z;
+					res = tmp+scorpions[i].GetComponent<ScorpionAI>().id+"#"+(scorpions[i].GetComponent<ScorpionAI>().pos?"1":"0")+"#" +scorpions[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + scorpions[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + scorpions[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 					
 				}
 			}
@@ -895,7 +896,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+gorillas[i].GetComponent<GorillaAI>().id+"#"+(gorillas[i].GetComponent<GorillaAI>().pos?"1":"0")+"#" +gorillas[i].transform.position.x+"#" + gorillas[i].transform.position.y+"#" + gorillas[i].transform.position.z;
+					res = tmp+gorillas[i].GetComponent<GorillaAI>().id+"#"+(gorillas[i].GetComponent<GorillaAI>().pos?"1":"0")+"#" +gorillas[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + gorillas[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + gorillas[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 					
 				}
 			}
@@ -905,7 +906,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+bunnies[i].GetComponent<BunnyAI>().id+"#"+(bunnies[i].GetComponent<BunnyAI>().pos?"1":"0")+"#" +bunnies[i].transform.position.x+"#" + bunnies[i].transform.position.y+"#" + bunnies[i].transform.position.z;
+					res = tmp+bunnies[i].GetComponent<BunnyAI>().id+"#"+(bunnies[i].GetComponent<BunnyAI>().pos?"1":"0")+"#" +bunnies[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + bunnies[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + bunnies[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 					
 				}
 			}
@@ -946,7 +947,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+mob.id+"#"+(mob.spawner?"1":"0")+"#" +all[i].transform.position.x+"#" + all[i].transform.position.y+"#" + all[i].transform.position.z;
+					res = tmp+mob.id+"#"+(mob.spawner?"1":"0")+"#" +all[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + all[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + all[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 				}
 			}
@@ -959,7 +960,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+monkey.id+"#"+(monkey.spawner?"1":"0")+"#" +monkeys[i].transform.position.x+"#" + monkeys[i].transform.position.y+"#" + monkeys[i].transform.position.z;
+					res = tmp+monkey.id+"#"+(monkey.spawner?"1":"0")+"#" +monkeys[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + monkeys[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + monkeys[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 				}
 			}
@@ -972,7 +973,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+scorpion.id+"#"+(scorpion.spawner?"1":"0")+"#" +scorpions[i].transform.position.x+"#" + scorpions[i].transform.position.y+"#" + scorpions[i].transform.position.z;
+					res = tmp+scorpion.id+"#"+(scorpion.spawner?"1":"0")+"#" +scorpions[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + scorpions[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + scorpions[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 				}
 			}
@@ -985,7 +986,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+gorilla.id+"#"+(gorilla.spawner?"1":"0")+"#" +gorillas[i].transform.position.x+"#" + gorillas[i].transform.position.y+"#" + gorillas[i].transform.position.z;
+					res = tmp+gorilla.id+"#"+(gorilla.spawner?"1":"0")+"#" +gorillas[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + gorillas[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + gorillas[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 				}
 			}
@@ -998,7 +999,7 @@ public class MobGenerator : MonoBehaviour {
 						res+=",";
 					}
 					string tmp = res;
-					res = tmp+bunny.id+"#"+(bunny.spawner?"1":"0")+"#" +bunnies[i].transform.position.x+"#" + bunnies[i].transform.position.y+"#" + bunnies[i].transform.position.z;
+					res = tmp+bunny.id+"#"+(bunny.spawner?"1":"0")+"#" +bunnies[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+"#" + bunnies[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"#" + bunnies[i].transform.position.z.ToString(CultureInfo.InvariantCulture);
 
 				}
 			}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SmallCubeCollision : MonoBehaviour
@@ -607,7 +608,7 @@ public class SmallCubeCollision : MonoBehaviour
 	{
 		// The return value is the count left on the ground: 0 means everything was taken, a
 		// positive number means only part fit, and -1 leaves the item in place untouched.
-		int num = go.GetComponent<Inventory>().AddItemToInventory("-1#" + base.transform.name + "#" + count + "#" + hp);
+		int num = go.GetComponent<Inventory>().AddItemToInventory("-1#" + base.transform.name + "#" + count + "#" + hp.ToString(CultureInfo.InvariantCulture));
 		if (num == 0)
 		{
 			Object.Destroy(base.gameObject);
