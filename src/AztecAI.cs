@@ -472,7 +472,9 @@ public class AztecAI: MonoBehaviour, IDamegable, IBotable
 						} else if (typ == 0 && pasca) {
 			
 			if (Time.frameCount % 30 == 0) {
+				Vector3 trapPos = pascaPos;
 				Hit (1f, -1);
+				pascaPos = trapPos;
 				if (Vector3.SqrMagnitude (transform.position - pascaPos) > 1.5f) {
 					pasca = false;
 					typ = 2;

@@ -404,7 +404,9 @@ public class AztecShooterAI : MonoBehaviour, IDamegable, IBotable
         // set.
         if ((typ == 0) && (pasca) && (Time.frameCount % 30 == 0))
         {
+            Vector3 trapPos = pascaPos;
             Hit(1f, -1);
+            pascaPos = trapPos;
 
             if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f)
             {

@@ -210,7 +210,9 @@ public class BunnyAI : MonoBehaviour, IDamegable,IBotable {
 				}
 			}
 		}else if(pasca && Time.frameCount % 30 == 0) {
+			Vector3 trapPos = pascaPos;
 			Hit(1.0f,-1);
+			pascaPos = trapPos;
 			if(Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f) {
 				pasca = false;
 				typ = 2;

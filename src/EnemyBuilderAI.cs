@@ -601,7 +601,9 @@ public class EnemyBuilderAI : MonoBehaviour , IDamegable , IBotable {
 		// Every 30 frames a trapped builder takes 1 damage. Player −1 marks the trap as the
 		// source.
 		if (typ == 0 && pasca && Time.frameCount % 30 == 0) {
+            Vector3 trapPos = pascaPos;
             Hit(1, -1);
+            pascaPos = trapPos;
             if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f)
             {
                 pasca = false;

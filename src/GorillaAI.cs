@@ -361,7 +361,9 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         }
         else if (this.pasca && Time.frameCount % 30 == 0)
         {
+            Vector3 trapPos = this.pascaPos;
             this.Hit(1f, -1);
+            this.pascaPos = trapPos;
             if ((base.transform.position - this.pascaPos).sqrMagnitude > 1.5f)
             {
                 this.pasca = false;

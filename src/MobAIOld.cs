@@ -458,7 +458,9 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
         {
 			if (Time.frameCount % 30 == 0)
             {	
+				Vector3 trapPos = pascaPos;
 				Hit(1f, -1);
+				pascaPos = trapPos;
 				if ((transform.position - pascaPos).sqrMagnitude > 1.5f)
                 {
 					pasca = false;

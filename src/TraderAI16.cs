@@ -112,7 +112,9 @@ public class TraderAI16 : MonoBehaviour, IDamegable
 		// Trap damage every 30 frames until moved more than sqrt(1.5) from the trap position.
 		if (pasca && Time.frameCount % 30 == 0)
 		{
+			Vector3 trapPos = pascaPos;
 			Hit(1, -1);
+			pascaPos = trapPos;
 			if (Vector3.SqrMagnitude(transform.position - pascaPos) > 1.5f)
 				pasca = false;
 		}

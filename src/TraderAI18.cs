@@ -124,7 +124,9 @@ public class TraderAI18 : MonoBehaviour, IDamegable {
         // While in a trap it loses 1 HP every 30 frames; moving more than sqrt(1.5) ≈ 1.22 units
         // from the trap point frees it.
         if(pasca && Time.frameCount % 30 == 0){
+            Vector3 trapPos = pascaPos;
             Hit(1,-1);
+            pascaPos = trapPos;
             if((transform.position-pascaPos).sqrMagnitude > 1.5f) pasca = false;
         }
         if(Inventory.mojaOpica != null)player[2] = Inventory.mojaOpica;
