@@ -244,7 +244,7 @@ public class AztecAI: MonoBehaviour, IDamegable, IBotable
 					float headHeight = (myCollider.bounds.center.y) + ((myCollider.bounds.size.y)/2);
 					if (headHeight < 20.7f) {
 						if (
-							Physics.CheckBox (transform.position + Vector3.up * (21f - transform.position.y) / 2f, new Vector3 (myCollider.bounds.size.x, 21f - transform.position.y, myCollider.bounds.size.z), transform.rotation, 1 << 29)
+							Physics.CheckBox (transform.position + Vector3.up * (21f - transform.position.y) / 2f, new Vector3 (myCollider.bounds.size.x / 2f, (21f - transform.position.y) / 2f, myCollider.bounds.size.z / 2f), transform.rotation, 1 << 29)
 							) {
 							moveVector *= -1;
 							swimmingMotor.inputEmersion = true;

@@ -212,7 +212,7 @@ public class AztecBuilderAI : MonoBehaviour, IDamegable, IBotable {
 							// The box spans from the villager up to y 21 on layer 29, the same
 							// layer JumpOnBoat treats as a boat. Something overhead while it is
 							// submerged makes it back off and rise.
-							if(Physics.CheckBox(transform.position + Vector3.up * (21f - transform.position.y) / 2, new Vector3(myCol.bounds.size.x, 21f - transform.position.y, myCol.bounds.size.z), transform.rotation, 1 << 29)) {
+							if(Physics.CheckBox(transform.position + Vector3.up * (21f - transform.position.y) / 2, new Vector3(myCol.bounds.size.x / 2f, (21f - transform.position.y) / 2f, myCol.bounds.size.z / 2f), transform.rotation, 1 << 29)) {
 								moveDirection *= -1;
 								swimmingMotor.inputEmersion = true;//hadzat sa hore
 							}

@@ -207,7 +207,7 @@ public class AztecShooterAI : MonoBehaviour, IDamegable, IBotable
                     {
                         // The size is passed as half-extents, so the box reaches (21 - y) above
                         // and below its center.
-                        if (Physics.CheckBox(transform.position + Vector3.up * ((21f - transform.position.y) / 2), new Vector3(collider.bounds.size.x, 21f - transform.position.y, collider.bounds.size.z), transform.rotation, 1 << 29))
+                        if (Physics.CheckBox(transform.position + Vector3.up * ((21f - transform.position.y) / 2), new Vector3(collider.bounds.size.x / 2f, (21f - transform.position.y) / 2f, collider.bounds.size.z / 2f), transform.rotation, 1 << 29))
                         {
                             target *= -1;
                             swimmingMotor.inputEmersion = true;

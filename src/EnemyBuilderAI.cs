@@ -154,7 +154,7 @@ public class EnemyBuilderAI : MonoBehaviour , IDamegable , IBotable {
                     // about y 21. The builder reverses and surfaces instead of swimming under it.
                     if (col.bounds.center.y + col.bounds.size.y / 2f < 20.7f)
                     {
-                        if (Physics.CheckBox(transform.position + Vector3.up * (21f - transform.position.y) / 2f, new Vector3(col.bounds.size.x, 21f - transform.position.y, col.bounds.size.z), transform.rotation, 1 << 29))
+                        if (Physics.CheckBox(transform.position + Vector3.up * (21f - transform.position.y) / 2f, new Vector3(col.bounds.size.x / 2f, (21f - transform.position.y) / 2f, col.bounds.size.z / 2f), transform.rotation, 1 << 29))
                         {
                             smer *= -1f;
                             swimmingMotor.inputEmersion = true;

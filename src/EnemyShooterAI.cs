@@ -170,7 +170,7 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			if (Time.frameCount % 15 != 0 || !JumpOnBoat(base.transform.TransformDirection(a)))
 			{
 				Collider component = GetComponent<Collider>();
-				if ((bool)component && component.bounds.center.y + component.bounds.size.y / 2f < 20.7f && Physics.CheckBox(base.transform.position + Vector3.up * (21f - base.transform.position.y) / 2f, new Vector3(component.bounds.size.x, 21f - base.transform.position.y, component.bounds.size.z), base.transform.rotation, 536870912))
+				if ((bool)component && component.bounds.center.y + component.bounds.size.y / 2f < 20.7f && Physics.CheckBox(base.transform.position + Vector3.up * (21f - base.transform.position.y) / 2f, new Vector3(component.bounds.size.x / 2f, (21f - base.transform.position.y) / 2f, component.bounds.size.z / 2f), base.transform.rotation, 536870912))
 				{
 					a *= -1f;
 					swimmingMotor.inputEmersion = true;

@@ -241,7 +241,7 @@ public class EnemyShooterAI16 : MonoBehaviour, IDamegable, IBotable
                     // reaches 20.7, because then the box height would be zero or negative.
                     if (capsule.bounds.center.y + capsule.bounds.size.y / 2 < 20.7f)
                     {
-                        if (Physics.CheckBox(transform.position + Vector3.up * (offset - transform.position.y) / 2, new Vector3(capsule.bounds.size.x, (offset - transform.position.y), capsule.bounds.size.z), transform.rotation, 1 << 29))
+                        if (Physics.CheckBox(transform.position + Vector3.up * (offset - transform.position.y) / 2, new Vector3(capsule.bounds.size.x / 2f, (offset - transform.position.y) / 2f, capsule.bounds.size.z / 2f), transform.rotation, 1 << 29))
                         {
                             move *= -1;
                             swimmingMotor.inputEmersion = true;

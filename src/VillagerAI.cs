@@ -168,7 +168,7 @@ public class VillagerAI : MonoBehaviour, IDamegable, IBotable {
                     // villager up to height 21, so its centre is halfway between and its height is
                     // 21 minus y.
                     if (col.bounds.center.y + col.bounds.size.y / 2f < 20.7f) {
-                        if (Physics.CheckBox(transform.position + Vector3.up * ((21f - transform.position.y) / 2f), new Vector3(col.bounds.size.x, 21f - transform.position.y, col.bounds.size.z), transform.rotation, 1 << 29)) {
+                        if (Physics.CheckBox(transform.position + Vector3.up * ((21f - transform.position.y) / 2f), new Vector3(col.bounds.size.x / 2f, (21f - transform.position.y) / 2f, col.bounds.size.z / 2f), transform.rotation, 1 << 29)) {
                             moveDirection *= -1f;
                             swimmingMotor.inputEmersion = true;
                         }
