@@ -505,6 +505,11 @@ public class BunnyAI : MonoBehaviour, IDamegable,IBotable {
 				BoatColliderManager.instance.OnDestroyItem(this.gameObject, transform.root.gameObject);
 				transform.SetParent(null);
 			}
+			if (!GameManager.survival && spawner)
+			{
+				Inventory.pocetAnimalsCretive++;
+				Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+			}
 			
 			if(materialAnimation) {
 				materialAnimation.Play("HitMobMaterialAnimationBody");

@@ -610,6 +610,11 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                 Sound.Play(Sound.clip[sfxDie], soundSourceParent);
             }
             this.kaput = true;
+            if (!GameManager.survival && spawner)
+            {
+                Inventory.pocetAnimalsCretive++;
+                Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+            }
             if (materialAnimation)
             {
                 materialAnimation.Play("HitMobMaterialAnimationBody");

@@ -851,6 +851,11 @@ public class MonkeyAI : MonoBehaviour, IDamegable, IBotable
 				Sound.Play(Sound.clip[sfxDie], soundSourceParent);
 			}
 			kaput = true;
+			if (!GameManager.survival && spawner)
+			{
+				Inventory.pocetAnimalsCretive++;
+				Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
+			}
 
 			if (isOnBoat)
 			{
