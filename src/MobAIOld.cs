@@ -1370,6 +1370,12 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
 				Inventory.instance.SetAnimalsInCreative(Inventory.pocetAnimalsCretive);
 			}
 
+			if (follow)
+			{
+				PetAI.mozesFollow = true;
+				inv.UpgradePet(-1);
+			}
+
             #region SMRT ZA VYBUCH
 
             if (radius > 0f)
