@@ -48,9 +48,9 @@ public class GUITextBtn : MonoBehaviour
             
             obj.transform.name = transform.name;
             obj.transform.parent = transform;
-            // Offsets the clone slightly right, down and forward of the original so it shows as a
+            // Offsets the clone slightly right, down and behind the original so it shows as a
             // shadow.
-            obj.transform.localPosition = new Vector3(0.025f, -0.02f, obj.transform.parent.localPosition.z - 0.05f);
+            obj.transform.localPosition = new Vector3(0.025f, -0.02f, -0.05f);
             obj.transform.localScale = Vector3.one;
             obj.GetComponent<GUIText>().color = new Color(0f, 0f, 0f, GetComponent<GUIText>().color.a);
         } else if (GetComponent<GUITexture>() != null)
