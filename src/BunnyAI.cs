@@ -327,10 +327,10 @@ public class BunnyAI : MonoBehaviour, IDamegable,IBotable {
 		if (jump > 0 || autojumpwater > 0 || Time.frameCount % 15 != 0) {
 			return false;
 		}
-		Vector3 pos = movementMotor.character.transform.position + transform.localRotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
+		Vector3 pos = movementMotor.character.transform.position + transform.rotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
 		pos = new Vector3(pos.x, pos.y + 0.5f, pos.z);
 		Vector3 size = new Vector3(movementMotor.character.radius / 2, 0.25f, 0.25f);
-		return Physics.CheckBox(pos, size, transform.localRotation, 1 << 20) && !Physics.CheckBox(pos + transform.up * 1.5f, size, transform.localRotation, 1 << 20, QueryTriggerInteraction.Ignore);
+		return Physics.CheckBox(pos, size, transform.rotation, 1 << 20) && !Physics.CheckBox(pos + transform.up * 1.5f, size, transform.rotation, 1 << 20, QueryTriggerInteraction.Ignore);
 	}
 
 	/// <summary>

@@ -462,13 +462,13 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         if (jump > 0 || Time.frameCount % 15 != 0)
             return false;
 
-        Vector3 checkStartPosition = movementMotor.character.transform.position + transform.localRotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
+        Vector3 checkStartPosition = movementMotor.character.transform.position + transform.rotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
         checkStartPosition = new Vector3(checkStartPosition.x, checkStartPosition.y + 0.5f, checkStartPosition.z);
 
         Vector3 checkBoxSize = new Vector3(movementMotor.character.radius / 2, 0.25f, 0.25f);
 
-        return Physics.CheckBox(checkStartPosition, checkBoxSize, transform.localRotation, 1048576) &&
-            !Physics.CheckBox(checkStartPosition + transform.up * 1.5f, checkBoxSize, transform.localRotation, 1048576, QueryTriggerInteraction.Ignore);
+        return Physics.CheckBox(checkStartPosition, checkBoxSize, transform.rotation, 1048576) &&
+            !Physics.CheckBox(checkStartPosition + transform.up * 1.5f, checkBoxSize, transform.rotation, 1048576, QueryTriggerInteraction.Ignore);
     }
 
     #region IBotable

@@ -715,15 +715,15 @@ public class MobAIOld : MonoBehaviour, IDamegable, IBotable
             return false;
 
         // Probes a small box just past the character radius and half a unit up, on layer 20.
-        Vector3 center = movementMotor.character.transform.position + transform.localRotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
+        Vector3 center = movementMotor.character.transform.position + transform.rotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
         center = new Vector3(center.x, center.y + 0.5f, center.z);
         Vector3 extends = new Vector3(movementMotor.character.radius/2, 0.25f, 0.25f);
 
 
         // True only when something is at step height and the space 1.5 higher is free, so the mob
         // jumps onto a step it can stand on, not into a wall.
-        return Physics.CheckBox(center, extends, transform.localRotation, 1 << 20) &&
-            !Physics.CheckBox(center + transform.up * 1.5f, extends, transform.localRotation, 1 << 20, QueryTriggerInteraction.Ignore);
+        return Physics.CheckBox(center, extends, transform.rotation, 1 << 20) &&
+            !Physics.CheckBox(center + transform.up * 1.5f, extends, transform.rotation, 1 << 20, QueryTriggerInteraction.Ignore);
 
 	}
     /// <summary>

@@ -582,13 +582,13 @@ public class MonkeyAI : MonoBehaviour, IDamegable, IBotable
 			return false;
         }
 
-		Vector3 position = movementMotor.character.transform.position + (transform.localRotation * Vector3.forward) * direction * (movementMotor.character.radius + 0.25f);
+		Vector3 position = movementMotor.character.transform.position + (transform.rotation * Vector3.forward) * direction * (movementMotor.character.radius + 0.25f);
 		position = new Vector3(position.x, position.y + 0.5f, position.z);
 		Vector3 halfExtents = new Vector3(movementMotor.character.radius / 2, 0.25f, 0.25f);
 
 		// A step counts as climbable inside the boat only if something is directly ahead and the
 		// space 1.5 units above that spot is free.
-		return Physics.CheckBox(position, halfExtents, transform.localRotation, 1048576) && !Physics.CheckBox(position + transform.up * 1.5f, halfExtents, transform.localRotation, 1048576, QueryTriggerInteraction.Ignore);
+		return Physics.CheckBox(position, halfExtents, transform.rotation, 1048576) && !Physics.CheckBox(position + transform.up * 1.5f, halfExtents, transform.rotation, 1048576, QueryTriggerInteraction.Ignore);
 	}
 
 	int GetUnderBoatDirection()

@@ -223,13 +223,13 @@ public class ScorpionAI : MonoBehaviour, IDamegable, IBotable {
 
     // Probe box sits just past the capsule's front edge (radius + 0.25) and 0.5 up, in the move
     // direction.
-    var novaPOzicia = movementMotor.character.transform.position + transform.localRotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
+    var novaPOzicia = movementMotor.character.transform.position + transform.rotation * Vector3.forward * direction * (movementMotor.character.radius + 0.25f);
     novaPOzicia.y = novaPOzicia.y + 0.5f;
 
     var velkostPolozky = new Vector3(movementMotor.character.radius / 2, 0.25f, 0.25f);
 
-    bool kolize = Physics.CheckBox(novaPOzicia, velkostPolozky, transform.localRotation, 1 << 20);                                        //neni nic pred mobem ? 20 Layer BoatCollider
-    bool paterko = Physics.CheckBox(novaPOzicia + transform.up * 1.5f, velkostPolozky, transform.localRotation, 1 << 20, QueryTriggerInteraction.Ignore);     //neni nic nad hlavou melzat sa. 20 Layer false BoatCollider
+    bool kolize = Physics.CheckBox(novaPOzicia, velkostPolozky, transform.rotation, 1 << 20);                                        //neni nic pred mobem ? 20 Layer BoatCollider
+    bool paterko = Physics.CheckBox(novaPOzicia + transform.up * 1.5f, velkostPolozky, transform.rotation, 1 << 20, QueryTriggerInteraction.Ignore);     //neni nic nad hlavou melzat sa. 20 Layer false BoatCollider
 
     // Jump only when a boat collider is ahead and the space 1.5 units above it is free.
     return kolize && !paterko;

@@ -212,12 +212,12 @@ public class SpiderMotherAI : MonoBehaviour, IDamegable, IBotable
 
         // The box sits radius + 0.25 ahead of the character and 0.5 up. For example, radius 0.5
         // puts it 0.75 ahead with half extents (0.25, 0.25, 0.25).
-        var boxCenter = movementMotor.character.transform.position + this.transform.localRotation * Vector3.forward * direction * (movementMotor.character.radius + .25f);
+        var boxCenter = movementMotor.character.transform.position + this.transform.rotation * Vector3.forward * direction * (movementMotor.character.radius + .25f);
         boxCenter = new Vector3(boxCenter.x, boxCenter.y + .5f, boxCenter.z);
         var boxSize = new Vector3(movementMotor.character.radius / 2f, .25f, .25f);
 
-        return Physics.CheckBox(boxCenter, boxSize, this.transform.localRotation, 1048576)
-            && !Physics.CheckBox(boxCenter + this.transform.up * 1.5f, boxSize, this.transform.localRotation, 1048576, QueryTriggerInteraction.Ignore);
+        return Physics.CheckBox(boxCenter, boxSize, this.transform.rotation, 1048576)
+            && !Physics.CheckBox(boxCenter + this.transform.up * 1.5f, boxSize, this.transform.rotation, 1048576, QueryTriggerInteraction.Ignore);
 
     }
 
