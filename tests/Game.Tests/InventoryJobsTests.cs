@@ -314,6 +314,28 @@ public class HostInventoryJobsTests : HostGameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// On a system that writes decimals with a comma a saved wear with a point loads, and the
+	// inventory saves back in the same format.
+	[Fact]
+	public void ASavedInventoryKeepsItsDecimalPointOnACommaDecimalSystem()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("sk-SK");
+		try
+		{
+			LoadGame("0#Lantern#1#72,1#Wooden Bow#1#25.5");
+			EngineHost.Step(20);
+			string[] records = inv.GetInventory(true).TrimEnd(',').Split(',');
+			Assert.Equal(2, records.Length);
+			Assert.Equal(25.5f, float.Parse(records[1].Split('#')[3], System.Globalization.CultureInfo.InvariantCulture), 3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Empty(EngineHost.errors);
+	}
+
 	// In creative the inventory screen shows the clock and rain buttons: a click on the rain
 	// button starts rain, one on the hour plus button sets the clock an hour on; a block dragged
 	// from the creative page to the hotbar is placed with the use key.

@@ -508,6 +508,9 @@ public class MetaAchievementTests : GameTest
 		GameManager.survival = false;
 		stat.OnBoughtItem();
 		Assert.False(Achieved("ACH_BUY_ONE_ITEM"));
+		// Nor are the stats, which only single-player survival fills, stored as zeros.
+		string file = System.IO.Path.Combine(dataPath, "SteamStandIn.txt");
+		Assert.False(System.IO.File.Exists(file) && System.IO.File.ReadAllText(file).Contains("stat\tSTAT_ANIMALS\t0"));
 
 		GameManager.survival = true;
 		GameManager.islandPos = new Vector2i(10, 5); // island 49, the hidden cave

@@ -315,7 +315,7 @@ public class MobJobsTests : GameTest
 		Assert.True(xavier == null);
 		Assert.True(stat.Xavier);
 		Assert.True(Achieved("ACH_FIND_A_MAGE"));
-		Assert.Contains("Meat", Drops());
+		Assert.Single(Drops(), d => d == "Meat");
 		Assert.Equal("vyhubeny", xaviers.GetXaviers());
 		NoErrors();
 	}
