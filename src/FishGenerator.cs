@@ -195,9 +195,9 @@ public class FishGenerator : MonoBehaviour
         {
             if (MobGenerator.creativeOnOff > 0)
             {
-                for (int i = 0; i < 320; i++)
+                for (int i = 0; i < Map.size; i++)
                 {
-                    for (int j = 0; j < 320; j++)
+                    for (int j = 0; j < Map.size; j++)
                     {
                         DataBlock dataBlock = Map.instance.GetBlock(new Vector3i(i, 20, j));
                         // && binds tighter than ||, so an empty block passes even after pocetHliny
@@ -220,9 +220,9 @@ public class FishGenerator : MonoBehaviour
             else
             {
                 List<Vector2> list2 = new List<Vector2>();
-                for (int i = 0; i < 320; i++)
+                for (int i = 0; i < Map.size; i++)
                 {
-                    for (int j = 0; j < 320; j++)
+                    for (int j = 0; j < Map.size; j++)
                     {
                         DataBlock dataBlock = Map.instance.GetBlock(new Vector3i(i, 20, j));
                         if (pocetHliny > 0 && (dataBlock.block && !(dataBlock.block is FluidBlock)) || dataBlock.IsEmpty())
@@ -295,9 +295,9 @@ public class FishGenerator : MonoBehaviour
 					}
 				}
 
-				for (int f = 0; f < 320; f++)
+				for (int f = 0; f < Map.size; f++)
 				{
-					for (int y = 0; y < 320; y++)
+					for (int y = 0; y < Map.size; y++)
 					{
 						DataBlock dataBlock = map.GetBlock(new Vector3i(f, 20, y));
 						if (dataBlock.block && dataBlock.block is FluidBlock)

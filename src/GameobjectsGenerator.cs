@@ -44,10 +44,10 @@ public class GameobjectsGenerator : MonoBehaviour
 
             GlowLightmap glow = GlowLightmap.instance;
 
-            // The scan covers a fixed 320 by 320 column area in x and z.
-            for (int x = 0; x < 320; x++)
+            // The scan covers the map's Map.size by Map.size column area in x and z.
+            for (int x = 0; x < Map.size; x++)
             {
-                for (int z = 0; z < 320; z++)
+                for (int z = 0; z < Map.size; z++)
                 {
                     // y starts at 1, so layer 0 is never examined. The top bound is inclusive of
                     // the column's max height, which is re-read for each column.

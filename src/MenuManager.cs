@@ -635,11 +635,11 @@ public class MenuManager : MonoBehaviour
 					// along x. For column (35, 2) the index is 35 + 2 * 320 = 675. Columns whose
 					// block at height 20 is fluid or water get a transparent pixel; every other
 					// column gets opaque white.
-					pixels[i + j * 320] = new Color(0f, 0f, 0f, 0f);
+					pixels[i + j * Map.size] = new Color(0f, 0f, 0f, 0f);
 				}
 				else
 				{
-					pixels[i + j * 320] = new Color(1f, 1f, 1f, 1f);
+					pixels[i + j * Map.size] = new Color(1f, 1f, 1f, 1f);
 				}
 				int maxY = map.GetMaxY(i, j);
 				for (int k = 0; k <= maxY; k++)

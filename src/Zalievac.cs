@@ -83,7 +83,7 @@ public class Zalievac : MonoBehaviour {
 				// Water at the top level (y 20) clears that column's pixel in a 320-wide texture;
 				// the texture is uploaded once after the loop, only if something changed.
 				if (list[0].y == 20) {
-					temp[list[0].x + list[0].z * 320] = new Color(0, 0, 0, 0);
+					temp[list[0].x + list[0].z * Map.size] = new Color(0, 0, 0, 0);
 					remove = true;
 				}
 
