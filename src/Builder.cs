@@ -1580,7 +1580,7 @@ public class Builder : MonoBehaviour {
                                 v3iblock = v3iblock2;
                                 time = 0;
                                 if (canPuk())
-                                    puknutie = blockd.data > 0 ? (int)((blockd.block.hp - blockd.data / (15f / blockd.block.hp)) / 
+                                    puknutie = blockd.data > 0 ? (int)((blockd.block.hp - blockd.data / (mojeBity / blockd.block.hp)) / 
                                         (blockd.block.hp / pukTex) + 0.2f) : 0;
                                 if (bl.canBeDamaged) {
                                     if (bl is GroundBlock || bl is CubeBlock || bl is LadderBlock || bl is WoodBlock) {
@@ -1697,7 +1697,7 @@ public class Builder : MonoBehaviour {
                                                 }
                                                 time += Time.deltaTime * dmg;
                                             }
-                                        } else if (time >= (blockd.data > 0 ? blockd.data / 15f * bl.hp : bl.hp)) { 
+                                        } else if (time >= (blockd.data > 0 ? blockd.data / mojeBity * bl.hp : bl.hp)) { 
                                             // The drop chance is scaled by damage kept in
                                             // newItemProbability (0 to 11 out of 11), so a block
                                             // worn down with a weak tool rarely drops. A fresh
@@ -1866,7 +1866,7 @@ public class Builder : MonoBehaviour {
                                             // the crack stage changes. pukTex stages split the 15
                                             // data points.
                                             if (canPuk()) {
-                                                if (puknutie + 1 < pukTex && (int)(blockd.data - time * (15f / blockd.block.hp)) < mojeBity - (mojeBity / pukTex * (puknutie + 1))) {
+                                                if (puknutie + 1 < pukTex && (int)(blockd.data - time * (mojeBity / blockd.block.hp)) < mojeBity - (mojeBity / pukTex * (puknutie + 1))) {
                                                     PuknutieZmena(blockd.data > 0);
                                                 }
                                             } else {
@@ -1877,7 +1877,7 @@ public class Builder : MonoBehaviour {
                                                 // time at hp so the next frame breaks the block. The
                                                 // points used up are added to newItemProbability.
                                                 int ct = blockd.data == 0 ? 15 : blockd.data; //data
-                                                int cs = (int)(time * (15f / blockd.block.hp));
+                                                int cs = (int)(time * (mojeBity / blockd.block.hp));
                                                 if (cs != 0) {
                                                     int result = (blockd.data == 0 ? 15 : blockd.data) - cs;
                                                     blockd.data = (byte)Mathf.Max(1, result);
@@ -2282,7 +2282,7 @@ public class Builder : MonoBehaviour {
     void HPToByte() {
         if (time > 0) {
             if (blockd.data > 0) {
-                int result = (int)(blockd.data - time * (15f / blockd.block.hp));
+                int result = (int)(blockd.data - time * (mojeBity / blockd.block.hp));
                 if (result < 0) {
                     result = 0;
                     print("\n\n!!! HP<0 !!!\n\n");
@@ -2294,7 +2294,7 @@ public class Builder : MonoBehaviour {
                 if (result < 16f)
                     blockd.data = (byte)(result + 1);
             } else {
-                int result = (int)((15f / blockd.block.hp) * (blockd.block.hp - time));
+                int result = (int)((mojeBity / blockd.block.hp) * (blockd.block.hp - time));
                 if (result < 0) {
                     result = 0;
                     print("\n\n!!! HP<0 !!!\n\n");
@@ -2320,7 +2320,7 @@ public class Builder : MonoBehaviour {
         bool nie = false;
         if (blockd.data > 0) {
             byte data = blockd.data;
-            int result = (int)(blockd.data - time * (15f / blockd.block.hp));
+            int result = (int)(blockd.data - time * (mojeBity / blockd.block.hp));
             if (nip) {
                 blockd.newItemProbability += (byte)(blockd.data - (result + 1));
             }
@@ -2330,7 +2330,7 @@ public class Builder : MonoBehaviour {
             if (data == blockd.data)
                 nie = true;
         } else {
-            int result = (int)((15f / blockd.block.hp) * (blockd.block.hp - time));
+            int result = (int)((mojeBity / blockd.block.hp) * (blockd.block.hp - time));
 
             if (nip) {
                 blockd.newItemProbability = (byte)(15 - (byte)(result + 1));
@@ -2344,7 +2344,7 @@ public class Builder : MonoBehaviour {
             if (chunk != null) {
                 chunk.GetChunkRendererInstance().SetDirtyPuklina();
             }
-            puknutie = blockd.data > 0 ? (int)((blockd.block.hp - blockd.data / (15f / blockd.block.hp)) / 
+            puknutie = blockd.data > 0 ? (int)((blockd.block.hp - blockd.data / (mojeBity / blockd.block.hp)) / 
                                         (blockd.block.hp / pukTex) + 0.2f) : 1;
             time = 0;
         }
@@ -2457,7 +2457,7 @@ public class Builder : MonoBehaviour {
     public LayerMask terrainLayerMask;
     LayerMask doorOpenLayerMask;
     /// <summary>
-    /// Data points per full block HP, matching the 15f scale used everywhere in digging.
+    /// Data points per full block HP, the scale used everywhere in digging.
     /// </summary>
     public const float mojeBity = 15f;
 
