@@ -93,7 +93,7 @@ public class MapLOD : MonoBehaviour
 		// The same 20x6x20 shape as mapChunks, since both are indexed with its bounds.
 		Lods0 = new bool[20, 6, 20];
 		viewCunks = new bool[20, 6, 20];
-		terrainViewDistance = 7;
+		terrainViewDistance = minViewDistance;
 		useTerrainViewDistance = 0;
 		lockDistance = false;
 		framesTime = 0;

@@ -10,8 +10,7 @@ public class MessageBoxControl : MonoBehaviour
     {
         if (Options1.instance.MenuBack_KeyDown() && (bool)uiBackButton)
         {
-            // Clip 30 matches MenuControl.clickSound; change them together.
-            Sound.Play(Sound.clip[30]);
+            Sound.Play(Sound.clip[MenuControl.clickSound]);
             uiBackButton.onClick.Invoke();
         }
     }

@@ -8,7 +8,7 @@ public class VzItem
     /// <summary>
     /// Only hp gets int.MaxValue; the other fields on this line start at 0.
     /// </summary>
-    public int newID, newcount, palivocount, hp = 2147483647;
+    public int newID, newcount, palivocount, hp = int.MaxValue;
     public int[,] itemCount = new int[3,3];
     public int[,] id = new int[3,3];
     public VzItem(int newcount, int newID)
