@@ -279,6 +279,19 @@ public class InventoryJobsTests : HostGameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// The compass (1, 213): a row of one metal, then 55, the stick (23) in the centre, 55, then a
+	// row of 111, for each metal.
+	[Fact]
+	public void TheCompassTakesTheStickInTheCentreForEveryMetal()
+	{
+		foreach (int metal in new[] { 149, 150, 151, 153, 154, 155 })
+		{
+			VzItem compass = new Crafting().Craft(new CrItems(new[,] { { metal, 55, 111 }, { metal, 23, 111 }, { metal, 55, 111 } },
+				new[,] { { 1, 1, 1 }, { 1, 1, 1 }, { 1, 1, 1 } }));
+			Assert.Equal(213, compass?.newID);
+		}
+	}
+
 	[Fact]
 	public void FurnaceRecipesTakeTwoInputsAndScaleAPartLoadByTheFuel()
 	{
