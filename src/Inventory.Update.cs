@@ -73,9 +73,7 @@ public partial class Inventory : MonoBehaviour
             if (this.movItem) {
                 if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                     UnityEngine.Object.DestroyImmediate (this.movItem);
-                    Item[] array0 = this.items;
-                    int num0 = this.tmpSelectedItem;
-                    array0 [num0].count = array0 [num0].count + 1;
+                    this.items [this.tmpSelectedItem].count++;
                 }
                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                 this.movItem = null;
@@ -289,9 +287,7 @@ public partial class Inventory : MonoBehaviour
                 if (this.crafting && this.movItem) {
                     if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                         UnityEngine.Object.DestroyImmediate (this.movItem);
-                        Item[] array3 = this.items;
-                        int num3 = this.tmpSelectedItem;
-                        array3 [num3].count = array3 [num3].count + 1;
+                        this.items [this.tmpSelectedItem].count++;
                     } else {
                         this.movItem = null;
                     }
@@ -455,9 +451,7 @@ public partial class Inventory : MonoBehaviour
                                 this.splitTimer = splitTime;
                                 this.movItem = this.movItemTmp;
                             } else {
-                                Item[] array4 = this.items;
-                                int num4 = this.tmpSelectedItem;
-                                array4 [num4].count = array4 [num4].count - 1;
+                                this.items [this.tmpSelectedItem].count--;
                                 this.ShowItemInInventory (this.tmpSelectedItem, true, false);
                                 // The source slot's child 0 is hidden while one item is lifted.
                                 // The dragged clone loses its hover handler so it does not react
@@ -511,9 +505,7 @@ public partial class Inventory : MonoBehaviour
                                 }
                             } else if (this.splitTimer >= splitTime) {
                                 this.split = true;
-                                Item[] array5 = this.items;
-                                int num5 = this.tmpSelectedItem;
-                                array5 [num5].count = array5 [num5].count + 1;
+                                this.items [this.tmpSelectedItem].count++;
                                 this.ShowItemInInventory (this.tmpSelectedItem, true, false);
                                 if (this.movItem) {
                                     UnityEngine.Object.DestroyImmediate (this.movItem);
@@ -564,9 +556,7 @@ public partial class Inventory : MonoBehaviour
                                         // back, or release the slot's own object.
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
-                                            Item[] array6 = this.items;
-                                            int num7 = this.tmpSelectedItem;
-                                            array6 [num7].count = array6 [num7].count + 1;
+                                            this.items [this.tmpSelectedItem].count++;
                                         } else {
                                             this.movItem = null;
                                         }
@@ -582,9 +572,7 @@ public partial class Inventory : MonoBehaviour
                                     if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && (!this.items [num6].block.oblecenie || this.items [num6].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [num6].block && !this.items [num6].block.prsten))) {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
-                                            Item[] array7 = this.items;
-                                            int num8 = this.tmpSelectedItem;
-                                            array7 [num8].count = array7 [num8].count + 1;
+                                            this.items [this.tmpSelectedItem].count++;
                                         } else {
                                             this.movItem = null;
                                         }
@@ -618,9 +606,7 @@ public partial class Inventory : MonoBehaviour
                                             } else {
                                                 if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                                     UnityEngine.Object.DestroyImmediate (this.movItem);
-                                                    Item[] array8 = this.items;
-                                                    int num9 = this.tmpSelectedItem;
-                                                    array8 [num9].count = array8 [num9].count + 1;
+                                                    this.items [this.tmpSelectedItem].count++;
                                                 } else {
                                                     this.movItem = null;
                                                 }
@@ -631,9 +617,7 @@ public partial class Inventory : MonoBehaviour
                                         } else {
                                             if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                                 UnityEngine.Object.DestroyImmediate (this.movItem);
-                                                Item[] array9 = this.items;
-                                                int num10 = this.tmpSelectedItem;
-                                                array9 [num10].count = array9 [num10].count + 1;
+                                                this.items [this.tmpSelectedItem].count++;
                                             } else {
                                                 this.movItem = null;
                                             }
@@ -649,9 +633,7 @@ public partial class Inventory : MonoBehaviour
                                         } else if ((this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63)) {
                                             this.VyberNovehoItemu (this.items [this.tmpSelectedItem].count);
                                         }
-                                        Item[] array10 = this.items;
-                                        int num11 = num6;
-                                        array10 [num11].count = array10 [num11].count + (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                        this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                         this.ShowItemInInventory (num6, true);
                                         if (this.split) {
                                             this.RemoveItem (this.tmpSelectedItem, true);
@@ -696,9 +678,7 @@ public partial class Inventory : MonoBehaviour
                                     } else {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
-                                            Item[] array11 = this.items;
-                                            int num12 = this.tmpSelectedItem;
-                                            array11 [num12].count = array11 [num12].count + 1;
+                                            this.items [this.tmpSelectedItem].count++;
                                         } else {
                                             this.movItem = null;
                                         }
@@ -754,9 +734,7 @@ public partial class Inventory : MonoBehaviour
                                         }
                                     }
                                     if (!this.split) {
-                                        Item[] array12 = this.items;
-                                        int num13 = num6;
-                                        array12 [num13].count = array12 [num13].count + 1;
+                                        this.items [num6].count++;
                                     }
                                     this.ShowItemInInventory (num6, true);
                                     if (num6 < 40) {
@@ -773,9 +751,7 @@ public partial class Inventory : MonoBehaviour
                                         }
                                     }
                                     if (!this.split) {
-                                        Item[] array13 = this.items;
-                                        int num14 = num6;
-                                        array13 [num14].count = array13 [num14].count + 1;
+                                        this.items [num6].count++;
                                     }
                                     this.ShowItemInInventory (num6, true);
                                 } else {
@@ -806,9 +782,7 @@ public partial class Inventory : MonoBehaviour
                                 if ((this.items [num6].block != null && this.tmpSelectedItem == 44) || this.items [this.tmpSelectedItem].block.oblecenie_typ != num6 - 40) {
                                     if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                         UnityEngine.Object.DestroyImmediate (this.movItem);
-                                        Item[] array14 = this.items;
-                                        int num15 = this.tmpSelectedItem;
-                                        array14 [num15].count = array14 [num15].count + 1;
+                                        this.items [this.tmpSelectedItem].count++;
                                     } else {
                                         this.movItem = null;
                                     }
@@ -837,9 +811,7 @@ public partial class Inventory : MonoBehaviour
                                     if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && (!this.items [num6].block.oblecenie || this.items [num6].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [num6].block && !this.items [num6].block.prsten))) {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
-                                            Item[] array15 = this.items;
-                                            int num16 = this.tmpSelectedItem;
-                                            array15 [num16].count = array15 [num16].count + 1;
+                                            this.items [this.tmpSelectedItem].count++;
                                         } else {
                                             this.movItem = null;
                                         }
@@ -849,9 +821,7 @@ public partial class Inventory : MonoBehaviour
                                     }
                                     if (this.tmpSelectedItem != num6) {
                                         if (this.items [num6].block == this.items [this.tmpSelectedItem].block && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
-                                            Item[] array16 = this.items;
-                                            int num17 = num6;
-                                            array16 [num17].count = array16 [num17].count + (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                             this.ShowItemInInventory (num6, true);
                                             if (this.split) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
@@ -876,9 +846,7 @@ public partial class Inventory : MonoBehaviour
                                             this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                         }
                                     } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                        Item[] array17 = this.items;
-                                        int num18 = num6;
-                                        array17 [num18].count = array17 [num18].count + ((!this.split) ? 2 : 1);
+                                        this.items [num6].count += ((!this.split) ? 2 : 1);
                                         this.ShowItemInInventory (num6, true);
                                         this.RemoveItem (this.selectedItem, false);
                                     } else {
@@ -893,9 +861,7 @@ public partial class Inventory : MonoBehaviour
                                     num6 = 50 + 3 * ((int)(vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
                                     if (this.tmpSelectedItem != num6) {
                                         if (this.items [num6].block == this.items [this.tmpSelectedItem].block && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
-                                            Item[] array18 = this.items;
-                                            int num19 = num6;
-                                            array18 [num19].count = array18 [num19].count + (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                             this.ShowItemInInventory (num6, true);
                                             if (this.split) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
@@ -914,9 +880,7 @@ public partial class Inventory : MonoBehaviour
                                             this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                         }
                                     } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                        Item[] array19 = this.items;
-                                        int num20 = num6;
-                                        array19 [num20].count = array19 [num20].count + ((!this.split) ? 2 : 1);
+                                        this.items [num6].count += ((!this.split) ? 2 : 1);
                                         this.ShowItemInInventory (num6, true);
                                         this.RemoveItem (this.selectedItem, false);
                                     } else {
@@ -939,9 +903,7 @@ public partial class Inventory : MonoBehaviour
                                         }
                                         if (this.tmpSelectedItem != m) {
                                             if (this.items [m].block == this.items [this.tmpSelectedItem].block && this.items [m].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [m].block.ibaBuranie && (!this.items [m].block.ostatne || !(this.items [m].block.name == "Lantern")) && !this.items [m].block.oblecenie && !this.items [m].block.prsten) {
-                                                Item[] array20 = this.items;
-                                                int num21 = m;
-                                                array20 [num21].count = array20 [num21].count + (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                                this.items [m].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                                 this.ShowItemInInventory (m, true);
                                                 if (this.split) {
                                                     this.RemoveItem (this.tmpSelectedItem, true);
@@ -960,9 +922,7 @@ public partial class Inventory : MonoBehaviour
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                             }
                                         } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                            Item[] array21 = this.items;
-                                            int num22 = m;
-                                            array21 [num22].count = array21 [num22].count + ((!this.split) ? 2 : 1);
+                                            this.items [m].count += ((!this.split) ? 2 : 1);
                                             this.ShowItemInInventory (m, true);
                                             this.RemoveItem (this.selectedItem, false);
                                         } else {
@@ -986,9 +946,7 @@ public partial class Inventory : MonoBehaviour
                                         if (this.items [num6].count == 0) {
                                             this.items [num6] = new Item (this.items [this.tmpSelectedItem].block, this.split ? this.items [this.tmpSelectedItem].count : 1, this.items [this.tmpSelectedItem].hp);
                                         } else {
-                                            Item[] array22 = this.items;
-                                            int num23 = num6;
-                                            array22 [num23].count = array22 [num23].count + (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                         }
                                         this.ShowItemInInventory (num6, true);
                                         if (this.split) {
@@ -1002,9 +960,7 @@ public partial class Inventory : MonoBehaviour
                                         this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                     }
                                 } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && this.items [this.tmpSelectedItem - 8].count > 0) {
-                                    Item[] array23 = this.items;
-                                    int num24 = num6;
-                                    array23 [num24].count = array23 [num24].count + ((!this.split) ? 2 : 1);
+                                    this.items [num6].count += ((!this.split) ? 2 : 1);
                                     this.ShowItemInInventory (num6, true);
                                     this.RemoveItem (this.selectedItem, false);
                                     this.trader.GetComponent<Trader> ().OdomkniZamkni (num6 - 82, this.items [num6].count);
