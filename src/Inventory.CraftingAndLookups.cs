@@ -345,11 +345,9 @@ public partial class Inventory : MonoBehaviour
                 else if (furnace.activeSelf)
                 {
                     begin = 60; end = 63;
-                    GameObject[] furnaceSounds = null;
-                    furnaceSounds = GameObject.FindGameObjectsWithTag("furnaceSound");
+                    GameObject[] furnaceSounds = GameObject.FindGameObjectsWithTag("furnaceSound");
                     for (int i = 0; i < furnaceSounds.Length; i++) { if (furnaceSounds[i]) Destroy(furnaceSounds[i]); }
-                    GameObject[] furnaceSmokes = null;
-                    furnaceSmokes = GameObject.FindGameObjectsWithTag("furnaceSmoke");
+                    GameObject[] furnaceSmokes = GameObject.FindGameObjectsWithTag("furnaceSmoke");
                     for (int i = 0; i < furnaceSmokes.Length; i++) { if (furnaceSmokes[i]) furnaceSmokes[i].GetComponent<ParticleEmitter>().maxEmission = 0f; }
                     Vector3i fpos = Vector3i.Floor(furnacepos);
                     GameObject.Find("Furnace#" + fpos.x + "#" + fpos.y + "#" + fpos.z).GetComponentInChildren<FurnanceControl>().SetFurnanceActive(false);

@@ -1216,15 +1216,13 @@ public partial class Inventory : MonoBehaviour
                 if (this.palivoTimer <= 0f) {
                     if (!this.furnace.transform.GetChild(1).gameObject.activeSelf) {
                         this.furnace.transform.GetChild(1).gameObject.SetActive(true);
-                        GameObject[] array24 = null;
-                        array24 = GameObject.FindGameObjectsWithTag ("furnaceSound");
+                        GameObject[] array24 = GameObject.FindGameObjectsWithTag ("furnaceSound");
                         for (int i2 = 0; i2 < array24.Length; i2++) {
                             if (array24 [i2]) {
                                 UnityEngine.Object.Destroy (array24 [i2]);
                             }
                         }
-                        GameObject[] array25 = null;
-                        array25 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
+                        GameObject[] array25 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
                         for (int j2 = 0; j2 < array25.Length; j2++) {
                             if (array25 [j2]) {
                                 array25 [j2].GetComponent<ParticleEmitter>().maxEmission = 0f;
@@ -1245,15 +1243,13 @@ public partial class Inventory : MonoBehaviour
                     }
                 }
             } else {
-                GameObject[] array26 = null;
-                array26 = GameObject.FindGameObjectsWithTag ("furnaceSound");
+                GameObject[] array26 = GameObject.FindGameObjectsWithTag ("furnaceSound");
                 for (int k2 = 0; k2 < array26.Length; k2++) {
                     if (array26 [k2]) {
                         UnityEngine.Object.Destroy (array26 [k2]);
                     }
                 }
-                GameObject[] array27 = null;
-                array27 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
+                GameObject[] array27 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
                 for (int l2 = 0; l2 < array27.Length; l2++) {
                     if (array27 [l2]) {
                         array27 [l2].GetComponent<ParticleEmitter>().maxEmission = 0f;
