@@ -119,7 +119,7 @@ public partial class Inventory : MonoBehaviour
                 // times 4, then shortened by up to 90% as the player level goes from 1 to 35.
                 // Example: k = 3, palivoSub = 2 gives 24 at level 1 and 24 * 0.1 = 2.4 at level 35
                 // or above.
-                palivoTimer = k * palivoSub * 4 * (1f - Mathf.InverseLerp(1f, 35f, (float)UnityEngine.Object.FindObjectOfType<Level>().level) * 0.9f);
+                palivoTimer = k * palivoSub * 4 * (1f - Mathf.InverseLerp(1f, 35f, UnityEngine.Object.FindObjectOfType<Level>().level) * 0.9f);
                 furnace.transform.GetChild(0).GetComponent<Bar>().max = furnace.transform.GetChild(0).GetComponent<Bar>().val = palivoTimer;
                 if (GameObject.FindGameObjectsWithTag("furnaceSmoke").Length == 0) Instantiate(furnaceSmoke, furnacepos, Quaternion.identity);
                 Vector3i temp = Vector3i.Floor(furnacepos);

@@ -17,7 +17,7 @@ public partial class Inventory : MonoBehaviour
         // open. mousePos is built from the virtual cursor but never read; HitTest uses the real
         // mouse position.
         if (this.crafting && Input.GetMouseButtonUp (0)) {
-            Vector3 mousePos = new Vector3 (this.kurzor.transform.position.x * (float)Screen.width, this.kurzor.transform.position.y * (float)Screen.height, this.kurzor.transform.position.z);
+            Vector3 mousePos = new Vector3 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height, this.kurzor.transform.position.z);
             if (this.btnRain.GetComponent<GUITexture> ().HitTest (Input.mousePosition)) {
                 // Rain is a toggle. When rain is on, the GUITexture shows and child 0 hides; when
                 // it is off, the two swap.
@@ -259,7 +259,7 @@ public partial class Inventory : MonoBehaviour
                         Vector3i vector3i = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
                         Vector3i vector3i2 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
                         vector3i2.y = Map.instance.GetHigherEmptyY (vector3i2);
-                        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 ((float)vector3i2.x + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i2.y + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i2.z + 0.25f * (float)UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i2.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
                         gameObject.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
                         // Items with a newItem (except beds) drop as that newItem block instead of
                         // themselves.
@@ -309,7 +309,7 @@ public partial class Inventory : MonoBehaviour
                 if (this.crafting && !this.click && VypinacGUI.vypni) {
                     Vector2 vector;
                     if (this.craftingBtn == 0) {
-                        vector = new Vector2 (this.kurzor.transform.position.x * (float)Screen.width, this.kurzor.transform.position.y * (float)Screen.height);
+                        vector = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     } else {
                         vector = Input.mousePosition;
                         if (this.kurzor.activeSelf) {
@@ -473,7 +473,7 @@ public partial class Inventory : MonoBehaviour
                 if (this.crafting && this.click) {
                     Vector2 vector2;
                     if (this.craftingBtn == 1) {
-                        vector2 = new Vector2 (this.kurzor.transform.position.x * (float)Screen.width, this.kurzor.transform.position.y * (float)Screen.height);
+                        vector2 = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     } else {
                         vector2 = Input.mousePosition;
                     }
@@ -482,7 +482,7 @@ public partial class Inventory : MonoBehaviour
                         // units. Z is pinned to 3 and the children to 3.5 and 3.6 so it draws
                         // above the slots. The localPosition check makes sure the layout is
                         // applied only once.
-                        this.movItem.transform.position -= new Vector3 ((this.offset.x - vector2.x) / (float)Screen.width, (this.offset.y - vector2.y) / (float)Screen.height, 0f);
+                        this.movItem.transform.position -= new Vector3 ((this.offset.x - vector2.x) / Screen.width, (this.offset.y - vector2.y) / Screen.height, 0f);
                         this.movItem.transform.position = new Vector3 (this.movItem.transform.position.x, this.movItem.transform.position.y, 3f);
                         if (this.movItem.transform.GetChild (0).localPosition.z != 3.5f) {
                             this.movItem.transform.GetChild (0).localPosition = new Vector3 (0.45f, -0.35f, 3.5f);
@@ -523,7 +523,7 @@ public partial class Inventory : MonoBehaviour
             if ((this.playerGP && Options1.instance.DestroyAttack_KeyUp () && this.craftingBtn != 2) || this.craftingBtn == 2) {
                 Vector2 vector3;
                 if (this.craftingBtn == 2) {
-                    vector3 = new Vector2 (this.kurzor.transform.position.x * (float)Screen.width, this.kurzor.transform.position.y * (float)Screen.height);
+                    vector3 = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     this.craftingBtn = -1;
                 } else {
                     vector3 = Input.mousePosition;
@@ -998,7 +998,7 @@ public partial class Inventory : MonoBehaviour
                                         Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                         Vector3i vector3i2 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
                                         vector3i2.y = Map.instance.GetHigherEmptyY (vector3i2);
-                                        GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 ((float)vector3i2.x + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i2.y + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i2.z + 0.25f * (float)UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                                        GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i2.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
                                         gameObject3.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
                                         gameObject3.GetComponent<SmallCubeCollision> ().count = this.items [this.tmpSelectedItem].count;
                                         if (this.items [this.tmpSelectedItem].block.newItem && !this.items [this.tmpSelectedItem].block.IsBed ()) {
@@ -1015,7 +1015,7 @@ public partial class Inventory : MonoBehaviour
                                     Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                     Vector3i vector3i3 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
                                     vector3i3.y = Map.instance.GetHigherEmptyY (vector3i3);
-                                    GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 ((float)vector3i3.x + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i3.y + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i3.z + 0.25f * (float)UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                                    GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i3.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i3.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i3.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
                                     gameObject4.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
                                     if (this.items [this.tmpSelectedItem].block.newItem && !this.items [this.tmpSelectedItem].block.IsBed ()) {
                                         gameObject4.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block.newItem;
@@ -1157,7 +1157,7 @@ public partial class Inventory : MonoBehaviour
                         // 3x3.
                         Vector3i vector3i5 = new Vector3i (vector3i4.x - 2 + UnityEngine.Random.Range (0, 5), vector3i4.y, vector3i4.z - 2 + UnityEngine.Random.Range (0, 5));
                         vector3i5.y = Map.instance.GetHigherEmptyY (vector3i5);
-                        GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 ((float)vector3i5.x + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i5.y + 0.25f * (float)UnityEngine.Random.Range (1, 4), (float)vector3i5.z + 0.25f * (float)UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                        GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i5.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i5.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i5.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
                         gameObject5.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
                         if (this.items [this.selectedItem].block.newItem && !this.items [this.selectedItem].block.IsBed ()) {
                             gameObject5.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block.newItem;
