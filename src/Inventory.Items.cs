@@ -238,7 +238,7 @@ public partial class Inventory : MonoBehaviour
 
 		// This makes sure a Chest block stands at the coordinates before the chest object is
 		// spawned there.
-		if (!(bool)Map.instance.GetBlock(x, y, z).block || Map.instance.GetBlock(x, y, z).block.name != "Chest")
+		if (!Map.instance.GetBlock(x, y, z).block || Map.instance.GetBlock(x, y, z).block.name != "Chest")
 		{
 			MapBuilder.SetBlockAndRebuild(Map.instance, new Vector3i(x, y, z), new DataBlock(BlockSet.instance.FindBlock("Chest")));
 		}
@@ -270,7 +270,7 @@ public partial class Inventory : MonoBehaviour
 
 	public void RemoveItem(Block block, bool all)
 	{
-		if ((bool)block)
+		if (block)
 		{
 			int i = -1;
 			// The selected slot wins over any other slot holding the same block.
@@ -443,7 +443,7 @@ public partial class Inventory : MonoBehaviour
 				ico[id].filterMode = FilterMode.Point;
 				ico[id].Apply();
 				c = null;
-				if ((bool)ico[id])
+				if (ico[id])
 					icon.GetComponent<GUITexture>().texture = ico[id];
 				if (icon.GetComponent<OnMouseIsOverItem>())
 				{
@@ -558,7 +558,7 @@ public partial class Inventory : MonoBehaviour
 		else
 		{
 			GameObject icon = GameObject.Find(itemname + id);
-			if ((bool)icon)
+			if (icon)
 			{
 				Destroy(ico[id]);
 				Destroy(icon.GetComponent<GUITexture>().texture);
@@ -749,7 +749,7 @@ public partial class Inventory : MonoBehaviour
 	public bool SetBar(float val, int id)
 	{
 		GameObject icon = items[id].icon;
-		if ((bool)icon)
+		if (icon)
 		{
 			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
 			// At zero, voda items are kept. Block 392 is swapped for an Empty Canister in the same
@@ -784,7 +784,7 @@ public partial class Inventory : MonoBehaviour
 	public float GetBar()
 	{
 		GameObject icon = items[selectedItem].icon;
-		if ((bool)icon)
+		if (icon)
 		{
 			return icon.transform.GetChild(1).GetComponent<Bar>().val;
 		}
@@ -802,7 +802,7 @@ public partial class Inventory : MonoBehaviour
 	public void SetBarLantern(float val)
 	{
 		GameObject icon = items[lampasId].icon;
-		if ((bool)icon)
+		if (icon)
 		{
 			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
 			if (tmp <= 0f)
@@ -822,7 +822,7 @@ public partial class Inventory : MonoBehaviour
 	public void SetBarOpica(float val)
 	{
 		GameObject icon = items[48].icon;
-		if ((bool)icon)
+		if (icon)
 		{
 			icon.transform.GetChild(1).GetComponent<Bar>().SetVal(val);
 		}
@@ -833,7 +833,7 @@ public partial class Inventory : MonoBehaviour
 		// The bow slot is used only when luk is set, isBow is not, and bowPos is set.
 		int id = (luk && !isBow && bowPos != -1) ? bowPos : selectedItem;
 		GameObject icon = items[id].icon;
-		if ((bool)icon)
+		if (icon)
 		{
 			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
 			// When a luk item reaches zero it is flagged through siZlomil only. It is not removed
@@ -854,7 +854,7 @@ public partial class Inventory : MonoBehaviour
 
 	public float GetArmor(int id)
 	{
-		if ((bool)items[id].block)
+		if (items[id].block)
 		{
 			return items[id].hp;
 		}
@@ -866,7 +866,7 @@ public partial class Inventory : MonoBehaviour
 	
 	public int GetArmorD(int id)
 	{
-		if ((bool)items[id].block)
+		if (items[id].block)
 		{
 			return items[id].block.oblecenie_decrease;
 		}
@@ -882,7 +882,7 @@ public partial class Inventory : MonoBehaviour
 		// This visits only the armour slots 45, 47 and 49.
 		for (int i = 45; i < 50; i += 2)
 		{
-			if ((bool)items[i].block)
+			if (items[i].block)
 			{
 				ret += items[i].hp;
 			}
@@ -895,7 +895,7 @@ public partial class Inventory : MonoBehaviour
 		int ret = 0;
 		for (int i = 45; i < 50; i += 2)
 		{
-			if ((bool)items[i].block)
+			if (items[i].block)
 			{
 				ret += items[i].block.oblecenie_decrease;
 			}
@@ -934,7 +934,7 @@ public partial class Inventory : MonoBehaviour
 		else
 		{
 			GameObject icon = items[id].icon;
-			if ((bool)icon)
+			if (icon)
 			{
 				icon.transform.GetChild(1).GetComponent<Bar>().SetVal(val);
 			}
