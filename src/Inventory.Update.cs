@@ -130,10 +130,10 @@ public partial class Inventory : MonoBehaviour
             // block, tool, map flag and (in survival) armour are refreshed from the new contents.
             if (this.nacitajDoInventory.Length > 0) {
                 print (this.nacitajDoInventory);
-                string[] array = this.nacitajDoInventory.Split (new char[]{ ',' });
-                int i = array.Length;
-                for (int j = 0; j < i; j++) {
-                    this.AddItemToInventory (array [j]);
+                string[] entries = this.nacitajDoInventory.Split (new char[]{ ',' });
+                int entryCount = entries.Length;
+                for (int i = 0; i < entryCount; i++) {
+                    this.AddItemToInventory (entries [i]);
                 }
                 this.nacitajDoInventory = string.Empty;
                 this.builder.SetSelectedBlock (this.items [this.selectedItem].block);
@@ -146,10 +146,10 @@ public partial class Inventory : MonoBehaviour
             // Deferred chest load uses ';' as the separator between chests. Each piece is passed
             // whole to AddChest, and the string is cleared afterwards.
             if (this.nacitajChests.Length > 0) {
-                string[] array2 = this.nacitajChests.Split (new char[]{ ';' });
-                int k = array2.Length;
-                for (int l = 0; l < k; l++) {
-                    this.AddChest (array2 [l]);
+                string[] chestEntries = this.nacitajChests.Split (new char[]{ ';' });
+                int chestCount = chestEntries.Length;
+                for (int i = 0; i < chestCount; i++) {
+                    this.AddChest (chestEntries [i]);
                 }
                 this.nacitajChests = string.Empty;
             }
@@ -161,30 +161,30 @@ public partial class Inventory : MonoBehaviour
                 this.selector.SetActive (true);
                 this.SetSelectedItem (this.lastSelectedItem);
             }
-            bool flag = false;
-            bool flag2 = false;
+            bool stepLeft = false;
+            bool stepRight = false;
             // binocularId of -1 means no binocular is in use, so menu step keys move the hotbar
             // selection. Otherwise the scroll wheel zooms instead.
             if (this.binocularId == -1) {
                 if (Options1.instance.MenuStepLeftKey ()) {
-                    flag = true;
+                    stepLeft = true;
                 }
                 if (Options1.instance.MenuStepRightKey ()) {
-                    flag2 = true;
+                    stepRight = true;
                 }
             } else {
                 // The scroll axis is divided by 1000 and truncated to int, so only readings of at
                 // least 1000 in size give a non-zero zoom step. A typical wheel delta well under
                 // that gives 0 and does nothing.
-                int num = (int)(Input.GetAxis ("Mouse ScrollWheel") / 1000f);
-                if (Mathf.Abs (num) > 0) {
-                    base.GetComponent<Dalekohlad> ().UseBinocular (num);
+                int zoomStep = (int)(Input.GetAxis ("Mouse ScrollWheel") / 1000f);
+                if (Mathf.Abs (zoomStep) > 0) {
+                    base.GetComponent<Dalekohlad> ().UseBinocular (zoomStep);
                 }
             }
             // When both step keys are pressed, or neither is, they cancel out and the repeat timer
             // resets.
-            if (flag != flag2) {
-                if (flag) {
+            if (stepLeft != stepRight) {
+                if (stepLeft) {
                     if (this.selectorTimer <= 0f) {
                         this.selectorTimer = 0f;
                         // Lowest hotbar index allowed: 4 in mpmode 1, 3 in mpmode 2, and 0
@@ -201,7 +201,7 @@ public partial class Inventory : MonoBehaviour
                         this.selectorTimer -= Time.deltaTime;
                     }
                 }
-                if (flag2) {
+                if (stepRight) {
                     if (this.selectorTimer <= 0f) {
                         this.selectorTimer = 0f;
                         // Highest hotbar index allowed: 6 in multiplayer modes 1 and 2, and 9
@@ -230,53 +230,53 @@ public partial class Inventory : MonoBehaviour
                     }
                 }
                 if (Options1.instance.DropFly_KeyUp ()) {
-                    // A hold longer than 0.5s drops the whole stack (flag3). A shorter press drops
-                    // one item.
-                    bool flag3 = this.dropTimer > 0.5f;
+                    // A hold longer than 0.5s drops the whole stack (dropWholeStack). A shorter
+                    // press drops one item.
+                    bool dropWholeStack = this.dropTimer > 0.5f;
                     this.dropTimer = 0f;
                     if (this.items [this.selectedItem].count > 0) {
                         Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
-                        int num2 = 0;
+                        int lurePetId = 0;
                         // Single-player only: certain food names set a pet id for PetZaBananom,
                         // which makes the dropped item lure that pet. Any other item gives 0 and
                         // lures nothing. The name strings must match the block names exactly.
                         if (!GameManager.mpl) {
                             if (this.items [this.selectedItem].block.name == "Banana" || this.items [this.selectedItem].block.name == "Banana Pie" || this.items [this.selectedItem].block.name == "Banana Cake" || this.items [this.selectedItem].block.name == "Banana Shroom Cake") {
-                                num2 = 5;
+                                lurePetId = 5;
                             } else if (this.items [this.selectedItem].block.name == "Grains" || this.items [this.selectedItem].block.name == "Bread" || this.items [this.selectedItem].block.name == "Cereal Bread" || this.items [this.selectedItem].block.name == "Cereal Shroom Bread") {
-                                num2 = 1;
+                                lurePetId = 1;
                             } else if (this.items [this.selectedItem].block.name == "Mango" || this.items [this.selectedItem].block.name == "Mango Pie" || this.items [this.selectedItem].block.name == "Mango Cake" || this.items [this.selectedItem].block.name == "Mango Shroom Cake") {
-                                num2 = 2;
+                                lurePetId = 2;
                             } else if (this.items [this.selectedItem].block.name == "Limeberry" || this.items [this.selectedItem].block.name == "Limeberry Pie" || this.items [this.selectedItem].block.name == "Limeberry Cake" || this.items [this.selectedItem].block.name == "Limeberry Shroom Cake") {
-                                num2 = 4;
+                                lurePetId = 4;
                             } else if (this.items [this.selectedItem].block.name == "Raw Oyster" || this.items [this.selectedItem].block.name == "Raw Sailfish" || this.items [this.selectedItem].block.name == "Raw Turtle Meat" || this.items [this.selectedItem].block.name == "Squid Tentacle") {
-                                num2 = 12;
+                                lurePetId = 12;
                             }
                         }
                         // The drop lands 6 units in front of the player, on a random cell in the
                         // 3x3 around that point, at the first empty height. It then gets a random
                         // quarter-unit offset of 0.25 to 0.75 on each axis.
-                        Vector3i vector3i = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
-                        Vector3i vector3i2 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
-                        vector3i2.y = Map.instance.GetHigherEmptyY (vector3i2);
-                        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i2.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
-                        gameObject.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
+                        Vector3i dropCenter = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
+                        Vector3i dropPos = new Vector3i (dropCenter.x - 1 + UnityEngine.Random.Range (0, 3), dropCenter.y, dropCenter.z - 1 + UnityEngine.Random.Range (0, 3));
+                        dropPos.y = Map.instance.GetHigherEmptyY (dropPos);
+                        GameObject dropped = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (dropPos.x + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.y + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                        dropped.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
                         // Items with a newItem (except beds) drop as that newItem block instead of
                         // themselves.
                         if (this.items [this.selectedItem].block.newItem && !this.items [this.selectedItem].block.IsBed ()) {
-                            gameObject.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block.newItem;
+                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block.newItem;
                         } else {
-                            gameObject.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block;
+                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block;
                         }
-                        if (flag3) {
+                        if (dropWholeStack) {
                             // The dropped pickup's count is set only for a whole-stack drop.
                             // Otherwise the prefab's own count is kept.
-                            gameObject.GetComponent<SmallCubeCollision> ().count = this.items [this.selectedItem].count;
+                            dropped.GetComponent<SmallCubeCollision> ().count = this.items [this.selectedItem].count;
                         }
-                        if (num2 > 0) {
-                            this.PetZaBananom (num2, gameObject);
+                        if (lurePetId > 0) {
+                            this.PetZaBananom (lurePetId, dropped);
                         }
-                        this.RemoveItem (this.selectedItem, flag3);
+                        this.RemoveItem (this.selectedItem, dropWholeStack);
                     }
                 }
             }
@@ -307,11 +307,11 @@ public partial class Inventory : MonoBehaviour
             // press twice.
             if ((this.playerGP && Options1.instance.DestroyAttack_KeyDown() && this.craftingBtn != 0) || this.craftingBtn == 0) {
                 if (this.crafting && !this.click && VypinacGUI.vypni) {
-                    Vector2 vector;
+                    Vector2 pressPos;
                     if (this.craftingBtn == 0) {
-                        vector = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
+                        pressPos = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     } else {
-                        vector = Input.mousePosition;
+                        pressPos = Input.mousePosition;
                         if (this.kurzor.activeSelf) {
                             this.kurzor.SetActive (false);
                         }
@@ -323,46 +323,46 @@ public partial class Inventory : MonoBehaviour
                     // Hit-testing uses a layout where slots are 51 px wide and rows are 47 px
                     // tall, mapped to the screen by ReturnScreenXEq and ReturnScreenYEq. The
                     // inventory spans x 172 to 682, which is 10 columns.
-                    if (vector.x >= this.ReturnScreenXEq (172) && vector.x < this.ReturnScreenXEq (682)) {
-                        if (this.typ == 3 && vector.y >= this.ReturnScreenYEq (191) && vector.y < this.ReturnScreenYEq (238)) {
+                    if (pressPos.x >= this.ReturnScreenXEq (172) && pressPos.x < this.ReturnScreenXEq (682)) {
+                        if (this.typ == 3 && pressPos.y >= this.ReturnScreenYEq (191) && pressPos.y < this.ReturnScreenYEq (238)) {
                             Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                             // Chest row (typ 3): slots 64 to 73. For example, a click 120 px right
                             // of the left edge gives 64 + 120/51 = 66.
-                            this.tmpSelectedItem = 64 + (int)((double)(vector.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                            this.tmpSelectedItem = 64 + (int)((double)(pressPos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                             this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                        } else if (this.typ == 4 && vector.x >= this.ReturnScreenXEq (223) && vector.x < this.ReturnScreenXEq (631) && vector.y >= this.ReturnScreenYEq (331) && vector.y < this.ReturnScreenYEq (378)) {
+                        } else if (this.typ == 4 && pressPos.x >= this.ReturnScreenXEq (223) && pressPos.x < this.ReturnScreenXEq (631) && pressPos.y >= this.ReturnScreenYEq (331) && pressPos.y < this.ReturnScreenYEq (378)) {
                             // Trader buy row (typ 4): slots 74 to 81, 8 columns from x 223. A slot
                             // can be picked up only if the trader has unlocked it. A bag is
                             // allowed only when no bag is in the inventory and it is bigger than
                             // the current bag.
-                            this.tmpSelectedItem = 74 + (int)((double)(vector.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
+                            this.tmpSelectedItem = 74 + (int)((double)(pressPos.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
                             if (this.trader.GetComponent<Trader> ().IsUnLocked (this.tmpSelectedItem - 74) > -1 && (!this.items [this.tmpSelectedItem].block.bag || (!this.bagInInv && this.items [this.tmpSelectedItem].block.bag_int > this.bag))) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                             }
-                        } else if (this.typ == 4 && vector.x >= this.ReturnScreenXEq (223) && vector.x < this.ReturnScreenXEq (631) && vector.y >= this.ReturnScreenYEq (261) && vector.y < this.ReturnScreenYEq (308)) {
+                        } else if (this.typ == 4 && pressPos.x >= this.ReturnScreenXEq (223) && pressPos.x < this.ReturnScreenXEq (631) && pressPos.y >= this.ReturnScreenYEq (261) && pressPos.y < this.ReturnScreenYEq (308)) {
                             Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                             // Trader payment row: slots 82 to 89. Each one pairs with the buy slot
                             // 8 below it.
-                            this.tmpSelectedItem = 82 + (int)((double)(vector.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
+                            this.tmpSelectedItem = 82 + (int)((double)(pressPos.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
                             this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                        } else if (vector.y < this.ReturnScreenYEq (238)) {
-                            if (vector.y >= this.ReturnScreenYEq (5) && vector.y <= this.ReturnScreenYEq (52)) {
+                        } else if (pressPos.y < this.ReturnScreenYEq (238)) {
+                            if (pressPos.y >= this.ReturnScreenYEq (5) && pressPos.y <= this.ReturnScreenYEq (52)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Hotbar row, y 5 to 52: the slot index is just the column, 0 to
                                 // 9.
-                                this.tmpSelectedItem = (int)((double)(vector.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                this.tmpSelectedItem = (int)((double)(pressPos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                             } else if (this.typ != 3) {
                                 // Bag rows exist only for larger bags. The lowest row needs bag >=
                                 // 0, the middle needs bag >= 1, and the top needs bag >= 2.
-                                if ((vector.y >= this.ReturnScreenYEq (97) && vector.y < this.ReturnScreenYEq (144) && this.bag > 1) || (vector.y >= this.ReturnScreenYEq (144) && vector.y < this.ReturnScreenYEq (191) && this.bag > 0) || (vector.y >= this.ReturnScreenYEq (191) && vector.y < this.ReturnScreenYEq (238) && this.bag > -1)) {
+                                if ((pressPos.y >= this.ReturnScreenYEq (97) && pressPos.y < this.ReturnScreenYEq (144) && this.bag > 1) || (pressPos.y >= this.ReturnScreenYEq (144) && pressPos.y < this.ReturnScreenYEq (191) && this.bag > 0) || (pressPos.y >= this.ReturnScreenYEq (191) && pressPos.y < this.ReturnScreenYEq (238) && this.bag > -1)) {
                                     Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                     // Bag rows are counted from the top. For example, with column
                                     // 10, a click in the lowest bag row (y offset 94 to 140, 94/47
                                     // = 2) gives 10*(3-2) = 10 plus the column, so slots 10 to 19.
                                     // The middle row gives 20 to 29 and the top gives 30 to 39.
-                                    this.tmpSelectedItem = column * (3 - (int)(vector.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                    this.tmpSelectedItem = column * (3 - (int)(pressPos.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(pressPos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                     this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                                 }
                             }
@@ -373,64 +373,64 @@ public partial class Inventory : MonoBehaviour
                                 if (GameObject.Find ("tmpobj" + ((!this.playerGP) ? "pc" : "gp"))) {
                                     UnityEngine.Object.DestroyImmediate (GameObject.Find ("tmpobj" + ((!this.playerGP) ? "pc" : "gp")));
                                 }
-                                GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject> (this.movItemTmp, this.movItemTmp.transform.position, Quaternion.identity);
-                                gameObject2.transform.name = "tmpobj" + ((!this.playerGP) ? "pc" : "gp");
+                                GameObject preview = UnityEngine.Object.Instantiate<GameObject> (this.movItemTmp, this.movItemTmp.transform.position, Quaternion.identity);
+                                preview.transform.name = "tmpobj" + ((!this.playerGP) ? "pc" : "gp");
                             }
-                        } else if (vector.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0) {
-                            if (vector.x >= this.ReturnScreenXEq (428) && vector.x < this.ReturnScreenXEq (530) && vector.y >= this.ReturnScreenYEq (310) && vector.y < this.ReturnScreenYEq (404)) {
+                        } else if (pressPos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0) {
+                            if (pressPos.x >= this.ReturnScreenXEq (428) && pressPos.x < this.ReturnScreenXEq (530) && pressPos.y >= this.ReturnScreenYEq (310) && pressPos.y < this.ReturnScreenYEq (404)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Player crafting grid (typ 0): 2x2 slots 40 to 43, laid out as 40
                                 // + 2*row + col.
-                                this.tmpSelectedItem = 40 + 2 * ((int)(vector.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(vector.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
+                                this.tmpSelectedItem = 40 + 2 * ((int)(pressPos.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(pressPos.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (582) && vector.x < this.ReturnScreenXEq (633) && vector.y >= this.ReturnScreenYEq (337) && vector.y < this.ReturnScreenYEq (384)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (582) && pressPos.x < this.ReturnScreenXEq (633) && pressPos.y >= this.ReturnScreenYEq (337) && pressPos.y < this.ReturnScreenYEq (384)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Slot 44 is the crafting result.
                                 this.tmpSelectedItem = 44;
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (222) && vector.x < this.ReturnScreenXEq (273) && vector.y >= this.ReturnScreenYEq (310) && vector.y < this.ReturnScreenYEq (357)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (222) && pressPos.x < this.ReturnScreenXEq (273) && pressPos.y >= this.ReturnScreenYEq (310) && pressPos.y < this.ReturnScreenYEq (357)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Slot 46 is the worn bag. No movItemTmp is set, so the bag cannot
                                 // be dragged out.
                                 this.tmpSelectedItem = 46;
-                            } else if (vector.x >= this.ReturnScreenXEq (273) && vector.x < this.ReturnScreenXEq (324) && vector.y >= this.ReturnScreenYEq (263) && vector.y < this.ReturnScreenYEq (404)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (273) && pressPos.x < this.ReturnScreenXEq (324) && pressPos.y >= this.ReturnScreenYEq (263) && pressPos.y < this.ReturnScreenYEq (404)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Armour column: slots 45, 47 and 49, two apart, stacked from y
                                 // 263. Slot 48 (the pet) sits to the right, at x 324 to 375.
-                                this.tmpSelectedItem = 45 + 2 * (int)((vector.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
+                                this.tmpSelectedItem = 45 + 2 * (int)((pressPos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (324) && vector.x < this.ReturnScreenXEq (375) && vector.y >= this.ReturnScreenYEq (310) && vector.y < this.ReturnScreenYEq (357)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (324) && pressPos.x < this.ReturnScreenXEq (375) && pressPos.y >= this.ReturnScreenYEq (310) && pressPos.y < this.ReturnScreenYEq (357)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 this.tmpSelectedItem = 48;
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                             }
-                        } else if (vector.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 1) {
-                            print (vector.x);
-                            if (vector.x >= this.ReturnScreenXEq (301) && vector.x < this.ReturnScreenXEq (454) && vector.y >= this.ReturnScreenYEq (263) && vector.y < this.ReturnScreenYEq (404)) {
+                        } else if (pressPos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 1) {
+                            print (pressPos.x);
+                            if (pressPos.x >= this.ReturnScreenXEq (301) && pressPos.x < this.ReturnScreenXEq (454) && pressPos.y >= this.ReturnScreenYEq (263) && pressPos.y < this.ReturnScreenYEq (404)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Workbench grid (typ 1): 3x3 slots 50 to 58, and slot 59 is its
                                 // result.
-                                this.tmpSelectedItem = 50 + 3 * ((int)(vector.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(vector.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
+                                this.tmpSelectedItem = 50 + 3 * ((int)(pressPos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(pressPos.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (506) && vector.x < this.ReturnScreenXEq (557) && vector.y >= this.ReturnScreenYEq (309) && vector.y < this.ReturnScreenYEq (356)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (506) && pressPos.x < this.ReturnScreenXEq (557) && pressPos.y >= this.ReturnScreenYEq (309) && pressPos.y < this.ReturnScreenYEq (356)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 this.tmpSelectedItem = 59;
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
                             }
-                        } else if (vector.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 2) {
-                            print (vector.x);
-                            if (vector.x >= this.ReturnScreenXEq (351) && vector.x < this.ReturnScreenXEq (453) && vector.y >= this.ReturnScreenYEq (359) && vector.y < this.ReturnScreenYEq (406)) {
+                        } else if (pressPos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 2) {
+                            print (pressPos.x);
+                            if (pressPos.x >= this.ReturnScreenXEq (351) && pressPos.x < this.ReturnScreenXEq (453) && pressPos.y >= this.ReturnScreenYEq (359) && pressPos.y < this.ReturnScreenYEq (406)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 // Furnace (typ 2): slots 60 and 61 are inputs, 62 is fuel and 63
                                 // is the output. The output can be taken only while no fuel is
                                 // burning (palivoTimer <= 0).
-                                this.tmpSelectedItem = 60 + (int)((double)(vector.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
+                                this.tmpSelectedItem = 60 + (int)((double)(pressPos.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (377) && vector.x < this.ReturnScreenXEq (428) && vector.y >= this.ReturnScreenYEq (261) && vector.y < this.ReturnScreenYEq (308)) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (377) && pressPos.x < this.ReturnScreenXEq (428) && pressPos.y >= this.ReturnScreenYEq (261) && pressPos.y < this.ReturnScreenYEq (308)) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 this.tmpSelectedItem = 62;
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
-                            } else if (vector.x >= this.ReturnScreenXEq (506) && vector.x < this.ReturnScreenXEq (557) && vector.y >= this.ReturnScreenYEq (309) && vector.y < this.ReturnScreenYEq (356) && this.palivoTimer <= 0f) {
+                            } else if (pressPos.x >= this.ReturnScreenXEq (506) && pressPos.x < this.ReturnScreenXEq (557) && pressPos.y >= this.ReturnScreenYEq (309) && pressPos.y < this.ReturnScreenYEq (356) && this.palivoTimer <= 0f) {
                                 Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
                                 this.tmpSelectedItem = 63;
                                 this.movItemTmp = GameObject.Find (this.itemname + this.tmpSelectedItem);
@@ -438,7 +438,7 @@ public partial class Inventory : MonoBehaviour
                         }
                         // The press point is remembered both for drag movement (offset) and for
                         // telling a split-hold from a drag (splitVec).
-                        this.offset = (this.splitVec = vector);
+                        this.offset = (this.splitVec = pressPos);
                         this.splitTimer = 0;
                         this.split = false;
                         if (this.movItemTmp) {
@@ -463,7 +463,7 @@ public partial class Inventory : MonoBehaviour
                         } else if (this.movItem) {
                             UnityEngine.Object.DestroyImmediate(this.movItem);
                         }
-                    } else if (GameManager.survival && vector.x > this.ReturnScreenXEq (785) && vector.x < this.ReturnScreenXEq (836) && vector.y > this.ReturnScreenYEq (336) && vector.y < this.ReturnScreenYEq (383)) {
+                    } else if (GameManager.survival && pressPos.x > this.ReturnScreenXEq (785) && pressPos.x < this.ReturnScreenXEq (836) && pressPos.y > this.ReturnScreenYEq (336) && pressPos.y < this.ReturnScreenYEq (383)) {
                         this.koscl = true;
                     }
                 }
@@ -471,18 +471,18 @@ public partial class Inventory : MonoBehaviour
             // Hold phase, which runs every frame while the button is down.
             if ((this.playerGP && Options1.instance.DestroyAttack_Key () && this.craftingBtn != 1) || this.craftingBtn == 1) {
                 if (this.crafting && this.click) {
-                    Vector2 vector2;
+                    Vector2 holdPos;
                     if (this.craftingBtn == 1) {
-                        vector2 = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
+                        holdPos = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     } else {
-                        vector2 = Input.mousePosition;
+                        holdPos = Input.mousePosition;
                     }
                     if (this.movItem) {
                         // The dragged object follows the cursor delta, converted to viewport
                         // units. Z is pinned to 3 and the children to 3.5 and 3.6 so it draws
                         // above the slots. The localPosition check makes sure the layout is
                         // applied only once.
-                        this.movItem.transform.position -= new Vector3 ((this.offset.x - vector2.x) / Screen.width, (this.offset.y - vector2.y) / Screen.height, 0f);
+                        this.movItem.transform.position -= new Vector3 ((this.offset.x - holdPos.x) / Screen.width, (this.offset.y - holdPos.y) / Screen.height, 0f);
                         this.movItem.transform.position = new Vector3 (this.movItem.transform.position.x, this.movItem.transform.position.y, 3f);
                         if (this.movItem.transform.GetChild (0).localPosition.z != 3.5f) {
                             this.movItem.transform.GetChild (0).localPosition = new Vector3 (0.45f, -0.35f, 3.5f);
@@ -491,14 +491,14 @@ public partial class Inventory : MonoBehaviour
                                 this.movItem.transform.GetChild (1).GetChild (1).localPosition = new Vector3 (0f, 0f, 3.6f);
                             }
                         }
-                        this.offset = vector2;
+                        this.offset = holdPos;
                         // Split detection counts frames, not seconds. Moving more than 7 px before
                         // splitTime frames locks in a single-item drag. Holding still for
                         // splitTime frames returns the lifted item and switches to dragging the
                         // whole stack.
                         if (!this.split && this.splitTimer < splitTime) {
                             this.splitTimer++;
-                            if (Vector2.Distance (this.splitVec, vector2) > 7f) {
+                            if (Vector2.Distance (this.splitVec, holdPos) > 7f) {
                                 this.splitTimer = splitTime;
                                 if (this.items [this.tmpSelectedItem].count > 1) {
                                     this.movItemTmp.transform.GetChild (0).gameObject.SetActive (true);
@@ -521,12 +521,12 @@ public partial class Inventory : MonoBehaviour
             // Release phase. craftingBtn 2 is a virtual-cursor release and is reset to -1 here so
             // it fires once.
             if ((this.playerGP && Options1.instance.DestroyAttack_KeyUp () && this.craftingBtn != 2) || this.craftingBtn == 2) {
-                Vector2 vector3;
+                Vector2 releasePos;
                 if (this.craftingBtn == 2) {
-                    vector3 = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
+                    releasePos = new Vector2 (this.kurzor.transform.position.x * Screen.width, this.kurzor.transform.position.y * Screen.height);
                     this.craftingBtn = -1;
                 } else {
-                    vector3 = Input.mousePosition;
+                    releasePos = Input.mousePosition;
                 }
                 if (this.crafting && (this.tmpSelectedItem != -1 || this.koscl)) {
                     // A release without a matching press is ignored, and this return also skips
@@ -539,16 +539,16 @@ public partial class Inventory : MonoBehaviour
                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                         }
                         // Slot 48, the pet, cannot be dropped into the inventory grid.
-                        if (vector3.x >= this.ReturnScreenXEq (172) && vector3.x < this.ReturnScreenXEq (682) && this.tmpSelectedItem != 48) {
-                            int num6;
-                            if (vector3.y < this.ReturnScreenYEq (238)) {
-                                if (vector3.y >= this.ReturnScreenYEq (5) && vector3.y <= this.ReturnScreenYEq (52)) {
-                                    num6 = (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
-                                } else if (this.typ == 3 && vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238)) {
-                                    num6 = 64 + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                        if (releasePos.x >= this.ReturnScreenXEq (172) && releasePos.x < this.ReturnScreenXEq (682) && this.tmpSelectedItem != 48) {
+                            int targetSlot;
+                            if (releasePos.y < this.ReturnScreenYEq (238)) {
+                                if (releasePos.y >= this.ReturnScreenYEq (5) && releasePos.y <= this.ReturnScreenYEq (52)) {
+                                    targetSlot = (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                } else if (this.typ == 3 && releasePos.y >= this.ReturnScreenYEq (191) && releasePos.y < this.ReturnScreenYEq (238)) {
+                                    targetSlot = 64 + (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                 } else {
-                                    if (this.typ != 3 && ((vector3.y >= this.ReturnScreenYEq (97) && vector3.y < this.ReturnScreenYEq (144) && this.bag > 1) || (vector3.y >= this.ReturnScreenYEq (144) && vector3.y < this.ReturnScreenYEq (191) && this.bag > 0) || (vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238) && this.bag > -1))) {
-                                        num6 = column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                                    if (this.typ != 3 && ((releasePos.y >= this.ReturnScreenYEq (97) && releasePos.y < this.ReturnScreenYEq (144) && this.bag > 1) || (releasePos.y >= this.ReturnScreenYEq (144) && releasePos.y < this.ReturnScreenYEq (191) && this.bag > 0) || (releasePos.y >= this.ReturnScreenYEq (191) && releasePos.y < this.ReturnScreenYEq (238) && this.bag > -1))) {
+                                        targetSlot = column * (3 - (int)(releasePos.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                                     } else {
                                         // Releasing over a locked or empty area cancels the drag.
                                         // The same cancel pattern is used in every rejection
@@ -565,11 +565,11 @@ public partial class Inventory : MonoBehaviour
                                         return;
                                     }
                                 }
-                                if (num6 != this.tmpSelectedItem) {
+                                if (targetSlot != this.tmpSelectedItem) {
                                     // Items can leave an armour slot only onto an empty cell or
                                     // onto armour of the same type, where oblecenie_typ equals the
                                     // slot - 40. Pet slot 48 accepts only rings or empty cells.
-                                    if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && (!this.items [num6].block.oblecenie || this.items [num6].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [num6].block && !this.items [num6].block.prsten))) {
+                                    if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [targetSlot].block && (!this.items [targetSlot].block.oblecenie || this.items [targetSlot].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [targetSlot].block && !this.items [targetSlot].block.prsten))) {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
                                             this.items [this.tmpSelectedItem].count++;
@@ -588,21 +588,21 @@ public partial class Inventory : MonoBehaviour
                                         // clears the hotbar slot. Outside-to-hotbar copies the
                                         // reference, and the source keeps it. Outside-to-outside
                                         // is rejected.
-                                        if (this.tmpSelectedItem != num6) {
-                                            if (this.tmpSelectedItem < column && num6 < column) {
-                                                Item item = this.items [num6];
-                                                this.items [num6] = this.items [this.tmpSelectedItem];
-                                                this.items [this.tmpSelectedItem] = item;
-                                                this.ShowItemInInventory (num6, true);
+                                        if (this.tmpSelectedItem != targetSlot) {
+                                            if (this.tmpSelectedItem < column && targetSlot < column) {
+                                                Item targetItem = this.items [targetSlot];
+                                                this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                                this.items [this.tmpSelectedItem] = targetItem;
+                                                this.ShowItemInInventory (targetSlot, true);
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
-                                                this.SetSelectedItem (num6);
+                                                this.SetSelectedItem (targetSlot);
                                             } else if (this.tmpSelectedItem < column) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
-                                            } else if (num6 < column) {
-                                                this.items [num6] = this.items [this.tmpSelectedItem];
-                                                this.ShowItemInInventory (num6, true);
+                                            } else if (targetSlot < column) {
+                                                this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                                this.ShowItemInInventory (targetSlot, true);
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
-                                                this.SetSelectedItem (num6);
+                                                this.SetSelectedItem (targetSlot);
                                             } else {
                                                 if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                                     UnityEngine.Object.DestroyImmediate (this.movItem);
@@ -625,7 +625,7 @@ public partial class Inventory : MonoBehaviour
                                             this.click = false;
                                             return;
                                         }
-                                    } else if (this.items [num6].block == this.items [this.tmpSelectedItem].block && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && (!this.items [num6].block.oblecenie && !this.items [num6].block.prsten) && (this.typ != 2 || this.tmpSelectedItem != 63 || this.palivoTimer <= 0f)) {
+                                    } else if (this.items [targetSlot].block == this.items [this.tmpSelectedItem].block && this.items [targetSlot].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [targetSlot].block.ibaBuranie && (!this.items [targetSlot].block.ostatne || !(this.items [targetSlot].block.name == "Lantern")) && (!this.items [targetSlot].block.oblecenie && !this.items [targetSlot].block.prsten) && (this.typ != 2 || this.tmpSelectedItem != 63 || this.palivoTimer <= 0f)) {
                                         // Taking from a result slot first consumes the ingredients
                                         // through VyberNovehoItemu.
                                         if (this.typ == 0 && this.tmpSelectedItem == 44) {
@@ -633,47 +633,47 @@ public partial class Inventory : MonoBehaviour
                                         } else if ((this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63)) {
                                             this.VyberNovehoItemu (this.items [this.tmpSelectedItem].count);
                                         }
-                                        this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
-                                        this.ShowItemInInventory (num6, true);
+                                        this.items [targetSlot].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                        this.ShowItemInInventory (targetSlot, true);
                                         if (this.split) {
                                             this.RemoveItem (this.tmpSelectedItem, true);
                                         }
-                                        if (num6 < 40) {
-                                            this.SetSelectedItem (num6);
+                                        if (targetSlot < 40) {
+                                            this.SetSelectedItem (targetSlot);
                                         }
-                                    } else if (this.items [num6].block != this.items [this.tmpSelectedItem].block && ((((this.typ == 0 && this.tmpSelectedItem == 44) || (this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63) || (this.typ == 4 && this.tmpSelectedItem >= 74 && this.tmpSelectedItem < 82)) && num6 < 40 && this.items [num6].block == null) || (this.tmpSelectedItem != 44 && this.tmpSelectedItem != 59 && this.tmpSelectedItem != 63 && (this.tmpSelectedItem < 74 || this.tmpSelectedItem >= 82) && (this.tmpSelectedItem < 82 || this.tmpSelectedItem >= 90 || !this.items [num6].block) && (!this.items [num6].block || this.split)))) {
+                                    } else if (this.items [targetSlot].block != this.items [this.tmpSelectedItem].block && ((((this.typ == 0 && this.tmpSelectedItem == 44) || (this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63) || (this.typ == 4 && this.tmpSelectedItem >= 74 && this.tmpSelectedItem < 82)) && targetSlot < 40 && this.items [targetSlot].block == null) || (this.tmpSelectedItem != 44 && this.tmpSelectedItem != 59 && this.tmpSelectedItem != 63 && (this.tmpSelectedItem < 74 || this.tmpSelectedItem >= 82) && (this.tmpSelectedItem < 82 || this.tmpSelectedItem >= 90 || !this.items [targetSlot].block) && (!this.items [targetSlot].block || this.split)))) {
                                         if ((this.typ == 0 && this.tmpSelectedItem == 44) || (this.typ == 1 && this.tmpSelectedItem == 59) || (this.typ == 2 && this.tmpSelectedItem == 63)) {
                                             this.VyberNovehoItemu (this.items [this.tmpSelectedItem].count);
                                         }
                                         if (this.split) {
-                                            Item item2 = this.items [num6];
-                                            this.items [num6] = this.items [this.tmpSelectedItem];
-                                            this.items [this.tmpSelectedItem] = item2;
+                                            Item targetItem = this.items [targetSlot];
+                                            this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                            this.items [this.tmpSelectedItem] = targetItem;
                                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                                         } else {
                                             // A single-item move creates a new Item, so the two
                                             // slots do not share one instance. The source already
                                             // lost that item when it was lifted.
-                                            this.items [num6] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
+                                            this.items [targetSlot] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
                                         }
-                                        this.ShowItemInInventory (num6, true);
-                                        if (num6 < 40) {
-                                            this.SetSelectedItem (num6);
+                                        this.ShowItemInInventory (targetSlot, true);
+                                        if (targetSlot < 40) {
+                                            this.SetSelectedItem (targetSlot);
                                         }
-                                    } else if (this.typ == 0 && (this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && this.items [num6].block.oblecenie && this.items [num6].block.oblecenie_typ == this.tmpSelectedItem - 40) {
-                                        Item item3 = this.items [num6];
-                                        this.items [num6] = this.items [this.tmpSelectedItem];
-                                        this.items [this.tmpSelectedItem] = item3;
-                                        this.ShowItemInInventory (num6, true);
+                                    } else if (this.typ == 0 && (this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [targetSlot].block && this.items [targetSlot].block.oblecenie && this.items [targetSlot].block.oblecenie_typ == this.tmpSelectedItem - 40) {
+                                        Item targetItem = this.items [targetSlot];
+                                        this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                        this.items [this.tmpSelectedItem] = targetItem;
+                                        this.ShowItemInInventory (targetSlot, true);
                                         this.ShowItemInInventory (this.tmpSelectedItem, true);
-                                    } else if (this.items [num6].block == this.items [this.tmpSelectedItem].block && (this.items [num6].block.ibaBuranie || this.items [num6].block.blockID == 211 || this.items [num6].block.oblecenie || this.items [num6].block.prsten) && (this.typ != 2 || this.tmpSelectedItem != 63 || this.palivoTimer <= 0f)) {
-                                        Item item4 = this.items [num6];
-                                        this.items [num6] = this.items [this.tmpSelectedItem];
-                                        this.items [this.tmpSelectedItem] = item4;
+                                    } else if (this.items [targetSlot].block == this.items [this.tmpSelectedItem].block && (this.items [targetSlot].block.ibaBuranie || this.items [targetSlot].block.blockID == 211 || this.items [targetSlot].block.oblecenie || this.items [targetSlot].block.prsten) && (this.typ != 2 || this.tmpSelectedItem != 63 || this.palivoTimer <= 0f)) {
+                                        Item targetItem = this.items [targetSlot];
+                                        this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                        this.items [this.tmpSelectedItem] = targetItem;
                                         this.ShowItemInInventory (this.tmpSelectedItem, true);
-                                        this.ShowItemInInventory (num6, true);
-                                        if (num6 < 40) {
-                                            this.SetSelectedItem (num6);
+                                        this.ShowItemInInventory (targetSlot, true);
+                                        if (targetSlot < 40) {
+                                            this.SetSelectedItem (targetSlot);
                                         }
                                     } else {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
@@ -701,8 +701,8 @@ public partial class Inventory : MonoBehaviour
                                         if (this.typ == 0) {
                                             int i = 40;
                                             while (i < 44) {
-                                                if (this.items [i].block == this.items [num6].block) {
-                                                    this.items [num6].count++;
+                                                if (this.items [i].block == this.items [targetSlot].block) {
+                                                    this.items [targetSlot].count++;
                                                     this.RemoveItem (i, false);
                                                     this.StartCrafting ();
                                                     break;
@@ -712,8 +712,8 @@ public partial class Inventory : MonoBehaviour
                                         } else if (this.typ == 1) {
                                             int j = 50;
                                             while (j < 59) {
-                                                if (this.items [j].block == this.items [num6].block) {
-                                                    this.items [num6].count++;
+                                                if (this.items [j].block == this.items [targetSlot].block) {
+                                                    this.items [targetSlot].count++;
                                                     this.RemoveItem (j, false);
                                                     this.StartCrafting ();
                                                     break;
@@ -723,8 +723,8 @@ public partial class Inventory : MonoBehaviour
                                         } else if (this.typ == 2) {
                                             int k = 60;
                                             while (k < 63) {
-                                                if (this.items [k].block == this.items [num6].block) {
-                                                    this.items [num6].count++;
+                                                if (this.items [k].block == this.items [targetSlot].block) {
+                                                    this.items [targetSlot].count++;
                                                     this.RemoveItem (k, false);
                                                     this.StartCrafting ();
                                                     break;
@@ -734,35 +734,35 @@ public partial class Inventory : MonoBehaviour
                                         }
                                     }
                                     if (!this.split) {
-                                        this.items [num6].count++;
+                                        this.items [targetSlot].count++;
                                     }
-                                    this.ShowItemInInventory (num6, true);
-                                    if (num6 < 40) {
-                                        this.SetSelectedItem (num6);
+                                    this.ShowItemInInventory (targetSlot, true);
+                                    if (targetSlot < 40) {
+                                        this.SetSelectedItem (targetSlot);
                                     }
-                                } else if (this.typ == 3 && num6 >= 64) {
-                                    if (this.items [num6].count + ((!this.split) ? 1 : 0) < 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
+                                } else if (this.typ == 3 && targetSlot >= 64) {
+                                    if (this.items [targetSlot].count + ((!this.split) ? 1 : 0) < 100 && !this.items [targetSlot].block.ibaBuranie && (!this.items [targetSlot].block.ostatne || !(this.items [targetSlot].block.name == "Lantern")) && !this.items [targetSlot].block.oblecenie && !this.items [targetSlot].block.prsten) {
                                         for (int l = 0; l < column; l++) {
-                                            if (this.items [l].block == this.items [num6].block) {
-                                                this.items [num6].count++;
+                                            if (this.items [l].block == this.items [targetSlot].block) {
+                                                this.items [targetSlot].count++;
                                                 this.RemoveItem (l, false);
                                                 break;
                                             }
                                         }
                                     }
                                     if (!this.split) {
-                                        this.items [num6].count++;
+                                        this.items [targetSlot].count++;
                                     }
-                                    this.ShowItemInInventory (num6, true);
+                                    this.ShowItemInInventory (targetSlot, true);
                                 } else {
                                     // The overload with a trailing int appears to restore the
                                     // source slot's display without moving anything.
                                     this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
-                                    if (num6 < 40) {
-                                        this.SetSelectedItem (num6);
+                                    if (targetSlot < 40) {
+                                        this.SetSelectedItem (targetSlot);
                                     }
                                 }
-                            } else if (vector3.x >= this.ReturnScreenXEq (222) && vector3.x < this.ReturnScreenXEq (273) && vector3.y >= this.ReturnScreenYEq (310) && vector3.y < this.ReturnScreenYEq (357) && GameManager.survival && this.typ == 0 && this.items [this.tmpSelectedItem].block.bag) {
+                            } else if (releasePos.x >= this.ReturnScreenXEq (222) && releasePos.x < this.ReturnScreenXEq (273) && releasePos.y >= this.ReturnScreenYEq (310) && releasePos.y < this.ReturnScreenYEq (357) && GameManager.survival && this.typ == 0 && this.items [this.tmpSelectedItem].block.bag) {
                                 int bag_int = this.items [this.tmpSelectedItem].block.bag_int;
                                 if (bag_int > this.bag) {
                                     this.bag = bag_int;
@@ -777,9 +777,9 @@ public partial class Inventory : MonoBehaviour
                                     this.StartCrafting ();
                                 }
                                 this.RemoveItem (this.tmpSelectedItem, true);
-                            } else if (vector3.x >= this.ReturnScreenXEq (273) && vector3.x < this.ReturnScreenXEq (324) && vector3.y >= this.ReturnScreenYEq (263) && vector3.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0 && this.items [this.tmpSelectedItem].block.oblecenie) {
-                                num6 = 45 + 2 * (int)((vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
-                                if ((this.items [num6].block != null && this.tmpSelectedItem == 44) || this.items [this.tmpSelectedItem].block.oblecenie_typ != num6 - 40) {
+                            } else if (releasePos.x >= this.ReturnScreenXEq (273) && releasePos.x < this.ReturnScreenXEq (324) && releasePos.y >= this.ReturnScreenYEq (263) && releasePos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0 && this.items [this.tmpSelectedItem].block.oblecenie) {
+                                targetSlot = 45 + 2 * (int)((releasePos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
+                                if ((this.items [targetSlot].block != null && this.tmpSelectedItem == 44) || this.items [this.tmpSelectedItem].block.oblecenie_typ != targetSlot - 40) {
                                     if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                         UnityEngine.Object.DestroyImmediate (this.movItem);
                                         this.items [this.tmpSelectedItem].count++;
@@ -793,22 +793,22 @@ public partial class Inventory : MonoBehaviour
                                 if (this.tmpSelectedItem == 44) {
                                     this.VyberNovehoItemu (1);
                                 }
-                                Item item5 = this.items [num6];
-                                this.items [num6] = this.items [this.tmpSelectedItem];
-                                this.items [this.tmpSelectedItem] = item5;
-                                this.ShowItemInInventory (num6, true);
+                                Item targetItem = this.items [targetSlot];
+                                this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                this.items [this.tmpSelectedItem] = targetItem;
+                                this.ShowItemInInventory (targetSlot, true);
                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                                 if (this.tmpSelectedItem == 44) {
                                     this.StartCrafting ();
                                 }
-                            } else if (vector3.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0) {
-                                if (vector3.x >= this.ReturnScreenXEq (428) && vector3.x < this.ReturnScreenXEq (530) && vector3.y >= this.ReturnScreenYEq (310) && vector3.y < this.ReturnScreenYEq (404) && this.tmpSelectedItem != 44) {
+                            } else if (releasePos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0) {
+                                if (releasePos.x >= this.ReturnScreenXEq (428) && releasePos.x < this.ReturnScreenXEq (530) && releasePos.y >= this.ReturnScreenYEq (310) && releasePos.y < this.ReturnScreenYEq (404) && this.tmpSelectedItem != 44) {
                                     // Dragging within or into the 2x2 grid follows the same merge,
                                     // move and swap rules as above. Two extra rules apply: the
                                     // result slot 44 cannot be dropped back in, and every change
                                     // re-runs crafting.
-                                    num6 = 40 + 2 * ((int)(vector3.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
-                                    if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && (!this.items [num6].block.oblecenie || this.items [num6].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [num6].block && !this.items [num6].block.prsten))) {
+                                    targetSlot = 40 + 2 * ((int)(releasePos.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
+                                    if (this.typ == 0 && ((this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [targetSlot].block && (!this.items [targetSlot].block.oblecenie || this.items [targetSlot].block.oblecenie_typ != this.tmpSelectedItem - 40) || (this.tmpSelectedItem == 48 && this.items [targetSlot].block && !this.items [targetSlot].block.prsten))) {
                                         if (this.movItem.transform.name.EndsWith ("(Clone)")) {
                                             UnityEngine.Object.DestroyImmediate (this.movItem);
                                             this.items [this.tmpSelectedItem].count++;
@@ -819,35 +819,35 @@ public partial class Inventory : MonoBehaviour
                                         this.click = false;
                                         return;
                                     }
-                                    if (this.tmpSelectedItem != num6) {
-                                        if (this.items [num6].block == this.items [this.tmpSelectedItem].block && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
-                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
-                                            this.ShowItemInInventory (num6, true);
+                                    if (this.tmpSelectedItem != targetSlot) {
+                                        if (this.items [targetSlot].block == this.items [this.tmpSelectedItem].block && this.items [targetSlot].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [targetSlot].block.ibaBuranie && (!this.items [targetSlot].block.ostatne || !(this.items [targetSlot].block.name == "Lantern")) && !this.items [targetSlot].block.oblecenie && !this.items [targetSlot].block.prsten) {
+                                            this.items [targetSlot].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.ShowItemInInventory (targetSlot, true);
                                             if (this.split) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
                                             }
-                                        } else if (this.items [num6].block != this.items [this.tmpSelectedItem].block && (!this.items [num6].block || this.split)) {
+                                        } else if (this.items [targetSlot].block != this.items [this.tmpSelectedItem].block && (!this.items [targetSlot].block || this.split)) {
                                             if (this.split) {
-                                                Item item6 = this.items [num6];
-                                                this.items [num6] = this.items [this.tmpSelectedItem];
-                                                this.items [this.tmpSelectedItem] = item6;
+                                                Item targetItem = this.items [targetSlot];
+                                                this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                                this.items [this.tmpSelectedItem] = targetItem;
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                                             } else {
-                                                this.items [num6] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
+                                                this.items [targetSlot] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
                                             }
-                                            this.ShowItemInInventory (num6, true);
-                                        } else if (this.typ == 0 && (this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [num6].block && this.items [num6].block.oblecenie && this.items [num6].block.oblecenie_typ == this.tmpSelectedItem - 40) {
-                                            Item item7 = this.items [num6];
-                                            this.items [num6] = this.items [this.tmpSelectedItem];
-                                            this.items [this.tmpSelectedItem] = item7;
-                                            this.ShowItemInInventory (num6, true);
+                                            this.ShowItemInInventory (targetSlot, true);
+                                        } else if (this.typ == 0 && (this.tmpSelectedItem == 45 || this.tmpSelectedItem == 47 || this.tmpSelectedItem == 49) && this.items [targetSlot].block && this.items [targetSlot].block.oblecenie && this.items [targetSlot].block.oblecenie_typ == this.tmpSelectedItem - 40) {
+                                            Item targetItem = this.items [targetSlot];
+                                            this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                            this.items [this.tmpSelectedItem] = targetItem;
+                                            this.ShowItemInInventory (targetSlot, true);
                                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                                         } else {
                                             this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                         }
                                     } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                        this.items [num6].count += ((!this.split) ? 2 : 1);
-                                        this.ShowItemInInventory (num6, true);
+                                        this.items [targetSlot].count += ((!this.split) ? 2 : 1);
+                                        this.ShowItemInInventory (targetSlot, true);
                                         this.RemoveItem (this.selectedItem, false);
                                     } else {
                                         this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
@@ -856,32 +856,32 @@ public partial class Inventory : MonoBehaviour
                                 } else {
                                     this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                 }
-                            } else if (vector3.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 1) {
-                                if (vector3.x >= this.ReturnScreenXEq (301) && vector3.x < this.ReturnScreenXEq (454) && vector3.y >= this.ReturnScreenYEq (263) && vector3.y < this.ReturnScreenYEq (404) && this.tmpSelectedItem != 59) {
-                                    num6 = 50 + 3 * ((int)(vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
-                                    if (this.tmpSelectedItem != num6) {
-                                        if (this.items [num6].block == this.items [this.tmpSelectedItem].block && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [num6].block.ibaBuranie && (!this.items [num6].block.ostatne || !(this.items [num6].block.name == "Lantern")) && !this.items [num6].block.oblecenie && !this.items [num6].block.prsten) {
-                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
-                                            this.ShowItemInInventory (num6, true);
+                            } else if (releasePos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 1) {
+                                if (releasePos.x >= this.ReturnScreenXEq (301) && releasePos.x < this.ReturnScreenXEq (454) && releasePos.y >= this.ReturnScreenYEq (263) && releasePos.y < this.ReturnScreenYEq (404) && this.tmpSelectedItem != 59) {
+                                    targetSlot = 50 + 3 * ((int)(releasePos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
+                                    if (this.tmpSelectedItem != targetSlot) {
+                                        if (this.items [targetSlot].block == this.items [this.tmpSelectedItem].block && this.items [targetSlot].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [targetSlot].block.ibaBuranie && (!this.items [targetSlot].block.ostatne || !(this.items [targetSlot].block.name == "Lantern")) && !this.items [targetSlot].block.oblecenie && !this.items [targetSlot].block.prsten) {
+                                            this.items [targetSlot].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.ShowItemInInventory (targetSlot, true);
                                             if (this.split) {
                                                 this.RemoveItem (this.tmpSelectedItem, true);
                                             }
-                                        } else if (this.items [num6].block != this.items [this.tmpSelectedItem].block && (!this.items [num6].block || this.split)) {
+                                        } else if (this.items [targetSlot].block != this.items [this.tmpSelectedItem].block && (!this.items [targetSlot].block || this.split)) {
                                             if (this.split) {
-                                                Item item8 = this.items [num6];
-                                                this.items [num6] = this.items [this.tmpSelectedItem];
-                                                this.items [this.tmpSelectedItem] = item8;
+                                                Item targetItem = this.items [targetSlot];
+                                                this.items [targetSlot] = this.items [this.tmpSelectedItem];
+                                                this.items [this.tmpSelectedItem] = targetItem;
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true);
                                             } else {
-                                                this.items [num6] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
+                                                this.items [targetSlot] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
                                             }
-                                            this.ShowItemInInventory (num6, true);
+                                            this.ShowItemInInventory (targetSlot, true);
                                         } else {
                                             this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                         }
                                     } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                        this.items [num6].count += ((!this.split) ? 2 : 1);
-                                        this.ShowItemInInventory (num6, true);
+                                        this.items [targetSlot].count += ((!this.split) ? 2 : 1);
+                                        this.ShowItemInInventory (targetSlot, true);
                                         this.RemoveItem (this.selectedItem, false);
                                     } else {
                                         this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
@@ -890,40 +890,40 @@ public partial class Inventory : MonoBehaviour
                                 } else {
                                     this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                 }
-                            } else if (vector3.y < this.ReturnScreenYEq (406) && GameManager.survival && this.typ == 2) {
+                            } else if (releasePos.y < this.ReturnScreenYEq (406) && GameManager.survival && this.typ == 2) {
                                 // Furnace drop target: inputs 60 and 61 (two columns at x 351), or
                                 // fuel 62. The output slot 63 cannot be dragged into the furnace.
-                                if ((vector3.x >= this.ReturnScreenXEq (351) && vector3.x < this.ReturnScreenXEq (453) && vector3.y >= this.ReturnScreenYEq (359) && vector3.y < this.ReturnScreenYEq (406)) || (vector3.x >= this.ReturnScreenXEq (377) && vector3.x < this.ReturnScreenXEq (428) && vector3.y >= this.ReturnScreenYEq (261) && vector3.y < this.ReturnScreenYEq (308))) {
+                                if ((releasePos.x >= this.ReturnScreenXEq (351) && releasePos.x < this.ReturnScreenXEq (453) && releasePos.y >= this.ReturnScreenYEq (359) && releasePos.y < this.ReturnScreenYEq (406)) || (releasePos.x >= this.ReturnScreenXEq (377) && releasePos.x < this.ReturnScreenXEq (428) && releasePos.y >= this.ReturnScreenYEq (261) && releasePos.y < this.ReturnScreenYEq (308))) {
                                     if (this.tmpSelectedItem != 63) {
-                                        int m;
-                                        if (vector3.x >= this.ReturnScreenXEq (351) && vector3.x < this.ReturnScreenXEq (453) && vector3.y >= this.ReturnScreenYEq (359) && vector3.y < this.ReturnScreenYEq (406)) {
-                                            m = 60 + (int)((double)(vector3.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
+                                        int furnaceSlot;
+                                        if (releasePos.x >= this.ReturnScreenXEq (351) && releasePos.x < this.ReturnScreenXEq (453) && releasePos.y >= this.ReturnScreenYEq (359) && releasePos.y < this.ReturnScreenYEq (406)) {
+                                            furnaceSlot = 60 + (int)((double)(releasePos.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
                                         } else {
-                                            m = 62;
+                                            furnaceSlot = 62;
                                         }
-                                        if (this.tmpSelectedItem != m) {
-                                            if (this.items [m].block == this.items [this.tmpSelectedItem].block && this.items [m].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [m].block.ibaBuranie && (!this.items [m].block.ostatne || !(this.items [m].block.name == "Lantern")) && !this.items [m].block.oblecenie && !this.items [m].block.prsten) {
-                                                this.items [m].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
-                                                this.ShowItemInInventory (m, true);
+                                        if (this.tmpSelectedItem != furnaceSlot) {
+                                            if (this.items [furnaceSlot].block == this.items [this.tmpSelectedItem].block && this.items [furnaceSlot].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100 && !this.items [furnaceSlot].block.ibaBuranie && (!this.items [furnaceSlot].block.ostatne || !(this.items [furnaceSlot].block.name == "Lantern")) && !this.items [furnaceSlot].block.oblecenie && !this.items [furnaceSlot].block.prsten) {
+                                                this.items [furnaceSlot].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                                this.ShowItemInInventory (furnaceSlot, true);
                                                 if (this.split) {
                                                     this.RemoveItem (this.tmpSelectedItem, true);
                                                 }
-                                            } else if (this.items [m].block != this.items [this.tmpSelectedItem].block && (!this.items [m].block || this.split)) {
+                                            } else if (this.items [furnaceSlot].block != this.items [this.tmpSelectedItem].block && (!this.items [furnaceSlot].block || this.split)) {
                                                 if (this.split) {
-                                                    Item item9 = this.items [m];
-                                                    this.items [m] = this.items [this.tmpSelectedItem];
-                                                    this.items [this.tmpSelectedItem] = item9;
+                                                    Item targetItem = this.items [furnaceSlot];
+                                                    this.items [furnaceSlot] = this.items [this.tmpSelectedItem];
+                                                    this.items [this.tmpSelectedItem] = targetItem;
                                                     this.ShowItemInInventory (this.tmpSelectedItem, true);
                                                 } else {
-                                                    this.items [m] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
+                                                    this.items [furnaceSlot] = new Item (this.items [this.tmpSelectedItem].block, 1, this.items [this.tmpSelectedItem].hp);
                                                 }
-                                                this.ShowItemInInventory (m, true);
+                                                this.ShowItemInInventory (furnaceSlot, true);
                                             } else {
                                                 this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                             }
                                         } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && !this.items [this.tmpSelectedItem].block.ibaBuranie && (!this.items [this.tmpSelectedItem].block.ostatne || !(this.items [this.tmpSelectedItem].block.name == "Lantern")) && !this.items [this.tmpSelectedItem].block.oblecenie && !this.items [this.tmpSelectedItem].block.prsten) {
-                                            this.items [m].count += ((!this.split) ? 2 : 1);
-                                            this.ShowItemInInventory (m, true);
+                                            this.items [furnaceSlot].count += ((!this.split) ? 2 : 1);
+                                            this.ShowItemInInventory (furnaceSlot, true);
                                             this.RemoveItem (this.selectedItem, false);
                                         } else {
                                             this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
@@ -935,24 +935,24 @@ public partial class Inventory : MonoBehaviour
                                 } else {
                                     this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                 }
-                            } else if (this.typ == 4 && vector3.x >= this.ReturnScreenXEq (223) && vector3.x < this.ReturnScreenXEq (631) && vector3.y >= this.ReturnScreenYEq (261) && vector3.y < this.ReturnScreenYEq (308)) {
-                                num6 = 82 + (int)((double)(vector3.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
-                                if (this.tmpSelectedItem != num6) {
+                            } else if (this.typ == 4 && releasePos.x >= this.ReturnScreenXEq (223) && releasePos.x < this.ReturnScreenXEq (631) && releasePos.y >= this.ReturnScreenYEq (261) && releasePos.y < this.ReturnScreenYEq (308)) {
+                                targetSlot = 82 + (int)((double)(releasePos.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
+                                if (this.tmpSelectedItem != targetSlot) {
                                     // A payment slot accepts only the trader's price item, and
                                     // only when the paired buy slot (index - 8) is unlocked. Each
                                     // change re-sends the payment count to the trader, for both
                                     // source and target when moving between payment slots.
-                                    if (this.items [this.tmpSelectedItem].block.name == Trader.priceName [this.trader.GetComponent<Trader> ().ID] && this.items [num6 - 8].count > 0 && this.items [num6].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100) {
-                                        if (this.items [num6].count == 0) {
-                                            this.items [num6] = new Item (this.items [this.tmpSelectedItem].block, this.split ? this.items [this.tmpSelectedItem].count : 1, this.items [this.tmpSelectedItem].hp);
+                                    if (this.items [this.tmpSelectedItem].block.name == Trader.priceName [this.trader.GetComponent<Trader> ().ID] && this.items [targetSlot - 8].count > 0 && this.items [targetSlot].count + (this.split ? this.items [this.tmpSelectedItem].count : 1) <= 100) {
+                                        if (this.items [targetSlot].count == 0) {
+                                            this.items [targetSlot] = new Item (this.items [this.tmpSelectedItem].block, this.split ? this.items [this.tmpSelectedItem].count : 1, this.items [this.tmpSelectedItem].hp);
                                         } else {
-                                            this.items [num6].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
+                                            this.items [targetSlot].count += (this.split ? this.items [this.tmpSelectedItem].count : 1);
                                         }
-                                        this.ShowItemInInventory (num6, true);
+                                        this.ShowItemInInventory (targetSlot, true);
                                         if (this.split) {
                                             this.RemoveItem (this.tmpSelectedItem, true);
                                         }
-                                        this.trader.GetComponent<Trader> ().OdomkniZamkni (num6 - 82, this.items [num6].count);
+                                        this.trader.GetComponent<Trader> ().OdomkniZamkni (targetSlot - 82, this.items [targetSlot].count);
                                         if (this.tmpSelectedItem >= 82 && this.tmpSelectedItem < 90) {
                                             this.trader.GetComponent<Trader> ().OdomkniZamkni (this.tmpSelectedItem - 82, this.items [this.tmpSelectedItem].count);
                                         }
@@ -960,70 +960,70 @@ public partial class Inventory : MonoBehaviour
                                         this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                     }
                                 } else if (this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].block == this.items [this.selectedItem].block && this.items [this.tmpSelectedItem].count + ((!this.split) ? 1 : 0) < 100 && this.items [this.tmpSelectedItem - 8].count > 0) {
-                                    this.items [num6].count += ((!this.split) ? 2 : 1);
-                                    this.ShowItemInInventory (num6, true);
+                                    this.items [targetSlot].count += ((!this.split) ? 2 : 1);
+                                    this.ShowItemInInventory (targetSlot, true);
                                     this.RemoveItem (this.selectedItem, false);
-                                    this.trader.GetComponent<Trader> ().OdomkniZamkni (num6 - 82, this.items [num6].count);
+                                    this.trader.GetComponent<Trader> ().OdomkniZamkni (targetSlot - 82, this.items [targetSlot].count);
                                 } else {
                                     this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                                 }
                             } else {
                                 this.ShowItemInInventory (this.tmpSelectedItem, true, 1);
                             }
-                        } else if (GameManager.survival && vector3.x > this.ReturnScreenXEq (785) && vector3.x < this.ReturnScreenXEq (836) && vector3.y > this.ReturnScreenYEq (336) && vector3.y < this.ReturnScreenYEq (383) && this.tmpSelectedItem != 44 && this.tmpSelectedItem != 59 && this.tmpSelectedItem != 63) {
+                        } else if (GameManager.survival && releasePos.x > this.ReturnScreenXEq (785) && releasePos.x < this.ReturnScreenXEq (836) && releasePos.y > this.ReturnScreenYEq (336) && releasePos.y < this.ReturnScreenYEq (383) && this.tmpSelectedItem != 44 && this.tmpSelectedItem != 59 && this.tmpSelectedItem != 63) {
                             if (this.tmpSelectedItem == 48) {
                                 this.RemoveItem (this.tmpSelectedItem, true);
                                 FindObjectOfType<PetAI> ().UnFollow (petId, opica);
                             } else {
-                                int id = 0;
+                                int lurePetId = 0;
                                 if (!GameManager.mpl) {
                                     if (this.items [this.tmpSelectedItem].block.name == "Banana" || this.items [this.tmpSelectedItem].block.name == "Banana Pie" || this.items [this.tmpSelectedItem].block.name == "Banana Cake" || this.items [this.tmpSelectedItem].block.name == "Banana Shroom Cake") {
-                                        id = 5;
+                                        lurePetId = 5;
                                     } else if (this.items [this.tmpSelectedItem].block.name == "Grains" || this.items [this.tmpSelectedItem].block.name == "Bread" || this.items [this.tmpSelectedItem].block.name == "Cereal Bread" || this.items [this.tmpSelectedItem].block.name == "Cereal Shroom Bread") {
-                                        id = 1;
+                                        lurePetId = 1;
                                     } else if (this.items [this.tmpSelectedItem].block.name == "Mango" || this.items [this.tmpSelectedItem].block.name == "Mango Pie" || this.items [this.tmpSelectedItem].block.name == "Mango Cake" || this.items [this.tmpSelectedItem].block.name == "Mango Shroom Cake") {
-                                        id = 2;
+                                        lurePetId = 2;
                                     } else if (this.items [this.tmpSelectedItem].block.name == "Limeberry" || this.items [this.tmpSelectedItem].block.name == "Limeberry Pie" || this.items [this.tmpSelectedItem].block.name == "Limeberry Cake" || this.items [this.tmpSelectedItem].block.name == "Limeberry Shroom Cake") {
-                                        id = 4;
+                                        lurePetId = 4;
                                     } else if (this.items [this.tmpSelectedItem].block.name == "Raw Oyster" || this.items [this.tmpSelectedItem].block.name == "Raw Sailfish" || this.items [this.tmpSelectedItem].block.name == "Raw Turtle Meat" || this.items [this.tmpSelectedItem].block.name == "Squid Tentacle") {
-                                        id = 12;
+                                        lurePetId = 12;
                                     }
                                 }
-                                Vector3i vector3i = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
+                                Vector3i dropCenter = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
                                 // A whole-stack drag drops the full count and empties the slot. A
                                 // single lift drops one item, already taken off the slot when it
                                 // was pressed.
                                 if (this.split) {
                                     if (this.items [this.tmpSelectedItem].count > 0) {
                                         Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
-                                        Vector3i vector3i2 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
-                                        vector3i2.y = Map.instance.GetHigherEmptyY (vector3i2);
-                                        GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i2.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i2.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
-                                        gameObject3.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
-                                        gameObject3.GetComponent<SmallCubeCollision> ().count = this.items [this.tmpSelectedItem].count;
+                                        Vector3i dropPos = new Vector3i (dropCenter.x - 1 + UnityEngine.Random.Range (0, 3), dropCenter.y, dropCenter.z - 1 + UnityEngine.Random.Range (0, 3));
+                                        dropPos.y = Map.instance.GetHigherEmptyY (dropPos);
+                                        GameObject dropped = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (dropPos.x + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.y + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                                        dropped.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
+                                        dropped.GetComponent<SmallCubeCollision> ().count = this.items [this.tmpSelectedItem].count;
                                         if (this.items [this.tmpSelectedItem].block.newItem && !this.items [this.tmpSelectedItem].block.IsBed ()) {
-                                            gameObject3.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block.newItem;
+                                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block.newItem;
                                         } else {
-                                            gameObject3.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block;
+                                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block;
                                         }
-                                        if (id > 0) {
-                                            this.PetZaBananom (id, gameObject3);
+                                        if (lurePetId > 0) {
+                                            this.PetZaBananom (lurePetId, dropped);
                                         }
                                     }
                                     this.RemoveItem (this.tmpSelectedItem, true);
                                 } else {
                                     Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
-                                    Vector3i vector3i3 = new Vector3i (vector3i.x - 1 + UnityEngine.Random.Range (0, 3), vector3i.y, vector3i.z - 1 + UnityEngine.Random.Range (0, 3));
-                                    vector3i3.y = Map.instance.GetHigherEmptyY (vector3i3);
-                                    GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i3.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i3.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i3.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
-                                    gameObject4.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
+                                    Vector3i dropPos = new Vector3i (dropCenter.x - 1 + UnityEngine.Random.Range (0, 3), dropCenter.y, dropCenter.z - 1 + UnityEngine.Random.Range (0, 3));
+                                    dropPos.y = Map.instance.GetHigherEmptyY (dropPos);
+                                    GameObject dropped = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (dropPos.x + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.y + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                                    dropped.GetComponent<SmallCubeCollision> ().hp = this.items [this.tmpSelectedItem].hp;
                                     if (this.items [this.tmpSelectedItem].block.newItem && !this.items [this.tmpSelectedItem].block.IsBed ()) {
-                                        gameObject4.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block.newItem;
+                                        dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block.newItem;
                                     } else {
-                                        gameObject4.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block;
+                                        dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.tmpSelectedItem].block;
                                     }
-                                    if (id > 0) {
-                                        this.PetZaBananom (id, gameObject4);
+                                    if (lurePetId > 0) {
+                                        this.PetZaBananom (lurePetId, dropped);
                                     }
                                 }
                             }
@@ -1038,62 +1038,62 @@ public partial class Inventory : MonoBehaviour
                         } else {
                             this.movItem = null;
                         }
-                    } else if (GameManager.survival && this.typ == 0 && vector3.x >= this.ReturnScreenXEq (428) && vector3.x < this.ReturnScreenXEq (530) && vector3.y >= this.ReturnScreenYEq (310) && vector3.y < this.ReturnScreenYEq (404)) {
+                    } else if (GameManager.survival && this.typ == 0 && releasePos.x >= this.ReturnScreenXEq (428) && releasePos.x < this.ReturnScreenXEq (530) && releasePos.y >= this.ReturnScreenYEq (310) && releasePos.y < this.ReturnScreenYEq (404)) {
                         if (this.items [this.selectedItem].block) {
-                            int num25 = 40 + 2 * ((int)(vector3.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
-                            if (this.tmpSelectedItem == num25) {
-                                this.items [num25] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
-                                this.ShowItemInInventory (num25, true);
+                            int targetSlot = 40 + 2 * ((int)(releasePos.y - this.ReturnScreenYEq (310)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (428)) / (double)this.ReturnScreenXEq (51));
+                            if (this.tmpSelectedItem == targetSlot) {
+                                this.items [targetSlot] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
+                                this.ShowItemInInventory (targetSlot, true);
                                 this.RemoveItem (this.selectedItem, false);
                                 this.StartCrafting ();
                             }
                         }
-                    } else if (GameManager.survival && this.typ == 1 && vector3.x >= this.ReturnScreenXEq (301) && vector3.x < this.ReturnScreenXEq (454) && vector3.y >= this.ReturnScreenYEq (263) && vector3.y < this.ReturnScreenYEq (404)) {
+                    } else if (GameManager.survival && this.typ == 1 && releasePos.x >= this.ReturnScreenXEq (301) && releasePos.x < this.ReturnScreenXEq (454) && releasePos.y >= this.ReturnScreenYEq (263) && releasePos.y < this.ReturnScreenYEq (404)) {
                         if (this.items [this.selectedItem].block) {
-                            int num26 = 50 + 3 * ((int)(vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
-                            if (this.tmpSelectedItem == num26) {
-                                this.items [num26] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
-                                this.ShowItemInInventory (num26, true);
+                            int targetSlot = 50 + 3 * ((int)(releasePos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (301)) / (double)this.ReturnScreenXEq (51));
+                            if (this.tmpSelectedItem == targetSlot) {
+                                this.items [targetSlot] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
+                                this.ShowItemInInventory (targetSlot, true);
                                 this.RemoveItem (this.selectedItem, false);
                                 this.StartCrafting ();
                             }
                         }
-                    } else if (GameManager.survival && this.typ == 2 && ((vector3.x >= this.ReturnScreenXEq (351) && vector3.x < this.ReturnScreenXEq (453) && vector3.y >= this.ReturnScreenYEq (359) && vector3.y < this.ReturnScreenYEq (406)) || (vector3.x >= this.ReturnScreenXEq (377) && vector3.x < this.ReturnScreenXEq (428) && vector3.y >= this.ReturnScreenYEq (261) && vector3.y < this.ReturnScreenYEq (308)))) {
+                    } else if (GameManager.survival && this.typ == 2 && ((releasePos.x >= this.ReturnScreenXEq (351) && releasePos.x < this.ReturnScreenXEq (453) && releasePos.y >= this.ReturnScreenYEq (359) && releasePos.y < this.ReturnScreenYEq (406)) || (releasePos.x >= this.ReturnScreenXEq (377) && releasePos.x < this.ReturnScreenXEq (428) && releasePos.y >= this.ReturnScreenYEq (261) && releasePos.y < this.ReturnScreenYEq (308)))) {
                         if (this.items [this.selectedItem].block) {
-                            int num27;
-                            if (vector3.x >= this.ReturnScreenXEq (351) && vector3.x < this.ReturnScreenXEq (453) && vector3.y >= this.ReturnScreenYEq (359) && vector3.y < this.ReturnScreenYEq (406)) {
-                                num27 = 60 + (int)((double)(vector3.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
+                            int targetSlot;
+                            if (releasePos.x >= this.ReturnScreenXEq (351) && releasePos.x < this.ReturnScreenXEq (453) && releasePos.y >= this.ReturnScreenYEq (359) && releasePos.y < this.ReturnScreenYEq (406)) {
+                                targetSlot = 60 + (int)((double)(releasePos.x - this.ReturnScreenXEq (351)) / (double)this.ReturnScreenXEq (51));
                             } else {
-                                num27 = 62;
+                                targetSlot = 62;
                             }
-                            if (this.tmpSelectedItem == num27) {
-                                this.items [num27] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
-                                this.ShowItemInInventory (num27, true);
+                            if (this.tmpSelectedItem == targetSlot) {
+                                this.items [targetSlot] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
+                                this.ShowItemInInventory (targetSlot, true);
                                 this.RemoveItem (this.selectedItem, false);
                                 this.StartCrafting ();
                             }
                         }
-                    } else if ((this.typ == 0 && this.items [44].block && !this.items [44].block.bag) || (this.typ == 1 && this.items [59].block && !this.items [59].block.bag) || (this.typ == 2 && this.items [63].block && this.palivoTimer <= 0f && vector3.x >= this.ReturnScreenXEq (172) && vector3.x < this.ReturnScreenXEq (682))) {
-                        if (vector3.y < this.ReturnScreenYEq (238)) {
-                            int num28;
-                            if (vector3.y >= this.ReturnScreenYEq (5) && vector3.y <= this.ReturnScreenYEq (52)) {
-                                num28 = (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
-                            } else if ((vector3.y >= this.ReturnScreenYEq (97) && vector3.y < this.ReturnScreenYEq (144) && this.bag > 1) || (vector3.y >= this.ReturnScreenYEq (144) && vector3.y < this.ReturnScreenYEq (191) && this.bag > 0) || (vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238) && this.bag > -1)) {
-                                num28 = column * (3 - (int)(vector3.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                    } else if ((this.typ == 0 && this.items [44].block && !this.items [44].block.bag) || (this.typ == 1 && this.items [59].block && !this.items [59].block.bag) || (this.typ == 2 && this.items [63].block && this.palivoTimer <= 0f && releasePos.x >= this.ReturnScreenXEq (172) && releasePos.x < this.ReturnScreenXEq (682))) {
+                        if (releasePos.y < this.ReturnScreenYEq (238)) {
+                            int targetSlot;
+                            if (releasePos.y >= this.ReturnScreenYEq (5) && releasePos.y <= this.ReturnScreenYEq (52)) {
+                                targetSlot = (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                            } else if ((releasePos.y >= this.ReturnScreenYEq (97) && releasePos.y < this.ReturnScreenYEq (144) && this.bag > 1) || (releasePos.y >= this.ReturnScreenYEq (144) && releasePos.y < this.ReturnScreenYEq (191) && this.bag > 0) || (releasePos.y >= this.ReturnScreenYEq (191) && releasePos.y < this.ReturnScreenYEq (238) && this.bag > -1)) {
+                                targetSlot = column * (3 - (int)(releasePos.y - this.ReturnScreenYEq (97)) / this.ReturnScreenYEq (47)) + (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
                             } else {
                                 this.click = false;
                                 return;
                             }
-                            if (this.tmpSelectedItem == num28) {
+                            if (this.tmpSelectedItem == targetSlot) {
                                 if (this.typ == 0) {
-                                    this.items [num28] = new Item (this.items [44].block, this.sub, this.items [44].hp);
+                                    this.items [targetSlot] = new Item (this.items [44].block, this.sub, this.items [44].hp);
                                 } else if (this.typ == 1) {
-                                    this.items [num28] = new Item (this.items [59].block, this.sub, this.items [59].hp);
+                                    this.items [targetSlot] = new Item (this.items [59].block, this.sub, this.items [59].hp);
                                 } else if (this.typ == 2) {
-                                    this.items [num28] = new Item (this.items [63].block, this.sub, this.items [63].hp);
+                                    this.items [targetSlot] = new Item (this.items [63].block, this.sub, this.items [63].hp);
                                 }
-                                this.ShowItemInInventory (num28, true);
-                                this.SetSelectedItem (num28);
+                                this.ShowItemInInventory (targetSlot, true);
+                                this.SetSelectedItem (targetSlot);
                                 this.VyberNovehoItemu (this.sub);
                                 if (this.typ == 0) {
                                     this.RemoveItem (44, false);
@@ -1108,17 +1108,17 @@ public partial class Inventory : MonoBehaviour
                                 }
                             }
                         }
-                    } else if (this.typ == 3 && vector3.y >= this.ReturnScreenYEq (191) && vector3.y < this.ReturnScreenYEq (238) && vector3.x >= this.ReturnScreenXEq (172) && vector3.x < this.ReturnScreenXEq (682) && this.items [this.selectedItem].block) {
-                        int num6 = 64 + (int)((double)(vector3.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
-                        if (this.tmpSelectedItem == num6) {
-                            this.items [num6] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
-                            this.ShowItemInInventory (num6, true);
+                    } else if (this.typ == 3 && releasePos.y >= this.ReturnScreenYEq (191) && releasePos.y < this.ReturnScreenYEq (238) && releasePos.x >= this.ReturnScreenXEq (172) && releasePos.x < this.ReturnScreenXEq (682) && this.items [this.selectedItem].block) {
+                        int targetSlot = 64 + (int)((double)(releasePos.x - this.ReturnScreenXEq (172)) / (double)this.ReturnScreenXEq (51));
+                        if (this.tmpSelectedItem == targetSlot) {
+                            this.items [targetSlot] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
+                            this.ShowItemInInventory (targetSlot, true);
                             this.RemoveItem (this.selectedItem, false);
                         }
-                    } else if (vector3.x >= this.ReturnScreenXEq (222) && vector3.x < this.ReturnScreenXEq (273) && vector3.y >= this.ReturnScreenYEq (310) && vector3.y < this.ReturnScreenYEq (357) && GameManager.survival && this.typ == 0 && this.items [44].block && this.items [44].block.bag) {
-                        int bag_int2 = this.items [44].block.bag_int;
-                        if (bag_int2 > this.bag) {
-                            this.bag = bag_int2;
+                    } else if (releasePos.x >= this.ReturnScreenXEq (222) && releasePos.x < this.ReturnScreenXEq (273) && releasePos.y >= this.ReturnScreenYEq (310) && releasePos.y < this.ReturnScreenYEq (357) && GameManager.survival && this.typ == 0 && this.items [44].block && this.items [44].block.bag) {
+                        int bag_int = this.items [44].block.bag_int;
+                        if (bag_int > this.bag) {
+                            this.bag = bag_int;
                             this.DajBagNaChribet ();
                             this.ShowBag ();
                             this.items [46] = new Item (this.items [44].block, this.sub, this.items [44].hp);
@@ -1127,66 +1127,66 @@ public partial class Inventory : MonoBehaviour
                         this.VyberNovehoItemu (this.sub);
                         this.RemoveItem (44, true);
                         this.StartCrafting ();
-                    } else if (vector3.x >= this.ReturnScreenXEq (273) && vector3.x < this.ReturnScreenXEq (324) && vector3.y >= this.ReturnScreenYEq (263) && vector3.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0 && this.items [44].block && this.items [44].block.oblecenie) {
-                        int num29 = 45 + 2 * (int)((vector3.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
-                        if (this.tmpSelectedItem == num29 && this.items [44].block.oblecenie_typ == num29 - 40) {
-                            this.items [num29] = new Item (this.items [44].block, 1, this.items [44].hp);
+                    } else if (releasePos.x >= this.ReturnScreenXEq (273) && releasePos.x < this.ReturnScreenXEq (324) && releasePos.y >= this.ReturnScreenYEq (263) && releasePos.y < this.ReturnScreenYEq (404) && GameManager.survival && this.typ == 0 && this.items [44].block && this.items [44].block.oblecenie) {
+                        int targetSlot = 45 + 2 * (int)((releasePos.y - this.ReturnScreenYEq (263)) / this.ReturnScreenYEq (47));
+                        if (this.tmpSelectedItem == targetSlot && this.items [44].block.oblecenie_typ == targetSlot - 40) {
+                            this.items [targetSlot] = new Item (this.items [44].block, 1, this.items [44].hp);
                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                             this.VyberNovehoItemu (1);
                             this.RemoveItem (44, true);
                             this.StartCrafting ();
                         }
-                    } else if (this.koscl && this.items [this.selectedItem].count > 0 && vector3.x > this.ReturnScreenXEq (785) && vector3.x < this.ReturnScreenXEq (836) && vector3.y > this.ReturnScreenYEq (336) && vector3.y < this.ReturnScreenYEq (383)) {
+                    } else if (this.koscl && this.items [this.selectedItem].count > 0 && releasePos.x > this.ReturnScreenXEq (785) && releasePos.x < this.ReturnScreenXEq (836) && releasePos.y > this.ReturnScreenYEq (336) && releasePos.y < this.ReturnScreenYEq (383)) {
                         Sound.Play (Sound.clip [191], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
-                        int num30 = 0;
+                        int lurePetId = 0;
                         if (!GameManager.mpl) {
                             if (this.items [this.selectedItem].block.name == "Banana" || this.items [this.selectedItem].block.name == "Banana Pie" || this.items [this.selectedItem].block.name == "Banana Cake" || this.items [this.selectedItem].block.name == "Banana Shroom Cake") {
-                                num30 = 5;
+                                lurePetId = 5;
                             } else if (this.items [this.selectedItem].block.name == "Grains" || this.items [this.selectedItem].block.name == "Bread" || this.items [this.selectedItem].block.name == "Cereal Bread" || this.items [this.selectedItem].block.name == "Cereal Shroom Bread") {
-                                num30 = 1;
+                                lurePetId = 1;
                             } else if (this.items [this.selectedItem].block.name == "Mango" || this.items [this.selectedItem].block.name == "Mango Pie" || this.items [this.selectedItem].block.name == "Mango Cake" || this.items [this.selectedItem].block.name == "Mango Shroom Cake") {
-                                num30 = 2;
+                                lurePetId = 2;
                             } else if (this.items [this.selectedItem].block.name == "Limeberry" || this.items [this.selectedItem].block.name == "Limeberry Pie" || this.items [this.selectedItem].block.name == "Limeberry Cake" || this.items [this.selectedItem].block.name == "Limeberry Shroom Cake") {
-                                num30 = 4;
+                                lurePetId = 4;
                             } else if (this.items [this.selectedItem].block.name == "Raw Oyster" || this.items [this.selectedItem].block.name == "Raw Sailfish" || this.items [this.selectedItem].block.name == "Raw Turtle Meat" || this.items [this.selectedItem].block.name == "Squid Tentacle") {
-                                num30 = 12;
+                                lurePetId = 12;
                             }
                         }
-                        Vector3i vector3i4 = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
+                        Vector3i dropCenter = Vector3i.Floor (base.transform.position + base.transform.forward * 6f);
                         // A trash-click drop scatters wider than a key drop: 5x5 cells instead of
                         // 3x3.
-                        Vector3i vector3i5 = new Vector3i (vector3i4.x - 2 + UnityEngine.Random.Range (0, 5), vector3i4.y, vector3i4.z - 2 + UnityEngine.Random.Range (0, 5));
-                        vector3i5.y = Map.instance.GetHigherEmptyY (vector3i5);
-                        GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (vector3i5.x + 0.25f * UnityEngine.Random.Range (1, 4), vector3i5.y + 0.25f * UnityEngine.Random.Range (1, 4), vector3i5.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
-                        gameObject5.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
+                        Vector3i dropPos = new Vector3i (dropCenter.x - 2 + UnityEngine.Random.Range (0, 5), dropCenter.y, dropCenter.z - 2 + UnityEngine.Random.Range (0, 5));
+                        dropPos.y = Map.instance.GetHigherEmptyY (dropPos);
+                        GameObject dropped = UnityEngine.Object.Instantiate<GameObject> (this._smallCube, new Vector3 (dropPos.x + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.y + 0.25f * UnityEngine.Random.Range (1, 4), dropPos.z + 0.25f * UnityEngine.Random.Range (1, 4)), new Quaternion (0f, 0f, 0f, 0f));
+                        dropped.GetComponent<SmallCubeCollision> ().hp = this.items [this.selectedItem].hp;
                         if (this.items [this.selectedItem].block.newItem && !this.items [this.selectedItem].block.IsBed ()) {
-                            gameObject5.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block.newItem;
+                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block.newItem;
                         } else {
-                            gameObject5.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block;
+                            dropped.GetComponent<SmallCubeCollision> ().block = this.items [this.selectedItem].block;
                         }
-                        if (num30 > 0) {
-                            this.PetZaBananom (num30, gameObject5);
+                        if (lurePetId > 0) {
+                            this.PetZaBananom (lurePetId, dropped);
                         }
                         this.RemoveItem (this.selectedItem, false);
                         this.koscl = false;
-                    } else if (this.typ == 4 && vector3.x >= this.ReturnScreenXEq (223) && vector3.x < this.ReturnScreenXEq (631) && vector3.y >= this.ReturnScreenYEq (261) && vector3.y < this.ReturnScreenYEq (308)) {
-                        int num31 = 82 + (int)((double)(vector3.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
+                    } else if (this.typ == 4 && releasePos.x >= this.ReturnScreenXEq (223) && releasePos.x < this.ReturnScreenXEq (631) && releasePos.y >= this.ReturnScreenYEq (261) && releasePos.y < this.ReturnScreenYEq (308)) {
+                        int targetSlot = 82 + (int)((double)(releasePos.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51));
                         // Trader click-to-pay places one price item, only if the paired buy slot
                         // is unlocked.
-                        if (this.tmpSelectedItem == num31 && this.items [this.selectedItem].count > 0 && this.items [this.selectedItem].block.name == Trader.priceName [this.trader.GetComponent<Trader> ().ID] && this.items [num31 - 8].count > 0) {
+                        if (this.tmpSelectedItem == targetSlot && this.items [this.selectedItem].count > 0 && this.items [this.selectedItem].block.name == Trader.priceName [this.trader.GetComponent<Trader> ().ID] && this.items [targetSlot - 8].count > 0) {
                             this.items [this.tmpSelectedItem] = new Item (this.items [this.selectedItem].block, 1, this.items [this.selectedItem].hp);
                             this.ShowItemInInventory (this.tmpSelectedItem, true);
                             this.RemoveItem (this.selectedItem, false);
-                            this.trader.GetComponent<Trader> ().OdomkniZamkni ((int)((double)(vector3.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51)), this.items [this.tmpSelectedItem].count);
+                            this.trader.GetComponent<Trader> ().OdomkniZamkni ((int)((double)(releasePos.x - this.ReturnScreenXEq (223)) / (double)this.ReturnScreenXEq (51)), this.items [this.tmpSelectedItem].count);
                         }
                     }
                 } else if (VypinacGUI.vypni) {
                     // Outside crafting, a release on the hotbar selects a slot. The clickable span
                     // narrows in multiplayer modes 1 and 2. In mode 1 a 25 px shift lines the
                     // index up with the narrowed bar.
-                    if (((GameManager.mpl && GameManager.mpmode == 1) ? (vector3.x >= this.ReturnScreenXEq (350) && vector3.x < this.ReturnScreenXEq (503)) : ((GameManager.mpl && GameManager.mpmode == 2) ? (vector3.x >= this.ReturnScreenXEq (325) && vector3.x < this.ReturnScreenXEq (529)) : (vector3.x >= this.ReturnScreenXEq (172) && vector3.x < this.ReturnScreenXEq (682)))) && vector3.y >= this.ReturnScreenYEq (5) && vector3.y <= this.ReturnScreenYEq (52)) {
+                    if (((GameManager.mpl && GameManager.mpmode == 1) ? (releasePos.x >= this.ReturnScreenXEq (350) && releasePos.x < this.ReturnScreenXEq (503)) : ((GameManager.mpl && GameManager.mpmode == 2) ? (releasePos.x >= this.ReturnScreenXEq (325) && releasePos.x < this.ReturnScreenXEq (529)) : (releasePos.x >= this.ReturnScreenXEq (172) && releasePos.x < this.ReturnScreenXEq (682)))) && releasePos.y >= this.ReturnScreenYEq (5) && releasePos.y <= this.ReturnScreenYEq (52)) {
                         Sound.Play (Sound.clip [30], (!this.playerGP) ? Sound.LISTENER.PC : Sound.LISTENER.GAMEPAD);
-                        this.SetSelectedItem ((int)((double)(vector3.x - this.ReturnScreenXEq (172) + ((!GameManager.mpl || GameManager.mpmode != 1) ? 0f : this.ReturnScreenXEq (25))) / (double)this.ReturnScreenXEq (51)));
+                        this.SetSelectedItem ((int)((double)(releasePos.x - this.ReturnScreenXEq (172) + ((!GameManager.mpl || GameManager.mpmode != 1) ? 0f : this.ReturnScreenXEq (25))) / (double)this.ReturnScreenXEq (51)));
                     }
                 }
                 this.click = false;
@@ -1210,29 +1210,29 @@ public partial class Inventory : MonoBehaviour
         // slot stops the furnace at once and drains the bar.
         if (this.crafting && this.palivoTimer > 0f) {
             if (this.items [63].block) {
-                float num32 = -Time.deltaTime;
-                this.palivoTimer += num32;
-                this.furnace.transform.GetChild(0).GetComponent<Bar>().AddVal(num32);
+                float fuelStep = -Time.deltaTime;
+                this.palivoTimer += fuelStep;
+                this.furnace.transform.GetChild(0).GetComponent<Bar>().AddVal(fuelStep);
                 if (this.palivoTimer <= 0f) {
                     if (!this.furnace.transform.GetChild(1).gameObject.activeSelf) {
                         this.furnace.transform.GetChild(1).gameObject.SetActive(true);
-                        GameObject[] array24 = GameObject.FindGameObjectsWithTag ("furnaceSound");
-                        for (int i2 = 0; i2 < array24.Length; i2++) {
-                            if (array24 [i2]) {
-                                UnityEngine.Object.Destroy (array24 [i2]);
+                        GameObject[] furnaceSounds = GameObject.FindGameObjectsWithTag ("furnaceSound");
+                        for (int i = 0; i < furnaceSounds.Length; i++) {
+                            if (furnaceSounds [i]) {
+                                UnityEngine.Object.Destroy (furnaceSounds [i]);
                             }
                         }
-                        GameObject[] array25 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
-                        for (int j2 = 0; j2 < array25.Length; j2++) {
-                            if (array25 [j2]) {
-                                array25 [j2].GetComponent<ParticleEmitter>().maxEmission = 0f;
+                        GameObject[] furnaceSmokes = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
+                        for (int i = 0; i < furnaceSmokes.Length; i++) {
+                            if (furnaceSmokes [i]) {
+                                furnaceSmokes [i].GetComponent<ParticleEmitter>().maxEmission = 0f;
                             }
                         }
-                        Vector3i vector3i = Vector3i.Floor(this.furnacepos);
+                        Vector3i furnaceCell = Vector3i.Floor(this.furnacepos);
                         // The world furnace is looked up by the name "Furnace#x#y#z" from its
                         // floored position. This name format must match the one used when furnaces
                         // are spawned.
-                        GameObject.Find("Furnace#" + vector3i.x + "#" + vector3i.y + "#" + vector3i.z).GetComponentInChildren<FurnanceControl>().SetFurnanceActive(false);
+                        GameObject.Find("Furnace#" + furnaceCell.x + "#" + furnaceCell.y + "#" + furnaceCell.z).GetComponentInChildren<FurnanceControl>().SetFurnanceActive(false);
                     }
                 } else {
                     if (GameObject.FindGameObjectsWithTag ("furnaceSound").Length == 0) {
@@ -1243,23 +1243,23 @@ public partial class Inventory : MonoBehaviour
                     }
                 }
             } else {
-                GameObject[] array26 = GameObject.FindGameObjectsWithTag ("furnaceSound");
-                for (int k2 = 0; k2 < array26.Length; k2++) {
-                    if (array26 [k2]) {
-                        UnityEngine.Object.Destroy (array26 [k2]);
+                GameObject[] furnaceSounds = GameObject.FindGameObjectsWithTag ("furnaceSound");
+                for (int i = 0; i < furnaceSounds.Length; i++) {
+                    if (furnaceSounds [i]) {
+                        UnityEngine.Object.Destroy (furnaceSounds [i]);
                     }
                 }
-                GameObject[] array27 = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
-                for (int l2 = 0; l2 < array27.Length; l2++) {
-                    if (array27 [l2]) {
-                        array27 [l2].GetComponent<ParticleEmitter>().maxEmission = 0f;
+                GameObject[] furnaceSmokes = GameObject.FindGameObjectsWithTag ("furnaceSmoke");
+                for (int i = 0; i < furnaceSmokes.Length; i++) {
+                    if (furnaceSmokes [i]) {
+                        furnaceSmokes [i].GetComponent<ParticleEmitter>().maxEmission = 0f;
                     }
                 }
                 this.furnace.transform.GetChild(1).gameObject.SetActive(false);
                 this.palivoTimer = 0f;
                 this.furnace.transform.GetChild(0).GetComponent<Bar>().AddVal(-this.furnace.transform.GetChild(0).GetComponent<Bar>().val);
-                Vector3i vector3i2 = Vector3i.Floor(this.furnacepos);
-                GameObject.Find("Furnace#" + vector3i2.x + "#" + vector3i2.y + "#" + vector3i2.z).GetComponentInChildren<FurnanceControl>().SetFurnanceActive(false);
+                Vector3i furnaceCell = Vector3i.Floor(this.furnacepos);
+                GameObject.Find("Furnace#" + furnaceCell.x + "#" + furnaceCell.y + "#" + furnaceCell.z).GetComponentInChildren<FurnanceControl>().SetFurnanceActive(false);
             }
         }
         if (GameManager.survival) {
