@@ -27,24 +27,24 @@ public partial class Inventory : MonoBehaviour
                 // unlocked count into the paired slot and resets the lock.
                 if (tmpSelectedItem >= 74 && tmpSelectedItem < 82)
                 {
-                    int tru = tmpSelectedItem - 74;
-                    int A = trader.GetComponent<Trader>().IsUnLocked(tru);
-                    if (A == 0)
+                    int offer = tmpSelectedItem - 74;
+                    int unlockedCount = trader.GetComponent<Trader>().IsUnLocked(offer);
+                    if (unlockedCount == 0)
                     {
                         RemoveItem(tmpSelectedItem + 8);
                     }
                     else
                     {
-                        items[tmpSelectedItem + 8].count = A;
+                        items[tmpSelectedItem + 8].count = unlockedCount;
                         ShowItemInInventory(tmpSelectedItem + 8, true);
-                        trader.GetComponent<Trader>().OdomkniZamkni(tru, 0);
+                        trader.GetComponent<Trader>().OdomkniZamkni(offer, 0);
                     }
-                    trader.GetComponent<Trader>().Kupa(tru);
+                    trader.GetComponent<Trader>().Kupa(offer);
                 }
                 else if (tmpSelectedItem >= 82 && tmpSelectedItem < 90)
                 {
-                    int tru2 = tmpSelectedItem - 82;
-                    trader.GetComponent<Trader>().OdomkniZamkni(tru2, items[tmpSelectedItem].count);
+                    int offer = tmpSelectedItem - 82;
+                    trader.GetComponent<Trader>().OdomkniZamkni(offer, items[tmpSelectedItem].count);
                 }
                 // The trader has no recipe result, so sub goes back to 1, keeping the division in
                 // VyberNovehoItemu defined.
@@ -615,9 +615,9 @@ public partial class Inventory : MonoBehaviour
             craftingInventory.transform.Find("level").GetComponent<UpdateText>().UpdateName(level);
             // Sizes are scaled from an 854x480 reference screen. The experience bar is 79 units
             // wide at a full level.
-            float skal = Screen.width / 854f;
-            float skal2 = Screen.height / 480f;
-            craftingInventory.transform.Find("expGP").GetComponent<GUITexture>().pixelInset = new Rect((int)(-40 * skal), (int)(-4 * skal2), (int)(skal * 79 * exp / expOnCurLevel), (int)(7 * skal2));
+            float scaleX = Screen.width / 854f;
+            float scaleY = Screen.height / 480f;
+            craftingInventory.transform.Find("expGP").GetComponent<GUITexture>().pixelInset = new Rect((int)(-40 * scaleX), (int)(-4 * scaleY), (int)(scaleX * 79 * exp / expOnCurLevel), (int)(7 * scaleY));
         }
     }
 

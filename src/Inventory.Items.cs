@@ -751,10 +751,10 @@ public partial class Inventory : MonoBehaviour
 		GameObject icon = items[id].icon;
 		if (icon)
 		{
-			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
+			float barLeft = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
 			// At zero, voda items are kept. Block 392 is swapped for an Empty Canister in the same
 			// slot, and block 381 stays in place.
-			if (tmp <= 0f && !items[id].block.voda)
+			if (barLeft <= 0f && !items[id].block.voda)
 			{
 				if (items[id].block.blockID == 392)
 				{
@@ -770,10 +770,10 @@ public partial class Inventory : MonoBehaviour
 			}
 			else
 			{
-				items[id].hp = tmp;
+				items[id].hp = barLeft;
 			}
 			// Returns true while durability remains.
-			return tmp > 0f;
+			return barLeft > 0f;
 		}
 		else
 		{
@@ -804,8 +804,8 @@ public partial class Inventory : MonoBehaviour
 		GameObject icon = items[lampasId].icon;
 		if (icon)
 		{
-			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
-			if (tmp <= 0f)
+			float barLeft = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
+			if (barLeft <= 0f)
 			{
 				builder.LampasSvetlo();
 				RemoveItem(lampasId, true);
@@ -814,7 +814,7 @@ public partial class Inventory : MonoBehaviour
 			}
 			else
 			{
-				items[lampasId].hp = tmp;
+				items[lampasId].hp = barLeft;
 			}
 		}
 	}
@@ -835,10 +835,10 @@ public partial class Inventory : MonoBehaviour
 		GameObject icon = items[id].icon;
 		if (icon)
 		{
-			float tmp = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
+			float barLeft = icon.transform.GetChild(1).GetComponent<Bar>().AddVal(-val);
 			// When a luk item reaches zero it is flagged through siZlomil only. It is not removed
 			// here and its hp is not updated.
-			if (tmp <= 0f)
+			if (barLeft <= 0f)
 			{
 				if (luk)
 				{
@@ -847,7 +847,7 @@ public partial class Inventory : MonoBehaviour
 			}
 			else
 			{
-				items[id].hp = tmp;
+				items[id].hp = barLeft;
 			}
 		}
 	}

@@ -300,13 +300,13 @@ public partial class Inventory : MonoBehaviour
 		// Eleven consecutive slots from the page base, one per animal id.
 		for (int i = 0; i < 11; ++i)
 		{
-			int tmp = ix + i;
-			if (items[tmp].count > 0)
+			int slot = ix + i;
+			if (items[slot].count > 0)
 			{
-				if ((items[tmp].block.blockID >= 430 && items[tmp].block.blockID <= 440))
+				if ((items[slot].block.blockID >= 430 && items[slot].block.blockID <= 440))
 				{
-					items[tmp].count = pocetAnimalsCretive;
-					UpdateCount(itemname + tmp, pocet);
+					items[slot].count = pocetAnimalsCretive;
+					UpdateCount(itemname + slot, pocet);
 				}
 			}
 		}
@@ -615,11 +615,11 @@ public partial class Inventory : MonoBehaviour
 	{
 		if (items[selectedItem].block && items[selectedItem].block.oblecenie)
 		{
-			int ostatok = items[selectedItem].block.oblecenie_typ + 40;
-			Item ntmp = new Item(items[selectedItem].block, 1, items[selectedItem].hp);
-			items[selectedItem] = items[ostatok];
-			items[ostatok] = ntmp;
-			ShowItemInInventory(ostatok, true);
+			int armorSlot = items[selectedItem].block.oblecenie_typ + 40;
+			Item equipped = new Item(items[selectedItem].block, 1, items[selectedItem].hp);
+			items[selectedItem] = items[armorSlot];
+			items[armorSlot] = equipped;
+			ShowItemInInventory(armorSlot, true);
 			ShowItemInInventory(selectedItem, true);
 			if (items[selectedItem].block && VypinacGUI.vypni)
 				SetSelectedItemName(items[selectedItem].block.itemName);
@@ -628,40 +628,40 @@ public partial class Inventory : MonoBehaviour
 			// The worn models are updated only while crafting is closed.
 			if (!crafting)
 			{
-				if (ostatok == 45)
+				if (armorSlot == 45)
 				{
-					SteamStatsAndAchievements.Armor[0] = items[ostatok].block.name;
+					SteamStatsAndAchievements.Armor[0] = items[armorSlot].block.name;
 					steam.OnChangeSomething();
-					SetTextureOnArmor(armorLegMat, items[ostatok].block.name);
+					SetTextureOnArmor(armorLegMat, items[armorSlot].block.name);
 					foreach (GameObject go in armorLeg)
 						go.SetActive(true);
 				}
-				else if (ostatok == 47)
+				else if (armorSlot == 47)
 				{
-					SteamStatsAndAchievements.Armor[1] = items[ostatok].block.name;
+					SteamStatsAndAchievements.Armor[1] = items[armorSlot].block.name;
 					steam.OnChangeSomething();
-					SetTextureOnArmor(armorChestMat, items[ostatok].block.name);
+					SetTextureOnArmor(armorChestMat, items[armorSlot].block.name);
 					foreach (GameObject go in armorChest)
 						go.SetActive(true);
 				}
-				else if (ostatok == 49)
+				else if (armorSlot == 49)
 				{
-					SteamStatsAndAchievements.Armor[2] = items[ostatok].block.name;
+					SteamStatsAndAchievements.Armor[2] = items[armorSlot].block.name;
 					steam.OnChangeSomething();
 					armorHead.SetActive(true);
-					SetTextureOnHeadArmor(armorHeadMatCutOff, armorHeadMatTransparent, items[ostatok].block.name);
+					SetTextureOnHeadArmor(armorHeadMatCutOff, armorHeadMatTransparent, items[armorSlot].block.name);
 				}			
-				if (ostatok == 49 && items[ostatok].block.name == "Diving Helmet")
+				if (armorSlot == 49 && items[armorSlot].block.name == "Diving Helmet")
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.1f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;
 				}
-				else if (ostatok == 49 && items[ostatok].block.name == "Diving Mask")
+				else if (armorSlot == 49 && items[armorSlot].block.name == "Diving Mask")
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.2f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;
 				}
-				else if (ostatok == 49)
+				else if (armorSlot == 49)
 				{
 					Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.scale = 0.3f;
                      Ceto.Ocean.Instance.UnderWater.belowAbsorptionModifier.intensity = 1f;

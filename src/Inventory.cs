@@ -181,7 +181,7 @@ public partial class Inventory : MonoBehaviour
         x_dif = 0;
         y_dif = 0;
         wantRain = false;
-        bool isHost = false;
+        bool removed = false;
         playerGP = transform.name == "Player" || transform.name == "Player1";
         // Only one player object is kept for each mode. In multiplayer "Player" is removed, and in
         // single player "Player1" and "Player2" are. A removed object also destroys its power bar,
@@ -190,11 +190,11 @@ public partial class Inventory : MonoBehaviour
         {
             if (transform.name == "Player")
             {
-                isHost = true;
+                removed = true;
                 DestroyImmediate(GetComponent<Builder>().powerBar);
                 gameObject.GetComponent<Stats>().DestroyGO();
                 // DestroyImmediate on this object takes effect at once. The code after it only
-                // reads the isHost flag and the static scene, and never uses this component's
+                // reads the removed flag and the static scene, and never uses this component's
                 // panels.
                 DestroyImmediate(gameObject);
                 DestroyImmediate(GameObject.Find("statsObjs"));
@@ -202,7 +202,7 @@ public partial class Inventory : MonoBehaviour
         }
         else if (transform.name == "Player1")
         {
-            isHost = true;
+            removed = true;
             DestroyImmediate(GetComponent<Builder>().powerBar);
             gameObject.GetComponent<Stats>().DestroyGO();
             DestroyImmediate(gameObject);
@@ -210,7 +210,7 @@ public partial class Inventory : MonoBehaviour
         }
         else if (transform.name == "Player2")
         {
-            isHost = true;
+            removed = true;
             DestroyImmediate(GetComponent<Builder>().powerBar);
             gameObject.GetComponent<Stats>().DestroyGO();
             DestroyImmediate(gameObject);
@@ -220,7 +220,7 @@ public partial class Inventory : MonoBehaviour
 
         // Every panel is cloned from its prefab, so each surviving player owns a separate copy.
         // The chest panel reuses the _localInventory0 prefab.
-        if (!isHost)
+        if (!removed)
         {
             if (GameManager.mpl && GameManager.mpmode == 1)
             {
