@@ -424,119 +424,119 @@ public class GameState : MonoBehaviour
 	{
 		Console.WriteLine("-------------saveslot " + slot + " GameManagerSlot " + GameManager.slot);
 		Console.WriteLine("Application.persistentDataPath: " + Application.persistentDataPath);
-		string text = string.Empty;
-		int num = 0;
-		int num2 = 0;
-		string text2 = string.Empty;
-		// A non-empty dir means an island crossing. text then names the destination island using
-		// the same concatenation, for example x 2, y 3, "r" gives "24". text2 "T" marks every key
-		// written in this mode as temporary.
+		string destSlot = string.Empty;
+		int destX = 0;
+		int destY = 0;
+		string tempPrefix = string.Empty;
+		// A non-empty dir means an island crossing. destSlot then names the destination island
+		// using the same concatenation, for example x 2, y 3, "r" gives "24". tempPrefix "T" marks
+		// every key written in this mode as temporary.
 		if (dir != string.Empty)
 		{
 			if (dir == "l")
 			{
-				num = GameManager.islandPos.x;
-				num2 = GameManager.islandPos.y - 1;
+				destX = GameManager.islandPos.x;
+				destY = GameManager.islandPos.y - 1;
 			}
 			else if (dir == "r")
 			{
-				num = GameManager.islandPos.x;
-				num2 = GameManager.islandPos.y + 1;
+				destX = GameManager.islandPos.x;
+				destY = GameManager.islandPos.y + 1;
 			}
 			else if (dir == "d")
 			{
-				num = GameManager.islandPos.x + 1;
-				num2 = GameManager.islandPos.y;
+				destX = GameManager.islandPos.x + 1;
+				destY = GameManager.islandPos.y;
 			}
 			else if (dir == "u")
 			{
-				num = GameManager.islandPos.x - 1;
-				num2 = GameManager.islandPos.y;
+				destX = GameManager.islandPos.x - 1;
+				destY = GameManager.islandPos.y;
 			}
-			text = num + "" + num2;
-			text2 = "T";
+			destSlot = destX + "" + destY;
+			tempPrefix = "T";
 		}
 		MapSaver.id = -1;
-		bool flag = true;
-		byte[] array = null;
+		bool moreChunks = true;
+		byte[] chunk = null;
 		// Export returns true while more chunks remain, so files are written until it returns
 		// false, and the last chunk is written too. MapSaver.id advances per chunk and its final
 		// value is stored as the chunk count key.
-		while (flag)
+		while (moreChunks)
 		{
-			flag = MapSaver.Export(out array);
-			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + GameManager.playerID + "_CL_" + ((!GameManager.survival) ? "C_" : "S_") + text2 + slot + "_" + MapSaver.id + ".sf", array);
-			array = null;
+			moreChunks = MapSaver.Export(out chunk);
+			System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + GameManager.playerID + "_CL_" + ((!GameManager.survival) ? "C_" : "S_") + tempPrefix + slot + "_" + MapSaver.id + ".sf", chunk);
+			chunk = null;
 		}
-		Prefs.SetInt("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "IdSlot" + text2 + slot, MapSaver.id);
+		Prefs.SetInt("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "IdSlot" + tempPrefix + slot, MapSaver.id);
 		// The previous date is read first, from the T key and falling back to the plain key. This
 		// lets it be restored if the platform save below fails.
-		string @string = Prefs.GetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlotT" + ((!(text == string.Empty)) ? text : slot), Prefs.GetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + ((!(text == string.Empty)) ? text : slot), string.Empty));
-		Prefs.SetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + text2 + ((!(text == string.Empty)) ? text : slot), DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
-		if (text == string.Empty)
+		string previousDate = Prefs.GetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlotT" + ((!(destSlot == string.Empty)) ? destSlot : slot), Prefs.GetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + ((!(destSlot == string.Empty)) ? destSlot : slot), string.Empty));
+		Prefs.SetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
+		if (destSlot == string.Empty)
 		{
 			Vector3 position = GameObject.FindGameObjectWithTag("Player").transform.position;
-			Prefs.SetFloat("PosX" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + slot, position.x);
-			Prefs.SetFloat("PosY" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + slot, position.y);
-			Prefs.SetFloat("PosZ" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + slot, position.z);
-			Prefs.SetFloat("RotY" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + slot, GameObject.FindGameObjectWithTag("Player").transform.eulerAngles.y);
-			Prefs.SetFloat("RotX" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + slot, GameObject.Find("Main Camera GP").transform.parent.localRotation.eulerAngles.x);
+			Prefs.SetFloat("PosX" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + slot, position.x);
+			Prefs.SetFloat("PosY" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + slot, position.y);
+			Prefs.SetFloat("PosZ" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + slot, position.z);
+			Prefs.SetFloat("RotY" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + slot, GameObject.FindGameObjectWithTag("Player").transform.eulerAngles.y);
+			Prefs.SetFloat("RotX" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + slot, GameObject.Find("Main Camera GP").transform.parent.localRotation.eulerAngles.x);
 		}
-		Prefs.SetString("Time" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + ((!(text == string.Empty)) ? text : slot), TenkokuWeatherControl.instance.GetTenkokuTime());
-		Prefs.SetString("Weather" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + text2 + ((!(text == string.Empty)) ? text : slot), TenkokuWeatherControl.instance.GetTenkokuWeather());
+		Prefs.SetString("Time" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), TenkokuWeatherControl.instance.GetTenkokuTime());
+		Prefs.SetString("Weather" + ((!GameManager.survival) ? "Creative" : "Survival") + "Slot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), TenkokuWeatherControl.instance.GetTenkokuWeather());
 		Debug.Log("cas pre ulozenie " + TenkokuWeatherControl.instance.GetTenkokuTime());
 		if (GameManager.survival)
 		{
-			Prefs.SetString("ChestsSlot" + text2 + slot, GetChests());
+			Prefs.SetString("ChestsSlot" + tempPrefix + slot, GetChests());
 			// If the destination island was last saved on another game day, its stored cannibals
 			// are dropped so they are generated again. The default equals today's day, so an
 			// island never visited keeps nothing to delete.
-			if (text != string.Empty && Prefs.GetInt("DaySlot" + text2 + text, TenkokuWeatherControl.instance.GetTenkokuDay()) != TenkokuWeatherControl.instance.GetTenkokuDay())
+			if (destSlot != string.Empty && Prefs.GetInt("DaySlot" + tempPrefix + destSlot, TenkokuWeatherControl.instance.GetTenkokuDay()) != TenkokuWeatherControl.instance.GetTenkokuDay())
 			{
-				Prefs.DeleteKey("EnemiesSlot" + text2 + text);
-				Prefs.DeleteKey("PocetKanibalov" + text2 + text);
+				Prefs.DeleteKey("EnemiesSlot" + tempPrefix + destSlot);
+				Prefs.DeleteKey("PocetKanibalov" + tempPrefix + destSlot);
 			}
 			// The day is stamped on both the island being left and the destination, so the
 			// comparison above works on the next crossing.
-			Prefs.SetInt("DaySlot" + text2 + slot, TenkokuWeatherControl.instance.GetTenkokuDay());
-			if (text != string.Empty)
+			Prefs.SetInt("DaySlot" + tempPrefix + slot, TenkokuWeatherControl.instance.GetTenkokuDay());
+			if (destSlot != string.Empty)
 			{
-				Prefs.SetInt("DaySlot" + text2 + text, TenkokuWeatherControl.instance.GetTenkokuDay());
+				Prefs.SetInt("DaySlot" + tempPrefix + destSlot, TenkokuWeatherControl.instance.GetTenkokuDay());
 			}
-			// Keys using text instead of slot belong to the player and travel with them to the
+			// Keys using destSlot instead of slot belong to the player and travel with them to the
 			// destination island. Keys using slot describe the island being left.
-			Prefs.SetString("InventorySlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetInventory(true));
-			Prefs.SetInt("BagSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetBags());
-			Prefs.SetFloat("StatsHPSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetHP());
-			Prefs.SetInt("StatsMealSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetMeal());
-			Prefs.SetInt("StatsWaterSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetWater());
-			Prefs.SetInt("StatsOxySlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetOxy());
-			Prefs.SetString("MobsSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<MobGenerator>().GetMobs());
-			Prefs.SetInt("Jelly" + text2 + slot, UnityEngine.Object.FindObjectOfType<FishGenerator>().GetJelly());
-			Prefs.SetString("PetSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<MobGenerator>().GetPet(dir));
-			Prefs.SetString("EnemiesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetEnemies());
-			Prefs.SetString("VillagerSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<VillagerGenerator>().GetEnemies());
-			Prefs.SetString("SharksSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<SharkGenerator>().GetSharks());
-			Prefs.SetString("FishesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<FishGenerator>().GetFishes());
-			Prefs.SetString("EaglesSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<EagleGenerator>().GetEagles());
-			Prefs.SetString("SpidersSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<SpiderMotherGenerator>().GetSpiderMothers());
-			Prefs.SetInt("PocetKanibalov" + text2 + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetPocet());
-			Prefs.SetString("Trader15sSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<Trader16Generator>().GetTraders());
-			Prefs.SetString("ScorpionsSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<ScorpionMotherGenerator>().GetScorpionMothers());
-			Prefs.SetString("Villager24sSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<VillagerOGenerator>().GetTraders());
-			Prefs.SetString("Trader18sSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<Trader18Generator>().GetTraders());
-			Prefs.SetString("AztecSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<AztecGenerator>().GetEnemies());
-			Prefs.SetString("Zachod" + text2 + slot, UnityEngine.Object.FindObjectOfType<ZachodarGen>().GetZachod());
-			Prefs.SetString("XavierSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<XavierGenerator>().GetXaviers());
-			Prefs.SetString("BoatsSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<BoatGenerator>().GetBoats());
-			Prefs.SetString("BoatSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<BoatGenerator>().GetBoat(dir));
-			Prefs.SetString("FloatingChestSlot" + text2 + slot, (!(UnityEngine.Object.FindObjectOfType<FloatingChest>() == null)) ? UnityEngine.Object.FindObjectOfType<FloatingChest>().GetData() : string.Empty);
-			Prefs.SetInt("IslandSlotx" + text2 + slot, GameManager.islandPos.x);
-			Prefs.SetInt("IslandSloty" + text2 + slot, GameManager.islandPos.y);
-			if (text != string.Empty)
+			Prefs.SetString("InventorySlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetInventory(true));
+			Prefs.SetInt("BagSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetBags());
+			Prefs.SetFloat("StatsHPSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetHP());
+			Prefs.SetInt("StatsMealSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetMeal());
+			Prefs.SetInt("StatsWaterSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetWater());
+			Prefs.SetInt("StatsOxySlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Stats>().GetOxy());
+			Prefs.SetString("MobsSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<MobGenerator>().GetMobs());
+			Prefs.SetInt("Jelly" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<FishGenerator>().GetJelly());
+			Prefs.SetString("PetSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<MobGenerator>().GetPet(dir));
+			Prefs.SetString("EnemiesSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetEnemies());
+			Prefs.SetString("VillagerSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<VillagerGenerator>().GetEnemies());
+			Prefs.SetString("SharksSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<SharkGenerator>().GetSharks());
+			Prefs.SetString("FishesSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<FishGenerator>().GetFishes());
+			Prefs.SetString("EaglesSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<EagleGenerator>().GetEagles());
+			Prefs.SetString("SpidersSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<SpiderMotherGenerator>().GetSpiderMothers());
+			Prefs.SetInt("PocetKanibalov" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<EnemyGenerator>().GetPocet());
+			Prefs.SetString("Trader15sSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<Trader16Generator>().GetTraders());
+			Prefs.SetString("ScorpionsSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<ScorpionMotherGenerator>().GetScorpionMothers());
+			Prefs.SetString("Villager24sSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<VillagerOGenerator>().GetTraders());
+			Prefs.SetString("Trader18sSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<Trader18Generator>().GetTraders());
+			Prefs.SetString("AztecSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<AztecGenerator>().GetEnemies());
+			Prefs.SetString("Zachod" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<ZachodarGen>().GetZachod());
+			Prefs.SetString("XavierSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<XavierGenerator>().GetXaviers());
+			Prefs.SetString("BoatsSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<BoatGenerator>().GetBoats());
+			Prefs.SetString("BoatSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<BoatGenerator>().GetBoat(dir));
+			Prefs.SetString("FloatingChestSlot" + tempPrefix + slot, (!(UnityEngine.Object.FindObjectOfType<FloatingChest>() == null)) ? UnityEngine.Object.FindObjectOfType<FloatingChest>().GetData() : string.Empty);
+			Prefs.SetInt("IslandSlotx" + tempPrefix + slot, GameManager.islandPos.x);
+			Prefs.SetInt("IslandSloty" + tempPrefix + slot, GameManager.islandPos.y);
+			if (destSlot != string.Empty)
 			{
-				Prefs.SetInt("IslandSlotx" + text2 + text, num);
-				Prefs.SetInt("IslandSloty" + text2 + text, num2);
+				Prefs.SetInt("IslandSlotx" + tempPrefix + destSlot, destX);
+				Prefs.SetInt("IslandSloty" + tempPrefix + destSlot, destY);
 			}
 			else if (!GameManager.mpl)
 			{
@@ -545,14 +545,14 @@ public class GameState : MonoBehaviour
 				Prefs.SetInt("Score", UnityEngine.Object.FindObjectOfType<Level>().GetScore());
 				Prefs.SetInt("Param", UnityEngine.Object.FindObjectOfType<DayNight>().GetDays());
 			}
-			trader.GetComponent<Trader>().Save(text2);
+			trader.GetComponent<Trader>().Save(tempPrefix);
 			Prefs.SetString("Hints", UnityEngine.Object.FindObjectOfType<HintManager>().GetHints());
-			UnityEngine.Object.FindObjectOfType<Mapa>().Save(text2.Length > 0);
+			UnityEngine.Object.FindObjectOfType<Mapa>().Save(tempPrefix.Length > 0);
 			UnityEngine.Object.FindObjectOfType<Statistika>().SaveStatistika();
 			UnityEngine.Object.FindObjectOfType<Level>().Save();
 			player[0].GetComponent<CharacterMotor>().SaveStartPosition();
-			Prefs.SetString("ZalievacSlot" + text2 + slot, UnityEngine.Object.FindObjectOfType<Zalievac>().GetList());
-			Prefs.SetInt("LastSelectedItemSlot" + text2 + ((!(text == string.Empty)) ? text : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetLastSelectedItem());
+			Prefs.SetString("ZalievacSlot" + tempPrefix + slot, UnityEngine.Object.FindObjectOfType<Zalievac>().GetList());
+			Prefs.SetInt("LastSelectedItemSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), UnityEngine.Object.FindObjectOfType<Inventory>().GetLastSelectedItem());
 			UnityEngine.Object.FindObjectOfType<Inventory>().craftingScreen.SaveCraftAray();
 		}
 		else
@@ -578,7 +578,7 @@ public class GameState : MonoBehaviour
 		}
 		// Temporary T slots are merged into the regular slots only on a normal save, not while
 		// crossing between islands.
-		if (text == string.Empty)
+		if (destSlot == string.Empty)
 		{
 			MenuManager.ConvertTempTSlotsToTempSlots();
 		}
@@ -586,7 +586,7 @@ public class GameState : MonoBehaviour
 		// earlier value so the slot does not show a save time that did not persist.
 		if (dir == string.Empty && !SaveWiiU.Save())
 		{
-			Prefs.SetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + text2 + ((!(text == string.Empty)) ? text : slot), @string);
+			Prefs.SetString("Save" + ((!GameManager.survival) ? "Creative" : "Survival") + "DateSlot" + tempPrefix + ((!(destSlot == string.Empty)) ? destSlot : slot), previousDate);
 		}
 		availability = User.IsSignedInPSN;
 		if (availability && !Ranking.RegisterScoreIsBusy())
@@ -599,7 +599,7 @@ public class GameState : MonoBehaviour
 		}
 		// The please-wait box is hidden only after a normal save. A crossing loads a new scene
 		// instead.
-		if (text2 == string.Empty)
+		if (tempPrefix == string.Empty)
 		{
 			pleasewait.SetActive(false);
 		}
