@@ -736,34 +736,32 @@ public class GameState : MonoBehaviour
 		sleepPos = pos;
 		if (sleep)
 		{
-			global::EnemyNight[] array = UnityEngine.Object.FindObjectsOfType<global::EnemyNight>();
-			bool flag = false;
-			global::EnemyNight[] array2 = array;
+			EnemyNight[] enemyNights = UnityEngine.Object.FindObjectsOfType<EnemyNight>();
+			bool followed = false;
 			// Sleep is refused while any night enemy or old-style mob reports that it is following
 			// the player. In that case hint 50 is shown instead and the sleep flag is cleared
 			// again.
-			foreach (global::EnemyNight enemyNight in array2)
+			foreach (EnemyNight enemyNight in enemyNights)
 			{
 				if (enemyNight.FollowMe())
 				{
-					flag = true;
+					followed = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!followed)
 			{
-				global::MobAIOld[] array3 = UnityEngine.Object.FindObjectsOfType<global::MobAIOld>();
-				global::MobAIOld[] array4 = array3;
-				foreach (global::MobAIOld mobAIOld in array4)
+				MobAIOld[] mobAIOlds = UnityEngine.Object.FindObjectsOfType<MobAIOld>();
+				foreach (MobAIOld mobAIOld in mobAIOlds)
 				{
 					if (mobAIOld.FollowMe())
 					{
-						flag = true;
+						followed = true;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (followed)
 			{
 				sleep = false;
 				UnityEngine.Object.FindObjectOfType<HintManager>().ShowHint(50);
@@ -786,13 +784,12 @@ public class GameState : MonoBehaviour
 			iTween.Stop(sleepTexture.gameObject);
 			iTween.ColorTo(sleepTexture.gameObject, iTween.Hash("a", 0.6f, "time", 1f, "delay", 0.3f));
 			iTween.ColorTo(sleepTexture.gameObject, iTween.Hash("r", 0f, "g", 0f, "b", 0f, "time", 1f, "delay", 1.3f));
-			global::EnemyNight[] array5 = array;
-			foreach (global::EnemyNight enemyNight2 in array5)
+			foreach (EnemyNight enemyNight in enemyNights)
 			{
 				// Each night enemy respawns after a random 2 to max(2.5, sleepTimer / 4) seconds.
 				// With a 12 s sleep that is 2 to 3 s, and the 2.5 floor keeps the range valid for
 				// short sleeps.
-				enemyNight2.gameObject.SendMessage("ReSpawnEnemy", UnityEngine.Random.Range(2f, Mathf.Max(2.5f, sleepTimer / 4f)), SendMessageOptions.DontRequireReceiver);
+				enemyNight.gameObject.SendMessage("ReSpawnEnemy", UnityEngine.Random.Range(2f, Mathf.Max(2.5f, sleepTimer / 4f)), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		else
@@ -802,11 +799,10 @@ public class GameState : MonoBehaviour
 			// completed. An interrupted sleep (timer still positive) leaves them alive.
 			if (sleepTimer <= 0f)
 			{
-				global::EnemyNight[] array6 = UnityEngine.Object.FindObjectsOfType<global::EnemyNight>();
-				global::EnemyNight[] array7 = array6;
-				foreach (global::EnemyNight enemyNight3 in array7)
+				EnemyNight[] enemyNights = UnityEngine.Object.FindObjectsOfType<EnemyNight>();
+				foreach (EnemyNight enemyNight in enemyNights)
 				{
-					UnityEngine.Object.Destroy(enemyNight3.gameObject, UnityEngine.Random.Range(0f, 2f));
+					UnityEngine.Object.Destroy(enemyNight.gameObject, UnityEngine.Random.Range(0f, 2f));
 				}
 			}
 			// sleepSound is assigned only when a sleep starts. The wake branch is reached only
