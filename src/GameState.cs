@@ -232,11 +232,11 @@ public class GameState : MonoBehaviour
 			return;
 		}
 		IsPause = true;
-		GameObject gameObject = GameObject.Find("CameraUI");
-		if ((bool)gameObject)
+		GameObject cameraUI = GameObject.Find("CameraUI");
+		if ((bool)cameraUI)
 		{
 			// Culling mask 32 is layer 5 only. On resume the mask depends on the GUI option.
-			gameObject.GetComponent<Camera>().cullingMask = 32;
+			cameraUI.GetComponent<Camera>().cullingMask = 32;
 		}
 		// In two-player mode the menu goes on layer 9 - pausedPlId, so player 0 gives layer 9 and
 		// player 1 gives layer 8. In single player it uses layer 0.
@@ -269,10 +269,10 @@ public class GameState : MonoBehaviour
 			Builder.instance.PoPauzeVystrel();
 		}
 		IsPause = false;
-		GameObject gameObject = GameObject.Find("CameraUI");
-		if ((bool)gameObject)
+		GameObject cameraUI = GameObject.Find("CameraUI");
+		if ((bool)cameraUI)
 		{
-			gameObject.GetComponent<Camera>().cullingMask = (Options1.instance.GUIOn ? 32 : 0);
+			cameraUI.GetComponent<Camera>().cullingMask = (Options1.instance.GUIOn ? 32 : 0);
 		}
 		pausedPlId = -1;
 		menu.SetActive(IsPause);
@@ -379,9 +379,9 @@ public class GameState : MonoBehaviour
 		// prechod, position and rotation tell the next scene to place the player at the edge
 		// instead of a saved spot.
 		GameManager.prechod = true;
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
-		GameManager.prechodRot = gameObject.transform.eulerAngles;
-		Vector3 vector = gameObject.transform.position - gameObject.transform.root.position;
+		GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+		GameManager.prechodRot = playerObject.transform.eulerAngles;
+		Vector3 vector = playerObject.transform.position - playerObject.transform.root.position;
 		Inventory inventory = UnityEngine.Object.FindObjectOfType<Inventory>();
 		// Page 15 unlocks only when pages 12 and 14 are already unlocked and the player leaves
 		// through the "u" edge.
@@ -394,19 +394,19 @@ public class GameState : MonoBehaviour
 			// The player arrives 6 blocks inside the edge opposite the one crossed, at the centre
 			// of the block. For Map.size 128, leaving left gives x = 121.5 and leaving right gives
 			// x = 6.5.
-			GameManager.prechodPos = new Vector3((float)Map.size - 0.5f - 6f, gameObject.transform.position.y, gameObject.transform.position.z);
+			GameManager.prechodPos = new Vector3((float)Map.size - 0.5f - 6f, playerObject.transform.position.y, playerObject.transform.position.z);
 		}
 		else if (GameManager.dir == "r")
 		{
-			GameManager.prechodPos = new Vector3(0.5f + 6f, gameObject.transform.position.y, gameObject.transform.position.z);
+			GameManager.prechodPos = new Vector3(0.5f + 6f, playerObject.transform.position.y, playerObject.transform.position.z);
 		}
 		else if (GameManager.dir == "d")
 		{
-			GameManager.prechodPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, (float)Map.size - 0.5f - 6f);
+			GameManager.prechodPos = new Vector3(playerObject.transform.position.x, playerObject.transform.position.y, (float)Map.size - 0.5f - 6f);
 		}
 		else if (GameManager.dir == "u")
 		{
-			GameManager.prechodPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 0.5f + 6f);
+			GameManager.prechodPos = new Vector3(playerObject.transform.position.x, playerObject.transform.position.y, 0.5f + 6f);
 		}
 		// The current island slot is its x and y coordinates concatenated, for example x 2 and y 3
 		// give "23".
