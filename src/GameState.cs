@@ -624,28 +624,28 @@ public class GameState : MonoBehaviour
 
 	public string GetChests()
 	{
-		string text = string.Empty;
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag("chest");
-		for (int i = 0; i < array.Length; i++)
+		string data = string.Empty;
+		GameObject[] chests = null;
+		chests = GameObject.FindGameObjectsWithTag("chest");
+		for (int i = 0; i < chests.Length; i++)
 		{
-			if (text != string.Empty)
+			if (data != string.Empty)
 			{
-				text += ";";
+				data += ";";
 			}
 			// Chest format: chests are separated by ';'. Each is "x,y,z", then for each of the 10
 			// item slots that holds a block ",slot#name#count#hp", then the moja value last.
-			text = text + (int)array[i].transform.position.x + "," + (int)array[i].transform.position.y + "," + (int)array[i].transform.position.z;
+			data = data + (int)chests[i].transform.position.x + "," + (int)chests[i].transform.position.y + "," + (int)chests[i].transform.position.z;
 			for (int j = 0; j < 10; j++)
 			{
-				if ((bool)array[i].GetComponent<Chest>().items[j].block)
+				if ((bool)chests[i].GetComponent<Chest>().items[j].block)
 				{
-					text = text + "," + j + "#" + array[i].GetComponent<Chest>().items[j].block.name + "#" + array[i].GetComponent<Chest>().items[j].count + "#" + array[i].GetComponent<Chest>().items[j].hp.ToString(CultureInfo.InvariantCulture);
+					data = data + "," + j + "#" + chests[i].GetComponent<Chest>().items[j].block.name + "#" + chests[i].GetComponent<Chest>().items[j].count + "#" + chests[i].GetComponent<Chest>().items[j].hp.ToString(CultureInfo.InvariantCulture);
 				}
 			}
-			text = text + "," + array[i].GetComponent<Chest>().moja;
+			data = data + "," + chests[i].GetComponent<Chest>().moja;
 		}
-		return text;
+		return data;
 	}
 
 	private void SetLayer(GameObject go, int layer)
@@ -666,35 +666,35 @@ public class GameState : MonoBehaviour
 	public void ScreenShot(string id)
 	{
 		// The screenshot is a third of the screen size, for example 1920x1080 gives 640x360.
-		int num = Screen.width / 3;
-		int num2 = Screen.height / 3;
-		Debug.Log("Screenshot size: " + num + "*" + num2);
-		Transform transform = GameObject.Find("Main Camera GP").transform;
-		RenderTexture renderTexture = new RenderTexture(num, num2, 1, RenderTextureFormat.Default, RenderTextureReadWrite.Default);
-		transform.GetComponent<Camera>().targetTexture = renderTexture;
+		int width = Screen.width / 3;
+		int height = Screen.height / 3;
+		Debug.Log("Screenshot size: " + width + "*" + height);
+		Transform cameraTransform = GameObject.Find("Main Camera GP").transform;
+		RenderTexture renderTexture = new RenderTexture(width, height, 1, RenderTextureFormat.Default, RenderTextureReadWrite.Default);
+		cameraTransform.GetComponent<Camera>().targetTexture = renderTexture;
 		// The previous active render target is kept and put back after ReadPixels, which reads
 		// from the active target.
 		RenderTexture active = RenderTexture.active;
-		RenderTexture.active = transform.GetComponent<Camera>().targetTexture;
-		transform.GetComponent<Camera>().Render();
-		Texture2D texture2D = new Texture2D(transform.GetComponent<Camera>().targetTexture.width, transform.GetComponent<Camera>().targetTexture.height, TextureFormat.RGB24, false);
-		texture2D.ReadPixels(new Rect(0f, 0f, transform.GetComponent<Camera>().targetTexture.width, transform.GetComponent<Camera>().targetTexture.height), 0, 0);
+		RenderTexture.active = cameraTransform.GetComponent<Camera>().targetTexture;
+		cameraTransform.GetComponent<Camera>().Render();
+		Texture2D texture2D = new Texture2D(cameraTransform.GetComponent<Camera>().targetTexture.width, cameraTransform.GetComponent<Camera>().targetTexture.height, TextureFormat.RGB24, false);
+		texture2D.ReadPixels(new Rect(0f, 0f, cameraTransform.GetComponent<Camera>().targetTexture.width, cameraTransform.GetComponent<Camera>().targetTexture.height), 0, 0);
 		RenderTexture.active = active;
-		byte[] array = texture2D.EncodeToPNG();
-		Debug.Log("Screenshot size: " + array.Length / 1024 + " kB");
-		string value = Convert.ToBase64String(array);
+		byte[] png = texture2D.EncodeToPNG();
+		Debug.Log("Screenshot size: " + png.Length / 1024 + " kB");
+		string value = Convert.ToBase64String(png);
 		Prefs.SetString("screenshot" + id, value);
 		if (GameManager.debug)
 		{
 			System.IO.File.WriteAllBytes(Application.dataPath + "/Resources/Save/Screenshot_" + GameManager.GetIslandID() + ".png", texture2D.EncodeToPNG());
 		}
 		UnityEngine.Object.Destroy(texture2D);
-		array = null;
+		png = null;
 		value = null;
 		UnityEngine.Object.Destroy(renderTexture);
 		RenderTexture.active = null;
 		// The camera is detached from the freed texture so it renders to the screen again.
-		transform.GetComponent<Camera>().targetTexture = null;
+		cameraTransform.GetComponent<Camera>().targetTexture = null;
 	}
 
 	public void TestSleepPos(Vector3i pos)
@@ -773,8 +773,8 @@ public class GameState : MonoBehaviour
 			sleepTimer = time / 40f;
 			// The wake-up time wraps at 1440 minutes per day. For example, GetTime 1320 + 480 =
 			// 1800, and 1800 % 1440 = 360, which prints as 6:0.
-			float f = (UnityEngine.Object.FindObjectOfType<DayNight>().GetTime() + time) % 1440f;
-			print("Zaciatok spanku, dlzka spanku " + sleepTimer + " s, do " + (int)f / 60 + ":" + (int)f % 60);
+			float wakeUpTime = (UnityEngine.Object.FindObjectOfType<DayNight>().GetTime() + time) % 1440f;
+			print("Zaciatok spanku, dlzka spanku " + sleepTimer + " s, do " + (int)wakeUpTime / 60 + ":" + (int)wakeUpTime % 60);
 			GameObject.Find("Main Camera GP").GetComponent<CamMotionBlur>().Set(1f);
 			Builder.hlavaTimer = 0f;
 			UnityEngine.Object.FindObjectOfType<Builder>().NastavZvukyVelkeHlavy(true);
@@ -823,8 +823,8 @@ public class GameState : MonoBehaviour
 		sleepTexture.gameObject.SetActive(false);
 		// Blur only applies when HP is at or below 20 and grows as HP drops: HP 20 gives 0, HP 10
 		// gives 0.25, HP 0 gives 0.5.
-		float time = ((!(UnityEngine.Object.FindObjectOfType<Stats>().HP <= 20f)) ? 0f : ((20f - UnityEngine.Object.FindObjectOfType<Stats>().HP) / 40f));
-		GameObject.Find("Main Camera GP").GetComponent<CamMotionBlur>().Set(time);
+		float blur = ((!(UnityEngine.Object.FindObjectOfType<Stats>().HP <= 20f)) ? 0f : ((20f - UnityEngine.Object.FindObjectOfType<Stats>().HP) / 40f));
+		GameObject.Find("Main Camera GP").GetComponent<CamMotionBlur>().Set(blur);
 		UnityEngine.Object.FindObjectOfType<Builder>().NastavZvukyVelkeHlavy(false);
 	}
 }
