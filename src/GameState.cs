@@ -625,8 +625,7 @@ public class GameState : MonoBehaviour
 	public string GetChests()
 	{
 		string data = string.Empty;
-		GameObject[] chests = null;
-		chests = GameObject.FindGameObjectsWithTag("chest");
+		GameObject[] chests = GameObject.FindGameObjectsWithTag("chest");
 		for (int i = 0; i < chests.Length; i++)
 		{
 			if (data != string.Empty)
