@@ -394,7 +394,7 @@ public class GameState : MonoBehaviour
 			// The player arrives 6 blocks inside the edge opposite the one crossed, at the centre
 			// of the block. For Map.size 128, leaving left gives x = 121.5 and leaving right gives
 			// x = 6.5.
-			GameManager.prechodPos = new Vector3((float)Map.size - 0.5f - 6f, playerObject.transform.position.y, playerObject.transform.position.z);
+			GameManager.prechodPos = new Vector3(Map.size - 0.5f - 6f, playerObject.transform.position.y, playerObject.transform.position.z);
 		}
 		else if (GameManager.dir == "r")
 		{
@@ -402,7 +402,7 @@ public class GameState : MonoBehaviour
 		}
 		else if (GameManager.dir == "d")
 		{
-			GameManager.prechodPos = new Vector3(playerObject.transform.position.x, playerObject.transform.position.y, (float)Map.size - 0.5f - 6f);
+			GameManager.prechodPos = new Vector3(playerObject.transform.position.x, playerObject.transform.position.y, Map.size - 0.5f - 6f);
 		}
 		else if (GameManager.dir == "u")
 		{
