@@ -77,12 +77,12 @@ public class SharkAI : MonoBehaviour, IDamegable
 		}
 		// Squared horizontal distances; thresholds below are squared too (1600 = 40 units, 625 =
 		// 25, 100 = 10).
-		float num = Vector2.SqrMagnitude(new Vector2(player[0].transform.position.x, player[0].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
+		float sqrDistance0 = Vector2.SqrMagnitude(new Vector2(player[0].transform.position.x, player[0].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
 		// In single player the second player is given max float so player 0 always wins the
 		// comparison.
-		float num2 = (!GameManager.mpl) ? 3.40282347E+38f : Vector2.SqrMagnitude(new Vector2(player[1].transform.position.x, player[1].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
-		float b = Mathf.Min(num, num2);
-		pId = ((!GameManager.mpl || num < num2) ? 0 : 1);
+		float sqrDistance1 = (!GameManager.mpl) ? 3.40282347E+38f : Vector2.SqrMagnitude(new Vector2(player[1].transform.position.x, player[1].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
+		float targetSqrDistance = Mathf.Min(sqrDistance0, sqrDistance1);
+		pId = ((!GameManager.mpl || sqrDistance0 < sqrDistance1) ? 0 : 1);
 		// Below height 1 the shark is killed outright.
 		if (base.transform.position.y < 1f)
 		{
@@ -93,66 +93,66 @@ public class SharkAI : MonoBehaviour, IDamegable
 		movementMotor.enabled = false;
 		if (typ == 2)
 		{
-			GameObject gameObject;
-			GameObject[] array = null;
-			array = GameObject.FindGameObjectsWithTag("mob");
+			GameObject target;
+			GameObject[] mobs = null;
+			mobs = GameObject.FindGameObjectsWithTag("mob");
 			// A player farther than 40 units is replaced by a large threshold so any mob within
 			// about 346 units is preferred.
-			if (b > 1600f)
+			if (targetSqrDistance > 1600f)
 			{
-				b = 120000f;
+				targetSqrDistance = 120000f;
 			}
-			int num3 = -1;
+			int nearestMob = -1;
 			// Sailfish never pick mobs, only the player or fish.
-			if (array != null && !base.transform.name.Contains("Sailfish"))
+			if (mobs != null && !base.transform.name.Contains("Sailfish"))
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < mobs.Length; i++)
 				{
-					float b2 = Vector2.SqrMagnitude(new Vector2(array[i].transform.position.x, array[i].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
-					if (b > b2)
+					float mobSqrDistance = Vector2.SqrMagnitude(new Vector2(mobs[i].transform.position.x, mobs[i].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
+					if (targetSqrDistance > mobSqrDistance)
 					{
-						b = b2;
-						num3 = i;
+						targetSqrDistance = mobSqrDistance;
+						nearestMob = i;
 					}
 				}
 			}
-			if (num3 > -1)
+			if (nearestMob > -1)
 			{
-				gameObject = array[num3];
+				target = mobs[nearestMob];
 			}
 			else
 			{
-				gameObject = player[pId];
+				target = player[pId];
 				// Falls back to fish when the player carries a shark head, is on a boat whose id
 				// isn't 1, or the shark id is 2.
-				if ((gameObject.GetComponent<Stats>().FindSharkHead() && id != 1) || (gameObject.GetComponent<Stats>().onBoat && gameObject.GetComponent<Stats>().boat.id != 1) || id == 2)
+				if ((target.GetComponent<Stats>().FindSharkHead() && id != 1) || (target.GetComponent<Stats>().onBoat && target.GetComponent<Stats>().boat.id != 1) || id == 2)
 				{
-					GameObject[] array2 = null;
-					array2 = GameObject.FindGameObjectsWithTag("fish");
-					b = 120000f;
-					int num4 = -1;
-					if (array2 != null)
+					GameObject[] fishes = null;
+					fishes = GameObject.FindGameObjectsWithTag("fish");
+					targetSqrDistance = 120000f;
+					int nearestFish = -1;
+					if (fishes != null)
 					{
 						// Only every fourth fish is examined.
-						for (int j = 0; j < array2.Length; j += 4)
+						for (int j = 0; j < fishes.Length; j += 4)
 						{
-							float a = Vector2.SqrMagnitude(new Vector2(array2[j].transform.position.x, array2[j].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
-							if (b > a)
+							float fishSqrDistance = Vector2.SqrMagnitude(new Vector2(fishes[j].transform.position.x, fishes[j].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
+							if (targetSqrDistance > fishSqrDistance)
 							{
-								b = a;
-								num4 = j;
+								targetSqrDistance = fishSqrDistance;
+								nearestFish = j;
 							}
 						}
 					}
-					if (num4 > -1)
+					if (nearestFish > -1)
 					{
-						gameObject = array2[num4];
+						target = fishes[nearestFish];
 					}
 				}
 			}
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward);
 			// Dives only when the target is over 2.5 below and within 25 units.
-			if (gameObject.transform.position.y + 2.5f < base.transform.position.y && b < 625f)
+			if (target.transform.position.y + 2.5f < base.transform.position.y && targetSqrDistance < 625f)
 			{
 				swimmingMotor.inputEmersion = false;
 			}
@@ -160,15 +160,15 @@ public class SharkAI : MonoBehaviour, IDamegable
 			{
 				swimmingMotor.inputEmersion = true;
 			}
-			Vector3 vector;
+			Vector3 move;
 			if (id == 0)
 			{
 				// Forward speed along local z: typ 2 gives 1.2 for id 0 and 1.5 otherwise.
-				vector = new Vector3(0f, 0f, 0.2f * (float)(typ * 3));
+				move = new Vector3(0f, 0f, 0.2f * (float)(typ * 3));
 			}
 			else
 			{
-				vector = new Vector3(0f, 0f, 0.25f * (float)(typ * 3));
+				move = new Vector3(0f, 0f, 0.25f * (float)(typ * 3));
 			}
 			Ray ray = default(Ray);
 			// Alternates the terrain probe between 1.5 below and above the body on even and odd
@@ -181,8 +181,8 @@ public class SharkAI : MonoBehaviour, IDamegable
 			{
 				ray = new Ray(base.transform.position + Vector3.up * 1.5f, forward);
 			}
-			Ray ray2 = new Ray(base.transform.position, forward);
-			if (MapRayIntersection.RaycastOrg(Map.instance, ray, 8f) || MapRayIntersection.RaycastDodo(Map.instance, ray2, 5f))
+			Ray forwardRay = new Ray(base.transform.position, forward);
+			if (MapRayIntersection.RaycastOrg(Map.instance, ray, 8f) || MapRayIntersection.RaycastDodo(Map.instance, forwardRay, 5f))
 			{
 				// Blocked: turns 4 degrees per frame against the current steering side and resets
 				// cas so chasing waits at least 2 s after clearing.
@@ -191,12 +191,12 @@ public class SharkAI : MonoBehaviour, IDamegable
 			}
 			else
 			{
-				bool flag = false;
-				if (Physics.Raycast(ray2, out hit, 5f))
+				bool rayHit = false;
+				if (Physics.Raycast(forwardRay, out hit, 5f))
 				{
-					flag = true;
+					rayHit = true;
 				}
-				if (flag && hit.transform.tag == "boat")
+				if (rayHit && hit.transform.tag == "boat")
 				{
 					base.transform.eulerAngles += new Vector3(0f, smer * -4, 0f);
 					cas = 0f;
@@ -211,26 +211,26 @@ public class SharkAI : MonoBehaviour, IDamegable
 					{
 						// Steps 1 degree toward smer; if the angle to the target grew, the next
 						// frame turns the other way.
-						Vector2 from = new Vector2(gameObject.transform.position.x, gameObject.transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z);
-						float num5 = Vector2.Angle(new Vector2(base.transform.forward.x, base.transform.forward.z), from);
-						if (num5 > 0f)
+						Vector2 from = new Vector2(target.transform.position.x, target.transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z);
+						float angle = Vector2.Angle(new Vector2(base.transform.forward.x, base.transform.forward.z), from);
+						if (angle > 0f)
 						{
 							base.transform.eulerAngles += new Vector3(0f, smer, 0f);
 						}
-						Vector2 to = new Vector2(gameObject.transform.position.x, gameObject.transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z);
-						if (Vector2.Angle(new Vector2(base.transform.forward.x, base.transform.forward.z), to) > num5)
+						Vector2 to = new Vector2(target.transform.position.x, target.transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z);
+						if (Vector2.Angle(new Vector2(base.transform.forward.x, base.transform.forward.z), to) > angle)
 						{
 							smer *= -1;
 						}
 					}
 				}
 			}
-			swimmingMotor.inputMoveDirection = base.transform.TransformDirection(vector);
+			swimmingMotor.inputMoveDirection = base.transform.TransformDirection(move);
 			// Within 10 units the run animation starts and, for a player below height 20, a single
 			// shared jaws sound plays.
-			if (b < 100f)
+			if (targetSqrDistance < 100f)
 			{
-				if (gameObject.tag == "Player")
+				if (target.tag == "Player")
 				{
 					if (player[pId].transform.position.y <= 20f && GameObject.FindGameObjectsWithTag("jawssound").Length == 0)
 					{
@@ -373,13 +373,13 @@ public class SharkAI : MonoBehaviour, IDamegable
 		yield return new WaitForSeconds(0.75f);
 		if (GameManager.survival && item.Length > 0)
 		{
-			int num = UnityEngine.Random.Range(0, item.Length);
+			int itemIndex = UnityEngine.Random.Range(0, item.Length);
 			// Drop lands at the floored cell plus 0.25, 0.5 or 0.75 on x and z.
-			GameObject gameObject = UnityEngine.Object.Instantiate(_smallCube, (Vector3)Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
-			gameObject.GetComponent<SmallCubeCollision>().block = item[num];
+			GameObject drop = UnityEngine.Object.Instantiate(_smallCube, (Vector3)Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+			drop.GetComponent<SmallCubeCollision>().block = item[itemIndex];
 			if (!GameManager.mpl && (bool)Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0)
 			{
-				UnityEngine.Object.FindObjectOfType<Inventory>().PetZaBananom(Inventory.petId, gameObject);
+				UnityEngine.Object.FindObjectOfType<Inventory>().PetZaBananom(Inventory.petId, drop);
 			}
 		}
 		// Replacement goes two slots on, wrapping: pos 0→2, 1→3, 2→0, 3→1.
