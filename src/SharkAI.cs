@@ -94,8 +94,7 @@ public class SharkAI : MonoBehaviour, IDamegable
 		if (typ == 2)
 		{
 			GameObject target;
-			GameObject[] mobs = null;
-			mobs = GameObject.FindGameObjectsWithTag("mob");
+			GameObject[] mobs = GameObject.FindGameObjectsWithTag("mob");
 			// A player farther than 40 units is replaced by a large threshold so any mob within
 			// about 346 units is preferred.
 			if (targetSqrDistance > 1600f)
@@ -127,8 +126,7 @@ public class SharkAI : MonoBehaviour, IDamegable
 				// isn't 1, or the shark id is 2.
 				if ((target.GetComponent<Stats>().FindSharkHead() && id != 1) || (target.GetComponent<Stats>().onBoat && target.GetComponent<Stats>().boat.id != 1) || id == 2)
 				{
-					GameObject[] fishes = null;
-					fishes = GameObject.FindGameObjectsWithTag("fish");
+					GameObject[] fishes = GameObject.FindGameObjectsWithTag("fish");
 					targetSqrDistance = 120000f;
 					int nearestFish = -1;
 					if (fishes != null)
