@@ -80,7 +80,7 @@ public class SharkAI : MonoBehaviour, IDamegable
 		float sqrDistance0 = Vector2.SqrMagnitude(new Vector2(player[0].transform.position.x, player[0].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
 		// In single player the second player is given max float so player 0 always wins the
 		// comparison.
-		float sqrDistance1 = (!GameManager.mpl) ? 3.40282347E+38f : Vector2.SqrMagnitude(new Vector2(player[1].transform.position.x, player[1].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
+		float sqrDistance1 = (!GameManager.mpl) ? float.MaxValue : Vector2.SqrMagnitude(new Vector2(player[1].transform.position.x, player[1].transform.position.z) - new Vector2(base.transform.position.x, base.transform.position.z));
 		float targetSqrDistance = Mathf.Min(sqrDistance0, sqrDistance1);
 		pId = ((!GameManager.mpl || sqrDistance0 < sqrDistance1) ? 0 : 1);
 		// Below height 1 the shark is killed outright.
