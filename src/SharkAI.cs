@@ -162,11 +162,11 @@ public class SharkAI : MonoBehaviour, IDamegable
 			if (id == 0)
 			{
 				// Forward speed along local z: typ 2 gives 1.2 for id 0 and 1.5 otherwise.
-				move = new Vector3(0f, 0f, 0.2f * (float)(typ * 3));
+				move = new Vector3(0f, 0f, 0.2f * (typ * 3));
 			}
 			else
 			{
-				move = new Vector3(0f, 0f, 0.25f * (float)(typ * 3));
+				move = new Vector3(0f, 0f, 0.25f * (typ * 3));
 			}
 			Ray ray = default(Ray);
 			// Alternates the terrain probe between 1.5 below and above the body on even and odd
@@ -373,7 +373,7 @@ public class SharkAI : MonoBehaviour, IDamegable
 		{
 			int itemIndex = UnityEngine.Random.Range(0, item.Length);
 			// Drop lands at the floored cell plus 0.25, 0.5 or 0.75 on x and z.
-			GameObject drop = UnityEngine.Object.Instantiate(_smallCube, (Vector3)Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+			GameObject drop = UnityEngine.Object.Instantiate(_smallCube, (Vector3)Vector3i.Floor(base.transform.position) + new Vector3(0.25f * UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * UnityEngine.Random.Range(1, 4)), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
 			drop.GetComponent<SmallCubeCollision>().block = item[itemIndex];
 			if (!GameManager.mpl && (bool)Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0)
 			{
