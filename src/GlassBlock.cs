@@ -31,44 +31,44 @@ public class GlassBlock : Block
 
 	public override void Build(MeshBuilder meshBuilder, ColliderBuilder colliderBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		int materialID = faceLOD0.materialID;
-		int materialID2 = faceLOD1.materialID;
-		Box box = GlassBlock.box;
-		Box box2 = GlassBlock.xBox;
-		Box box3 = GlassBlock.zBox;
-		bool flag = IsBackSolid(index, chunk);
-		bool flag2 = IsFrontSolid(index, chunk);
-		bool flag3 = IsLeftSolid(index, chunk);
-		bool flag4 = IsRightSolid(index, chunk);
+		int materialIDLOD0 = faceLOD0.materialID;
+		int materialIDLOD1 = faceLOD1.materialID;
+		Box post = GlassBlock.box;
+		Box xArm = GlassBlock.xBox;
+		Box zArm = GlassBlock.zBox;
+		bool backSolid = IsBackSolid(index, chunk);
+		bool frontSolid = IsFrontSolid(index, chunk);
+		bool leftSolid = IsLeftSolid(index, chunk);
+		bool rightSolid = IsRightSolid(index, chunk);
 
 		// Each arm is cut back to the centre on any side without a solid neighbour. With only the
 		// left neighbour solid, the x arm runs from 0 to 0.5. With both sides solid it keeps the
 		// full 0..1.
-		if (!flag3) box2.min.x = 0.5f;
-		if (!flag4) box2.max.x = 0.5f;
-		if (!flag) box3.min.z = 0.5f;
-		if (!flag2) box3.max.z = 0.5f;
+		if (!leftSolid) xArm.min.x = 0.5f;
+		if (!rightSolid) xArm.max.x = 0.5f;
+		if (!backSolid) zArm.min.z = 0.5f;
+		if (!frontSolid) zArm.max.z = 0.5f;
 
 		// The bare post is drawn only when no side joins. Once an arm exists, the arm covers the
 		// centre instead.
-		if (!flag3 && !flag4 && !flag && !flag2)
+		if (!leftSolid && !rightSolid && !backSolid && !frontSolid)
 		{
-			BoxBuilder.AddBox(meshBuilder, box, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box, faceLOD0.rect, pos, materialID);
+			BoxBuilder.AddBox(meshBuilder, post, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, post, faceLOD0.rect, pos, materialIDLOD0);
 		}
 
 		// The two tests are independent, so solid neighbours on both axes give both arms, which
 		// form a corner or a cross.
-		if (flag3 || flag4)
+		if (leftSolid || rightSolid)
 		{
-			BoxBuilder.AddBox(meshBuilder, box2, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box2, faceLOD0.rect, pos, materialID);
+			BoxBuilder.AddBox(meshBuilder, xArm, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, xArm, faceLOD0.rect, pos, materialIDLOD0);
 		}
 
-		if (flag || flag2)
+		if (backSolid || frontSolid)
 		{
-			BoxBuilder.AddBox(meshBuilder, box3, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box3, faceLOD0.rect, pos, materialID);
+			BoxBuilder.AddBox(meshBuilder, zArm, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, zArm, faceLOD0.rect, pos, materialIDLOD0);
 		}
 
 		if (block.water)
@@ -95,21 +95,21 @@ public class GlassBlock : Block
 	/// </summary>
 	public override void BuildPuklina(MeshBuilder meshBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		Box box = GlassBlock.box;
-		Box box2 = GlassBlock.xBox;
-		Box box3 = GlassBlock.zBox;
+		Box post = GlassBlock.box;
+		Box xArm = GlassBlock.xBox;
+		Box zArm = GlassBlock.zBox;
 
-		bool flag = IsBackSolid(index, chunk);
-		bool flag2 = IsFrontSolid(index, chunk);
-		bool flag3 = IsLeftSolid(index, chunk);
-		bool flag4 = IsRightSolid(index, chunk);
-		if (!flag3) box2.min.x = 0.5f;
-		if (!flag4) box2.max.x = 0.5f;
-		if (!flag) box3.min.z = 0.5f;
-		if (!flag2) box3.max.z = 0.5f;
-		if (!flag3 && !flag4 && !flag && !flag2) BoxBuilder.AddPuklinaBox(meshBuilder, box);
-		if (flag3 || flag4) BoxBuilder.AddPuklinaBox(meshBuilder, box2);
-		if (flag || flag2) BoxBuilder.AddPuklinaBox(meshBuilder, box3);
+		bool backSolid = IsBackSolid(index, chunk);
+		bool frontSolid = IsFrontSolid(index, chunk);
+		bool leftSolid = IsLeftSolid(index, chunk);
+		bool rightSolid = IsRightSolid(index, chunk);
+		if (!leftSolid) xArm.min.x = 0.5f;
+		if (!rightSolid) xArm.max.x = 0.5f;
+		if (!backSolid) zArm.min.z = 0.5f;
+		if (!frontSolid) zArm.max.z = 0.5f;
+		if (!leftSolid && !rightSolid && !backSolid && !frontSolid) BoxBuilder.AddPuklinaBox(meshBuilder, post);
+		if (leftSolid || rightSolid) BoxBuilder.AddPuklinaBox(meshBuilder, xArm);
+		if (backSolid || frontSolid) BoxBuilder.AddPuklinaBox(meshBuilder, zArm);
 
 		if (block.water)
 		{

@@ -29,37 +29,37 @@ public class IronMeshBlock : Block
 
 	public override void Build(MeshBuilder meshBuilder, ColliderBuilder colliderBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		int materialID = faceLOD0.materialID;
-		int materialID2 = faceLOD1.materialID;
-		Box box = IronMeshBlock.box;
-		Box box2 = IronMeshBlock.xBox1;
-		Box box3 = IronMeshBlock.zBox1;
+		int materialIDLOD0 = faceLOD0.materialID;
+		int materialIDLOD1 = faceLOD1.materialID;
+		Box post = IronMeshBlock.box;
+		Box xArm = IronMeshBlock.xBox1;
+		Box zArm = IronMeshBlock.zBox1;
 
-		bool flag = IsBackSolid(index, chunk);
-		bool flag2 = IsFrontSolid(index, chunk);
-		bool flag3 = IsLeftSolid(index, chunk);
-		bool flag4 = IsRightSolid(index, chunk);
+		bool backSolid = IsBackSolid(index, chunk);
+		bool frontSolid = IsFrontSolid(index, chunk);
+		bool leftSolid = IsLeftSolid(index, chunk);
+		bool rightSolid = IsRightSolid(index, chunk);
 
 		// An arm is cut back to the cell centre (0.5) on each side whose neighbour is not solid.
-		if (!flag3) box2.min.x = 0.5f;
-		if (!flag4) box2.max.x = 0.5f;
-		if (!flag) box3.min.z = 0.5f;
-		if (!flag2) box3.max.z = 0.5f;
+		if (!leftSolid) xArm.min.x = 0.5f;
+		if (!rightSolid) xArm.max.x = 0.5f;
+		if (!backSolid) zArm.min.z = 0.5f;
+		if (!frontSolid) zArm.max.z = 0.5f;
 
 		// Unlike GlassBlock, the centre post is always drawn, even when arms are present.
-		BoxBuilder.AddBox(meshBuilder, box, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-		if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box, faceLOD0.rect, pos, materialID);
+		BoxBuilder.AddBox(meshBuilder, post, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+		if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, post, faceLOD0.rect, pos, materialIDLOD0);
 
-		if (flag3 || flag4)
+		if (leftSolid || rightSolid)
 		{
-			BoxBuilder.AddBox(meshBuilder, box2, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box2, faceLOD0.rect, pos, materialID);
+			BoxBuilder.AddBox(meshBuilder, xArm, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, xArm, faceLOD0.rect, pos, materialIDLOD0);
 		}
 
-		if (flag || flag2)
+		if (backSolid || frontSolid)
 		{
-			BoxBuilder.AddBox(meshBuilder, box3, faceLOD0.rect, faceLOD1.rect, pos, materialID, materialID2);
-			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box3, faceLOD0.rect, pos, materialID);
+			BoxBuilder.AddBox(meshBuilder, zArm, faceLOD0.rect, faceLOD1.rect, pos, materialIDLOD0, materialIDLOD1);
+			if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, zArm, faceLOD0.rect, pos, materialIDLOD0);
 		}
 
 		if (block.water)
@@ -83,22 +83,22 @@ public class IronMeshBlock : Block
 	/// </summary>
 	public override void BuildPuklina(MeshBuilder meshBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		Box box = IronMeshBlock.box;
-		Box box2 = IronMeshBlock.xBox1;
-		Box box3 = IronMeshBlock.zBox1;
+		Box post = IronMeshBlock.box;
+		Box xArm = IronMeshBlock.xBox1;
+		Box zArm = IronMeshBlock.zBox1;
 
-		bool flag = IsBackSolid(index, chunk);
-		bool flag2 = IsFrontSolid(index, chunk);
-		bool flag3 = IsLeftSolid(index, chunk);
-		bool flag4 = IsRightSolid(index, chunk);
-		if (!flag3) box2.min.x = 0.5f;
-		if (!flag4) box2.max.x = 0.5f;
-		if (!flag) box3.min.z = 0.5f;
-		if (!flag2) box3.max.z = 0.5f;
+		bool backSolid = IsBackSolid(index, chunk);
+		bool frontSolid = IsFrontSolid(index, chunk);
+		bool leftSolid = IsLeftSolid(index, chunk);
+		bool rightSolid = IsRightSolid(index, chunk);
+		if (!leftSolid) xArm.min.x = 0.5f;
+		if (!rightSolid) xArm.max.x = 0.5f;
+		if (!backSolid) zArm.min.z = 0.5f;
+		if (!frontSolid) zArm.max.z = 0.5f;
 		// The post is always added here, matching the unconditional post in Build.
-		BoxBuilder.AddPuklinaBox(meshBuilder, box);
-		if (flag3 || flag4) BoxBuilder.AddPuklinaBox(meshBuilder, box2);
-		if (flag || flag2) BoxBuilder.AddPuklinaBox(meshBuilder, box3);
+		BoxBuilder.AddPuklinaBox(meshBuilder, post);
+		if (leftSolid || rightSolid) BoxBuilder.AddPuklinaBox(meshBuilder, xArm);
+		if (backSolid || frontSolid) BoxBuilder.AddPuklinaBox(meshBuilder, zArm);
 
 		if (block.water)
 		{
