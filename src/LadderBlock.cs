@@ -38,34 +38,34 @@ public class LadderBlock : Block
 
 	public override void Build(MeshBuilder meshBuilder, ColliderBuilder colliderBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		Box box = LadderBlock.box;
-		Box box2 = LadderBlock.xBox1;
-		Box box3 = LadderBlock.xBox2;
-		Box box4 = LadderBlock.zBox1;
-		Box box5 = LadderBlock.zBox2;
+		Box pole = LadderBlock.box;
+		Box xRungTop = LadderBlock.xBox1;
+		Box xRungBottom = LadderBlock.xBox2;
+		Box zRungTop = LadderBlock.zBox1;
+		Box zRungBottom = LadderBlock.zBox2;
 
-		BoxBuilder.AddBox(meshBuilder, box, tyckaLOD0.rect, tyckaLOD1.rect, pos, tyckaLOD0.materialID, tyckaLOD1.materialID);
-		if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, box, tyckaLOD0.rect, pos, tyckaLOD0.materialID);
+		BoxBuilder.AddBox(meshBuilder, pole, tyckaLOD0.rect, tyckaLOD1.rect, pos, tyckaLOD0.materialID, tyckaLOD1.materialID);
+		if (block.block.createCollider) BoxBuilder.AddColliderBox(colliderBuilder, pole, tyckaLOD0.rect, pos, tyckaLOD0.materialID);
 		// An even direction byte puts the rungs along x and an odd one puts them along z.
 		// CanCreateBlock relies on this same parity.
 		if (((byte)block.direction) % 2 == 0)
 		{
-			BoxBuilder.AddBox(meshBuilder, box2, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
-			BoxBuilder.AddBox(meshBuilder, box3, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
+			BoxBuilder.AddBox(meshBuilder, xRungTop, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
+			BoxBuilder.AddBox(meshBuilder, xRungBottom, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
 			if (block.block.createCollider)
 			{
-				BoxBuilder.AddColliderBox(colliderBuilder, box2, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
-				BoxBuilder.AddColliderBox(colliderBuilder, box3, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
+				BoxBuilder.AddColliderBox(colliderBuilder, xRungTop, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
+				BoxBuilder.AddColliderBox(colliderBuilder, xRungBottom, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
 			}
 		}
 		else
 		{
-			BoxBuilder.AddBox(meshBuilder, box4, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
-			BoxBuilder.AddBox(meshBuilder, box5, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
+			BoxBuilder.AddBox(meshBuilder, zRungTop, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
+			BoxBuilder.AddBox(meshBuilder, zRungBottom, prieckaLOD0.rect, prieckaLOD1.rect, pos, prieckaLOD0.materialID, prieckaLOD1.materialID);
 			if (block.block.createCollider)
 			{
-				BoxBuilder.AddColliderBox(colliderBuilder, box4, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
-				BoxBuilder.AddColliderBox(colliderBuilder, box5, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
+				BoxBuilder.AddColliderBox(colliderBuilder, zRungTop, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
+				BoxBuilder.AddColliderBox(colliderBuilder, zRungBottom, prieckaLOD0.rect, pos, prieckaLOD0.materialID);
 			}
 		}
 
@@ -87,23 +87,23 @@ public class LadderBlock : Block
 
 	public override void BuildPuklina(MeshBuilder meshBuilder, DataBlock block, LocalPosition pos, int index, Chunk chunk)
 	{
-		Box box = LadderBlock.box;
-		Box box2 = LadderBlock.xBox1;
-		Box box3 = LadderBlock.xBox2;
-		Box box4 = LadderBlock.zBox1;
-		Box box5 = LadderBlock.zBox2;
+		Box pole = LadderBlock.box;
+		Box xRungTop = LadderBlock.xBox1;
+		Box xRungBottom = LadderBlock.xBox2;
+		Box zRungTop = LadderBlock.zBox1;
+		Box zRungBottom = LadderBlock.zBox2;
 
-		BoxBuilder.AddPuklinaBox(meshBuilder, box);
+		BoxBuilder.AddPuklinaBox(meshBuilder, pole);
 		// This must pick the same rung pair as Build so the overlay matches the mesh.
 		if (((byte)block.direction) % 2 == 0)
 		{
-			BoxBuilder.AddPuklinaBox(meshBuilder, box2);
-			BoxBuilder.AddPuklinaBox(meshBuilder, box3);
+			BoxBuilder.AddPuklinaBox(meshBuilder, xRungTop);
+			BoxBuilder.AddPuklinaBox(meshBuilder, xRungBottom);
 		}
 		else
 		{
-			BoxBuilder.AddPuklinaBox(meshBuilder, box4);
-			BoxBuilder.AddPuklinaBox(meshBuilder, box5);
+			BoxBuilder.AddPuklinaBox(meshBuilder, zRungTop);
+			BoxBuilder.AddPuklinaBox(meshBuilder, zRungBottom);
 		}
 
 		if (block.water)
@@ -135,18 +135,18 @@ public class LadderBlock : Block
 	/// </summary>
 	public override bool CanCreateBlock(Vector3i pos, BlockDirection direction)
 	{
-		DataBlock block = Map.instance.GetBlock(pos - Vector3i.up);
-		DataBlock block2 = Map.instance.GetBlock(pos + Vector3i.up);
+		DataBlock below = Map.instance.GetBlock(pos - Vector3i.up);
+		DataBlock above = Map.instance.GetBlock(pos + Vector3i.up);
 
-		bool flag = block.block is LadderBlock;
-		bool flag2 = block2.block is LadderBlock;
+		bool ladderBelow = below.block is LadderBlock;
+		bool ladderAbove = above.block is LadderBlock;
 		// A ladder above or below with a different direction parity blocks placement, because its
 		// rungs would run the other way. Directions 0 and 1 sum to 1, which is odd, so placement
 		// is rejected. Directions 0 and 2 sum to 2, which is even, so it is allowed.
-		if ((flag && ((byte)block.direction + (byte)direction) % 2 != 0) ||
-			(flag2 && ((byte)block2.direction + (byte)direction) % 2 != 0)) return false;
+		if ((ladderBelow && ((byte)below.direction + (byte)direction) % 2 != 0) ||
+			(ladderAbove && ((byte)above.direction + (byte)direction) % 2 != 0)) return false;
 
-		return block.IsSolid() || block2.IsSolid() || flag || flag2;
+		return below.IsSolid() || above.IsSolid() || ladderBelow || ladderAbove;
 	}
 
 	/// <summary>
