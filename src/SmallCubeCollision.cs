@@ -58,9 +58,9 @@ public class SmallCubeCollision : MonoBehaviour
 			Object.Destroy(base.gameObject);
 			return;
 		}
-		GameObject gameObject = Map.instance.grid.GetChunkInstance(chunkPos).GetChunkRendererInstance().gameObject;
+		GameObject chunkObject = Map.instance.grid.GetChunkInstance(chunkPos).GetChunkRendererInstance().gameObject;
 		// Parenting to the chunk renderer means the item is removed together with its chunk.
-		base.transform.parent = gameObject.transform;
+		base.transform.parent = chunkObject.transform;
 	}
 
 	private void Start()
@@ -144,15 +144,15 @@ public class SmallCubeCollision : MonoBehaviour
 		{
 			return;
 		}
-		Map instance = Map.instance;
-		Vector3i key = Vector3i.Floor(base.transform.position);
+		Map map = Map.instance;
+		Vector3i cell = Vector3i.Floor(base.transform.position);
 		// Falls 0.2 units per frame while the cell below is air or fluid. The rate is per frame,
 		// not scaled by time.
-		if (instance.GetBlock(key + Vector3i.down).block == null || instance.GetBlock(key + Vector3i.down).IsFluid())
+		if (map.GetBlock(cell + Vector3i.down).block == null || map.GetBlock(cell + Vector3i.down).IsFluid())
 		{
 			base.transform.position += Vector3.down * down;
 		}
-		else if (instance.GetBlock(key).block == null || instance.GetBlock(key).IsFluid())
+		else if (map.GetBlock(cell).block == null || map.GetBlock(cell).IsFluid())
 		{
 			// The item is resting on a solid cell. It keeps sinking until the fractional height is
 			// at most 0.25, then plays the bob animation.
@@ -191,7 +191,7 @@ public class SmallCubeCollision : MonoBehaviour
 		// sets from the block name. The receiving stack absorbs the other one.
 		if (readyToSplit && coll.transform.name == base.name && coll.transform.GetComponent<SmallCubeCollision>() != null && coll.transform.GetComponent<SmallCubeCollision>().readyToSplit && !block.ibaBuranie && !block.oblecenie && count < 100 && coll.transform.GetComponent<SmallCubeCollision>().count < 100)
 		{
-			int num = 0;
+			int overflow = 0;
 			count += coll.transform.GetComponent<SmallCubeCollision>().count;
 			// The merged stack keeps the younger of the two despawn timers, so merging never makes
 			// an item vanish sooner than either part would.
@@ -200,7 +200,7 @@ public class SmallCubeCollision : MonoBehaviour
 			// and leaves 20 in the other, and the full stack stops merging.
 			if (count > 100)
 			{
-				num = count - 100;
+				overflow = count - 100;
 				count = 100;
 				readyToSplit = false;
 			}
@@ -221,7 +221,7 @@ public class SmallCubeCollision : MonoBehaviour
 			// The other stack was absorbed completely, so it slides in, then is destroyed just
 			// after the 0.14 s tween. Marking it unmergeable and stopped first keeps it from
 			// merging or being picked up during the slide.
-			if (num == 0)
+			if (overflow == 0)
 			{
 				coll.transform.GetComponent<SmallCubeCollision>().readyToSplit = false;
 				coll.transform.GetComponent<SmallCubeCollision>().stopmoving = true;
@@ -240,13 +240,13 @@ public class SmallCubeCollision : MonoBehaviour
 			}
 			else
 			{
-				coll.transform.GetComponent<SmallCubeCollision>().count = num;
+				coll.transform.GetComponent<SmallCubeCollision>().count = overflow;
 				for (int k = 0; k < coll.transform.childCount; k++)
 				{
 					for (int l = 0; l < 2; l++)
 					{
 						coll.transform.GetChild(k).GetChild(0).GetChild(l).GetComponent<TextMesh>()
-							.text = ((num <= 1) ? string.Empty : num.ToString());
+							.text = ((overflow <= 1) ? string.Empty : overflow.ToString());
 					}
 				}
 				// The leftover stack takes the merged timer, so both parts despawn together.
@@ -257,16 +257,16 @@ public class SmallCubeCollision : MonoBehaviour
 
 	private void OnTriggerStay(Collider coll)
 	{
-		bool flag = true;
+		bool itemFits = true;
 		// After a failed pickup, this player is ignored for timewait seconds, so a full inventory
 		// is not retested on every frame the player stands on the item.
 		if (timewait > 0f && coll.gameObject == playerGO)
 		{
 			return;
 		}
-		// When the inventory test fails, the assignment sets flag to false, and the check at the
-		// end of the method then starts a 3 s cooldown against this collider.
-		if (!GameState.IsPause && GameState.IsPlaying && (coll.tag != "Player" || !coll.transform.GetComponent<Inventory>().dead) && !stopmoving && SomNaRade() && coll.tag == "Player" && (flag = coll.transform.GetComponent<Inventory>().AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+		// When the inventory test fails, the assignment sets itemFits to false, and the check at
+		// the end of the method then starts a 3 s cooldown against this collider.
+		if (!GameState.IsPause && GameState.IsPlaying && (coll.tag != "Player" || !coll.transform.GetComponent<Inventory>().dead) && !stopmoving && SomNaRade() && coll.tag == "Player" && (itemFits = coll.transform.GetComponent<Inventory>().AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
 		{
 			stopmoving = true;
 			for (int i = 0; i < base.transform.childCount; i++)
@@ -433,7 +433,7 @@ public class SmallCubeCollision : MonoBehaviour
 				else if (Inventory.petUpgrade == 0)
 				{
 					Inventory inventory = Inventory.instance;
-					if (!inventory.dead && (flag = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+					if (!inventory.dead && (itemFits = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
 					{
 						stopmoving = true;
 						for (int i = 0; i < base.transform.childCount; i++)
@@ -475,15 +475,15 @@ public class SmallCubeCollision : MonoBehaviour
 				}
 				else if (Inventory.petUpgrade == 0)
 				{
-					Inventory inventory2 = Inventory.instance;
-					if (!inventory2.dead && (flag = inventory2.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+					Inventory inventory = Inventory.instance;
+					if (!inventory.dead && (itemFits = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
 					{
 						stopmoving = true;
 						for (int i = 0; i < base.transform.childCount; i++)
 						{
 							base.transform.GetChild(i).GetChild(0).GetComponent<Animation>().wrapMode = WrapMode.Once;
 						}
-						iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory2.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory2.gameObject));
+						iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory.gameObject));
 					}
 					else
 					{
@@ -518,15 +518,15 @@ public class SmallCubeCollision : MonoBehaviour
 				}
 				else if (Inventory.petUpgrade == 0)
 				{
-					Inventory inventory3 = Inventory.instance;
-					if (!inventory3.dead && (flag = inventory3.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+					Inventory inventory = Inventory.instance;
+					if (!inventory.dead && (itemFits = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
 					{
 						stopmoving = true;
 						for (int i = 0; i < base.transform.childCount; i++)
 						{
 							base.transform.GetChild(i).GetChild(0).GetComponent<Animation>().wrapMode = WrapMode.Once;
 						}
-						iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory3.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory3.gameObject));
+						iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory.gameObject));
 					}
 					else
 					{
@@ -563,15 +563,15 @@ public class SmallCubeCollision : MonoBehaviour
 					}
 					else if (Inventory.petUpgrade == 0)
 					{
-						Inventory inventory4 = Inventory.instance;
-						if (!inventory4.dead && (flag = inventory4.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+						Inventory inventory = Inventory.instance;
+						if (!inventory.dead && (itemFits = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
 						{
 							stopmoving = true;
 							for (int i = 0; i < base.transform.childCount; i++)
 							{
 								base.transform.GetChild(i).GetChild(0).GetComponent<Animation>().wrapMode = WrapMode.Once;
 							}
-							iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory4.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory4.gameObject));
+							iTween.MoveTo(base.gameObject, iTween.Hash("position", inventory.transform.position + Vector3.up / 2f, "time", 0.1f, "easetype", "linear", "oncomplete", "AddToInventory", "oncompleteparams", inventory.gameObject));
 						}
 						else
 						{
@@ -581,8 +581,8 @@ public class SmallCubeCollision : MonoBehaviour
 				}
 			}
 		}
-		// flag starts true and only becomes false through a failed inventory test above.
-		if (!flag)
+		// itemFits starts true and only becomes false through a failed inventory test above.
+		if (!itemFits)
 		{
 			playerGO = coll.gameObject;
 			timewait = 3f;
@@ -608,20 +608,20 @@ public class SmallCubeCollision : MonoBehaviour
 	{
 		// The return value is the count left on the ground: 0 means everything was taken, a
 		// positive number means only part fit, and -1 leaves the item in place untouched.
-		int num = go.GetComponent<Inventory>().AddItemToInventory("-1#" + base.transform.name + "#" + count + "#" + hp.ToString(CultureInfo.InvariantCulture));
-		if (num == 0)
+		int leftOnGround = go.GetComponent<Inventory>().AddItemToInventory("-1#" + base.transform.name + "#" + count + "#" + hp.ToString(CultureInfo.InvariantCulture));
+		if (leftOnGround == 0)
 		{
 			Object.Destroy(base.gameObject);
 			readyToSplit = false;
 		}
-		else if (num > 0)
+		else if (leftOnGround > 0)
 		{
 			// A partly picked stack goes back to falling and merging with its reduced count.
-			readyToSplit = !block.ibaBuranie && !block.oblecenie && num < 100;
+			readyToSplit = !block.ibaBuranie && !block.oblecenie && leftOnGround < 100;
 			stopmoving = false;
-			if (count != num)
+			if (count != leftOnGround)
 			{
-				count = num;
+				count = leftOnGround;
 				for (int i = 0; i < base.transform.childCount; i++)
 				{
 					for (int j = 0; j < 2; j++)
@@ -632,7 +632,7 @@ public class SmallCubeCollision : MonoBehaviour
 				}
 			}
 		}
-		else if (num == -1)
+		else if (leftOnGround == -1)
 		{
 			stopmoving = false;
 		}
@@ -645,11 +645,11 @@ public class SmallCubeCollision : MonoBehaviour
 		{
 			Vector3 position = base.transform.position;
 			Vector3i voxelPos = Vector3i.V3ToV3i(position);
-			DataBlock block = Map.instance.GetBlock(voxelPos);
+			DataBlock voxelBlock = Map.instance.GetBlock(voxelPos);
 			mainColor = rend.sharedMaterials[0].GetColor(voxelColorInShaderName);
 			// Light is only sampled in non-solid cells; inside a solid cell the material's own
 			// colour is used.
-			if (block.IsEmpty() || block.IsAlpha() || block.IsLeaf() || block.IsFluid())
+			if (voxelBlock.IsEmpty() || voxelBlock.IsAlpha() || voxelBlock.IsLeaf() || voxelBlock.IsFluid())
 			{
 				mainColor = LightComputerUtils.GetBlockLight(voxelPos);
 			}
@@ -674,8 +674,8 @@ public class SmallCubeCollision : MonoBehaviour
 		Color color = mainColor;
 		Vector3 position = base.transform.position;
 		Vector3i voxelPos = Vector3i.V3ToV3i(position);
-		DataBlock block = Map.instance.GetBlock(voxelPos);
-		if (block.IsEmpty() || block.IsAlpha() || block.IsLeaf() || block.IsFluid())
+		DataBlock voxelBlock = Map.instance.GetBlock(voxelPos);
+		if (voxelBlock.IsEmpty() || voxelBlock.IsAlpha() || voxelBlock.IsLeaf() || voxelBlock.IsFluid())
 		{
 			color = LightComputerUtils.GetBlockLight(voxelPos);
 		}
@@ -722,11 +722,11 @@ public class SmallCubeCollision : MonoBehaviour
 		// frameCount mod N and its mirror from the end. Example: with 7 items on frame 10, index 3
 		// and its mirror 3 coincide, so one item runs; on frame 11, indices 4 and 2 run. This
 		// spreads the inventory tests across frames.
-		int num = Time.frameCount % SmallCubeCollision.idgroup.Count;
-		int num2 = SmallCubeCollision.idgroup.Count - 1 - num;
+		int index = Time.frameCount % SmallCubeCollision.idgroup.Count;
+		int mirrorIndex = SmallCubeCollision.idgroup.Count - 1 - index;
 		// The Count guard comes after the modulo, so it cannot protect that division; the list
 		// must already hold this item, which Start ensures by adding it before any trigger runs.
-		if (SmallCubeCollision.idgroup.Count > 0 && (SmallCubeCollision.idgroup[num] == base.gameObject.GetInstanceID() || SmallCubeCollision.idgroup[num2] == base.gameObject.GetInstanceID()))
+		if (SmallCubeCollision.idgroup.Count > 0 && (SmallCubeCollision.idgroup[index] == base.gameObject.GetInstanceID() || SmallCubeCollision.idgroup[mirrorIndex] == base.gameObject.GetInstanceID()))
 		{
 			return true;
 		}
