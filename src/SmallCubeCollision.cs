@@ -591,9 +591,8 @@ public class SmallCubeCollision : MonoBehaviour
 
 	private void MoveToPlayer()
 	{
-		bool flag = true;
 		Inventory inventory = Inventory.instance;
-		if (!inventory.dead && (flag = inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0")))
+		if (!inventory.dead && inventory.AddItemToInventoryTest("-1#" + base.transform.name + "#" + count + "#0"))
 		{
 			stopmoving = true;
 			for (int i = 0; i < base.transform.childCount; i++)
