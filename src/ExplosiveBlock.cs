@@ -89,21 +89,21 @@ public class ExplosiveBlock : MonoBehaviour
 						{
 							if (k >= 0 && k <= Map.size - 1)
 							{
-								Vector3 vector = new Vector3((float)j, (float)i, (float)k);
-								if (vector == (Vector3)pos)
+								Vector3 cell = new Vector3((float)j, (float)i, (float)k);
+								if (cell == (Vector3)pos)
 								{
 									continue;
 								}
-								float sqrMagnitude = ((Vector3)pos - vector).sqrMagnitude;
-								float num = UnityEngine.Random.Range(2f, 12f);
+								float sqrMagnitude = ((Vector3)pos - cell).sqrMagnitude;
+								float reach = UnityEngine.Random.Range(2f, 12f);
 								// Example: a cell at distance squared 5 with a roll of 4 is
 								// skipped.
-								if (num <= sqrMagnitude)
+								if (reach <= sqrMagnitude)
 								{
 									continue;
 								}
 								DataBlock block = Map.instance.GetBlock(j, i, k);
-								float num2 = ((bool)block.block) ? block.block.hp : 0f;
+								float blockHP = ((bool)block.block) ? block.block.hp : 0f;
 								if (i <= 0 || block.IsFluid())
 								{
 									continue;
@@ -115,14 +115,14 @@ public class ExplosiveBlock : MonoBehaviour
 									// there.
 									if (Physics.CheckBox(new Vector3((float)j, (float)i, (float)k) + (Vector3.one * 0.5f), Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Ignore))
 									{
-										GameObject gameObject = UnityEngine.GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
-										if ((bool)gameObject && gameObject.transform.childCount > 0 && !gameObject.GetComponent<ExplosiveBlockAc>().on)
+										GameObject explosiveObject = UnityEngine.GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
+										if ((bool)explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc>().on)
 										{
-											gameObject.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
+											explosiveObject.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
 										}
 									}
 								}
-								else if (num > sqrMagnitude + num2)
+								else if (reach > sqrMagnitude + blockHP)
 								{
 									// Terrain changes are skipped when mpl is set and mpmode is 2.
 									if (!GameManager.mpl || GameManager.mpmode != 2) {
@@ -152,18 +152,18 @@ public class ExplosiveBlock : MonoBehaviour
 									}
 									if ((bool)block.block && block.block.blockID == 324)
 									{
-										GameObject gameObject2 = UnityEngine.GameObject.Find("Mine Trap Active#" + j + "#" + i + "#" + k);
-										if ((bool)gameObject2 && gameObject2.transform.childCount > 0 && !gameObject2.GetComponent<MineTrapAc>().on)
+										GameObject mineTrapObject = UnityEngine.GameObject.Find("Mine Trap Active#" + j + "#" + i + "#" + k);
+										if ((bool)mineTrapObject && mineTrapObject.transform.childCount > 0 && !mineTrapObject.GetComponent<MineTrapAc>().on)
 										{
-											gameObject2.transform.GetChild(0).GetComponent<MineTrap>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
+											mineTrapObject.transform.GetChild(0).GetComponent<MineTrap>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
 										}
 									}
 									else if ((bool)block.block && block.block.blockID == 215)
 									{
-										GameObject gameObject3 = UnityEngine.GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
-										if ((bool)gameObject3 && gameObject3.transform.childCount > 0 && !gameObject3.GetComponent<ExplosiveBlockAc>().on)
+										GameObject explosiveObject = UnityEngine.GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
+										if ((bool)explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc>().on)
 										{
-											gameObject3.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
+											explosiveObject.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(UnityEngine.Random.Range(0.2f, 0.4f));
 										}
 									}
 								}
@@ -192,8 +192,8 @@ public class ExplosiveBlock : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 		Map map = Map.instance;
-		int num = Mathf.Min(10, list2.Count);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(10, list2.Count);
+		for (int i = 0; i < count; i++)
 		{
 			Block block = map.GetBlock(list2[0]).block;
 			if ((bool)block)
@@ -204,10 +204,10 @@ public class ExplosiveBlock : MonoBehaviour
 				{
 					if (!list2.Contains(list2[0] + direction))
 					{
-						Block block2 = map.GetBlock(list2[0] + direction).block;
-						if ((bool)block2)
+						Block neighbour = map.GetBlock(list2[0] + direction).block;
+						if ((bool)neighbour)
 						{
-							block2.OnNeighborBlockChanged(list2[0] + direction, list2[0]);
+							neighbour.OnNeighborBlockChanged(list2[0] + direction, list2[0]);
 						}
 					}
 				}
@@ -235,9 +235,9 @@ public class ExplosiveBlock : MonoBehaviour
 		if (!GameManager.survival)
 		{
 			Inventory.pocetTNT++;
-			foreach (Inventory value in Inventory.instances.Values)
+			foreach (Inventory inv in Inventory.instances.Values)
 			{
-				value.SetTNT(Inventory.pocetTNT);
+				inv.SetTNT(Inventory.pocetTNT);
 			}
 		}
 		// Removes the explosive's own block last, after all queued cells.
@@ -308,35 +308,35 @@ public class ExplosiveBlock : MonoBehaviour
 	/// </summary>
 	private void CheckList(int x, int y, int z)
 	{
-		Vector3i value=new Vector3i(x/16,y/16,z/16);
-		Vector3i vector3i = new Vector3i(x % 16, y % 16, z % 16);
-		if (!list.Contains(value))
+		Vector3i chunkPos=new Vector3i(x/16,y/16,z/16);
+		Vector3i localPos = new Vector3i(x % 16, y % 16, z % 16);
+		if (!list.Contains(chunkPos))
 		{
-			list.Add(value);
+			list.Add(chunkPos);
 		}
-		if (vector3i.x == 0 && !list.Contains(value - Vector3i.right))
+		if (localPos.x == 0 && !list.Contains(chunkPos - Vector3i.right))
 		{
-			list.Add(value - Vector3i.right);
+			list.Add(chunkPos - Vector3i.right);
 		}
-		if (vector3i.y == 0 && !list.Contains(value - Vector3i.up))
+		if (localPos.y == 0 && !list.Contains(chunkPos - Vector3i.up))
 		{
-			list.Add(value - Vector3i.up);
+			list.Add(chunkPos - Vector3i.up);
 		}
-		if (vector3i.z == 0 && !list.Contains(value - Vector3i.forward))
+		if (localPos.z == 0 && !list.Contains(chunkPos - Vector3i.forward))
 		{
-			list.Add(value - Vector3i.forward);
+			list.Add(chunkPos - Vector3i.forward);
 		}
-		if (vector3i.x == 15 && !list.Contains(value + Vector3i.right))
+		if (localPos.x == 15 && !list.Contains(chunkPos + Vector3i.right))
 		{
-			list.Add(value + Vector3i.right);
+			list.Add(chunkPos + Vector3i.right);
 		}
-		if (vector3i.y == 15 && !list.Contains(value + Vector3i.up))
+		if (localPos.y == 15 && !list.Contains(chunkPos + Vector3i.up))
 		{
-			list.Add(value + Vector3i.up);
+			list.Add(chunkPos + Vector3i.up);
 		}
-		if (vector3i.z == 15 && !list.Contains(value + Vector3i.forward))
+		if (localPos.z == 15 && !list.Contains(chunkPos + Vector3i.forward))
 		{
-			list.Add(value + Vector3i.forward);
+			list.Add(chunkPos + Vector3i.forward);
 		}
 	}
 
@@ -378,11 +378,11 @@ public class ExplosiveBlock : MonoBehaviour
 	{
 		IDamegable damegable=coll.gameObject.GetComponent<IDamegable>();
 		this.islandID = GameManager.GetIslandID();
-		int num=0;
+		int noKnockback=0;
 		// Outside survival, damageable targets are simply killed.
 		if(GameManager.survival){
-			Vector3 a=coll.ClosestPointOnBounds(transform.position);
-			float num2=1f+Vector3.Distance(a,transform.position);
+			Vector3 closestPoint=coll.ClosestPointOnBounds(transform.position);
+			float falloff=1f+Vector3.Distance(closestPoint,transform.position);
 			Debug.Log(coll.name+(!(damegable==null)).ToString());
 			if (damegable != null) {
 				switch(coll.transform.tag)
@@ -427,41 +427,41 @@ public class ExplosiveBlock : MonoBehaviour
 					}
 					break;
 				case "xavier":
-					num=1;
+					noKnockback=1;
 					break;
 				}
 				// The target tagged xavier, and anything hit in the second phase, takes damage
 				// without knockback.
-				if(num==0&&aplikateExplosiveForce){
-					damegable.Hit(30f/num2,transform.position+(Vector3.down*0.5f),1,3000f,4.0f);
+				if(noKnockback==0&&aplikateExplosiveForce){
+					damegable.Hit(30f/falloff,transform.position+(Vector3.down*0.5f),1,3000f,4.0f);
 				}else{
-					damegable.Hit(30f/num2,1);
+					damegable.Hit(30f/falloff,1);
 				}
 			}else{
 				switch(coll.transform.tag)
 				{
 				case "Player":
-					coll.gameObject.GetComponent<Stats>().HPMinus(30f/num2,transform.position,10f/num2);
+					coll.gameObject.GetComponent<Stats>().HPMinus(30f/falloff,transform.position,10f/falloff);
 					break;
 				case "trader0":
-					coll.gameObject.GetComponent<TraderAI>().Hit(30f/num2,1);
+					coll.gameObject.GetComponent<TraderAI>().Hit(30f/falloff,1);
 					if(islandID==8&&!VillagerAI.Utok&&!hint_manager.ShowHint(24)){
 						VillagerAI.Utok=true;
 						villagerGen.Spawn(true);
 					}
-					num=1;
+					noKnockback=1;
 					break;
 				case "trader2":
 				case "trader3":
-					coll.gameObject.GetComponent<TraderAI18>().Hit(30f/num2,1);
+					coll.gameObject.GetComponent<TraderAI18>().Hit(30f/falloff,1);
 					if(islandID==18&&!TraderAI18.Utok&&!hint_manager.ShowHint(38)){
 						TraderAI18.Utok=true;
 					}
-					num=1;
+					noKnockback=1;
 					break;
 				case "aztecTrader":
 				case "aztecShaman":
-					coll.gameObject.GetComponent<AztecWomanTraderAI>().Hit(30f/num2,1);
+					coll.gameObject.GetComponent<AztecWomanTraderAI>().Hit(30f/falloff,1);
 					if(islandID==47&&!hint_manager.ShowHint(47)){
 						AztecAI.Utok2=true;
 						aztecGate.ZatvorBranu();
@@ -469,13 +469,13 @@ public class ExplosiveBlock : MonoBehaviour
 						AztecAI.Utok=true;
 						aztecGate.ZatvorBranu();
 					}
-					num=1;
+					noKnockback=1;
 					break;
 				case "mojaOpica":
-					FindObjectOfType<PetAI>().Hit(Inventory.petId,coll.gameObject,30f/num2,1);
+					FindObjectOfType<PetAI>().Hit(Inventory.petId,coll.gameObject,30f/falloff,1);
 					break;
 				case "villagerO":
-					coll.gameObject.GetComponent<VillagerOAI>().Hit(30f/num2,1);
+					coll.gameObject.GetComponent<VillagerOAI>().Hit(30f/falloff,1);
 					break;
 				}
 			}
