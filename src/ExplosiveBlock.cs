@@ -89,7 +89,7 @@ public class ExplosiveBlock : MonoBehaviour
 						{
 							if (k >= 0 && k <= Map.size - 1)
 							{
-								Vector3 cell = new Vector3((float)j, (float)i, (float)k);
+								Vector3 cell = new Vector3(j, i, k);
 								if (cell == (Vector3)pos)
 								{
 									continue;
@@ -113,7 +113,7 @@ public class ExplosiveBlock : MonoBehaviour
 									// An empty cell may still hold a spawned explosive object, so
 									// it is probed with a box cast and chained if one is found
 									// there.
-									if (Physics.CheckBox(new Vector3((float)j, (float)i, (float)k) + (Vector3.one * 0.5f), Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Ignore))
+									if (Physics.CheckBox(new Vector3(j, i, k) + (Vector3.one * 0.5f), Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Ignore))
 									{
 										GameObject explosiveObject = UnityEngine.GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
 										if ((bool)explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc>().on)
