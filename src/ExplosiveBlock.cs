@@ -44,17 +44,17 @@ public class ExplosiveBlock : MonoBehaviour
 	/// Chunk coordinates whose renderers are marked dirty once clearing finishes, including
 	/// neighbours across chunk borders.
 	/// </summary>
-	private List<Vector3i> list=new List<Vector3i>();
+	private List<Vector3i> dirtyChunks=new List<Vector3i>();
 
 	/// <summary>
 	/// Cells to clear, drained ten per frame by Rebuild.
 	/// </summary>
-	private List<Vector3i> list2=new List<Vector3i>();
+	private List<Vector3i> clearQueue=new List<Vector3i>();
 
 	/// <summary>
 	/// Cells to crack rather than clear, drained ten per frame by Rebuild2.
 	/// </summary>
-	private List<Vector3i> list3=new List<Vector3i>();
+	private List<Vector3i> crackQueue=new List<Vector3i>();
 
 	private void Awake()
 	{
@@ -130,25 +130,25 @@ public class ExplosiveBlock : MonoBehaviour
 										// above, or one step along or against their direction.
 										if (block.block.blockID == 224 || block.block.blockID == 450) {
 											CheckList (j, i - 1, k);
-											list2.Add (new Vector3i (j, i - 1, k));
+											clearQueue.Add (new Vector3i (j, i - 1, k));
 										} else { 
 											if (block.block.IsDoor () || block.block.IsStoneLamp ()) {
 												CheckList (j, i + 1, k);
-												list2.Add (new Vector3i (j, i + 1, k));
+												clearQueue.Add (new Vector3i (j, i + 1, k));
 											} else { 
 												if (block.block.blockID == 425 || block.block.blockID == 493) {
 													CheckList (new Vector3i (j, i, k) + ToVector (block.direction));
-													list2.Add (new Vector3i (j, i, k) + ToVector (block.direction));
+													clearQueue.Add (new Vector3i (j, i, k) + ToVector (block.direction));
 												} else { 
 													if (block.block.IsBed () || block.block.IsCoffeeTable ()) {
 														CheckList (new Vector3i (j, i, k) - ToVector (block.direction));
-														list2.Add (new Vector3i (j, i, k) - ToVector (block.direction));
+														clearQueue.Add (new Vector3i (j, i, k) - ToVector (block.direction));
 													}
 												}
 											}
 										}
 										CheckList (j, i, k);
-										list2.Add (new Vector3i (j, i, k));
+										clearQueue.Add (new Vector3i (j, i, k));
 									}
 									if ((bool)block.block && block.block.blockID == 324)
 									{
@@ -170,7 +170,7 @@ public class ExplosiveBlock : MonoBehaviour
 								else if (!GameManager.mpl || GameManager.mpmode != 2)
 								{
 									CheckList(j, i, k);
-									list3.Add(new Vector3i(j, i, k));
+									crackQueue.Add(new Vector3i(j, i, k));
 								}
 							}
 						}
@@ -192,41 +192,41 @@ public class ExplosiveBlock : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 		Map map = Map.instance;
-		int count = Mathf.Min(10, list2.Count);
+		int count = Mathf.Min(10, clearQueue.Count);
 		for (int i = 0; i < count; i++)
 		{
-			Block block = map.GetBlock(list2[0]).block;
+			Block block = map.GetBlock(clearQueue[0]).block;
 			if ((bool)block)
 			{
-				block.OnBlockDestroy(list2[0]);
-				map.SetBlock(list2[0], prazdny);
+				block.OnBlockDestroy(clearQueue[0]);
+				map.SetBlock(clearQueue[0], prazdny);
 				foreach (Vector3i direction in Vector3i.directions)
 				{
-					if (!list2.Contains(list2[0] + direction))
+					if (!clearQueue.Contains(clearQueue[0] + direction))
 					{
-						Block neighbour = map.GetBlock(list2[0] + direction).block;
+						Block neighbour = map.GetBlock(clearQueue[0] + direction).block;
 						if ((bool)neighbour)
 						{
-							neighbour.OnNeighborBlockChanged(list2[0] + direction, list2[0]);
+							neighbour.OnNeighborBlockChanged(clearQueue[0] + direction, clearQueue[0]);
 						}
 					}
 				}
 				// Light is recomputed only when the cell below is not also being cleared with a
 				// block still in it.
-				if (!list2.Contains(list2[0] + Vector3i.down) || !(map.GetBlock(list2[0] + Vector3i.down).block))
+				if (!clearQueue.Contains(clearQueue[0] + Vector3i.down) || !(map.GetBlock(clearQueue[0] + Vector3i.down).block))
 				{
-					SunLightComputer.RemoveBlock(SunLightmap.instance, map, list2[0]);
-					GlowLightComputer.RemoveBlock(GlowLightmap.instance, map, list2[0]);
+					SunLightComputer.RemoveBlock(SunLightmap.instance, map, clearQueue[0]);
+					GlowLightComputer.RemoveBlock(GlowLightmap.instance, map, clearQueue[0]);
 				}
 			}
 			// Cells at height 21 or below get a water refill check.
-			if (list2[0].y <= 21)
+			if (clearQueue[0].y <= 21)
 			{
-				StartCoroutine(Builder.instance.CheckForAddingWater(true, list2[0], map));
+				StartCoroutine(Builder.instance.CheckForAddingWater(true, clearQueue[0], map));
 			}
-			list2.RemoveAt(0);
+			clearQueue.RemoveAt(0);
 		}
-		if (list2.Count > 0)
+		if (clearQueue.Count > 0)
 		{
 			StartCoroutine(Rebuild());
 			yield break;
@@ -246,9 +246,9 @@ public class ExplosiveBlock : MonoBehaviour
 		{
 			StartCoroutine(Builder.instance.CheckForAddingWater(true, Vector3i.V3ToV3i(transform.position), map));
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < dirtyChunks.Count; j++)
 		{
-			Chunk chunk = map.grid.Get(list[j].x, list[j].y, list[j].z);
+			Chunk chunk = map.grid.Get(dirtyChunks[j].x, dirtyChunks[j].y, dirtyChunks[j].z);
 			if (chunk != null)
 			{
 				chunk.GetChunkRendererInstance().SetDirty();
@@ -263,12 +263,12 @@ public class ExplosiveBlock : MonoBehaviour
 	private System.Collections.IEnumerator Rebuild2(Vector3 pos)
 	{
 		yield return new WaitForEndOfFrame();
-		int count = Mathf.Min(10, list3.Count);
+		int count = Mathf.Min(10, crackQueue.Count);
 		for (int a = 0; a < count; a++)
 		{
-			float sqrMagnitude = (pos - (Vector3)list3[0]).sqrMagnitude;
-			DataBlock block = Map.instance.GetBlock(list3[0]);
-			if (list3[0].y > 0 && !block.IsFluid() && !block.IsEmpty() && block.block.canPuklina)
+			float sqrMagnitude = (pos - (Vector3)crackQueue[0]).sqrMagnitude;
+			DataBlock block = Map.instance.GetBlock(crackQueue[0]);
+			if (crackQueue[0].y > 0 && !block.IsFluid() && !block.IsEmpty() && block.block.canPuklina)
 			{
 				// Data holds crack strength on a 0..15 scale. A fresh block starts from 15 scaled
 				// by its remaining share of hp, and an existing value drops by a random amount
@@ -278,16 +278,16 @@ public class ExplosiveBlock : MonoBehaviour
 				if (block.data <= 0)
 				{
 					// A block fully cracked to zero moves to the clear queue.
-					list2.Add(list3[0]);
+					clearQueue.Add(crackQueue[0]);
 				}
 				else
 				{
-					Map.instance.SetBlock(list3[0], block);
+					Map.instance.SetBlock(crackQueue[0], block);
 				}
 			}
-			list3.RemoveAt(0);
+			crackQueue.RemoveAt(0);
 		}
-		if (list3.Count <= 0)
+		if (crackQueue.Count <= 0)
 		{
 			StartCoroutine(Rebuild());
 		}
@@ -310,33 +310,33 @@ public class ExplosiveBlock : MonoBehaviour
 	{
 		Vector3i chunkPos=new Vector3i(x/16,y/16,z/16);
 		Vector3i localPos = new Vector3i(x % 16, y % 16, z % 16);
-		if (!list.Contains(chunkPos))
+		if (!dirtyChunks.Contains(chunkPos))
 		{
-			list.Add(chunkPos);
+			dirtyChunks.Add(chunkPos);
 		}
-		if (localPos.x == 0 && !list.Contains(chunkPos - Vector3i.right))
+		if (localPos.x == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.right))
 		{
-			list.Add(chunkPos - Vector3i.right);
+			dirtyChunks.Add(chunkPos - Vector3i.right);
 		}
-		if (localPos.y == 0 && !list.Contains(chunkPos - Vector3i.up))
+		if (localPos.y == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.up))
 		{
-			list.Add(chunkPos - Vector3i.up);
+			dirtyChunks.Add(chunkPos - Vector3i.up);
 		}
-		if (localPos.z == 0 && !list.Contains(chunkPos - Vector3i.forward))
+		if (localPos.z == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.forward))
 		{
-			list.Add(chunkPos - Vector3i.forward);
+			dirtyChunks.Add(chunkPos - Vector3i.forward);
 		}
-		if (localPos.x == 15 && !list.Contains(chunkPos + Vector3i.right))
+		if (localPos.x == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.right))
 		{
-			list.Add(chunkPos + Vector3i.right);
+			dirtyChunks.Add(chunkPos + Vector3i.right);
 		}
-		if (localPos.y == 15 && !list.Contains(chunkPos + Vector3i.up))
+		if (localPos.y == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.up))
 		{
-			list.Add(chunkPos + Vector3i.up);
+			dirtyChunks.Add(chunkPos + Vector3i.up);
 		}
-		if (localPos.z == 15 && !list.Contains(chunkPos + Vector3i.forward))
+		if (localPos.z == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.forward))
 		{
-			list.Add(chunkPos + Vector3i.forward);
+			dirtyChunks.Add(chunkPos + Vector3i.forward);
 		}
 	}
 
