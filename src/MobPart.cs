@@ -34,21 +34,21 @@ public class MobPart : MonoBehaviour, IDamegable
 
 	public void Hit(float damage, Vector3 enemy, int player, float force, float radius)
 	{
-		Rigidbody component = GetComponent<Rigidbody>();
+		Rigidbody body = GetComponent<Rigidbody>();
 		if (radius > 0f)
 		{
-			component.AddExplosionForce(force, enemy, radius);
+			body.AddExplosionForce(force, enemy, radius);
 		}
 		else
 		{
 			// Without a blast radius the push goes away from the hitter horizontally and upward,
 			// scaled by force.
-			Vector2 vector = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
-			Vector3 force2 = new Vector3(vector.x, 1f, vector.y);
-			component.AddForce(force2 * force);
+			Vector2 away = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
+			Vector3 pushDirection = new Vector3(away.x, 1f, away.y);
+			body.AddForce(pushDirection * force);
 		}
 		// Adds up to 180 random spin on each axis for a tumbling effect.
-		component.angularVelocity += new Vector3(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 180));
+		body.angularVelocity += new Vector3(Random.Range(0, 180), Random.Range(0, 180), Random.Range(0, 180));
 	}
 
 	public void KillOnHit(float damage, Vector3 enemy, int player, float force, float radius)

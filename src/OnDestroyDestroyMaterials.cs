@@ -7,12 +7,12 @@ public class OnDestroyDestroyMaterials : MonoBehaviour
 {
 	private void OnDestroy()
 	{
-		Renderer component = GetComponent<Renderer>();
-		if ((bool)component)
+		Renderer rend = GetComponent<Renderer>();
+		if ((bool)rend)
 		{
-			for (int i = 0; i < component.sharedMaterials.Length; i++)
+			for (int i = 0; i < rend.sharedMaterials.Length; i++)
 			{
-				Object.Destroy(component.sharedMaterials[i]);
+				Object.Destroy(rend.sharedMaterials[i]);
 			}
 		}
 	}
