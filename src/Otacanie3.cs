@@ -56,10 +56,10 @@ public class Otacanie3 : MonoBehaviour
 		{
 			return;
 		}
-		float num = parentAI.distance;
+		float distance = parentAI.distance;
 		if (parentAI.pasca)
 		{
-			if (num < 1.5f)
+			if (distance < 1.5f)
 			{
 				parentAI.pasca = false;
 			}
@@ -90,7 +90,7 @@ public class Otacanie3 : MonoBehaviour
 		{
 			if (parentAI.typ != 2)
 			{
-				if (num < 36f)
+				if (distance < 36f)
 				{
 					parentAI.typ = 0;
 				}
@@ -107,7 +107,7 @@ public class Otacanie3 : MonoBehaviour
 					target[2] = Inventory.mojaOpica;
 				}
 				base.transform.LookAt(target[parentAI.pId].transform.position + Vector3.up * 1.5f);
-				if (parentAI.typ == 2 && num < 2.25f)
+				if (parentAI.typ == 2 && distance < 2.25f)
 				{
 					parentAI.dohraca = true;
 				}
@@ -119,9 +119,9 @@ public class Otacanie3 : MonoBehaviour
 		}
 		else
 		{
-			float num2 = Vector3.Distance(base.transform.position, targetDom.position);
+			float hutDistance = Vector3.Distance(base.transform.position, targetDom.position);
 			// Within 3 units of the hut it stops. Otherwise it walks there.
-			if (num2 < 3f)
+			if (hutDistance < 3f)
 			{
 				parentAI.typ = 0;
 			}
@@ -141,12 +141,12 @@ public class Otacanie3 : MonoBehaviour
 		}
 		if (t == 100f)
 		{
-			float num3 = base.transform.localEulerAngles.y;
-			if (num3 < 0f)
+			float headYaw = base.transform.localEulerAngles.y;
+			if (headYaw < 0f)
 			{
-				num3 += 360f;
+				headYaw += 360f;
 			}
-			if (num3 > 60f - ang && num3 < 300f + ang)
+			if (headYaw > 60f - ang && headYaw < 300f + ang)
 			{
 				t = 0f;
 				bodyRotation = base.transform.parent.rotation;

@@ -41,10 +41,10 @@ public class Otacanie3Aztec : MonoBehaviour
 		{
 			return;
 		}
-		float num = parentAI.distance;
+		float distance = parentAI.distance;
 		if (parentAI.pasca)
 		{
-			if (num < 1.5f)
+			if (distance < 1.5f)
 			{
 				parentAI.pasca = false;
 			}
@@ -53,7 +53,7 @@ public class Otacanie3Aztec : MonoBehaviour
 		}
 		if (parentAI.typ != 2)
 		{
-			if (num < 36f)
+			if (distance < 36f)
 			{
 				parentAI.typ = 0;
 			}
@@ -71,7 +71,7 @@ public class Otacanie3Aztec : MonoBehaviour
 				target[2] = Inventory.mojaOpica;
 			}
 			base.transform.LookAt(target[parentAI.pId].transform.position + Vector3.up * 1.5f);
-			if (parentAI.typ == 2 && num < 2.25f)
+			if (parentAI.typ == 2 && distance < 2.25f)
 			{
 				parentAI.dohraca = true;
 			}
@@ -88,12 +88,12 @@ public class Otacanie3Aztec : MonoBehaviour
 		}
 		if (t == 100f)
 		{
-			float num2 = base.transform.localEulerAngles.y;
-			if (num2 < 0f)
+			float headYaw = base.transform.localEulerAngles.y;
+			if (headYaw < 0f)
 			{
-				num2 += 360f;
+				headYaw += 360f;
 			}
-			if (num2 > 60f - ang && num2 < 300f + ang)
+			if (headYaw > 60f - ang && headYaw < 300f + ang)
 			{
 				t = 0f;
 				bodyRotation = base.transform.parent.rotation;

@@ -62,10 +62,10 @@ public class OtacanieBunny : MonoBehaviour
 			return;
 		}
 		// In water the player's point is raised one unit so head height lines up for swimming.
-		float num = (parentAI.swimmingMotor.IsInWater() ? Vector3.SqrMagnitude(base.transform.position - (target[0].transform.position + Vector3.up)) : Vector3.SqrMagnitude(base.transform.position - target[0].transform.position));
+		float player1Distance = (parentAI.swimmingMotor.IsInWater() ? Vector3.SqrMagnitude(base.transform.position - (target[0].transform.position + Vector3.up)) : Vector3.SqrMagnitude(base.transform.position - target[0].transform.position));
 		if (parentAI.pasca)
 		{
-			if (num < 1.5f)
+			if (player1Distance < 1.5f)
 			{
 				parentAI.pasca = false;
 			}
@@ -73,9 +73,9 @@ public class OtacanieBunny : MonoBehaviour
 			return;
 		}
 		// Single-player uses MaxValue so player 2 never wins the nearest test.
-		float num2 = (parentAI.swimmingMotor.IsInWater() ? (GameManager.mpl ? Vector3.SqrMagnitude(base.transform.position - (target[1].transform.position + Vector3.up)) : float.MaxValue) : (GameManager.mpl ? Vector3.SqrMagnitude(base.transform.position - target[1].transform.position) : float.MaxValue));
-		distance = Mathf.Min(num, num2);
-		tId = ((!GameManager.mpl || num < num2) ? 0 : 1);
+		float player2Distance = (parentAI.swimmingMotor.IsInWater() ? (GameManager.mpl ? Vector3.SqrMagnitude(base.transform.position - (target[1].transform.position + Vector3.up)) : float.MaxValue) : (GameManager.mpl ? Vector3.SqrMagnitude(base.transform.position - target[1].transform.position) : float.MaxValue));
+		distance = Mathf.Min(player1Distance, player2Distance);
+		tId = ((!GameManager.mpl || player1Distance < player2Distance) ? 0 : 1);
 		if (parentAI.typ != 2)
 		{
 			if (parentAI.stojim)
@@ -130,12 +130,12 @@ public class OtacanieBunny : MonoBehaviour
 			}
 			else if (t == 100f)
 			{
-				float num3 = base.transform.localEulerAngles.y;
-				if (num3 < 0f)
+				float headYaw = base.transform.localEulerAngles.y;
+				if (headYaw < 0f)
 				{
-					num3 += 360f;
+					headYaw += 360f;
 				}
-				if (num3 > 60f - ang && num3 < 310f + ang)
+				if (headYaw > 60f - ang && headYaw < 310f + ang)
 				{
 					t = 0f;
 					bodyRotation = base.transform.parent.rotation;

@@ -38,7 +38,7 @@ public class OtacanieGorilla : MonoBehaviour
 		{
 			return;
 		}
-		float num = parentAI.distance;
+		float distance = parentAI.distance;
 		// Any target that isn't the player means keep moving.
 		if ((bool)parentAI.target && parentAI.target != player)
 		{
@@ -51,11 +51,11 @@ public class OtacanieGorilla : MonoBehaviour
 			{
 				parentAI.typ = 0;
 			}
-			else if (num < 6.25f)
+			else if (distance < 6.25f)
 			{
 				parentAI.typ = 1;
 			}
-			else if (num < 36f && !parentAI.mozes)
+			else if (distance < 36f && !parentAI.mozes)
 			{
 				parentAI.typ = 0;
 			}
@@ -64,11 +64,11 @@ public class OtacanieGorilla : MonoBehaviour
 				parentAI.typ = 1;
 			}
 		}
-		else if (num < 2.25f)
+		else if (distance < 2.25f)
 		{
 			parentAI.dohraca = true;
 		}
-		else if (num > 400f)
+		else if (distance > 400f)
 		{
 			if (parentAI.agroTimer > 0f)
 			{
@@ -83,12 +83,12 @@ public class OtacanieGorilla : MonoBehaviour
 		else
 		{
 			parentAI.dohraca = false;
-			if (num < 200f)
+			if (distance < 200f)
 			{
 				parentAI.agroTimer = 15f;
 			}
 		}
-		if (num < 2.25f && parentAI.pasca)
+		if (distance < 2.25f && parentAI.pasca)
 		{
 			parentAI.pasca = false;
 		}
@@ -104,12 +104,12 @@ public class OtacanieGorilla : MonoBehaviour
 		}
 		if (t == 100f)
 		{
-			float num2 = base.transform.localEulerAngles.y;
-			if (num2 < 0f)
+			float headYaw = base.transform.localEulerAngles.y;
+			if (headYaw < 0f)
 			{
-				num2 += 360f;
+				headYaw += 360f;
 			}
-			if (num2 > 60f - ang && num2 < 300f + ang)
+			if (headYaw > 60f - ang && headYaw < 300f + ang)
 			{
 				t = 0f;
 				bodyRotation = base.transform.parent.rotation;
