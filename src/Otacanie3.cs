@@ -38,8 +38,7 @@ public class Otacanie3 : MonoBehaviour
 		target[1] = GameObject.Find("Player2");
 		target[2] = GameObject.FindGameObjectWithTag("mojaOpica");
 		targetDom = chyza.transform;
-		int iD = GameManager.GetIslandID();
-		if (iD == 8)
+		if (GameManager.GetIslandID() == 8)
 		{
 			// Island 8 moves the hut to fixed coordinates.
 			chyza.transform.position = new Vector3(168f, 24f, 215f);
