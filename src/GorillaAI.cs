@@ -89,7 +89,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         {
             return;
         }
-        Vector3 vector = default(Vector3);
+        Vector3 moveDirection = default(Vector3);
         // Falling below y 0 kills the mob with the generator's lethal damage instead of letting it
         // drop forever.
         if (base.transform.position.y < 0f)
@@ -133,12 +133,12 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                 this.Hit((float)EnemyGenerator.deadHP, 0);
             }
             // Swim speed scales with typ: typ 1 gives 0.5, typ 2 gives 1.0 forward.
-            vector = new Vector3(0f, 0f, 0.5f * (float)this.typ);
+            moveDirection = new Vector3(0f, 0f, 0.5f * (float)this.typ);
             if (!this.animObj.IsPlaying(this.runAnim) && !this.animObj.IsPlaying(this.attackAnim))
             {
                 this.animObj.Play(this.runAnim);
             }
-            this.swimmingMotor.inputMoveDirection = base.transform.TransformDirection(vector);
+            this.swimmingMotor.inputMoveDirection = base.transform.TransformDirection(moveDirection);
         }
         else
         {
@@ -151,27 +151,27 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
             // otherwise 0.3 times typ.
             if (this.mozes || this.typ == 0)
             {
-                vector = new Vector3(0f, 0f, 0f);
+                moveDirection = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 if (this.typ == 2)
                 {
-                    vector = new Vector3(0f, 0f, 1.3f);
+                    moveDirection = new Vector3(0f, 0f, 1.3f);
                 }
                 else
                 {
-                    vector = new Vector3(0f, 0f, 0.3f * (float)this.typ);
+                    moveDirection = new Vector3(0f, 0f, 0.3f * (float)this.typ);
                 }
             }
             if (this.typ != -1)
             {
-                this.movementMotor.inputMoveDirection = base.transform.TransformDirection(vector);
+                this.movementMotor.inputMoveDirection = base.transform.TransformDirection(moveDirection);
             }
             // On a boat, moving forward or back may trigger a short jump over the boat's edge.
-            if (vector.z != 0.0f && isOnBoat)
+            if (moveDirection.z != 0.0f && isOnBoat)
             {
-                if (CaneJumpInsideBoat(vector.z > 0 ? 1 : -1))
+                if (CaneJumpInsideBoat(moveDirection.z > 0 ? 1 : -1))
                 {
                     this.jump = 0.2f;
                     this.movementMotor.inputJump = true;
@@ -196,20 +196,20 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
             }
             else if (Time.frameCount % 30 == this.magicNumber + 5)
             {
-                Vector3 direction2 = default(Vector3);
+                Vector3 probeDirection = default(Vector3);
                 // While climbing, the probe points up to find the top or an overhang; otherwise it
                 // looks ahead for a wall to climb.
                 if (this.mozes)
                 {
-                    direction2 = base.transform.TransformDirection(Vector3.up);
+                    probeDirection = base.transform.TransformDirection(Vector3.up);
                 }
                 else
                 {
-                    direction2 = base.transform.TransformDirection(Vector3.forward);
+                    probeDirection = base.transform.TransformDirection(Vector3.forward);
                 }
-                Ray ray2 = new Ray(base.transform.position + Vector3.up * 0.2f, direction2);
-                Vector3i vector3i = default(Vector3i);
-                if (Map.instance.RaycastOrg(ray2, 2f, out vector3i))
+                Ray probeRay = new Ray(base.transform.position + Vector3.up * 0.2f, probeDirection);
+                Vector3i hitBlock = default(Vector3i);
+                if (Map.instance.RaycastOrg(probeRay, 2f, out hitBlock))
                 {
                     if (!this.icHet)
                     {
@@ -290,7 +290,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                         // Over leaves it teleports up to the first empty block above; any other
                         // block overhead aborts the climb, turns it 90 to 270 degrees and blocks
                         // new climbs for 2 seconds.
-                        if (Map.instance.GetBlock(vector3i).block.IsLeaf())
+                        if (Map.instance.GetBlock(hitBlock).block.IsLeaf())
                         {
                             base.transform.position = new Vector3(base.transform.position.x, (float)Map.instance.GetHigherEmptyY(Vector3i.Floor(base.transform.position + Vector3.up * 2f)), base.transform.position.z);
                         }
@@ -311,8 +311,8 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                 {
                     this.animObj.Play("climb");
                 }
-                Vector3 direction3 = base.transform.TransformDirection(Vector3.forward);
-                Ray ray3 = new Ray(base.transform.position + Vector3.up * 0.2f, direction3);
+                Vector3 climbDirection = base.transform.TransformDirection(Vector3.forward);
+                Ray climbRay = new Ray(base.transform.position + Vector3.up * 0.2f, climbDirection);
                 // Reaching water mid-climb also aborts the climb the same way.
                 if (this.swimmingMotor.IsInWater())
                 {
@@ -322,7 +322,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                     this.movementMotor.pavuk = false;
                     this.mozes = false;
                 }
-                else if (Map.instance.RaycastOrg(ray3, 1.5f))
+                else if (Map.instance.RaycastOrg(climbRay, 1.5f))
                 {
                     if (!this.movementMotor.pavuk)
                     {
@@ -395,14 +395,14 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
             }
             else
             {
-                float num = Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.z), new Vector2(this.target.transform.position.x, this.target.transform.position.z));
+                float bananaDistance = Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.z), new Vector2(this.target.transform.position.x, this.target.transform.position.z));
                 // Beyond 0.7 units the head tracks the target, and the body takes the head's yaw
                 // so it walks toward it.
-                if (this.target && num > 0.7f)
+                if (this.target && bananaDistance > 0.7f)
                 {
                     this.hlava.transform.LookAt(this.target.transform);
                 }
-                if (this.target && num < 1.5f && this.target.transform.name == "Banana" && this.swimmingMotor.enabled)
+                if (this.target && bananaDistance < 1.5f && this.target.transform.name == "Banana" && this.swimmingMotor.enabled)
                 {
                     this.swimmingMotor.inputEmersion = false;
                 }
@@ -583,9 +583,9 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
     public void Hit(float damage, Vector3 enemy, int player, float force, float radius)
     {
         this.HP -= damage;
-        Vector3 a = new Vector3(transform.position.x - enemy.x, 0, transform.position.z - enemy.z).normalized * force / (5 * mass);
-        a *= (swimmingMotor.enabled ? 0.75f : 0.1f);
-        this.movementMotor.character.Move(a);
+        Vector3 push = new Vector3(transform.position.x - enemy.x, 0, transform.position.z - enemy.z).normalized * force / (5 * mass);
+        push *= (swimmingMotor.enabled ? 0.75f : 0.1f);
+        this.movementMotor.character.Move(push);
         this.movementMotor.inputJump = true;
         this.typ = 2;
         agroTimer = 15f;
@@ -659,9 +659,9 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
     public void KillOnHit(float damage, Vector3 enemy, int player, float force, float radius)
     {
         HP = 0;
-        Vector3 a = new Vector3(transform.position.x - enemy.x, 0, transform.position.z - enemy.z).normalized * force / (5 * mass);
-        a *= (swimmingMotor.enabled ? 0.75f : 0.1f);
-        movementMotor.character.Move(a);
+        Vector3 push = new Vector3(transform.position.x - enemy.x, 0, transform.position.z - enemy.z).normalized * force / (5 * mass);
+        push *= (swimmingMotor.enabled ? 0.75f : 0.1f);
+        movementMotor.character.Move(push);
         movementMotor.inputJump = true;
 
         if (!kaput)
@@ -717,19 +717,19 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         {
             if (this.item.Length > 0)
             {
-                int num;
+                int dropIndex;
                 if (vybuch)
                 {
-                    num = item.Length - 1;
+                    dropIndex = item.Length - 1;
                 }
                 else
                 {
                     // Random.Range's int maximum is exclusive, so the normal drop never picks the
                     // last item; that item is reserved for explosion kills.
-                    num = UnityEngine.Random.Range(0, this.item.Length - 1);
+                    dropIndex = UnityEngine.Random.Range(0, this.item.Length - 1);
                 }
                 GameObject smallCube = UnityEngine.Object.Instantiate(this._smallCube, (Vector3)Vector3i.Floor(transform.position) + new Vector3(0.25f * UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * UnityEngine.Random.Range(1, 4)), new Quaternion(0f, 0f, 0f, 0f));
-                smallCube.GetComponent<SmallCubeCollision>().block = this.item[num];
+                smallCube.GetComponent<SmallCubeCollision>().block = this.item[dropIndex];
 
                 if (GameManager.survival && !GameManager.mpl && Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0)
                 {
