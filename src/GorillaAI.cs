@@ -89,7 +89,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         {
             return;
         }
-        Vector3 moveDirection = default(Vector3);
+        Vector3 moveDirection;
         // Falling below y 0 kills the mob with the generator's lethal damage instead of letting it
         // drop forever.
         if (base.transform.position.y < 0f)
@@ -196,7 +196,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
             }
             else if (Time.frameCount % 30 == this.magicNumber + 5)
             {
-                Vector3 probeDirection = default(Vector3);
+                Vector3 probeDirection;
                 // While climbing, the probe points up to find the top or an overhang; otherwise it
                 // looks ahead for a wall to climb.
                 if (this.mozes)
@@ -208,8 +208,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                     probeDirection = base.transform.TransformDirection(Vector3.forward);
                 }
                 Ray probeRay = new Ray(base.transform.position + Vector3.up * 0.2f, probeDirection);
-                Vector3i hitBlock = default(Vector3i);
-                if (Map.instance.RaycastOrg(probeRay, 2f, out hitBlock))
+                if (Map.instance.RaycastOrg(probeRay, 2f, out Vector3i hitBlock))
                 {
                     if (!this.icHet)
                     {
