@@ -94,7 +94,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
         // drop forever.
         if (base.transform.position.y < 0f)
         {
-            this.Hit((float)EnemyGenerator.deadHP, 0);
+            this.Hit(EnemyGenerator.deadHP, 0);
         }
         // With no target set, the player is chased by default.
         if (!this.target)
@@ -128,12 +128,12 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
             }
             // Swimming within one unit of the map edge kills the mob so it cannot leave the island
             // bounds.
-            if (base.transform.position.x > (float)(Map.size - 1) || base.transform.position.x < 1f || base.transform.position.z > (float)(Map.size - 1) || base.transform.position.z < 1f)
+            if (base.transform.position.x > Map.size - 1 || base.transform.position.x < 1f || base.transform.position.z > Map.size - 1 || base.transform.position.z < 1f)
             {
-                this.Hit((float)EnemyGenerator.deadHP, 0);
+                this.Hit(EnemyGenerator.deadHP, 0);
             }
             // Swim speed scales with typ: typ 1 gives 0.5, typ 2 gives 1.0 forward.
-            moveDirection = new Vector3(0f, 0f, 0.5f * (float)this.typ);
+            moveDirection = new Vector3(0f, 0f, 0.5f * this.typ);
             if (!this.animObj.IsPlaying(this.runAnim) && !this.animObj.IsPlaying(this.attackAnim))
             {
                 this.animObj.Play(this.runAnim);
@@ -161,7 +161,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                 }
                 else
                 {
-                    moveDirection = new Vector3(0f, 0f, 0.3f * (float)this.typ);
+                    moveDirection = new Vector3(0f, 0f, 0.3f * this.typ);
                 }
             }
             if (this.typ != -1)
@@ -291,11 +291,11 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                         // new climbs for 2 seconds.
                         if (Map.instance.GetBlock(hitBlock).block.IsLeaf())
                         {
-                            base.transform.position = new Vector3(base.transform.position.x, (float)Map.instance.GetHigherEmptyY(Vector3i.Floor(base.transform.position + Vector3.up * 2f)), base.transform.position.z);
+                            base.transform.position = new Vector3(base.transform.position.x, Map.instance.GetHigherEmptyY(Vector3i.Floor(base.transform.position + Vector3.up * 2f)), base.transform.position.z);
                         }
                         else
                         {
-                            base.transform.localEulerAngles += new Vector3(0f, (float)UnityEngine.Random.Range(90, 270), 0f);
+                            base.transform.localEulerAngles += new Vector3(0f, UnityEngine.Random.Range(90, 270), 0f);
                             this.icHet = true;
                             this.timeHet = 2f;
                             this.movementMotor.pavuk = false;
@@ -315,7 +315,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                 // Reaching water mid-climb also aborts the climb the same way.
                 if (this.swimmingMotor.IsInWater())
                 {
-                    base.transform.localEulerAngles += new Vector3(0f, (float)UnityEngine.Random.Range(90, 270), 0f);
+                    base.transform.localEulerAngles += new Vector3(0f, UnityEngine.Random.Range(90, 270), 0f);
                     this.icHet = true;
                     this.timeHet = 2f;
                     this.movementMotor.pavuk = false;
@@ -353,7 +353,7 @@ public class GorillaAI : MonoBehaviour, IDamegable, IBotable
                         {
                             this.petAi.Attack();
                         }
-                        this.target.GetComponent<Stats>().HPMinus((float)this.damage, this.transform.position);
+                        this.target.GetComponent<Stats>().HPMinus(this.damage, this.transform.position);
                     }
                 }
             }
