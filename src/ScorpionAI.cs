@@ -434,24 +434,24 @@ public class ScorpionAI : MonoBehaviour, IDamegable, IBotable {
       if (GameManager.survival) {
 
         if (item.Length > 0) {
-          int num;
+          int dropIndex;
           if (vybuch) {
-            num = item.Length - 1;
+            dropIndex = item.Length - 1;
           } else {
             // The int Random.Range excludes the top, so normal deaths never pick the last item;
-            // with two items num is always 0.
-            num = Random.Range(0, item.Length - 1);
+            // with two items dropIndex is always 0.
+            dropIndex = Random.Range(0, item.Length - 1);
           }
 
           // Random.Range(1, 3) gives 1 or 2 cubes, and only for item 0.
           int pocet = Random.Range(1, 3);
 
-          if (num == 0) {
+          if (dropIndex == 0) {
             for (int j = 0; j < pocet; j++) {
               // Cube lands at 0.25, 0.5 or 0.75 inside the floored block cell, 0.25 above its
               // base.
               GameObject cube = Instantiate(_smallCube, (Vector3)(Vector3i.Floor(transform.position)) + new Vector3(.25f * Random.Range(1, 4), .25f, .25f * Random.Range(1, 4)), new Quaternion(0, 0, 0, 0)) as GameObject;
-              cube.GetComponent<SmallCubeCollision>().block = item[num];
+              cube.GetComponent<SmallCubeCollision>().block = item[dropIndex];
 
               if (!GameManager.mpl) {
                 if (Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0) {
@@ -461,7 +461,7 @@ public class ScorpionAI : MonoBehaviour, IDamegable, IBotable {
             }
           } else {
             GameObject cube = Instantiate(_smallCube, (Vector3)(Vector3i.Floor(transform.position)) + new Vector3(.25f * Random.Range(1, 4), .25f, .25f * Random.Range(1, 4)), new Quaternion(0, 0, 0, 0)) as GameObject;
-            cube.GetComponent<SmallCubeCollision>().block = item[num];
+            cube.GetComponent<SmallCubeCollision>().block = item[dropIndex];
 
             if (!GameManager.mpl) {
               if (Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0) {
