@@ -354,15 +354,14 @@ public class ScorpionMotherAI : MonoBehaviour, IDamegable, IBotable {
 
 			for (int i = 0; i < item.Length; i++)
 			{
-				int num = i;
 				int pocet = Random.Range(1, 3);
 				// Item 0 always drops once; each later item drops 1 or 2 cubes.
-				if (num > 0)
+				if (i > 0)
 				{
 					for (int j = 0; j < pocet; j++)
 					{
 						GameObject cube = Instantiate(_smallCube, (Vector3)(Vector3i.Floor(transform.position)) + new Vector3(.25f * Random.Range(1, 4), .25f, .25f * Random.Range(1, 4)), new Quaternion(0, 0, 0, 0)) as GameObject;
-						cube.GetComponent<SmallCubeCollision>().block = item[num];
+						cube.GetComponent<SmallCubeCollision>().block = item[i];
 
 						if (GameManager.survival && !GameManager.mpl)
 						{
@@ -375,7 +374,7 @@ public class ScorpionMotherAI : MonoBehaviour, IDamegable, IBotable {
 				else
 				{
 					GameObject cube = Instantiate(_smallCube, (Vector3)(Vector3i.Floor(transform.position)) + new Vector3(.25f * Random.Range(1, 4), .25f, .25f * Random.Range(1, 4)), new Quaternion(0, 0, 0, 0)) as GameObject;
-					cube.GetComponent<SmallCubeCollision>().block = item[num];
+					cube.GetComponent<SmallCubeCollision>().block = item[i];
 
 					if (GameManager.survival && !GameManager.mpl) {
 						if (Inventory.opica && Inventory.petId != 1 && Inventory.petUpgrade == 0) {
