@@ -62,9 +62,9 @@ public class ExplosiveArrow : MonoBehaviour
 
     private void OnTriggerEnter(Collider coll)
     {
-        IDamegable component = coll.gameObject.GetComponent<IDamegable>();
+        IDamegable damageable = coll.gameObject.GetComponent<IDamegable>();
         islandID = GameManager.GetIslandID();
-        if (component != null)
+        if (damageable != null)
         {
             string tag = coll.transform.tag;
             switch (tag)
@@ -195,11 +195,11 @@ public class ExplosiveArrow : MonoBehaviour
             {
                 // Knockback starts 1.5 units behind the arrow, so targets are pushed along its
                 // flight direction.
-                component.Hit(20f, transform.position - transform.forward * 1.5f, 1, 2000f, 4f);
+                damageable.Hit(20f, transform.position - transform.forward * 1.5f, 1, 2000f, 4f);
             }
             else
             {
-                component.Hit(20f, 1);
+                damageable.Hit(20f, 1);
             }
         }
         else
