@@ -66,8 +66,7 @@ public class ExplosiveArrow : MonoBehaviour
         islandID = GameManager.GetIslandID();
         if (damageable != null)
         {
-            string tag = coll.transform.tag;
-            switch (tag)
+            switch (coll.transform.tag)
             {
                 case "mob":
                     if (islandID == 8 && !VillagerAI.Utok)
@@ -204,8 +203,7 @@ public class ExplosiveArrow : MonoBehaviour
         }
         else
         {
-            string tag = coll.transform.tag;
-            switch (tag)
+            switch (coll.transform.tag)
             {
                 case "Player":
                     // The player takes a flat 10 damage regardless of distance.
