@@ -119,31 +119,31 @@ public class CustomSkin : MonoBehaviour {
 
 		// Skin slots are stored 1-based under "CustomSkin1".."CustomSkin3", while Skin.actualSkin
 		// is 0-based.
-		string g = Prefs.GetString ("CustomSkin"+(Skin.actualSkin+1));
+		string savedSkin = Prefs.GetString ("CustomSkin"+(Skin.actualSkin+1));
 
 		this.tex = this.customskinTex;
 
 
-		if (!string.IsNullOrEmpty (g)) {
+		if (!string.IsNullOrEmpty (savedSkin)) {
 
-			byte[] data = Convert.FromBase64String (g);
+			byte[] data = Convert.FromBase64String (savedSkin);
 
-			GameObject p = GameObject.Find ("Player1");
+			GameObject player1 = GameObject.Find ("Player1");
 
-			if (p) {
+			if (player1) {
 				// The texture on Player1's renderer is written in place, so the loaded image shows
 				// on the model straight away.
-				this.tex = (Texture2D)p.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
+				this.tex = (Texture2D)player1.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
 			}
 			this.tex.LoadImage (data);
 			this.tex.Apply ();
 
 		} else {
 
-			GameObject p = GameObject.Find ("Player1");
+			GameObject player1 = GameObject.Find ("Player1");
 
-			if (p) {
-				this.tex = (Texture2D)p.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
+			if (player1) {
+				this.tex = (Texture2D)player1.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
 			}
 			actualdefaultSkin = Skin.actualSkin;
 			// The default is re-encoded to PNG because LoadImage only takes encoded image bytes,
@@ -163,10 +163,10 @@ public class CustomSkin : MonoBehaviour {
 		// above.
 		this.zoomMode = false;
 
-		GameObject n = GameObject.Find ("btn_skinnumber");
-		if (n != null && n.GetComponent<GUITextBtn>() != null ) {
+		GameObject skinNumberButton = GameObject.Find ("btn_skinnumber");
+		if (skinNumberButton != null && skinNumberButton.GetComponent<GUITextBtn>() != null ) {
 			// Slot label key is offset by 6, so slots 0..2 give "skin6".."skin8".
-			n.GetComponent<GUITextBtn>().UpdateName("skin"+(6+Skin.actualSkin));
+			skinNumberButton.GetComponent<GUITextBtn>().UpdateName("skin"+(6+Skin.actualSkin));
 		}
 
 		// Start-up positions are captured here so ToDefault can put every part back after a zoom
@@ -278,12 +278,12 @@ public class CustomSkin : MonoBehaviour {
 			{
 				return;
 			}
-			Renderer component = raycastHit.collider.transform.GetComponent<Renderer>();
-			if (component == null || component.sharedMaterial == null)
+			Renderer hitRenderer = raycastHit.collider.transform.GetComponent<Renderer>();
+			if (hitRenderer == null || hitRenderer.sharedMaterial == null)
 			{
 				return;
 			}
-			Texture2D hitTex = (component.material.mainTexture as Texture2D);
+			Texture2D hitTex = (hitRenderer.material.mainTexture as Texture2D);
 			Vector2 textureCoord = raycastHit.textureCoord;
 			// UV is in 0..1; multiply by the size to get pixel coordinates, e.g. u 0.5 on a 64
 			// wide texture gives x 32.
@@ -309,7 +309,7 @@ public class CustomSkin : MonoBehaviour {
 				// Every held frame paints one texel and uploads the whole texture with Apply.
 				this.tex.SetPixel((int)textureCoord.x, (int)textureCoord.y, this.color);
 				this.tex.Apply();
-				component.material.mainTexture = this.tex;
+				hitRenderer.material.mainTexture = this.tex;
 			}
 			else
 			{
@@ -505,10 +505,10 @@ public class CustomSkin : MonoBehaviour {
 		this.templates.GetComponent<TemplateSkin>().showObject(false);
 		this.templates.SetActive (true);
 
-		GameObject p = GameObject.Find ("Player1");
+		GameObject player1 = GameObject.Find ("Player1");
 
-		if (p) {
-			p.SetActive (false);
+		if (player1) {
+			player1.SetActive (false);
 		}
 
 		this.enabled = false;
@@ -521,29 +521,29 @@ public class CustomSkin : MonoBehaviour {
 		Skin.actualSkin = (Skin.actualSkin + 1) % 3;
 		skinChange = false;
 
-		string g = Prefs.GetString ("CustomSkin"+(Skin.actualSkin+1),string.Empty);
+		string savedSkin = Prefs.GetString ("CustomSkin"+(Skin.actualSkin+1),string.Empty);
 
 		actualdefaultSkin = Skin.actualSkin;
 
-		if (g != string.Empty) {
+		if (savedSkin != string.Empty) {
 
 
-			byte[] data = Convert.FromBase64String (g);
+			byte[] data = Convert.FromBase64String (savedSkin);
 
-			GameObject p = GameObject.Find ("Player1");
+			GameObject player1 = GameObject.Find ("Player1");
 
-			if (p) {
-				this.tex = (Texture2D)p.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
+			if (player1) {
+				this.tex = (Texture2D)player1.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
 			}
 			this.tex.LoadImage (data);
 			this.tex.Apply ();
 			skinChange = true;
 		} else {
 			
-			GameObject p = GameObject.Find ("Player1");
+			GameObject player1 = GameObject.Find ("Player1");
 
-			if (p) {
-				this.tex = (Texture2D)p.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
+			if (player1) {
+				this.tex = (Texture2D)player1.GetComponentInChildren<SkinnedMeshRenderer> ().material.mainTexture;
 			}
 
 			this.tex.LoadImage (this.defaultTexture[actualdefaultSkin].EncodeToPNG ());
