@@ -271,10 +271,7 @@ public class CustomSkin : MonoBehaviour {
 				return;
 			}
 
-			RaycastHit raycastHit;
-			Vector3 position = Input.mousePosition;
-
-			if (!Physics.Raycast(this.cam.ScreenPointToRay(position), out raycastHit))
+			if (!Physics.Raycast(this.cam.ScreenPointToRay(Input.mousePosition), out RaycastHit raycastHit))
 			{
 				return;
 			}
