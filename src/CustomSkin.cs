@@ -183,15 +183,15 @@ public class CustomSkin : MonoBehaviour {
 		GUI.skin.verticalSliderThumb = this.skinR.verticalSliderThumb;
 		// Slider rects are fractions of the screen, e.g. on 1920 wide the red slider starts at x
 		// 1516.8.
-		this.color.r = GUI.VerticalSlider (new Rect ((float)Screen.width * 0.79f, (float)Screen.height * 0.2f, (float)Screen.width * 0.05f, (float)Screen.height * 0.17f), this.color.r, 0f, 1f);
+		this.color.r = GUI.VerticalSlider (new Rect (Screen.width * 0.79f, Screen.height * 0.2f, Screen.width * 0.05f, Screen.height * 0.17f), this.color.r, 0f, 1f);
 
 		GUI.skin.verticalSlider = this.skinG.verticalSlider;
 		GUI.skin.verticalSliderThumb = this.skinG.verticalSliderThumb;
-		this.color.g = GUI.VerticalSlider (new Rect ((float)Screen.width * 0.85f, (float)Screen.height * 0.2f, (float)Screen.width * 0.05f, (float)Screen.height * 0.17f), this.color.g, 0f, 1f);
+		this.color.g = GUI.VerticalSlider (new Rect (Screen.width * 0.85f, Screen.height * 0.2f, Screen.width * 0.05f, Screen.height * 0.17f), this.color.g, 0f, 1f);
 
 		GUI.skin.verticalSlider = this.skinB.verticalSlider;
 		GUI.skin.verticalSliderThumb = this.skinB.verticalSliderThumb;
-		this.color.b = GUI.VerticalSlider (new Rect ((float)Screen.width * 0.91f, (float)Screen.height * 0.2f, (float)Screen.width * 0.05f, (float)Screen.height * 0.17f), this.color.b, 0f, 1f);
+		this.color.b = GUI.VerticalSlider (new Rect (Screen.width * 0.91f, Screen.height * 0.2f, Screen.width * 0.05f, Screen.height * 0.17f), this.color.b, 0f, 1f);
 
 		this.color_mat.color = this.color;
 	}
