@@ -229,15 +229,15 @@ public class Builder : MonoBehaviour {
             }
         }
 
-        // v294 is true while the fishing rod is held in survival. v294n adds that a line is cast
-        // or a fish is being reeled in, and in that state the use and attack keys drive the rod
-        // instead of building.
-        bool v294 = GameManager.survival && selectedBlock && selectedBlock.blockID == 294;
-        bool v294n = v294 && (tahamrybu || rod.nahodene);
+        // rodHeld is true while the fishing rod is held in survival. rodInUse adds that a line is
+        // cast or a fish is being reeled in, and in that state the use and attack keys drive the
+        // rod instead of building.
+        bool rodHeld = GameManager.survival && selectedBlock && selectedBlock.blockID == 294;
+        bool rodInUse = rodHeld && (tahamrybu || rod.nahodene);
 
         // Switching away from the rod while reeling drops the fish: its tween stops and it forgets
         // this builder, so the iTween SpravRybu callback never fires for it.
-        if (!v294 && tahamrybu && rod.ryba != null) {
+        if (!rodHeld && tahamrybu && rod.ryba != null) {
             rod.ryba.GetComponent<FishAI>().tahaMa = false;
             rod.ryba.GetComponent<FishAI>().builder = null;
             iTween.Stop(rod.ryba);
@@ -282,7 +282,7 @@ public class Builder : MonoBehaviour {
 
             // A cast line is pulled in when the game stops, so the float never stays in the water
             // across a pause or a sleep.
-            if (v294n)
+            if (rodInUse)
                 rod.OnDestroy();
 
             return;
@@ -408,12 +408,12 @@ public class Builder : MonoBehaviour {
 
         // The use action fires on key down during the first second, or each frame while held after
         // 1 s in creative, or each frame while held during fishing.
-        if (Options1.instance.CreateUse_KeyDown() && cas2 < 1 || (Options1.instance.CreateUse_Key() && (cas2 > 1 && !GameManager.survival || v294n))) {
+        if (Options1.instance.CreateUse_KeyDown() && cas2 < 1 || (Options1.instance.CreateUse_Key() && (cas2 > 1 && !GameManager.survival || rodInUse))) {
             // Putting cas2 back to 0.95 in creative means the next repeat comes about 0.05 s
             // later, which sets the speed of the held-key repeat.
             if (!GameManager.survival && cas2 > 1)
                 cas2 = 0.95f;
-            if (GameManager.survival && v294n) {
+            if (GameManager.survival && rodInUse) {
                 // First press while a fish is on the hook: the fish is tweened toward a point 2
                 // units in front of the player at 10 units per second, and the float is destroyed.
                 // Without a fish, the press only reels the float in.
@@ -1128,7 +1128,7 @@ public class Builder : MonoBehaviour {
             // the Arrow array.
             if (!Cursor.visible && Options1.instance.DestroyAttack_KeyDown() && !Options1.instance.DestroyAttack_KeyUp() && !GameState.IsPause && !inventory.crafting 
                 && selectedBlock) {
-                if (!v294 && casTahaj == 0) { //bow
+                if (!rodHeld && casTahaj == 0) { //bow
                     bool isBow = selectedBlock.name.EndsWith("Bow");
                     bool isArrow = selectedBlock.sip;
                     if (isBow || isArrow) {
@@ -1202,7 +1202,7 @@ public class Builder : MonoBehaviour {
 
 
 
-            if (!v294n && mozemNahodit && Options1.instance.DestroyAttack_Key() && !GameState.IsPause && !inventory.crafting) {
+            if (!rodInUse && mozemNahodit && Options1.instance.DestroyAttack_Key() && !GameState.IsPause && !inventory.crafting) {
                 if (selectedBlock && selectedBlock.blockID == 294 && !GetComponent<Stats>().voVode && !motorSwiming.enabled) {
                     // Each held frame adds one to the cast power until 65, and costs 0.06 of the
                     // rod's bar. If the bar runs out, the power bar is hidden but rodpower stays.
@@ -1231,7 +1231,7 @@ public class Builder : MonoBehaviour {
             }
 
             //normal things
-            if (!canShoot && rodpower == 0 && !v294 && go && !inventory.crafting) {
+            if (!canShoot && rodpower == 0 && !rodHeld && go && !inventory.crafting) {
                 if (!Cursor.visible && Options1.instance.DestroyAttack_KeyDown() && !Options1.instance.DestroyAttack_KeyUp()) {
                     if (animHit) {
                         float amount;
@@ -1478,7 +1478,7 @@ public class Builder : MonoBehaviour {
         }
 
         //strielanie
-        if (GameManager.survival && !v294 && !inventory.crafting &&
+        if (GameManager.survival && !rodHeld && !inventory.crafting &&
         Options1.instance.DestroyAttack_Key() && !GameState.IsPause) {
             if ((selectedBlock && (selectedBlock.name.EndsWith("Bow") || selectedBlock.sip)) || poslednysip) {
                 if (canShoot && newarrow && !siZlomil) {
@@ -1544,7 +1544,7 @@ public class Builder : MonoBehaviour {
 
         // Block digging. Survival digs every frame the button is held. Creative works like the use
         // key: one action on press, then repeats once the button is held past 1 s.
-        if (!Cursor.visible && !canShoot && rodpower == 0 && !v294 && !inventory.crafting) { 
+        if (!Cursor.visible && !canShoot && rodpower == 0 && !rodHeld && !inventory.crafting) { 
             if ((Options1.instance.DestroyAttack_Key() && GameManager.survival) || (Options1.instance.DestroyAttack_Key() &&
             !GameManager.survival && cas > 1) || (Options1.instance.DestroyAttack_KeyDown() && !GameManager.survival && cas < 1)) {
                 if (!GameManager.survival && cas > 1)
@@ -1961,7 +1961,7 @@ public class Builder : MonoBehaviour {
         }
 
         //vypustanie sipu z luku
-        if (!v294n) {
+        if (!rodInUse) {
             if (((Options1.instance.DestroyAttack_KeyUp() && !inventory.crafting && !GameState.IsPause)) || siZlomil) {
 
                 if (GameManager.survival && canShoot && newarrow) {
