@@ -81,24 +81,24 @@ public class WeatherStructure
 			oldWeather.weatherName = weatherName;
 			oldWeather.startPeriod = GetCurrentTime(tenkokuModule);
 			oldWeather.endPeriod = oldWeather.startPeriod + UnityEngine.Random.Range(startPeriod, endPeriod);
-			float num = UnityEngine.Random.Range(cloudsAltoStratusAvg.x, cloudsAltoStratusAvg.y);
-			oldWeather.cloudsAltoStratusAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(cloudsCirrusAvg.x, cloudsCirrusAvg.y);
-			oldWeather.cloudsCirrusAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(cloudsCumulusAvg.x, cloudsCumulusAvg.y);
-			oldWeather.cloudsCumulusAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(overcastAmountAvg.x, overcastAmountAvg.y);
-			oldWeather.overcastAmountAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(cloudSpeedAvg.x, cloudSpeedAvg.y);
-			oldWeather.cloudSpeedAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(rainAmountAvg.x, rainAmountAvg.y);
-			oldWeather.rainAmountAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(startFogAvg.x, startFogAvg.y);
-			oldWeather.startFogAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(fogDistanceAvg.x, fogDistanceAvg.y);
-			oldWeather.fogDistanceAvg = new Vector2(num, num);
-			num = UnityEngine.Random.Range(lightningAmountAvg.x, lightningAmountAvg.y);
-			oldWeather.lightningAmountAvg = new Vector2(num, num);
+			float value = UnityEngine.Random.Range(cloudsAltoStratusAvg.x, cloudsAltoStratusAvg.y);
+			oldWeather.cloudsAltoStratusAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(cloudsCirrusAvg.x, cloudsCirrusAvg.y);
+			oldWeather.cloudsCirrusAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(cloudsCumulusAvg.x, cloudsCumulusAvg.y);
+			oldWeather.cloudsCumulusAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(overcastAmountAvg.x, overcastAmountAvg.y);
+			oldWeather.overcastAmountAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(cloudSpeedAvg.x, cloudSpeedAvg.y);
+			oldWeather.cloudSpeedAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(rainAmountAvg.x, rainAmountAvg.y);
+			oldWeather.rainAmountAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(startFogAvg.x, startFogAvg.y);
+			oldWeather.startFogAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(fogDistanceAvg.x, fogDistanceAvg.y);
+			oldWeather.fogDistanceAvg = new Vector2(value, value);
+			value = UnityEngine.Random.Range(lightningAmountAvg.x, lightningAmountAvg.y);
+			oldWeather.lightningAmountAvg = new Vector2(value, value);
 			oldWeather.randomCloudMovementDirection = randomCloudMovementDirection;
 		}
 		// Still counts as raining while rain fades out toward a zero target.
@@ -137,24 +137,24 @@ public class WeatherStructure
 
 	public void SetValues(TenkokuModule tenkokuModule, bool lerp)
 	{
-		float num = 0f;
-		float num2 = (float)endPeriod - (float)startPeriod;
+		float t = 0f;
+		float period = (float)endPeriod - (float)startPeriod;
 		// Without lerp, t stays 0 and the start values are applied.
 		if (lerp)
 		{
 			// t is the elapsed fraction: start 1000, end 1600, cur 1300 gives 0.5. A zero-length
 			// period jumps straight to the target. t is not clamped, so after endPeriod the values
 			// run past y.
-			num = ((!(num2 != 0f)) ? 1f : (((float)curTime - (float)startPeriod) / num2));
+			t = ((!(period != 0f)) ? 1f : (((float)curTime - (float)startPeriod) / period));
 		}
-		tenkokuModule.weather_cloudAltoStratusAmt = LerpMaxMin(cloudsAltoStratusAvg, num);
-		tenkokuModule.weather_cloudCirrusAmt = LerpMaxMin(cloudsCirrusAvg, num);
-		tenkokuModule.weather_cloudCumulusAmt = LerpMaxMin(cloudsCumulusAvg, num);
-		tenkokuModule.weather_OvercastAmt = LerpMaxMin(overcastAmountAvg, num);
-		tenkokuModule.weather_cloudSpeed = LerpMaxMin(cloudSpeedAvg, num);
-		tenkokuModule.weather_RainAmt = LerpMaxMin(rainAmountAvg, num);
-		tenkokuModule.fogAtmosphere = LerpMaxMin(startFogAvg, num);
-		tenkokuModule.fogDistance = LerpMaxMin(fogDistanceAvg, num);
+		tenkokuModule.weather_cloudAltoStratusAmt = LerpMaxMin(cloudsAltoStratusAvg, t);
+		tenkokuModule.weather_cloudCirrusAmt = LerpMaxMin(cloudsCirrusAvg, t);
+		tenkokuModule.weather_cloudCumulusAmt = LerpMaxMin(cloudsCumulusAvg, t);
+		tenkokuModule.weather_OvercastAmt = LerpMaxMin(overcastAmountAvg, t);
+		tenkokuModule.weather_cloudSpeed = LerpMaxMin(cloudSpeedAvg, t);
+		tenkokuModule.weather_RainAmt = LerpMaxMin(rainAmountAvg, t);
+		tenkokuModule.fogAtmosphere = LerpMaxMin(startFogAvg, t);
+		tenkokuModule.fogDistance = LerpMaxMin(fogDistanceAvg, t);
 		// While sleeping, lightning is forced to 0 and any running effect is stopped.
 		if (GameState.sleep)
 		{
@@ -166,7 +166,7 @@ public class WeatherStructure
 		}
 		else
 		{
-			tenkokuModule.weather_lightning = LerpMaxMin(lightningAmountAvg, num);
+			tenkokuModule.weather_lightning = LerpMaxMin(lightningAmountAvg, t);
 		}
 		// Otherwise the module keeps its own wind direction.
 		if (randomCloudMovementDirection)
