@@ -84,8 +84,8 @@ public class ScorpionMotherGenerator : MonoBehaviour
 		float z = pos.y + UnityEngine.Random.Range(-radius, radius);
 		float y = Map.instance.GetHigherEmptyY((int)x, 35, (int)z) + 1f;
 		Debug.Log(y + "    MotherY");
-		GameObject gameObject = UnityEngine.Object.Instantiate(scorpion, new Vector3(x, y + 1f, z), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
-		gameObject.transform.name = scorpion.transform.name;
+		GameObject mother = UnityEngine.Object.Instantiate(scorpion, new Vector3(x, y + 1f, z), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+		mother.transform.name = scorpion.transform.name;
 	}
 
 	public void Spawn(Vector3 pos)
@@ -93,8 +93,8 @@ public class ScorpionMotherGenerator : MonoBehaviour
 		Debug.Log("spawn: " + scorpion.transform.name + " pos");
 		float y = Map.instance.GetHigherEmptyY((int)pos.x, 26, (int)pos.z) + 1f;
 		Debug.Log(y + "    MotherY");
-		GameObject gameObject = UnityEngine.Object.Instantiate(scorpion, new Vector3(pos.x, y, pos.z), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
-		gameObject.transform.name = scorpion.transform.name;
+		GameObject mother = UnityEngine.Object.Instantiate(scorpion, new Vector3(pos.x, y, pos.z), new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+		mother.transform.name = scorpion.transform.name;
 	}
 
 	/// <summary>
@@ -103,25 +103,25 @@ public class ScorpionMotherGenerator : MonoBehaviour
 	/// </summary>
 	public string GetScorpionMothers()
 	{
-		string text = string.Empty;
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag("ScorpionMother");
-		for (int i = 0; i < array.Length; i++)
+		string result = string.Empty;
+		GameObject[] mothers = null;
+		mothers = GameObject.FindGameObjectsWithTag("ScorpionMother");
+		for (int i = 0; i < mothers.Length; i++)
 		{
-			if (!(array[i] == null) && !array[i].GetComponent<ScorpionMotherAI>().kaput)
+			if (!(mothers[i] == null) && !mothers[i].GetComponent<ScorpionMotherAI>().kaput)
 			{
-				if (text.Length > 0)
+				if (result.Length > 0)
 				{
-					text += ",";
+					result += ",";
 				}
-				string text2 = text;
-				text = string.Concat(text2, array[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
+				string text2 = result;
+				result = string.Concat(text2, mothers[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
-		if (text == string.Empty)
+		if (result == string.Empty)
 		{
-			text = "vyhubena";
+			result = "vyhubena";
 		}
-		return text;
+		return result;
 	}
 }
