@@ -133,16 +133,16 @@ public class SharkGenerator : MonoBehaviour
 		Debug.Log("Start spawning...");
 		if (loadSharkStr.Length > 0)
 		{
-			string[] array = loadSharkStr.Split(',');
-			for (int i = 0; i < array.Length; i++)
+			string[] entries = loadSharkStr.Split(',');
+			for (int i = 0; i < entries.Length; i++)
 			{
-				string[] array2 = array[i].Split('#');
+				string[] parts = entries[i].Split('#');
 				// Each entry is "id#slot#x#y#z", matching GetSharks.
-				int id = int.Parse(array2[0]);
-				int ispos = int.Parse(array2[1]);
-				float x = float.Parse(array2[2], CultureInfo.InvariantCulture);
-				float y = float.Parse(array2[3], CultureInfo.InvariantCulture);
-				float z = float.Parse(array2[4], CultureInfo.InvariantCulture);
+				int id = int.Parse(parts[0]);
+				int ispos = int.Parse(parts[1]);
+				float x = float.Parse(parts[2], CultureInfo.InvariantCulture);
+				float y = float.Parse(parts[3], CultureInfo.InvariantCulture);
+				float z = float.Parse(parts[4], CultureInfo.InvariantCulture);
 				Spawn(id, ispos, new Vector3(x, y, z));
 				mojeCount[id]++;
 			}
@@ -254,8 +254,8 @@ public class SharkGenerator : MonoBehaviour
 		}
 		float maxY = Map.instance.GetMaxY((int)x, (int)z);
 		// Searches from one above the highest block.
-		float num = 1f + maxY;
-		if (!FindWater(new Vector3i((int)x, (int)num, (int)z), id, ispos))
+		float startY = 1f + maxY;
+		if (!FindWater(new Vector3i((int)x, (int)startY, (int)z), id, ispos))
 		{
 			return;
 		}
@@ -272,27 +272,27 @@ public class SharkGenerator : MonoBehaviour
 
 	public string GetSharks()
 	{
-		string text = string.Empty;
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag("shark");
+		string result = string.Empty;
+		GameObject[] sharks = null;
+		sharks = GameObject.FindGameObjectsWithTag("shark");
 		// Two searches must agree in count or nothing is saved this time.
-		if (array.Length != GameObject.FindGameObjectsWithTag("shark").Length)
+		if (sharks.Length != GameObject.FindGameObjectsWithTag("shark").Length)
 		{
-			return text;
+			return result;
 		}
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < sharks.Length; i++)
 		{
-			if (!(array[i] == null) && !array[i].GetComponent<SharkAI>().kaput)
+			if (!(sharks[i] == null) && !sharks[i].GetComponent<SharkAI>().kaput)
 			{
-				if (text.Length > 0)
+				if (result.Length > 0)
 				{
-					text += ",";
+					result += ",";
 				}
-				string text2 = text;
-				text = string.Concat(text2, array[i].GetComponent<SharkAI>().id, "#", array[i].GetComponent<SharkAI>().pos, "#", array[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", array[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
+				string text2 = result;
+				result = string.Concat(text2, sharks[i].GetComponent<SharkAI>().id, "#", sharks[i].GetComponent<SharkAI>().pos, "#", sharks[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
-		return text;
+		return result;
 	}
 
 	/// <summary>
@@ -307,10 +307,10 @@ public class SharkGenerator : MonoBehaviour
 			if (Map.instance.GetBlock(pos.x, pos.y - 3, pos.z).block == voda)
 			{
 				Debug.Log("spawn: " + mob[id].transform.name);
-				GameObject gameObject = UnityEngine.Object.Instantiate(mob[id], (Vector3)pos, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
-				gameObject.transform.name = mob[id].transform.name;
-				gameObject.GetComponent<SharkAI>().id = id;
-				gameObject.GetComponent<SharkAI>().pos = ispos;
+				GameObject shark = UnityEngine.Object.Instantiate(mob[id], (Vector3)pos, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+				shark.transform.name = mob[id].transform.name;
+				shark.GetComponent<SharkAI>().id = id;
+				shark.GetComponent<SharkAI>().pos = ispos;
 				pokusy = 0;
 			}
 			else if (Map.instance.GetBlock(pos.x + 10, pos.y - 3, pos.z).block == voda && pos.x + 13 < Map.size)
