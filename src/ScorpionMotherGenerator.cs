@@ -104,8 +104,7 @@ public class ScorpionMotherGenerator : MonoBehaviour
 	public string GetScorpionMothers()
 	{
 		string result = string.Empty;
-		GameObject[] mothers = null;
-		mothers = GameObject.FindGameObjectsWithTag("ScorpionMother");
+		GameObject[] mothers = GameObject.FindGameObjectsWithTag("ScorpionMother");
 		for (int i = 0; i < mothers.Length; i++)
 		{
 			if (!(mothers[i] == null) && !mothers[i].GetComponent<ScorpionMotherAI>().kaput)
@@ -114,8 +113,7 @@ public class ScorpionMotherGenerator : MonoBehaviour
 				{
 					result += ",";
 				}
-				string text2 = result;
-				result = string.Concat(text2, mothers[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
+				result = string.Concat(result, mothers[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", mothers[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		if (result == string.Empty)

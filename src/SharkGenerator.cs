@@ -273,8 +273,7 @@ public class SharkGenerator : MonoBehaviour
 	public string GetSharks()
 	{
 		string result = string.Empty;
-		GameObject[] sharks = null;
-		sharks = GameObject.FindGameObjectsWithTag("shark");
+		GameObject[] sharks = GameObject.FindGameObjectsWithTag("shark");
 		// Two searches must agree in count or nothing is saved this time.
 		if (sharks.Length != GameObject.FindGameObjectsWithTag("shark").Length)
 		{
@@ -288,8 +287,7 @@ public class SharkGenerator : MonoBehaviour
 				{
 					result += ",";
 				}
-				string text2 = result;
-				result = string.Concat(text2, sharks[i].GetComponent<SharkAI>().id, "#", sharks[i].GetComponent<SharkAI>().pos, "#", sharks[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
+				result = string.Concat(result, sharks[i].GetComponent<SharkAI>().id, "#", sharks[i].GetComponent<SharkAI>().pos, "#", sharks[i].transform.position.x.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.y.ToString(CultureInfo.InvariantCulture), "#", sharks[i].transform.position.z.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		return result;
