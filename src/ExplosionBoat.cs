@@ -48,20 +48,20 @@ public class ExplosionBoat : MonoBehaviour
 					if (j >= 0 && j <= Map.size - 1) {
 						for (int k = pos.z - 2; k <= pos.z + 2; k++) {
 							if (k >= 0 && k <= Map.size - 1 && new Vector3 ((float)j, (float)i, (float)k) != pos) {
-								float num = (pos - new Vector3 ((float)j, (float)i, (float)k)).sqrMagnitude;
+								float sqrDistance = (pos - new Vector3 ((float)j, (float)i, (float)k)).sqrMagnitude;
 								// A block is reached only when a random radius between 2 and 12
 								// exceeds its squared distance; a block at (2,2,2) from the centre
 								// has squared distance 12 and is never reached.
-								float num2 = Random.Range (2f, 12f);
-								if (num2 > num) {
+								float reach = Random.Range (2f, 12f);
+								if (reach > sqrDistance) {
 									dataBlock = Map.instance.GetBlock (j, i, k);
-									float num3 = (dataBlock.block ? dataBlock.block.hp : 0f);
+									float blockHP = (dataBlock.block ? dataBlock.block.hp : 0f);
 									if (i > 0 && !dataBlock.IsFluid ()) {
 										if (!dataBlock.IsEmpty ()) {
 											// Block hp is added to the distance, so tougher blocks
 											// are more often only cracked than destroyed; e.g.
 											// distance 3 and hp 5 need a roll above 8 to break.
-											if (num2 > num + num3) {
+											if (reach > sqrDistance + blockHP) {
 												// Blocks whose name contains "Spawn" are never
 												// queued for destruction or cracking.
 												if (dataBlock.block && dataBlock.block.name.Contains ("Spawn")) {
@@ -93,9 +93,9 @@ public class ExplosionBoat : MonoBehaviour
 													list2.Add (new Vector3i (j, i, k));
 												}
 												if (dataBlock.block && dataBlock.block.blockID == 215) {
-													GameObject gameObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
-													if (gameObject && gameObject.transform.childCount > 0 && !gameObject.GetComponent<ExplosiveBlockAc> ().on) {
-														gameObject.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
+													GameObject explosiveObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
+													if (explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc> ().on) {
+														explosiveObject.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
 													}
 												}
 											} else {
@@ -105,11 +105,11 @@ public class ExplosionBoat : MonoBehaviour
 												}
 											}
 										} else if (Physics.CheckBox (new Vector3 ((float)j, (float)i, (float)k) + Vector3.one * 0.5f, Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Collide)) {
-											GameObject gameObject2 = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
+											GameObject explosiveObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
 											// The "on" check keeps an explosive block that is
 											// already running from being started twice.
-											if (gameObject2 && gameObject2.transform.childCount > 0 && !gameObject2.GetComponent<ExplosiveBlockAc> ().on) {
-												gameObject2.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
+											if (explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc> ().on) {
+												explosiveObject.transform.GetChild (0).GetComponent<ExplosiveBlock> ().Play (Random.Range (0.2f, 0.4f));
 											}
 										}
 									}
@@ -194,13 +194,13 @@ public class ExplosionBoat : MonoBehaviour
 		yield return new WaitForEndOfFrame ();
 		int rebuildAmount = Mathf.Min (10, list3.Count);
 		for (int i = 0; i < rebuildAmount; i++) {
-			float num = (pos - list3 [0]).sqrMagnitude;
+			float sqrDistance = (pos - list3 [0]).sqrMagnitude;
 			DataBlock block = Map.instance.GetBlock (list3 [0]);
 			if (list3 [0].y > 0 && !block.IsFluid () && !block.IsEmpty () && block.block.canPuklina) {
 				// A fresh block gets a crack value scaled to 15 and lowered by a random part of hp
 				// over squared distance; an already cracked block loses up to data over squared
 				// distance, so nearer blocks lose more.
-				block.data = (block.data <= 0) ? (byte)(15f / block.block.hp * (block.block.hp - Random.Range (0f, block.block.hp / num))) : (byte)(block.data - Random.Range (0f, block.data / num));
+				block.data = (block.data <= 0) ? (byte)(15f / block.block.hp * (block.block.hp - Random.Range (0f, block.block.hp / sqrDistance))) : (byte)(block.data - Random.Range (0f, block.data / sqrDistance));
 				if (block.data <= 0) {
 					list2.Add (list3 [0]);
 				} else {
@@ -227,28 +227,28 @@ public class ExplosionBoat : MonoBehaviour
 	/// </summary>
 	private void CheckList (int x, int y, int z)
 	{
-		Vector3i item = new Vector3i (x / 16, y / 16, z / 16);
-		Vector3i item2 = new Vector3i (x % 16, y % 16, z % 16);
-		if (!list.Contains (item)) {
-			list.Add (item);
+		Vector3i chunkPos = new Vector3i (x / 16, y / 16, z / 16);
+		Vector3i localPos = new Vector3i (x % 16, y % 16, z % 16);
+		if (!list.Contains (chunkPos)) {
+			list.Add (chunkPos);
 		}
-		if (item2.x == 0 && !list.Contains (item - Vector3i.right)) {
-			list.Add (item - Vector3i.right);
+		if (localPos.x == 0 && !list.Contains (chunkPos - Vector3i.right)) {
+			list.Add (chunkPos - Vector3i.right);
 		}
-		if (item2.y == 0 && !list.Contains (item - Vector3i.up)) {
-			list.Add (item - Vector3i.up);
+		if (localPos.y == 0 && !list.Contains (chunkPos - Vector3i.up)) {
+			list.Add (chunkPos - Vector3i.up);
 		}
-		if (item2.z == 0 && !list.Contains (item - Vector3i.forward)) {
-			list.Add (item - Vector3i.forward);
+		if (localPos.z == 0 && !list.Contains (chunkPos - Vector3i.forward)) {
+			list.Add (chunkPos - Vector3i.forward);
 		}
-		if (item2.x == 15 && !list.Contains (item + Vector3i.right)) {
-			list.Add (item + Vector3i.right);
+		if (localPos.x == 15 && !list.Contains (chunkPos + Vector3i.right)) {
+			list.Add (chunkPos + Vector3i.right);
 		}
-		if (item2.y == 15 && !list.Contains (item + Vector3i.up)) {
-			list.Add (item + Vector3i.up);
+		if (localPos.y == 15 && !list.Contains (chunkPos + Vector3i.up)) {
+			list.Add (chunkPos + Vector3i.up);
 		}
-		if (item2.z == 15 && !list.Contains (item + Vector3i.forward)) {
-			list.Add (item + Vector3i.forward);
+		if (localPos.z == 15 && !list.Contains (chunkPos + Vector3i.forward)) {
+			list.Add (chunkPos + Vector3i.forward);
 		}
 	}
 
@@ -274,16 +274,16 @@ public class ExplosionBoat : MonoBehaviour
 
 	private void OnTriggerEnter (Collider coll)
 	{
-		IDamegable component = coll.gameObject.GetComponent<IDamegable> ();
+		IDamegable damegable = coll.gameObject.GetComponent<IDamegable> ();
 		islandID = GameManager.GetIslandID ();
-		int error = 0;
+		int noKnockback = 0;
 		if (GameManager.survival) {
-			Vector3 vector = coll.ClosestPointOnBounds (base.transform.position);
+			Vector3 closestPoint = coll.ClosestPointOnBounds (base.transform.position);
 			// Damage falls off with distance from the blast; touching the centre gives 30, four
 			// units away gives 6.
-			float num = 1f + Vector3.Distance (vector, base.transform.position);
-			Debug.Log (coll.name + (component != null));
-			if (component != null) {
+			float falloff = 1f + Vector3.Distance (closestPoint, base.transform.position);
+			Debug.Log (coll.name + (damegable != null));
+			if (damegable != null) {
 				string tag = coll.transform.tag;
 				switch (tag) {
 				case "mob":
@@ -339,43 +339,43 @@ public class ExplosionBoat : MonoBehaviour
 					break;
 				case "xavier":
 					// Tag "xavier" takes damage without knockback.
-					error = 1;
+					noKnockback = 1;
 					break;
 				}
-				if (error == 0 && aplikateExplosiveForce) {
-					component.Hit (30f / num, base.transform.position + Vector3.down * 0.5f, 1, 3000f, 4f);
+				if (noKnockback == 0 && aplikateExplosiveForce) {
+					damegable.Hit (30f / falloff, base.transform.position + Vector3.down * 0.5f, 1, 3000f, 4f);
 				} else {
-					component.Hit (30f / num, 1);
+					damegable.Hit (30f / falloff, 1);
 				}
 			} else {
 				string tag = coll.transform.tag;
 				switch (tag) {
 				case "Player":
-					coll.gameObject.GetComponent<Stats>().HPMinus (30f / num, base.transform.position, 10f / num);
+					coll.gameObject.GetComponent<Stats>().HPMinus (30f / falloff, base.transform.position, 10f / falloff);
 					break;
 				case "trader0":
-					coll.gameObject.GetComponent<TraderAI> ().Hit (30f / num, 1);
+					coll.gameObject.GetComponent<TraderAI> ().Hit (30f / falloff, 1);
 					if (islandID == 8 && !VillagerAI.Utok) {
 						if (!hint_manager.ShowHint (24)) {
 							VillagerAI.Utok = true;
 							villagerGen.Spawn (true);
 						}
 					}
-					// Setting error here has no effect, because damage in this branch is already
-					// dealt directly.
-					error = 1;
+					// Setting noKnockback here has no effect, because damage in this branch is
+					// already dealt directly.
+					noKnockback = 1;
 					break;
 				case "trader2":
 				case "trader3":
-					coll.gameObject.GetComponent<TraderAI18> ().Hit (30f / num, 1);
+					coll.gameObject.GetComponent<TraderAI18> ().Hit (30f / falloff, 1);
 					if (islandID == 18 && !TraderAI18.Utok && !hint_manager.ShowHint (38)) {
 						TraderAI18.Utok = true;
 					}
-					error = 1;
+					noKnockback = 1;
 					break;
 				case "aztecTrader":
 				case "aztecShaman":
-					coll.gameObject.GetComponent<AztecWomanTraderAI> ().Hit (30f / num, 1);
+					coll.gameObject.GetComponent<AztecWomanTraderAI> ().Hit (30f / falloff, 1);
 					if (islandID == 47) {
 						if (!hint_manager.ShowHint (47)) {
 							AztecAI.Utok2 = true;
@@ -385,13 +385,13 @@ public class ExplosionBoat : MonoBehaviour
 						AztecAI.Utok = true;
 						aztecGate.ZatvorBranu ();
 					}
-					error = 1;
+					noKnockback = 1;
 					break;
 				case "mojaOpica":
-					Object.FindObjectOfType<PetAI> ().Hit (Inventory.petId, coll.gameObject, 30f / num, 1);
+					Object.FindObjectOfType<PetAI> ().Hit (Inventory.petId, coll.gameObject, 30f / falloff, 1);
 					break;
 				case "villagerO":
-					coll.gameObject.GetComponent<VillagerOAI> ().Hit (30f / num, 1);
+					coll.gameObject.GetComponent<VillagerOAI> ().Hit (30f / falloff, 1);
 					break;
 				}
 			}
