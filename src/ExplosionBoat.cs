@@ -15,14 +15,14 @@ public class ExplosionBoat : MonoBehaviour
 	private int islandID;
 	private bool aplikateExplosiveForce = true;
 	//List to store what chunks to rebuild
-	private List<Vector3i> list = new List<Vector3i> ();
+	private List<Vector3i> dirtyChunks = new List<Vector3i> ();
 	//List to store what blocks to destroy
-	private List<Vector3i> list2 = new List<Vector3i> ();
+	private List<Vector3i> clearQueue = new List<Vector3i> ();
 	/// <summary>
 	/// Blocks that survive the blast but may crack; Rebuild2 drains this list and moves blocks
-	/// whose crack value reaches zero into list2.
+	/// whose crack value reaches zero into clearQueue.
 	/// </summary>
-	private List<Vector3i> list3 = new List<Vector3i> ();
+	private List<Vector3i> crackQueue = new List<Vector3i> ();
 	private static Dictionary<string, int> gs;
 
 	private HintManager hint_manager;
@@ -78,19 +78,19 @@ public class ExplosionBoat : MonoBehaviour
 													// 425, one against the facing for beds.
 													if (dataBlock.block.blockID == 224) {
 														CheckList (j, i - 1, k);
-														list2.Add (new Vector3i (j, i - 1, k));
+														clearQueue.Add (new Vector3i (j, i - 1, k));
 													} else if (dataBlock.block.IsDoor ()) {
 														CheckList (j, i + 1, k);
-														list2.Add (new Vector3i (j, i + 1, k));
+														clearQueue.Add (new Vector3i (j, i + 1, k));
 													} else if (dataBlock.block.blockID == 425) {
 														CheckList (new Vector3i (j, i, k) + ToVector (dataBlock.direction));
-														list2.Add (new Vector3i (j, i, k) + ToVector (dataBlock.direction));
+														clearQueue.Add (new Vector3i (j, i, k) + ToVector (dataBlock.direction));
 													} else if (dataBlock.block.IsBed ()) {
 														CheckList (new Vector3i (j, i, k) - ToVector (dataBlock.direction));
-														list2.Add (new Vector3i (j, i, k) - ToVector (dataBlock.direction));
+														clearQueue.Add (new Vector3i (j, i, k) - ToVector (dataBlock.direction));
 													}
 													CheckList (j, i, k);
-													list2.Add (new Vector3i (j, i, k));
+													clearQueue.Add (new Vector3i (j, i, k));
 												}
 												if (dataBlock.block && dataBlock.block.blockID == 215) {
 													GameObject explosiveObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
@@ -101,7 +101,7 @@ public class ExplosionBoat : MonoBehaviour
 											} else {
 												if (!GameManager.mpl || (GameManager.mpmode != 2)) {
 													CheckList (j, i, k);
-													list3.Add (new Vector3i (j, i, k));
+													crackQueue.Add (new Vector3i (j, i, k));
 												}
 											}
 										} else if (Physics.CheckBox (new Vector3 ((float)j, (float)i, (float)k) + Vector3.one * 0.5f, Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Collide)) {
@@ -125,44 +125,44 @@ public class ExplosionBoat : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removes at most 10 queued blocks per frame and reschedules itself until list2 is empty, so
-	/// large blasts spread their cost over several frames.
+	/// Removes at most 10 queued blocks per frame and reschedules itself until clearQueue is empty,
+	/// so large blasts spread their cost over several frames.
 	/// </summary>
 	private IEnumerator Rebuild ()
 	{
 		yield return new WaitForEndOfFrame ();
 		var map = Map.instance;
-		int rebuildAmount = Mathf.Min (10, list2.Count);
+		int rebuildAmount = Mathf.Min (10, clearQueue.Count);
 		for (int i = 0; i < rebuildAmount; i++) {
-			Block block = map.GetBlock (list2 [0]).block;
+			Block block = map.GetBlock (clearQueue [0]).block;
 			if (block) {
-				block.OnBlockDestroy (list2 [0]);
-				map.SetBlock (list2 [0], prazdny);
+				block.OnBlockDestroy (clearQueue [0]);
+				map.SetBlock (clearQueue [0], prazdny);
 				foreach (Vector3i dir in Vector3i.directions) {
 					// Neighbours that are also queued are not notified, because they are about to
 					// be removed anyway.
-					if (!list2.Contains (list2 [0] + dir)) {
-						Block nBlock = map.GetBlock (list2 [0] + dir).block;
+					if (!clearQueue.Contains (clearQueue [0] + dir)) {
+						Block nBlock = map.GetBlock (clearQueue [0] + dir).block;
 						if (nBlock) {
-							nBlock.OnNeighborBlockChanged (list2 [0] + dir, list2 [0]);
+							nBlock.OnNeighborBlockChanged (clearQueue [0] + dir, clearQueue [0]);
 						}
 					}
 				}
 				// Light is recomputed unless the block below is also queued and still present;
 				// light for that block is recomputed when it is removed, after everything above it
 				// is already gone.
-				if (!(list2.Contains (list2 [0] + Vector3i.down) && map.GetBlock (list2 [0] + Vector3i.down).block)) {
-					SunLightComputer.RemoveBlock (SunLightmap.instance, map, list2 [0]);
-					GlowLightComputer.RemoveBlock (GlowLightmap.instance, map, list2 [0]);
+				if (!(clearQueue.Contains (clearQueue [0] + Vector3i.down) && map.GetBlock (clearQueue [0] + Vector3i.down).block)) {
+					SunLightComputer.RemoveBlock (SunLightmap.instance, map, clearQueue [0]);
+					GlowLightComputer.RemoveBlock (GlowLightmap.instance, map, clearQueue [0]);
 				}
 			}
 			// Only cells at height 21 or lower are checked for refilling with water.
-			if (list2 [0].y <= 21) {
-				StartCoroutine (Builder.instance.CheckForAddingWater (true, list2 [0], map));
+			if (clearQueue [0].y <= 21) {
+				StartCoroutine (Builder.instance.CheckForAddingWater (true, clearQueue [0], map));
 			}
-			list2.RemoveAt (0);
+			clearQueue.RemoveAt (0);
 		}
-		if (list2.Count > 0) {
+		if (clearQueue.Count > 0) {
 			StartCoroutine (Rebuild ());
 		} else {
 			if (!GameManager.survival) {
@@ -176,8 +176,8 @@ public class ExplosionBoat : MonoBehaviour
 				StartCoroutine (Builder.instance.CheckForAddingWater (true, Vector3i.V3ToV3i (transform.position), map));
 			}
 
-			for (int j = 0; j < list.Count; j++) {
-				Chunk chunk = map.grid.Get (list [j].x, list [j].y, list [j].z);
+			for (int j = 0; j < dirtyChunks.Count; j++) {
+				Chunk chunk = map.grid.Get (dirtyChunks [j].x, dirtyChunks [j].y, dirtyChunks [j].z);
 				if (chunk != null) {
 					chunk.GetChunkRendererInstance ().SetDirty ();
 				}
@@ -192,24 +192,24 @@ public class ExplosionBoat : MonoBehaviour
 	private IEnumerator Rebuild2 (Vector3 pos)
 	{
 		yield return new WaitForEndOfFrame ();
-		int rebuildAmount = Mathf.Min (10, list3.Count);
+		int rebuildAmount = Mathf.Min (10, crackQueue.Count);
 		for (int i = 0; i < rebuildAmount; i++) {
-			float sqrDistance = (pos - list3 [0]).sqrMagnitude;
-			DataBlock block = Map.instance.GetBlock (list3 [0]);
-			if (list3 [0].y > 0 && !block.IsFluid () && !block.IsEmpty () && block.block.canPuklina) {
+			float sqrDistance = (pos - crackQueue [0]).sqrMagnitude;
+			DataBlock block = Map.instance.GetBlock (crackQueue [0]);
+			if (crackQueue [0].y > 0 && !block.IsFluid () && !block.IsEmpty () && block.block.canPuklina) {
 				// A fresh block gets a crack value scaled to 15 and lowered by a random part of hp
 				// over squared distance; an already cracked block loses up to data over squared
 				// distance, so nearer blocks lose more.
 				block.data = (block.data <= 0) ? (byte)(15f / block.block.hp * (block.block.hp - Random.Range (0f, block.block.hp / sqrDistance))) : (byte)(block.data - Random.Range (0f, block.data / sqrDistance));
 				if (block.data <= 0) {
-					list2.Add (list3 [0]);
+					clearQueue.Add (crackQueue [0]);
 				} else {
-					Map.instance.SetBlock (list3 [0], block);
+					Map.instance.SetBlock (crackQueue [0], block);
 				}
 			}
-			list3.RemoveAt (0);
+			crackQueue.RemoveAt (0);
 		}
-		if (list3.Count > 0) {
+		if (crackQueue.Count > 0) {
 			StartCoroutine (Rebuild2 (pos));
 		} else {
 			StartCoroutine (Rebuild ());
@@ -229,26 +229,26 @@ public class ExplosionBoat : MonoBehaviour
 	{
 		Vector3i chunkPos = new Vector3i (x / 16, y / 16, z / 16);
 		Vector3i localPos = new Vector3i (x % 16, y % 16, z % 16);
-		if (!list.Contains (chunkPos)) {
-			list.Add (chunkPos);
+		if (!dirtyChunks.Contains (chunkPos)) {
+			dirtyChunks.Add (chunkPos);
 		}
-		if (localPos.x == 0 && !list.Contains (chunkPos - Vector3i.right)) {
-			list.Add (chunkPos - Vector3i.right);
+		if (localPos.x == 0 && !dirtyChunks.Contains (chunkPos - Vector3i.right)) {
+			dirtyChunks.Add (chunkPos - Vector3i.right);
 		}
-		if (localPos.y == 0 && !list.Contains (chunkPos - Vector3i.up)) {
-			list.Add (chunkPos - Vector3i.up);
+		if (localPos.y == 0 && !dirtyChunks.Contains (chunkPos - Vector3i.up)) {
+			dirtyChunks.Add (chunkPos - Vector3i.up);
 		}
-		if (localPos.z == 0 && !list.Contains (chunkPos - Vector3i.forward)) {
-			list.Add (chunkPos - Vector3i.forward);
+		if (localPos.z == 0 && !dirtyChunks.Contains (chunkPos - Vector3i.forward)) {
+			dirtyChunks.Add (chunkPos - Vector3i.forward);
 		}
-		if (localPos.x == 15 && !list.Contains (chunkPos + Vector3i.right)) {
-			list.Add (chunkPos + Vector3i.right);
+		if (localPos.x == 15 && !dirtyChunks.Contains (chunkPos + Vector3i.right)) {
+			dirtyChunks.Add (chunkPos + Vector3i.right);
 		}
-		if (localPos.y == 15 && !list.Contains (chunkPos + Vector3i.up)) {
-			list.Add (chunkPos + Vector3i.up);
+		if (localPos.y == 15 && !dirtyChunks.Contains (chunkPos + Vector3i.up)) {
+			dirtyChunks.Add (chunkPos + Vector3i.up);
 		}
-		if (localPos.z == 15 && !list.Contains (chunkPos + Vector3i.forward)) {
-			list.Add (chunkPos + Vector3i.forward);
+		if (localPos.z == 15 && !dirtyChunks.Contains (chunkPos + Vector3i.forward)) {
+			dirtyChunks.Add (chunkPos + Vector3i.forward);
 		}
 	}
 
