@@ -39,7 +39,6 @@ public class ExplosionBoat : MonoBehaviour
 
 	public void SetTNT (Vector3i pos)
 	{
-		DataBlock dataBlock;
 		// Rows outside 1..80 and columns outside 0..Map.size-1 are skipped, so every queued
 		// position lies inside the map.
 		for (int i = pos.y - 2; i <= pos.y + 2; i++) {
@@ -54,7 +53,7 @@ public class ExplosionBoat : MonoBehaviour
 								// has squared distance 12 and is never reached.
 								float reach = Random.Range (2f, 12f);
 								if (reach > sqrDistance) {
-									dataBlock = Map.instance.GetBlock (j, i, k);
+									DataBlock dataBlock = Map.instance.GetBlock (j, i, k);
 									float blockHP = (dataBlock.block ? dataBlock.block.hp : 0f);
 									if (i > 0 && !dataBlock.IsFluid ()) {
 										if (!dataBlock.IsEmpty ()) {
