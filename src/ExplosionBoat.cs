@@ -46,8 +46,8 @@ public class ExplosionBoat : MonoBehaviour
 				for (int j = pos.x - 2; j <= pos.x + 2; j++) {
 					if (j >= 0 && j <= Map.size - 1) {
 						for (int k = pos.z - 2; k <= pos.z + 2; k++) {
-							if (k >= 0 && k <= Map.size - 1 && new Vector3 ((float)j, (float)i, (float)k) != pos) {
-								float sqrDistance = (pos - new Vector3 ((float)j, (float)i, (float)k)).sqrMagnitude;
+							if (k >= 0 && k <= Map.size - 1 && new Vector3 (j, i, k) != pos) {
+								float sqrDistance = (pos - new Vector3 (j, i, k)).sqrMagnitude;
 								// A block is reached only when a random radius between 2 and 12
 								// exceeds its squared distance; a block at (2,2,2) from the centre
 								// has squared distance 12 and is never reached.
@@ -103,7 +103,7 @@ public class ExplosionBoat : MonoBehaviour
 													crackQueue.Add (new Vector3i (j, i, k));
 												}
 											}
-										} else if (Physics.CheckBox (new Vector3 ((float)j, (float)i, (float)k) + Vector3.one * 0.5f, Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Collide)) {
+										} else if (Physics.CheckBox (new Vector3 (j, i, k) + Vector3.one * 0.5f, Vector3.one, Quaternion.identity, 4194304, QueryTriggerInteraction.Collide)) {
 											GameObject explosiveObject = GameObject.Find ("Explosive Block#" + j + "#" + i + "#" + k);
 											// The "on" check keeps an explosive block that is
 											// already running from being started twice.
