@@ -283,8 +283,7 @@ public class ExplosionBoat : MonoBehaviour
 			float falloff = 1f + Vector3.Distance (closestPoint, base.transform.position);
 			Debug.Log (coll.name + (damegable != null));
 			if (damegable != null) {
-				string tag = coll.transform.tag;
-				switch (tag) {
+				switch (coll.transform.tag) {
 				case "mob":
 					// Harming a villager on island 8 turns the settlement hostile, unless hint 24
 					// is shown instead.
@@ -347,8 +346,7 @@ public class ExplosionBoat : MonoBehaviour
 					damegable.Hit (30f / falloff, 1);
 				}
 			} else {
-				string tag = coll.transform.tag;
-				switch (tag) {
+				switch (coll.transform.tag) {
 				case "Player":
 					coll.gameObject.GetComponent<Stats>().HPMinus (30f / falloff, base.transform.position, 10f / falloff);
 					break;
