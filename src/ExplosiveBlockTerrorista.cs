@@ -103,43 +103,43 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 
 	private void ActivateBlock()
 	{
-		Vector3i vector3i = Vector3i.Floor(base.transform.position);
-		for (int i = vector3i.y - 2; i <= vector3i.y + 2; i++)
+		Vector3i center = Vector3i.Floor(base.transform.position);
+		for (int i = center.y - 2; i <= center.y + 2; i++)
 		{
 			// Rows outside 1 to 80 are skipped.
 			if (i < 1 || i > 80)
 			{
 				continue;
 			}
-			for (int j = vector3i.x - 2; j <= vector3i.x + 2; j++)
+			for (int j = center.x - 2; j <= center.x + 2; j++)
 			{
 				if (j < 0 || j > Map.size - 1)
 				{
 					continue;
 				}
-				for (int k = vector3i.z - 2; k <= vector3i.z + 2; k++)
+				for (int k = center.z - 2; k <= center.z + 2; k++)
 				{
-					if (k < 0 || k > Map.size - 1 || (Vector3)vector3i == new Vector3(j, i, k))
+					if (k < 0 || k > Map.size - 1 || (Vector3)center == new Vector3(j, i, k))
 					{
 						continue;
 					}
 					// Squared distance to the centre, so corner cells lie at 12 and edge-adjacent
 					// ones at 1.
-					float num = ((Vector3)vector3i - new Vector3(j, i, k)).sqrMagnitude;
+					float sqrDistance = ((Vector3)center - new Vector3(j, i, k)).sqrMagnitude;
 					// A cell is touched only when the random roll exceeds its squared distance;
 					// for example distance² 5 with roll 9 is reached.
-					float num2 = Random.Range(2f, 12f);
-					if (!(num2 > num))
+					float roll = Random.Range(2f, 12f);
+					if (!(roll > sqrDistance))
 					{
 						continue;
 					}
 					DataBlock block = Map.instance.GetBlock(j, i, k);
-					float num3 = (block.block ? block.block.hp : 0f);
+					float blockHP = (block.block ? block.block.hp : 0f);
 					if (i > 0 && !block.IsFluid() && !block.IsEmpty())
 					{
 						// The roll must also beat the block's hp to remove it; for example roll 9,
 						// distance² 5, hp 3 removes it, while hp 6 only damages it in Rebuild2.
-						if (num2 > num + num3)
+						if (roll > sqrDistance + blockHP)
 						{
 							// In multiplayer mode 2 blocks are never removed or damaged, but other
 							// explosives are still set off.
@@ -175,18 +175,18 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 							{
 								// Other explosives are found by a GameObject name built from their
 								// coordinates and fired only when they are not already on.
-								GameObject gameObject = GameObject.Find("Mine Trap Active#" + j + "#" + i + "#" + k);
-								if ((bool)gameObject && gameObject.transform.childCount > 0 && !gameObject.GetComponent<MineTrapAc>().on)
+								GameObject mineTrapObject = GameObject.Find("Mine Trap Active#" + j + "#" + i + "#" + k);
+								if ((bool)mineTrapObject && mineTrapObject.transform.childCount > 0 && !mineTrapObject.GetComponent<MineTrapAc>().on)
 								{
-									gameObject.transform.GetChild(0).GetComponent<MineTrap>().Play(Random.Range(0.2f, 0.4f));
+									mineTrapObject.transform.GetChild(0).GetComponent<MineTrap>().Play(Random.Range(0.2f, 0.4f));
 								}
 							}
 							else if ((bool)block.block && block.block.blockID == 215)
 							{
-								GameObject gameObject2 = GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
-								if ((bool)gameObject2 && gameObject2.transform.childCount > 0 && !gameObject2.GetComponent<ExplosiveBlockAc>().on)
+								GameObject explosiveObject = GameObject.Find("Explosive Block#" + j + "#" + i + "#" + k);
+								if ((bool)explosiveObject && explosiveObject.transform.childCount > 0 && !explosiveObject.GetComponent<ExplosiveBlockAc>().on)
 								{
-									gameObject2.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(Random.Range(0.2f, 0.4f));
+									explosiveObject.transform.GetChild(0).GetComponent<ExplosiveBlock>().Play(Random.Range(0.2f, 0.4f));
 								}
 							}
 						}
@@ -208,7 +208,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		Sound.Play(Sound.clip[67 + Random.Range(0, 2)], base.transform.position, 100f);
 		// Rebuild2 weakens blocks first, then hands over to Rebuild, which removes everything
 		// queued in list2.
-		StartCoroutine(Rebuild2((Vector3)vector3i));
+		StartCoroutine(Rebuild2((Vector3)center));
 	}
 
 	private void CheckList(Vector3i vec3i)
@@ -224,35 +224,35 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 	{
 		// Integer division and % assume non-negative coordinates; ActivateBlock only passes in-map
 		// cells, though the neighbour cells it adds can lie just outside.
-		Vector3i item = new Vector3i(x / 16, y / 16, z / 16);
-		Vector3i vector3i = new Vector3i(x % 16, y % 16, z % 16);
-		if (!list.Contains(item))
+		Vector3i chunkPos = new Vector3i(x / 16, y / 16, z / 16);
+		Vector3i localPos = new Vector3i(x % 16, y % 16, z % 16);
+		if (!list.Contains(chunkPos))
 		{
-			list.Add(item);
+			list.Add(chunkPos);
 		}
-		if (vector3i.x == 0 && !list.Contains(item - Vector3i.right))
+		if (localPos.x == 0 && !list.Contains(chunkPos - Vector3i.right))
 		{
-			list.Add(item - Vector3i.right);
+			list.Add(chunkPos - Vector3i.right);
 		}
-		if (vector3i.y == 0 && !list.Contains(item - Vector3i.up))
+		if (localPos.y == 0 && !list.Contains(chunkPos - Vector3i.up))
 		{
-			list.Add(item - Vector3i.up);
+			list.Add(chunkPos - Vector3i.up);
 		}
-		if (vector3i.z == 0 && !list.Contains(item - Vector3i.forward))
+		if (localPos.z == 0 && !list.Contains(chunkPos - Vector3i.forward))
 		{
-			list.Add(item - Vector3i.forward);
+			list.Add(chunkPos - Vector3i.forward);
 		}
-		if (vector3i.x == 15 && !list.Contains(item + Vector3i.right))
+		if (localPos.x == 15 && !list.Contains(chunkPos + Vector3i.right))
 		{
-			list.Add(item + Vector3i.right);
+			list.Add(chunkPos + Vector3i.right);
 		}
-		if (vector3i.y == 15 && !list.Contains(item + Vector3i.up))
+		if (localPos.y == 15 && !list.Contains(chunkPos + Vector3i.up))
 		{
-			list.Add(item + Vector3i.up);
+			list.Add(chunkPos + Vector3i.up);
 		}
-		if (vector3i.z == 15 && !list.Contains(item + Vector3i.forward))
+		if (localPos.z == 15 && !list.Contains(chunkPos + Vector3i.forward))
 		{
-			list.Add(item + Vector3i.forward);
+			list.Add(chunkPos + Vector3i.forward);
 		}
 	}
 
@@ -263,19 +263,19 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		{
 			return;
 		}
-		IDamegable component = coll.gameObject.GetComponent<IDamegable>();
-		if (component == null)
+		IDamegable damegable = coll.gameObject.GetComponent<IDamegable>();
+		if (damegable == null)
 		{
 			// Falls back to the root so hits on child colliders reach the owner.
-			component = coll.gameObject.transform.root.GetComponent<IDamegable>();
+			damegable = coll.gameObject.transform.root.GetComponent<IDamegable>();
 		}
-		if (component != null)
+		if (damegable != null)
 		{
 			// If the trigger reaches the object this block belongs to, it gets a 1000 damage
 			// blast.
-			if (aplicateExplosiveForce && !component.Kaput && ((MonoBehaviour)(object)component).transform == base.transform.root)
+			if (aplicateExplosiveForce && !damegable.Kaput && ((MonoBehaviour)(object)damegable).transform == base.transform.root)
 			{
-				component.Hit(1000f, base.transform.position, 1, 3000f, 4f);
+				damegable.Hit(1000f, base.transform.position, 1, 3000f, 4f);
 			}
 			switch (coll.transform.tag)
 			{
@@ -330,11 +330,11 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 			// Damage is 25 divided by the x scale, so larger blocks hurt less.
 			if (aplicateExplosiveForce)
 			{
-				component.Hit(25f / base.transform.localScale.x, base.transform.position, 1, 3000f, 4f);
+				damegable.Hit(25f / base.transform.localScale.x, base.transform.position, 1, 3000f, 4f);
 			}
 			else
 			{
-				component.Hit(25f / base.transform.localScale.x, 1);
+				damegable.Hit(25f / base.transform.localScale.x, 1);
 			}
 			return;
 		}
@@ -359,8 +359,8 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 	private IEnumerator Rebuild()
 	{
 		yield return new WaitForEndOfFrame();
-		int num = Mathf.Min(10, list2.Count);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(10, list2.Count);
+		for (int i = 0; i < count; i++)
 		{
 			if ((bool)Map.instance.GetBlock(list2[0]).block)
 			{
@@ -412,16 +412,16 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 	private IEnumerator Rebuild2(Vector3 pos)
 	{
 		yield return new WaitForEndOfFrame();
-		int num = Mathf.Min(10, list3.Count);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(10, list3.Count);
+		for (int i = 0; i < count; i++)
 		{
-			float sqrMagnitude = (pos - (Vector3)list3[0]).sqrMagnitude;
+			float sqrDistance = (pos - (Vector3)list3[0]).sqrMagnitude;
 			DataBlock block = Map.instance.GetBlock(list3[0]);
 			if (list3[0].y > 0 && !block.IsFluid() && !block.IsEmpty())
 			{
 				// Undamaged blocks (data 0) start from a 0 to 15 scale of remaining hp; already
 				// damaged ones lose a random share of data over distance².
-				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrMagnitude)))) : ((byte)((float)(int)block.data - Random.Range(0f, (float)(int)block.data / sqrMagnitude))));
+				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrDistance)))) : ((byte)((float)(int)block.data - Random.Range(0f, (float)(int)block.data / sqrDistance))));
 				if (block.data <= 0)
 				{
 					list2.Add(list3[0]);
