@@ -22,11 +22,11 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 
 	private bool aplicateExplosiveForce = true;
 
-	private List<Vector3i> list = new List<Vector3i>();
+	private List<Vector3i> dirtyChunks = new List<Vector3i>();
 
-	private List<Vector3i> list2 = new List<Vector3i>();
+	private List<Vector3i> clearQueue = new List<Vector3i>();
 
-	private List<Vector3i> list3 = new List<Vector3i>();
+	private List<Vector3i> crackQueue = new List<Vector3i>();
 
 	public bool Kaput
 	{
@@ -151,25 +151,25 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 								if (block.block.blockID == 224 || block.block.blockID == 450)
 								{
 									CheckList(j, i - 1, k);
-									list2.Add(new Vector3i(j, i - 1, k));
+									clearQueue.Add(new Vector3i(j, i - 1, k));
 								}
 								else if (block.block.IsDoor() || block.block.IsStoneLamp())
 								{
 									CheckList(j, i + 1, k);
-									list2.Add(new Vector3i(j, i + 1, k));
+									clearQueue.Add(new Vector3i(j, i + 1, k));
 								}
 								else if (block.block.blockID == 425 || block.block.blockID == 493)
 								{
 									CheckList(new Vector3i(j, i, k) + ToVector(block.direction));
-									list2.Add(new Vector3i(j, i, k) + ToVector(block.direction));
+									clearQueue.Add(new Vector3i(j, i, k) + ToVector(block.direction));
 								}
 								else if (block.block.IsBed() || block.block.IsCoffeeTable())
 								{
 									CheckList(new Vector3i(j, i, k) - ToVector(block.direction));
-									list2.Add(new Vector3i(j, i, k) - ToVector(block.direction));
+									clearQueue.Add(new Vector3i(j, i, k) - ToVector(block.direction));
 								}
 								CheckList(j, i, k);
-								list2.Add(new Vector3i(j, i, k));
+								clearQueue.Add(new Vector3i(j, i, k));
 							}
 							if ((bool)block.block && block.block.blockID == 324)
 							{
@@ -193,7 +193,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 						else if (!GameManager.mpl || GameManager.mpmode != 2)
 						{
 							CheckList(j, i, k);
-							list3.Add(new Vector3i(j, i, k));
+							crackQueue.Add(new Vector3i(j, i, k));
 						}
 					}
 				}
@@ -207,7 +207,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		explosive.GetComponent<ParticleSystem>().Play();
 		Sound.Play(Sound.clip[67 + Random.Range(0, 2)], base.transform.position, 100f);
 		// Rebuild2 weakens blocks first, then hands over to Rebuild, which removes everything
-		// queued in list2.
+		// queued in clearQueue.
 		StartCoroutine(Rebuild2((Vector3)center));
 	}
 
@@ -226,33 +226,33 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		// cells, though the neighbour cells it adds can lie just outside.
 		Vector3i chunkPos = new Vector3i(x / 16, y / 16, z / 16);
 		Vector3i localPos = new Vector3i(x % 16, y % 16, z % 16);
-		if (!list.Contains(chunkPos))
+		if (!dirtyChunks.Contains(chunkPos))
 		{
-			list.Add(chunkPos);
+			dirtyChunks.Add(chunkPos);
 		}
-		if (localPos.x == 0 && !list.Contains(chunkPos - Vector3i.right))
+		if (localPos.x == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.right))
 		{
-			list.Add(chunkPos - Vector3i.right);
+			dirtyChunks.Add(chunkPos - Vector3i.right);
 		}
-		if (localPos.y == 0 && !list.Contains(chunkPos - Vector3i.up))
+		if (localPos.y == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.up))
 		{
-			list.Add(chunkPos - Vector3i.up);
+			dirtyChunks.Add(chunkPos - Vector3i.up);
 		}
-		if (localPos.z == 0 && !list.Contains(chunkPos - Vector3i.forward))
+		if (localPos.z == 0 && !dirtyChunks.Contains(chunkPos - Vector3i.forward))
 		{
-			list.Add(chunkPos - Vector3i.forward);
+			dirtyChunks.Add(chunkPos - Vector3i.forward);
 		}
-		if (localPos.x == 15 && !list.Contains(chunkPos + Vector3i.right))
+		if (localPos.x == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.right))
 		{
-			list.Add(chunkPos + Vector3i.right);
+			dirtyChunks.Add(chunkPos + Vector3i.right);
 		}
-		if (localPos.y == 15 && !list.Contains(chunkPos + Vector3i.up))
+		if (localPos.y == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.up))
 		{
-			list.Add(chunkPos + Vector3i.up);
+			dirtyChunks.Add(chunkPos + Vector3i.up);
 		}
-		if (localPos.z == 15 && !list.Contains(chunkPos + Vector3i.forward))
+		if (localPos.z == 15 && !dirtyChunks.Contains(chunkPos + Vector3i.forward))
 		{
-			list.Add(chunkPos + Vector3i.forward);
+			dirtyChunks.Add(chunkPos + Vector3i.forward);
 		}
 	}
 
@@ -359,21 +359,21 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 	private IEnumerator Rebuild()
 	{
 		yield return new WaitForEndOfFrame();
-		int count = Mathf.Min(10, list2.Count);
+		int count = Mathf.Min(10, clearQueue.Count);
 		for (int i = 0; i < count; i++)
 		{
-			if ((bool)Map.instance.GetBlock(list2[0]).block)
+			if ((bool)Map.instance.GetBlock(clearQueue[0]).block)
 			{
-				Map.instance.GetBlock(list2[0]).block.OnBlockDestroy(list2[0]);
+				Map.instance.GetBlock(clearQueue[0]).block.OnBlockDestroy(clearQueue[0]);
 			}
-			Map.instance.SetBlock(list2[0], prazdny);
-			if (list2[0].y <= 21)
+			Map.instance.SetBlock(clearQueue[0], prazdny);
+			if (clearQueue[0].y <= 21)
 			{
-				StartCoroutine(Builder.instance.CheckForAddingWater(true, list2[0], Map.instance));
+				StartCoroutine(Builder.instance.CheckForAddingWater(true, clearQueue[0], Map.instance));
 			}
-			list2.RemoveAt(0);
+			clearQueue.RemoveAt(0);
 		}
-		if (list2.Count > 0)
+		if (clearQueue.Count > 0)
 		{
 			StartCoroutine(Rebuild());
 			yield break;
@@ -395,9 +395,9 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		{
 			StartCoroutine(Builder.instance.CheckForAddingWater(true, Vector3i.V3ToV3i(base.transform.position), Map.instance));
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < dirtyChunks.Count; j++)
 		{
-			Chunk chunk = Map.instance.grid.Get(list[j].x, list[j].y, list[j].z);
+			Chunk chunk = Map.instance.grid.Get(dirtyChunks[j].x, dirtyChunks[j].y, dirtyChunks[j].z);
 			if (chunk != null)
 			{
 				chunk.GetChunkRendererInstance().SetDirty();
@@ -412,28 +412,28 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 	private IEnumerator Rebuild2(Vector3 pos)
 	{
 		yield return new WaitForEndOfFrame();
-		int count = Mathf.Min(10, list3.Count);
+		int count = Mathf.Min(10, crackQueue.Count);
 		for (int i = 0; i < count; i++)
 		{
-			float sqrDistance = (pos - (Vector3)list3[0]).sqrMagnitude;
-			DataBlock block = Map.instance.GetBlock(list3[0]);
-			if (list3[0].y > 0 && !block.IsFluid() && !block.IsEmpty())
+			float sqrDistance = (pos - (Vector3)crackQueue[0]).sqrMagnitude;
+			DataBlock block = Map.instance.GetBlock(crackQueue[0]);
+			if (crackQueue[0].y > 0 && !block.IsFluid() && !block.IsEmpty())
 			{
 				// Undamaged blocks (data 0) start from a 0 to 15 scale of remaining hp; already
 				// damaged ones lose a random share of data over distance².
 				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrDistance)))) : ((byte)((float)(int)block.data - Random.Range(0f, (float)(int)block.data / sqrDistance))));
 				if (block.data <= 0)
 				{
-					list2.Add(list3[0]);
+					clearQueue.Add(crackQueue[0]);
 				}
 				else
 				{
-					Map.instance.SetBlock(list3[0], block);
+					Map.instance.SetBlock(crackQueue[0], block);
 				}
 			}
-			list3.RemoveAt(0);
+			crackQueue.RemoveAt(0);
 		}
-		if (list3.Count > 0)
+		if (crackQueue.Count > 0)
 		{
 			StartCoroutine(Rebuild2(pos));
 		}
