@@ -273,7 +273,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		{
 			// If the trigger reaches the object this block belongs to, it gets a 1000 damage
 			// blast.
-			if (aplicateExplosiveForce && !damegable.Kaput && ((MonoBehaviour)(object)damegable).transform == base.transform.root)
+			if (aplicateExplosiveForce && !damegable.Kaput && ((MonoBehaviour)damegable).transform == base.transform.root)
 			{
 				damegable.Hit(1000f, base.transform.position, 1, 3000f, 4f);
 			}
@@ -421,7 +421,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 			{
 				// Undamaged blocks (data 0) start from a 0 to 15 scale of remaining hp; already
 				// damaged ones lose a random share of data over distance².
-				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrDistance)))) : ((byte)((float)(int)block.data - Random.Range(0f, (float)(int)block.data / sqrDistance))));
+				block.data = ((block.data <= 0) ? ((byte)(15f / block.block.hp * (block.block.hp - Random.Range(0f, block.block.hp / sqrDistance)))) : ((byte)(block.data - Random.Range(0f, block.data / sqrDistance))));
 				if (block.data <= 0)
 				{
 					clearQueue.Add(crackQueue[0]);
