@@ -382,8 +382,7 @@ public class ExplosiveBlockTerrorista : MonoBehaviour, IDamegable
 		if (!GameManager.survival)
 		{
 			Inventory.pocetTNT++;
-			Inventory[] array = Object.FindObjectsOfType<Inventory>();
-			foreach (Inventory inventory in array)
+			foreach (Inventory inventory in Object.FindObjectsOfType<Inventory>())
 			{
 				inventory.SetTNT(Inventory.pocetTNT);
 			}
