@@ -107,10 +107,10 @@ public class Otacanie2Night3 : MonoBehaviour
 		}
 		// parentAI.distance is compared with squared values, e.g. 36 is 6 units and 2.25 is 1.5
 		// units.
-		float num = parentAI.distance;
+		float sqrDistance = parentAI.distance;
 		if (parentAI.pasca)
 		{
-			if (num < 1.5f)
+			if (sqrDistance < 1.5f)
 			{
 				parentAI.pasca = false;
 			}
@@ -127,7 +127,7 @@ public class Otacanie2Night3 : MonoBehaviour
 		}
 		else
 		{
-			if (parentAI.typ != 2 && (num < 36f || parentAI.stojim) && !GameState.sleep)
+			if (parentAI.typ != 2 && (sqrDistance < 36f || parentAI.stojim) && !GameState.sleep)
 			{
 				parentAI.typ = 0;
 			}
@@ -147,7 +147,7 @@ public class Otacanie2Night3 : MonoBehaviour
 				{
 					base.transform.LookAt(target[parentAI.pId].transform.position + Vector3.up * 1.5f);
 				}
-				if (parentAI.typ == 2 && num < 2.25f)
+				if (parentAI.typ == 2 && sqrDistance < 2.25f)
 				{
 					parentAI.dohraca = true;
 				}
@@ -184,12 +184,12 @@ public class Otacanie2Night3 : MonoBehaviour
 		// band around forward set by ang.
 		if (t == 100f)
 		{
-			float num2 = base.transform.localEulerAngles.y;
-			if (num2 < 0f)
+			float yaw = base.transform.localEulerAngles.y;
+			if (yaw < 0f)
 			{
-				num2 += 360f;
+				yaw += 360f;
 			}
-			if (num2 > 60f - ang && num2 < 300f + ang)
+			if (yaw > 60f - ang && yaw < 300f + ang)
 			{
 				t = 0f;
 				bodyRotation = base.transform.parent.rotation;
@@ -285,7 +285,7 @@ public class Otacanie2Night3 : MonoBehaviour
 	{
 		if ((bool)_target)
 		{
-			int num = -1;
+			int rank = -1;
 			if (_target.transform.tag == "mob" && followTyp < 1)
 			{
 				if (_target.GetComponent<IDamegable>().Kaput)
@@ -299,7 +299,7 @@ public class Otacanie2Night3 : MonoBehaviour
 				}
 				else
 				{
-					num = 0;
+					rank = 0;
 				}
 			}
 			else if (_target.transform.tag == "Player" && followTyp < 2)
@@ -315,7 +315,7 @@ public class Otacanie2Night3 : MonoBehaviour
 				}
 				else
 				{
-					num = 1;
+					rank = 1;
 					if (!GameManager.mpl)
 					{
 						redEye.ShowIcon();
@@ -324,11 +324,11 @@ public class Otacanie2Night3 : MonoBehaviour
 			}
 			else if (_target.transform.tag == "enemyTrap")
 			{
-				num = 2;
+				rank = 2;
 			}
 			// Local candidates also need a line of sight. Targets set from outside skip that
 			// check.
-			if (followTyp < num)
+			if (followTyp < rank)
 			{
 				if (!local || IsTargetVisible(_target.transform.position))
 				{
@@ -339,8 +339,8 @@ public class Otacanie2Night3 : MonoBehaviour
 					target[0] = _target;
 					parentAI.player[0] = _target;
 					parentAI.typ = 2;
-					followTyp = num;
-					if (num == 1)
+					followTyp = rank;
+					if (rank == 1)
 					{
 						followTimer = Random.Range(5f, 10f);
 						if (!GameManager.mpl)
@@ -350,7 +350,7 @@ public class Otacanie2Night3 : MonoBehaviour
 						}
 						Sound.Play(Sound.clip[105], base.transform.position + Vector3.up);
 					}
-					else if (num == 2)
+					else if (rank == 2)
 					{
 						// Once a trap is found, the trigger is switched off so no further targets
 						// are gathered.
@@ -358,7 +358,7 @@ public class Otacanie2Night3 : MonoBehaviour
 					}
 				}
 			}
-			else if (num == 1 && local && followTimer < 0f)
+			else if (rank == 1 && local && followTimer < 0f)
 			{
 				StartCoroutine(NightEnemyManager.CheckDistance(base.gameObject, _target));
 				followTimer = Random.Range(5f, 10f);
@@ -392,9 +392,9 @@ public class Otacanie2Night3 : MonoBehaviour
 		for (int i = 0; i < 2; i++)
 		{
 			Vector3 position = base.transform.position;
-			Vector3 vector = pos + new Vector3(0f, 0.6f + i, 0f);
-			Ray ray = new Ray(position, (vector - position).normalized);
-			float maxDistance = Vector3.Distance(position, vector) - 0.3f;
+			Vector3 aimPoint = pos + new Vector3(0f, 0.6f + i, 0f);
+			Ray ray = new Ray(position, (aimPoint - position).normalized);
+			float maxDistance = Vector3.Distance(position, aimPoint) - 0.3f;
 			if (!MapRayIntersection.RaycastEnemy(Map.instance, ray, maxDistance))
 			{
 				return true;
