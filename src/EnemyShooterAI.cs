@@ -102,15 +102,15 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 		{
 			autojumpwater--;
 		}
-		float num = Vector3.SqrMagnitude(player[0].transform.position - base.transform.position);
+		float firstSqrDistance = Vector3.SqrMagnitude(player[0].transform.position - base.transform.position);
 		// Squared distance to the second candidate: player two in multiplayer, otherwise the pet,
 		// which counts only while it exists and its id is neither 1 nor 4; else float.MaxValue so
 		// player one always wins the comparison.
-		float num2 = (!mpl) ? ((!(player[2] != null) || !Inventory.mojaOpica || (Inventory.petId == 1 || Inventory.petId == 4)) ? float.MaxValue : Vector3.SqrMagnitude(player[2].transform.position - base.transform.position)) : Vector3.SqrMagnitude(player[1].transform.position - base.transform.position);
-		distance = Mathf.Min(num, num2);
+		float secondSqrDistance = (!mpl) ? ((!(player[2] != null) || !Inventory.mojaOpica || (Inventory.petId == 1 || Inventory.petId == 4)) ? float.MaxValue : Vector3.SqrMagnitude(player[2].transform.position - base.transform.position)) : Vector3.SqrMagnitude(player[1].transform.position - base.transform.position);
+		distance = Mathf.Min(firstSqrDistance, secondSqrDistance);
 		// Target index: 0 when player one is strictly nearer, else 1 in multiplayer or 2 (the pet)
 		// in single player. A tie picks the second candidate.
-		pId = ((num < num2) ? 0 : ((!mpl) ? 2 : 1));
+		pId = ((firstSqrDistance < secondSqrDistance) ? 0 : ((!mpl) ? 2 : 1));
 		if (Inventory.mojaOpica != null)
 		{
 			player[2] = Inventory.mojaOpica;
@@ -125,7 +125,7 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 		{
 			return;
 		}
-		Vector3 a;
+		Vector3 move;
 		if (!pasca)
 		{
 			if (typ != 2 && utok)
@@ -150,15 +150,15 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			// by zero.
 			if (distance < 64f)
 			{
-				a = new Vector3(0f, 0f, -0.7f * ((!pasca) ? 1 : 0));
+				move = new Vector3(0f, 0f, -0.7f * ((!pasca) ? 1 : 0));
 			}
 			else if (distance < 144f)
 			{
-				a = new Vector3(0f, 0f, 0f);
+				move = new Vector3(0f, 0f, 0f);
 			}
 			else
 			{
-				a = new Vector3(0f, 0f, 0.8f * (float)typ);
+				move = new Vector3(0f, 0f, 0.8f * (float)typ);
 			}
 			if (!objAnim.IsPlaying(runAnim) && !objAnim.IsPlaying(hitAnim) && !objAnim.IsPlaying(attackAnim))
 			{
@@ -167,12 +167,12 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			// Boat check runs only every 15th frame. If it fails, a box from the body up to height
 			// 21 tests for solid blocks overhead; when one is found, the move is reversed and
 			// emersion forced so the swimmer does not stay stuck under a ceiling.
-			if (Time.frameCount % 15 != 0 || !JumpOnBoat(base.transform.TransformDirection(a)))
+			if (Time.frameCount % 15 != 0 || !JumpOnBoat(base.transform.TransformDirection(move)))
 			{
-				Collider component = GetComponent<Collider>();
-				if ((bool)component && component.bounds.center.y + component.bounds.size.y / 2f < 20.7f && Physics.CheckBox(base.transform.position + Vector3.up * (21f - base.transform.position.y) / 2f, new Vector3(component.bounds.size.x / 2f, (21f - base.transform.position.y) / 2f, component.bounds.size.z / 2f), base.transform.rotation, 536870912))
+				Collider bodyCollider = GetComponent<Collider>();
+				if ((bool)bodyCollider && bodyCollider.bounds.center.y + bodyCollider.bounds.size.y / 2f < 20.7f && Physics.CheckBox(base.transform.position + Vector3.up * (21f - base.transform.position.y) / 2f, new Vector3(bodyCollider.bounds.size.x / 2f, (21f - base.transform.position.y) / 2f, bodyCollider.bounds.size.z / 2f), base.transform.rotation, 536870912))
 				{
-					a *= -1f;
+					move *= -1f;
 					swimmingMotor.inputEmersion = true;
 				}
 			}
@@ -180,51 +180,51 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			// plus sign would carry the body past the edge, keeping it inside 0..Map.size.
 			if (base.transform.position.x > Map.size - 2)
 			{
-				if (a.z < 0f && base.transform.eulerAngles.y > 180f)
+				if (move.z < 0f && base.transform.eulerAngles.y > 180f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
-				if (a.z > 0f && base.transform.eulerAngles.y < 180f)
+				if (move.z > 0f && base.transform.eulerAngles.y < 180f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
 			}
 			if (base.transform.position.x < 2f)
 			{
-				if (a.z < 0f && base.transform.eulerAngles.y < 180f)
+				if (move.z < 0f && base.transform.eulerAngles.y < 180f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
-				if (a.z > 0f && base.transform.eulerAngles.y > 180f)
+				if (move.z > 0f && base.transform.eulerAngles.y > 180f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
 			}
 			if (base.transform.position.z > Map.size - 2)
 			{
-				if (a.z < 0f && base.transform.eulerAngles.y > 90f && a.z < 0f && base.transform.eulerAngles.y < 270f)
+				if (move.z < 0f && base.transform.eulerAngles.y > 90f && move.z < 0f && base.transform.eulerAngles.y < 270f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
-				if ((a.z > 0f && base.transform.eulerAngles.y < 90f) || (a.z > 0f && base.transform.eulerAngles.y > 270f))
+				if ((move.z > 0f && base.transform.eulerAngles.y < 90f) || (move.z > 0f && base.transform.eulerAngles.y > 270f))
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
 			}
 			if (base.transform.position.z < 2f)
 			{
-				if ((a.z < 0f && base.transform.eulerAngles.y > 270f) || (a.z < 0f && base.transform.eulerAngles.y < 90f))
+				if ((move.z < 0f && base.transform.eulerAngles.y > 270f) || (move.z < 0f && base.transform.eulerAngles.y < 90f))
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
-				if (a.z > 0f && base.transform.eulerAngles.y < 270f && a.z > 0f && base.transform.eulerAngles.y > 90f)
+				if (move.z > 0f && base.transform.eulerAngles.y < 270f && move.z > 0f && base.transform.eulerAngles.y > 90f)
 				{
-					a.z = 0f - a.z;
+					move.z = 0f - move.z;
 				}
 			}
 			// Local-space intent goes to the swimming motor in world space; the walking motor
 			// stays disabled while swimming.
-			swimmingMotor.inputMoveDirection = base.transform.TransformDirection(a);
+			swimmingMotor.inputMoveDirection = base.transform.TransformDirection(move);
 		}
 		else
 		{
@@ -239,17 +239,17 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			{
 				if (distance < 64f)
 				{
-					a = new Vector3(0f, 0f, -0.7f * ((!pasca) ? 1 : 0));
+					move = new Vector3(0f, 0f, -0.7f * ((!pasca) ? 1 : 0));
 				}
 				else if (distance < 144f)
 				{
-					a = new Vector3(0f, 0f, 0f);
+					move = new Vector3(0f, 0f, 0f);
 				}
 				else
 				{
-					a = new Vector3(0f, 0f, 0.65f * (float)typ);
+					move = new Vector3(0f, 0f, 0.65f * (float)typ);
 				}
-				movementMotor.inputMoveDirection = base.transform.TransformDirection(a);
+				movementMotor.inputMoveDirection = base.transform.TransformDirection(move);
 			}
 			else
 			{
@@ -371,7 +371,7 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
             {
                 // The timer drains faster the nearer player one is: at squared distance 1 the rate
                 // is 0.01 of normal, at 400 or more it is 1.01.
-                sfxTimer -= Time.deltaTime * (1.01f - Mathf.InverseLerp(1f, 400f, num));
+                sfxTimer -= Time.deltaTime * (1.01f - Mathf.InverseLerp(1f, 400f, firstSqrDistance));
             }
             else
             {
@@ -454,9 +454,9 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			{
 				// Without an explosion radius, push horizontally away from the hit source plus one
 				// unit of lift, scaled by force.
-				Vector2 normalized = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
-				Vector3 vector = new Vector3(normalized.x, 1f, normalized.y);
-				ragdollControl.TurnOnWithForce(vector * force);
+				Vector2 away = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
+				Vector3 push = new Vector3(away.x, 1f, away.y);
+				ragdollControl.TurnOnWithForce(push * force);
 			}
 			StartCoroutine(ReSpawn());
 		}
@@ -504,9 +504,9 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			}
 			else
 			{
-				Vector2 normalized = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
-				Vector3 vector = new Vector3(normalized.x, 1f, normalized.y);
-				ragdollControl.TurnOnWithForce(vector * force);
+				Vector2 away = new Vector2(base.transform.position.x - enemy.x, base.transform.position.z - enemy.z).normalized;
+				Vector3 push = new Vector3(away.x, 1f, away.y);
+				ragdollControl.TurnOnWithForce(push * force);
 			}
 			StartCoroutine(ReSpawn());
 		}
@@ -612,22 +612,22 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 		{
 			if (GameManager.survival && UnityEngine.Random.Range(0, 2) == 0 && item.Length > 0)
 			{
-				int num = UnityEngine.Random.Range(0, item.Length);
+				int itemIndex = UnityEngine.Random.Range(0, item.Length);
 				// Offset lands at 0.25, 0.5 or 0.75 inside the floored cell on x and z.
-				GameObject gameObject = UnityEngine.Object.Instantiate(_smallCube, Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), default(Quaternion)) as GameObject;
-				SmallCubeCollision component = gameObject.GetComponent<SmallCubeCollision>();
-				component.block = item[num];
-				if (item[num].ibaBuranie)
+				GameObject drop = UnityEngine.Object.Instantiate(_smallCube, Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), default(Quaternion)) as GameObject;
+				SmallCubeCollision cube = drop.GetComponent<SmallCubeCollision>();
+				cube.block = item[itemIndex];
+				if (item[itemIndex].ibaBuranie)
 				{
-					component.hp = item[num].hp * UnityEngine.Random.Range(0.25f, 0.75f);
+					cube.hp = item[itemIndex].hp * UnityEngine.Random.Range(0.25f, 0.75f);
 				}
 				else
 				{
-					component.count = UnityEngine.Random.Range(1, 5);
+					cube.count = UnityEngine.Random.Range(1, 5);
 				}
 				if (!GameManager.mpl && Inventory.opica != null && Inventory.petId != 1 && Inventory.petUpgrade == 0)
 				{
-					inv.PetZaBananom(Inventory.petId, gameObject);
+					inv.PetZaBananom(Inventory.petId, drop);
 				}
 			}
 		}
