@@ -158,7 +158,7 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			}
 			else
 			{
-				move = new Vector3(0f, 0f, 0.8f * (float)typ);
+				move = new Vector3(0f, 0f, 0.8f * typ);
 			}
 			if (!objAnim.IsPlaying(runAnim) && !objAnim.IsPlaying(hitAnim) && !objAnim.IsPlaying(attackAnim))
 			{
@@ -247,13 +247,13 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 				}
 				else
 				{
-					move = new Vector3(0f, 0f, 0.65f * (float)typ);
+					move = new Vector3(0f, 0f, 0.65f * typ);
 				}
 				movementMotor.inputMoveDirection = base.transform.TransformDirection(move);
 			}
 			else
 			{
-				movementMotor.inputMoveDirection = base.transform.Find("Sledovac").TransformDirection(new Vector3(0f, 0f, 0.25f * (float)typ));
+				movementMotor.inputMoveDirection = base.transform.Find("Sledovac").TransformDirection(new Vector3(0f, 0f, 0.25f * typ));
 			}
 			// Step-up probe every 15th frame: a thin box just ahead of the collider at knee height
 			// must hit a block while the same box 1.5 units higher is free, i.e. a one-block step.
@@ -614,7 +614,7 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 			{
 				int itemIndex = UnityEngine.Random.Range(0, item.Length);
 				// Offset lands at 0.25, 0.5 or 0.75 inside the floored cell on x and z.
-				GameObject drop = UnityEngine.Object.Instantiate(_smallCube, Vector3i.Floor(base.transform.position) + new Vector3(0.25f * (float)UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * (float)UnityEngine.Random.Range(1, 4)), default(Quaternion)) as GameObject;
+				GameObject drop = UnityEngine.Object.Instantiate(_smallCube, Vector3i.Floor(base.transform.position) + new Vector3(0.25f * UnityEngine.Random.Range(1, 4), 0.25f, 0.25f * UnityEngine.Random.Range(1, 4)), default(Quaternion)) as GameObject;
 				SmallCubeCollision cube = drop.GetComponent<SmallCubeCollision>();
 				cube.block = item[itemIndex];
 				if (item[itemIndex].ibaBuranie)
