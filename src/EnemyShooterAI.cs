@@ -280,9 +280,8 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
         {
             Vector3 direction = base.transform.TransformDirection(Vector3.forward);
             Ray ray = new Ray(base.transform.position + Vector3.up * 0.5f, direction);
-            Map instance = Map.instance;
             // Any map block within 1 unit ahead at half height triggers a longer 2 s held jump.
-            if (MapRayIntersection.RaycastOrg((instance), ray, 1f))
+            if (MapRayIntersection.RaycastOrg(Map.instance, ray, 1f))
             {
                 jump = 2f;
                 movementMotor.inputJump = true;
@@ -422,10 +421,9 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 				lvl.AddExp(55f);
 				if (GameManager.mpl && GameManager.mpmode == 2)
 				{
-					Stats[] array = stats;
-					for (int i = 0; i < array.Length; i++)
+					foreach (Stats stat in stats)
 					{
-						array[i].UpdateKills(player);
+						stat.UpdateKills(player);
 					}
 				}
 			}
@@ -536,10 +534,9 @@ public class EnemyShooterAI : MonoBehaviour, IDamegable, IBotable
 				lvl.AddExp(55f);
 				if (GameManager.mpl && GameManager.mpmode == 2)
 				{
-					Stats[] array = stats;
-					for (int i = 0; i < array.Length; i++)
+					foreach (Stats stat in stats)
 					{
-						array[i].UpdateKills(player);
+						stat.UpdateKills(player);
 					}
 				}
 			}
