@@ -166,7 +166,7 @@ public partial class Inventory : MonoBehaviour
 		int col = int.Parse(itemlist[0]);
 		string name = itemlist[1];
 		int count = int.Parse(itemlist[2]);
-		float hp = float.Parse(itemlist[3]);
+		float hp = float.Parse(itemlist[3], CultureInfo.InvariantCulture);
 
 		Block block = BlockSet.instance.FindBlock(name);
 		if (block)
