@@ -783,7 +783,7 @@ public class ArrowPlayerAttack : MonoBehaviour
     }
     /// <summary>
     /// A zero-vector default means no position was given. The effect object is then left where it
-    /// is.
+    /// is, and the water check runs at the last block cell of the ray.
     /// </summary>
     void ExplosiveArrowAnim(Vector3 poss = new Vector3())
     {
@@ -791,7 +791,7 @@ public class ArrowPlayerAttack : MonoBehaviour
         // detached this does nothing, so it cannot play twice.
         if(transform.childCount>1)
         {
-            explosiveArrow.Play(pos);
+            explosiveArrow.Play(poss != Vector3.zero ? Vector3i.Floor(poss) : pos);
             explosiveArrowObject.transform.parent = null;
             if(poss != Vector3.zero)
                 explosiveArrowObject.transform.position = poss; 

@@ -238,13 +238,14 @@ public class EagleAI : MonoBehaviour, IDamegable
                 }
                 
                 Vector3 forward = transform.TransformDirection(Vector3.forward);
-                // The bird dives only within 20 units and when above the target; it stays 2.5
+                // The bird dives only within 20 units of the target and when above it; it stays 2.5
                 // units above a player but only 0.5 above other targets.
-                if((target.transform.position.y + 2.5f < transform.position.y) && playerDistance < 20 * 20 && target == player[pId])
+                float targetDistance = Vector2.SqrMagnitude(new Vector2(target.transform.position.x, target.transform.position.z) - new Vector2(transform.position.x, transform.position.z));
+                if((target.transform.position.y + 2.5f < transform.position.y) && targetDistance < 20 * 20 && target == player[pId])
                 {
                     flyingMotor.inputEmersion = false;
                 }
-                else if ((target.transform.position.y + 0.5f < transform.position.y) && playerDistance < 20 * 20 && target != player[pId])
+                else if ((target.transform.position.y + 0.5f < transform.position.y) && targetDistance < 20 * 20 && target != player[pId])
                 {
                     flyingMotor.inputEmersion = false;
                 }

@@ -78,14 +78,14 @@ public class EnemyBuilderAI : MonoBehaviour , IDamegable , IBotable {
 		movementMotor = GetComponent<CharacterMotor>();
 		swimmingMotor = GetComponent<CharacterMotorSwimming>();
 		pet = FindObjectOfType<PetAI> ();
-        // A builder spawned outside the map is killed at once.
-        if (transform.position.x > Map.size || transform.position.x < 0f || transform.position.z > Map.size || transform.position.z < 0f)
-            Hit(EnemyGenerator.deadHP, 0);
         objAnim = objWithAnim.GetComponent<Animation>();
         statistika = Statistika.instance;
         lvl = Level.instance;
         inv = Inventory.instance;
         villageGen = VillagerGenerator.instance;
+        // A builder spawned outside the map is killed at once, after objAnim is assigned above.
+        if (transform.position.x > Map.size || transform.position.x < 0f || transform.position.z > Map.size || transform.position.z < 0f)
+            Hit(EnemyGenerator.deadHP, 0);
     }
 	
 	void Update () {

@@ -735,6 +735,10 @@ public class EnemyGenerator : MonoBehaviour {
           int zz = z + svetlo;
           pokusy++;
           FindDark (x, Map.instance.GetMaxY (x, zz), zz, id);
+        } else {
+          // No neighbour is brighter, so no step leads away from the light: a new point is picked.
+          pokusy = 0;
+          Spawn (id);
         }
       }
     } else {

@@ -142,6 +142,21 @@ public class EnemyTests : GameTest
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// A night point lit by a lamp with no brighter cell beside it gives no step away from the
+	// light: the enemy goes to the next stored point, in the dark.
+	[Fact]
+	public void ANightEnemyAtALitPointWithNoBrighterNeighbourSpawnsAtTheNextPoint()
+	{
+		new GameObject("Map", typeof(GlowLightmap));
+		Map.Create();
+		LightComputerUtils.SetLight(GlowLightmap.instance.lightmap, new Vector3i(100, 0, 100), 5);
+		EnemyGenerator.list = new List<Vector2> { new Vector2(100, 100), new Vector2(200, 200) };
+		EnemyGenerator.canspawn = true;
+		gen.Spawn(0);
+		Assert.Equal(new Vector3(200, 2, 200), GameObject.Find("Zelva").transform.position);
+		Assert.Empty(EngineHost.errors);
+	}
+
 	[Fact]
 	public void ATrapHoldsANightBuilderAndReleasesItThroughPasca()
 	{

@@ -329,6 +329,8 @@ public class MobJobsTests : GameTest
 		eagles = new GameObject("EagleGenerator").AddComponent<EagleGenerator>();
 		eagles.mob = new[] { Creature<EagleAI>("Eagle", "eagle", 12, typeof(CharacterMotorFlying)),
 			Creature<EagleAI>("Parrot", "eagle", 12, typeof(CharacterMotorFlying)) };
+		foreach (GameObject bird in eagles.mob)
+			bird.GetComponent<EagleAI>().objWithMat = new[] { Child(bird, "body", typeof(SkinnedMeshRenderer)) };
 	});
 
 	static List<string> Birds() => Object.FindObjectsOfType<EagleAI>().Where(e => !e.kaput)
@@ -359,6 +361,27 @@ public class MobJobsTests : GameTest
 		EngineHost.Step(60);
 		Assert.True(eagle == null);
 		Assert.Equal(3, Birds().Count);
+		NoErrors();
+	}
+
+	// An eagle that hunts a mob dives at it within 20 of it, however far off the player is.
+	[Fact]
+	public void AnEagleDivesAtTheMobItHuntsWhileThePlayerIsFar()
+	{
+		Island(10);
+		EagleWorld();
+		GameObject mob = null;
+		EagleAI eagle = null;
+		EngineHost.Build(() =>
+		{
+			mob = Object.Instantiate(Creature<MobAIOld>("pig", "mob", 10), new Vector3(210, 21, 150), Quaternion.identity);
+			eagle = Object.Instantiate(eagles.mob[0], new Vector3(210, 30, 150), Quaternion.identity).GetComponent<EagleAI>();
+		});
+		GameInitializer.generatingMap = false;
+		DayNight.Cas = 720f; // noon: the eagles hunt
+		EngineHost.Step(2);
+		Assert.Equal(mob, Get(eagle, "target"));
+		Assert.False(eagle.flyingMotor.inputEmersion);
 		NoErrors();
 	}
 
@@ -678,6 +701,25 @@ public class HostMobJobsTests : HostGameTest
 		Assert.Equal(10f - 4.8f, pigs[1].HP, 3);
 	}
 
+	// An explosive arrow (damage 40) that takes a pig, let go in a pit by the sea below its level,
+	// blasts where it hits: the sea comes into the hit cell beside it.
+	[Fact]
+	public void AnExplosiveArrowInAPigBelowTheSeaLetsTheWaterInAtTheHit()
+	{
+		Start(11);
+		for (int y = 17; y <= 20; y++)
+			map.SetBlock(new Vector3i(85, y, 237), new DataBlock());
+		player.transform.position = new Vector3(85.5f, 17f, 237.5f);
+		inv.AddItemToInventory("5#Explosive Arrow#1#0");
+		inv.SetSelectedItem(5);
+		Assert.Equal(8, inv.FindArrow(true));
+		GameInitializer.generatingMap = false;
+		MobJobsTests.LetGo(builder, builder.Arrow[7], Pigs()[0], -1);
+		EngineHost.Step(20);
+		Assert.True(map.GetBlock(new Vector3i(85, 18, 237)).IsFluid());
+		NoErrors();
+	}
+
 	// ---- The kraken: MobGenerator's id 14 on its island, KrakenAI ----
 
 	[Fact]
@@ -858,6 +900,15 @@ public class HostMobJobsTests : HostGameTest
 		for (int i = 0; i < 2000 && Object.FindObjectOfType<LeafCutter>(); i++) EngineHost.Step();
 		Assert.Empty(Palm("Coconut Leaf"));
 		Assert.Equal(Enumerable.Range(21, cut.y - 21).Select(y => new Vector3i(89, y, 234)), Palm("Coconut Wood"));
+		NoErrors();
+	}
+
+	// A builder saved outside the map dies as it comes back, with no error.
+	[Fact]
+	public void ABuilderOutsideTheMapDiesAtOnce()
+	{
+		Start(0, "VillagerSlot", "ibaAngry@5#-3.5#21#231.5@2");
+		Assert.True(GameObject.FindWithTag("enemy1").GetComponent<EnemyBuilderAI>().kaput);
 		NoErrors();
 	}
 
