@@ -946,7 +946,8 @@ public class HostMobJobsTests : HostGameTest
 	}
 
 	// A Night Shooter of the night's save, following the player, walks to him on land and stops in
-	// bow range (12 blocks; nearer than 8 it backs off).
+	// bow range (12 blocks; nearer than 8 it backs off). Both stand still where they stop: the
+	// player, just past a block's edge, is not pushed sideways off the neighbouring block.
 	[Fact]
 	public void AFollowingNightShooterWalksToThePlayerAndStopsInBowRange()
 	{
@@ -955,7 +956,8 @@ public class HostMobJobsTests : HostGameTest
 		for (int x = 85; x < 140; x++)
 			for (int z = 200; z < 280; z++)
 				map.SetBlock(new Vector3i(x, 20, z), new DataBlock(B("Concrete")));
-		player.transform.position = new Vector3(90.5f, 21f, 237.5f);
+		Vector3 stand = new Vector3(90.05f, 21f, 237.5f);
+		player.transform.position = stand;
 		player.GetComponent<AntiHack>().enabled = false;
 		DayNight.Cas = 0f; // midnight: the night enemies stay
 		GameObject shooter = GameObject.FindWithTag("enemyNightShooter");
@@ -965,6 +967,7 @@ public class HostMobJobsTests : HostGameTest
 		EngineHost.Step(100);
 		NoErrors();
 		Assert.Equal(stop, shooter.transform.position);
+		Assert.Equal(stand, player.transform.position);
 		Assert.InRange(Vector3.Distance(stop, player.transform.position), 8f, 12f);
 	}
 
